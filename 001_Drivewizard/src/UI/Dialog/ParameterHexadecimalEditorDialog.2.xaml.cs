@@ -1,0 +1,12 @@
+using DriveWizard.Utils.DataItem;
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+using Ixbeza.Xamarin.Framework.Base;
+
+namespace DriveWizard.UI.Dialog
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+    public partial class ParameterHexadecimalEditorDialog : DialogBase
+    {
+    }
+}

@@ -1,0 +1,24 @@
+using Ixbeza.Xamarin.Framework.Base;
+using Ixbeza.Xamarin.Framework.Log;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace DriveWizard.UI.Fragment.Settings
+{
+	[XamlCompilation(XamlCompilationOptions.Compile)]
+	[XamlFilePath("UI\\Fragment\\Settings\\ProductInfo.xaml")]
+	public partial class ProductInfo : ContentBase
+	{
+		/// <summary>
+		/// Code-behind only loads the XAML; update status, switch and check command come from the
+		/// binding context.
+		/// </summary>
+		public ProductInfo ()
+		{
+			// Must run first so the bindings and converter resources exist before the page is
+			// shown.
+			InitializeComponent ();
+		}
+	}
+}
