@@ -5,7 +5,6 @@ using System;
 using System.Runtime.Serialization.Json;
 using Ixbeza.Xamarin.Framework.Manager;
 using Ixbeza.Xamarin.Framework.Di;
-using Prism.Events;
 
 namespace Ixbeza.Xamarin.Framework.Base
 {
