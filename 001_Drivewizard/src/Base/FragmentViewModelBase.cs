@@ -4,8 +4,8 @@ using System.Text;
 using System.Threading;
 using System.Threading.Tasks;
 using DriveWizard.Application;
-using DriveWizard.Application.InverterEnum;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.InverterEnum;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Component.IO.InverterControl;
 using DriveWizard.DependencyServices;
 using DriveWizard.Model.Activity;
@@ -89,7 +89,7 @@ namespace DriveWizard.Base
         /// </summary>
         /// <param name="action">認証後実行されるメソッド</param>
         /// <returns>成功でtrueを返却</returns>
-        protected async Task<bool> AutoLoginAsync(Action action)
+        protected async Task<bool> AutoLoginAsync(Action action = null)
         {
             bool ret = false;
 
@@ -413,7 +413,7 @@ namespace DriveWizard.Base
                 DebugUtil.SetStubMode(false);
 
                 // 通信方式（通常）
-                ConnectionType = (int)ApplicationEnum.InverterConnectType.Ble;
+                ConnectionType = (int)InverterEnum.InverterConnectType.BluetoothLE;
                 ConnectionDevice = 0;
 
                 // 通信タイプ選択ダイアログ起動
@@ -424,7 +424,7 @@ namespace DriveWizard.Base
                     isShowBleDialog = DebugUtil.IsDebugMode();
                     if (!isShowBleDialog)
                     {
-                        PreferenceUtil.PutInverterConnectTypeSelect((int)ApplicationEnum.InverterConnectType.Ble);
+                        PreferenceUtil.PutInverterConnectTypeSelect((int)InverterEnum.InverterConnectType.BluetoothLE);
                     }
                 }
                 if(isShowBleDialog)
@@ -449,7 +449,7 @@ namespace DriveWizard.Base
             Dictionary<string, object> connectParam = new Dictionary<string, object>();
             switch (this.ConnectionType)
             {
-                case (int)ApplicationEnum.InverterConnectType.Stub:
+                case (int)InverterEnum.InverterConnectType.Usb:
                     //インバータへのスタブ無線接続
                     if (DebugUtil.GetStubSetting())
                     {
@@ -469,10 +469,10 @@ namespace DriveWizard.Base
                     connectParam.Add("ConnectType", this.ConnectionType);
                     this.GoNext("G4701", connectParam);
                     break;
-                case (int)ApplicationEnum.InverterConnectType.Bluetooth:
+                case (int)InverterEnum.InverterConnectType.Bluetooth:
                     await base.ShowErrorDialogAsync("Bluetooth接続", "工事中！", "OK");
                     break;
-                case (int)ApplicationEnum.InverterConnectType.Ble:
+                case (int)InverterEnum.InverterConnectType.BluetoothLE:
                     //インバータへのBluetooth無線
                     if (!BluetoothUtil.IsBluetoothEnable())
                     {
@@ -534,7 +534,7 @@ namespace DriveWizard.Base
                         this.GoNext("G4701", connectParam);
                     }
                     break;
-                case (int)ApplicationEnum.InverterConnectType.Wifi:
+                case (int)InverterEnum.InverterConnectType.WiFi:
                     //インバータへのWifi無線（新規）
                     connectParam.Add("ConnectType", this.ConnectionType);
                     this.GoNext("G4701", connectParam);
@@ -614,7 +614,7 @@ namespace DriveWizard.Base
             }
 
             DebugUtil.SetStubMode(false);
-            this.ConnectionType = (int)ApplicationEnum.InverterConnectType.Usb;
+            this.ConnectionType = (int)InverterEnum.InverterConnectType.Usb;
             // ConnectionDevice is 1 for the keypad path and 0 for the inverter path.
             this.ConnectionDevice = 1;
 
@@ -732,7 +732,7 @@ namespace DriveWizard.Base
             await base.ShowErrorDialogAsync(title, message, ok);
         }
 
-        public override void GoNext(string fragmentId, object param)
+        public override void GoNext(string fragmentId, object param = null)
         {
             // ファームウェア変更履歴画面以外
             if (FragmentId != "G3602")
@@ -821,7 +821,7 @@ namespace DriveWizard.Base
         /// <param name="title">タイトル</param>
         /// <param name="message">本文</param>
         /// <param name="completedAction">結果通知</param>
-        protected void ShowProgressDialogNoneCancel(string title, string message, Action<object> completedAction)
+        protected void ShowProgressDialogNoneCancel(string title, string message = null, Action<object> completedAction = null)
         {
             Dictionary<string, object> dialogParam = new Dictionary<string, object>
             {

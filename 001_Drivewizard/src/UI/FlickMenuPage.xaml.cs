@@ -3,12 +3,7 @@ using Xamarin.Forms.Xaml;
 
 using Ixbeza.Xamarin.Framework.Base;
 using Prism.Mvvm;
-using Ixbeza.Xamarin.Framework.Interfaces;
-using Ixbeza.Xamarin.Framework.DataModels;
-using Ixbeza.Xamarin.Framework.Helpers;
-using Ixbeza.Xamarin.Framework.ViewModels;
 using Prism.Services;
-using Ixbeza.Xamarin.Framework.Exceptions;
 
 using CarouselView.FormsPlugin.Abstractions;
 

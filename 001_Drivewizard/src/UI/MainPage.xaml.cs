@@ -1,4 +1,3 @@
-using DriveWizard.ViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Ixbeza.Xamarin.Framework.Base;

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Linq;
 
 using DriveWizard.Application;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Base;
 using DriveWizard.Component.Database;
 using DriveWizard.DependencyServices;

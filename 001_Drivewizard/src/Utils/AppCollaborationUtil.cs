@@ -1,4 +1,4 @@
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using System;
 using System.Threading.Tasks;
 using Xamarin.Forms;

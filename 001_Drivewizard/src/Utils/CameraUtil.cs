@@ -1,5 +1,4 @@
 using Xamarin.Forms;
-using DriveWizard.DependencyServices.Camera;
 
 namespace DriveWizard.Utils {
     class CameraUtil {

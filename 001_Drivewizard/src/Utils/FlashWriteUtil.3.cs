@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using DriveWizard.Inverter.Memory;
 using Drivewizard.Application;
-using Ixbeza.Xamarin.Framework.Extensions;
 
 namespace DriveWizard.Utils
 {

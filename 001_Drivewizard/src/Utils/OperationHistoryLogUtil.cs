@@ -1,6 +1,6 @@
 using System;
 using System.Text;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 
 namespace DriveWizard.Utils
 {

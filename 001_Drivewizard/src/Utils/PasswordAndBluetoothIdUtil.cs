@@ -1,5 +1,3 @@
-using DriveWizard.Inverter.Communication.PasswordBluetoothDataStorage;
-using DriveWizard.Inverter.InverterInformation;
 
 namespace DriveWizard.Utils
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using DriveWizard.DependencyServices;
-using DriveWizard.Inverter.ParameterManage;
 using DriveWizard.Utils.DataItem;
 using Xamarin.Forms;
 

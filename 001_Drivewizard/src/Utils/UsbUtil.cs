@@ -1,8 +1,7 @@
 namespace DriveWizard.Utils
 {
     using DriveWizard.Application;
-    using DriveWizard.Application.InverterEnum;
-    using DriveWizard.DependencyServices.USB;
+    using static DriveWizard.Application.InverterEnum;
     using System;
     using Xamarin.Forms;
     /// <summary>

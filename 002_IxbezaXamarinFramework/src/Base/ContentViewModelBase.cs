@@ -33,7 +33,7 @@ namespace Ixbeza.Xamarin.Framework.Base
         /// <summary>
         /// ContentViewの遷移。
         /// </summary>
-        public virtual void GoNext(string fragmentId, object param)
+        public virtual void GoNext(string fragmentId, object param = null)
         {
             // A null param becomes an empty dictionary, so the receiver always gets a non-null
             // Parameter.
@@ -48,7 +48,7 @@ namespace Ixbeza.Xamarin.Framework.Base
         /// <summary>
         /// Same payload as GoNext, but sent as "ChangeNext".
         /// </summary>
-        protected void ChangeNext(string fragmentId, object param)
+        protected void ChangeNext(string fragmentId, object param = null)
         {
             var par = new Dictionary<string, object>
             {
@@ -170,7 +170,7 @@ namespace Ixbeza.Xamarin.Framework.Base
         /// Disables the flick menu, shows the dialog, and completes with the value passed to the
         /// completion callback.
         /// </summary>
-        public async Task<object> ShowDialogAsync(string dialogId, Dictionary<string, object> param)
+        public async Task<object> ShowDialogAsync(string dialogId, Dictionary<string, object> param = null)
         {
             DisableFlickMenu();
 
@@ -203,7 +203,7 @@ namespace Ixbeza.Xamarin.Framework.Base
         /// Callback form. Re-enabling the flick menu is left to whoever runs
         /// ContentViewModelCallbackAction, so it is not done on completion here.
         /// </summary>
-        public void ShowDialog(string dialogId, Dictionary<string, object> param, Action<object> completedAction)
+        public void ShowDialog(string dialogId, Dictionary<string, object> param = null, Action<object> completedAction = null)
         {
             DisableFlickMenu();
 
@@ -234,7 +234,7 @@ namespace Ixbeza.Xamarin.Framework.Base
             SendNotify("ProgressDialogShow", dialogMessage);
         }
 
-        public void CloseDialog(object response)
+        public void CloseDialog(object response = null)
         {
             SendNotify("DialogClose", response);
         }

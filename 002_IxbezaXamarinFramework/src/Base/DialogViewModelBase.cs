@@ -25,7 +25,7 @@ namespace Ixbeza.Xamarin.Framework.Base
         /// <summary>
         /// ダイアログを終了し制御をメインのViewモデルに戻す
         /// </summary>
-        protected void CloseDialog(object response)
+        protected void CloseDialog(object response = null)
         {
             // The response reaches whoever waits on the dialog, for example the caller's
             // ShowDialogAsync.
@@ -42,7 +42,7 @@ namespace Ixbeza.Xamarin.Framework.Base
         /// Opens a nested dialog via "SubDialogShow" and polls once per millisecond until its
         /// completion callback runs. It never completes otherwise.
         /// </summary>
-        public async Task<object> ShowDialogAsync(string dialogId, Dictionary<string, object> param)
+        public async Task<object> ShowDialogAsync(string dialogId, Dictionary<string, object> param = null)
         {
             object response = null;
             var isClosed = false;

@@ -683,7 +683,7 @@ namespace Ixbeza.Xamarin.Framework.Base
         /// ダイアログを閉じる
         /// </summary>
         /// <param name="response"></param>
-        public void CloseDialog(object response)
+        public void CloseDialog(object response = null)
         {
             
             // With nothing open, the flags are still reset so the bound view state matches.
@@ -764,7 +764,7 @@ namespace Ixbeza.Xamarin.Framework.Base
         /// サブダイアログを閉じる
         /// </summary>
         /// <param name="response"></param>
-        public void CloseSubDialog(object response)
+        public void CloseSubDialog(object response = null)
         {
             if (SubDialog == null )
             {
@@ -816,7 +816,7 @@ namespace Ixbeza.Xamarin.Framework.Base
         /// プログレスダイアログを閉じる
         /// </summary>
         /// <param name="response"></param>
-        public void CloseProgressDialog(object response)
+        public void CloseProgressDialog(object response = null)
         {
             if (ProgressDialog == null)
             {

@@ -48,7 +48,7 @@ namespace Ixbeza.Xamarin.Framework.Base
         /// </summary>
         /// <param name="notifyType"></param>
         /// <param name="param"></param>
-        protected void SendNotify(string notifyType, object param)
+        protected void SendNotify(string notifyType, object param = null)
         {
             if (NotifyAction != null)
             {

@@ -299,7 +299,7 @@ namespace DriveWizard.Component.Database
         /// <param name="document_type">ドキュメント種別</param>
         /// <param name="isOtherLang">指定言語以外を対象とするか</param>
         /// <returns>退避状態</returns>
-        protected internal virtual int GetDocumentReferenceState(Header header, int document_type, bool isOtherLang)
+        protected internal virtual int GetDocumentReferenceState(Header header, int document_type, bool isOtherLang = false)
         {
             int count = -1;
 			

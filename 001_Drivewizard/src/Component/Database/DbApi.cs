@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using DriveWizard.Application;
 using DriveWizard.Component.Database.Data;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.DependencyServices;
 using DriveWizard.Utils;
 using Xamarin.Forms;

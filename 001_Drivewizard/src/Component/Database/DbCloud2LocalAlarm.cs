@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.Component.Xml.Data;
-using DriveWizard.Component.Xml.Data.Response.Firmware;
-using DriveWizard.Database;
-using DriveWizard.Extern;
 using DriveWizard.Utils;
 using DriveWizard.Component.Utils;
 

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using DriveWizard.Component.Database.Data;
 using DriveWizard.Component.Xml.Data;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.Utils;
 
 namespace DriveWizard.Component.Database

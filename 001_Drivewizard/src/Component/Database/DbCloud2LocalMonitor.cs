@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using DriveWizard.Component.Database.Data;
 using System.Text;
 using DriveWizard.Utils;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.Component.Xml.Data;
 using static DriveWizard.Component.Xml.Data.MonitorXmlData.Category.SubCategory;
 

@@ -1,5 +1,5 @@
 using DriveWizard.Component.Database.Data;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.Component.Xml.Data;
 using DriveWizard.Extension;
 using DriveWizard.Utils;

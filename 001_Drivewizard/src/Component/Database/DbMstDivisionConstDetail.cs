@@ -1,6 +1,6 @@
 namespace DriveWizard.Component.Database
 {
-    using DriveWizard.Application.ResourceDefine;
+    using static DriveWizard.Application.ResourceDefine;
     using DriveWizard.Component.Database.Data;
     using DriveWizard.Model.Document;
     using DriveWizard.Utils;

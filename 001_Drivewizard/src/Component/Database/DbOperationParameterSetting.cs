@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.Component.Memobus.Data;
 using Drivewizard.Application;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Component.Database.Data;
 using DriveWizard.Utils;
 using Exception = System.Exception;

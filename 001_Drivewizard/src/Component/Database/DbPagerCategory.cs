@@ -6,7 +6,7 @@ using DriveWizard.Model.Document;
 using DriveWizard.Model.Basic;
 using Drivewizard.Application;
 using DriveWizard.Utils;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 
 namespace DriveWizard.Component.Database
 {

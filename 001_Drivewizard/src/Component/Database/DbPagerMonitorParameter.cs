@@ -6,7 +6,7 @@ using Drivewizard.Application;
 using DriveWizard.Component.Database;
 using DriveWizard.Component.Database.Data;
 using DriveWizard.Component.Utils;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.Model.Document;
 using DriveWizard.Utils;
 using static DriveWizard.Component.Database.DbConstantInfo;

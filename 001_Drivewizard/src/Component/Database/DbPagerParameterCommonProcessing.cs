@@ -4,7 +4,7 @@ using System.Text;
 using DriveWizard.Component.Database.Data;
 using DriveWizard.Utils;
 using Drivewizard.Application;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 
 namespace DriveWizard.Component.Database
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Text;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Component.Database.Data;
 using DriveWizard.Model.Document;
 using DriveWizard.Utils;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Component.Database;
 using DriveWizard.Component.Memobus.Utils;
 using DriveWizard.Utils;

@@ -3,7 +3,6 @@ using System.IO;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Xml;
-using DriveWizard.Component.Generic;
 using DriveWizard.Extension;
 using DriveWizard.Utils;
 using DriveWizard.Component.Database;
@@ -450,7 +449,7 @@ namespace DriveWizard.Component.Xml
         /// Any failure is replaced by an exception that carries only the method name, so the
         /// original cause is not passed on to the caller.
         /// </summary>
-        public static AlarmXmlData AlarmParse(string xmlString, string baseUrl)
+        public static AlarmXmlData AlarmParse(string xmlString, string baseUrl = null)
         {
             var stream = ToStream(xmlString);
             var alarmXmlData = new AlarmXmlData();
@@ -685,7 +684,7 @@ namespace DriveWizard.Component.Xml
         /// Builds StateXmlData from a state list document. Image paths are prefixed with baseUrl,
         /// and failures surface only as "XmlParser::StateParse".
         /// </summary>
-        public static StateXmlData StateParse(string xmlString, string baseUrl)
+        public static StateXmlData StateParse(string xmlString, string baseUrl = null)
         {
             var stream = ToStream(xmlString);
             var stateXmlData = new StateXmlData();
@@ -857,7 +856,7 @@ namespace DriveWizard.Component.Xml
         /// param elements. The root must be paramlist, and failures surface only as
         /// "XmlParser::ParmParse".
         /// </summary>
-        public static ParamXmlData ParamParse(string xmlString, string baseUrl)
+        public static ParamXmlData ParamParse(string xmlString, string baseUrl = null)
         {
             var stream = ToStream(xmlString);
             var paramXmlData = new ParamXmlData();
@@ -1204,7 +1203,7 @@ namespace DriveWizard.Component.Xml
         /// monitor also has setting and bit lists, and failures surface only as
         /// "XmlParser::MonitorParse".
         /// </summary>
-        public static MonitorXmlData MonitorParse(string xmlString, string baseUrl)
+        public static MonitorXmlData MonitorParse(string xmlString, string baseUrl = null)
         {
             var stream = ToStream(xmlString);
             var monitorXmlData = new MonitorXmlData();

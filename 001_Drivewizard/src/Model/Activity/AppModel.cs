@@ -1,8 +1,5 @@
 using DriveWizard.Application;
 using DriveWizard.Component.Database;
-using DriveWizard.Component.Database.DataItem;
-using DriveWizard.Component.Database.DataItem.Dao;
-using DriveWizard.Component.Database.DataItem.Impl;
 using DriveWizard.Component.IO.WebControl;
 using DriveWizard.DependencyServices;
 using DriveWizard.IO.WebControl;

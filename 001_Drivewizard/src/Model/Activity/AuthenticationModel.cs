@@ -2,7 +2,6 @@ using System;
 using System.Threading.Tasks;
 using DriveWizard.Application;
 using DriveWizard.Component.Database;
-using DriveWizard.Component.Database.DataItem;
 using DriveWizard.Component.IO.WebControl;
 using DriveWizard.Component.Memobus;
 using DriveWizard.Constants;

@@ -1,13 +1,8 @@
 namespace DriveWizard.Model.Basic
 {
 	using DriveWizard.Application;
-	using DriveWizard.Application.ApplicationEnum;
+	using static DriveWizard.Application.ApplicationEnum;
 	using DriveWizard.Component.Memobus;
-	using DriveWizard.Component.Progress;
-	using DriveWizard.Component.TransferToDevice;
-	using DriveWizard.Component.TransferToHost;
-	using DriveWizard.Model.Basic.StatusBar;
-	using DriveWizard.Setting;
 	using DriveWizard.UI.Fragment.FlashWrite;
 	using DriveWizard.Utils;
 	using System;

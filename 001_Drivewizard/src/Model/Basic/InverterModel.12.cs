@@ -1,28 +1,20 @@
 using DriveWizard.Application;
 using DriveWizard.Component;
 using DriveWizard.Component.Database;
-using DriveWizard.Component.Database.DataItem;
-using DriveWizard.Component.Database.DataItem.Dao;
-using DriveWizard.Component.Database.Utils;
 using DriveWizard.Component.Memobus;
 using DriveWizard.Component.Memobus.Data;
 using DriveWizard.Component.Memobus.Utils;
 using DriveWizard.Component.IO;
 using DriveWizard.Constants;
-using DriveWizard.Drivewizard.Application;
-using DriveWizard.Manager;
+using Drivewizard.Application;
 using DriveWizard.Model.Parameter;
 using DriveWizard.Model.SmartOperator;
 using DriveWizard.UI.Fragment.SmartOperator;
 using DriveWizard.Utils;
 using DriveWizard.Utils.DataItem;
-using DriveWizard.Utils.Factory;
-using DriveWizard.Utils.UI;
 using System;
 using System.Collections.Generic;
 using System.Windows;
-using static DriveWizard.Utils.DataItem.AlarmDataItem;
-using static DriveWizard.UI.Fragment.TuneFragment;
 using Ixbeza.Xamarin.Framework.Base;
 
 namespace DriveWizard.Model.Basic

@@ -6,7 +6,6 @@ using DriveWizard.Component.IO.InverterControl.Data;
 using DriveWizard.Component.Memobus;
 using DriveWizard.Component.Memobus.Command;
 using DriveWizard.Component.Memobus.Data;
-using DriveWizard.Component.Memobus.Exceptions;
 using DriveWizard.Utils;
 using System;
 using System.Collections.Generic;

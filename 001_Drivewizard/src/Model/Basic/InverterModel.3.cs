@@ -33,7 +33,7 @@ namespace DriveWizard.Model.Basic
         {
             // Collects the register number and first written value of each parameter whose write
             // was followed by a successful ENTER; nothing is collected when enter is
-            // EnterType.Nothing.
+            // EnterType.None.
             WriteNewRegAddressData result = new WriteNewRegAddressData();
 
             // ステータス用変数設定
@@ -75,7 +75,7 @@ namespace DriveWizard.Model.Basic
                     }
 
                     // ENTERコマンド送信指示有りの場合のみ処理実行
-                    if (enter != EnterType.Nothing)
+                    if (enter != EnterType.None)
                     {
                         LogUtil.d(logTag, "WriteNewRegAddress Enter start");
 

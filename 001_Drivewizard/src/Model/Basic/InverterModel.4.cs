@@ -1,14 +1,13 @@
 using DriveWizard.Application;
 using DriveWizard.Component.Database;
-using DriveWizard.Component.Define;
 using DriveWizard.Component.IO.InverterControl;
 using DriveWizard.Component.IO.InverterControl.Data;
-using DriveWizard.Component.IO.InverterControl.InverterEvent;
+using static DriveWizard.Component.IO.InverterControl.InverterEvent;
 using DriveWizard.Component.Memobus;
 using DriveWizard.Component.Memobus.Command;
 using DriveWizard.Component.Memobus.Data;
 using DriveWizard.Component.Memobus.Utils;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.Component.Utils.SmartOperatorUtil.ForM;
 using DriveWizard.Extension;
 using DriveWizard.Utils;

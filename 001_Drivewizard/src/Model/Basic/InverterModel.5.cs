@@ -5,7 +5,7 @@ using System.Text;
 using System.Threading.Tasks;
 using Drivewizard.Application;
 using DriveWizard.Application;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Component.Database;
 using DriveWizard.Component.IO.InverterControl;
 using DriveWizard.Component.IO.InverterControl.Data;

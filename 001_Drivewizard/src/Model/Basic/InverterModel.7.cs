@@ -1,8 +1,8 @@
-using DriveWizard.Component.IO.InverterControl.InverterEvent;
+using static DriveWizard.Component.IO.InverterControl.InverterEvent;
 using DriveWizard.Component.Memobus;
 using DriveWizard.Component.Memobus.Command;
 using DriveWizard.Component.Memobus.Data;
-using DriveWizard.Component.Memobus.DriverControl;
+using DriveWizard.Component.IO.InverterControl;
 using DriveWizard.Model.Parameter;
 using DriveWizard.Utils;
 using Plugin.Connectivity;
@@ -11,8 +11,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Ixbeza.Xamarin.Framework.Base;
-using static DriveWizard.Component.Memobus.DriverControl.InverterConnectionManager;
-using static DriveWizard.Component.Memobus.DriverControl.MemobusConnection;
+using static DriveWizard.Component.IO.InverterControl.InverterConnectionManager;
 using AppInfo = DriveWizard.Application.ApplicationInformation;
 using InverterInfo = Drivewizard.Application.InverterInformation;
 

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Drivewizard.Application;
-using DriveWizard.Component.Basic.Manager;
-using DriveWizard.Component.Communication;
 using DriveWizard.Component.Database;
 using DriveWizard.Component.Memobus;
 using DriveWizard.Component.Memobus.Data;

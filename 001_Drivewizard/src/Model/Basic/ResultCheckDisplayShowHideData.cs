@@ -1,6 +1,6 @@
 namespace DriveWizard.Model.Basic
 {
-	using AttributeData = DriveWizard.Component.Database.DataItem.AttributeData;
+	using AttributeData = DriveWizard.Component.Memobus.Data.AttributeData;
 	using InverterModel = DriveWizard.Model.Basic.InverterModel;
 
 	/// <summary>

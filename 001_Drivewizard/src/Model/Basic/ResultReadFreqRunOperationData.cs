@@ -1,6 +1,5 @@
 namespace DriveWizard.Model.Basic
 {
-	using ActionLine = DriveWizard.Utils.ActionLine;
 
 	/// <summary>
 	/// 周束運転操作を読み込んだ処理結果とデータを保持するクラス

@@ -1,7 +1,7 @@
 using DriveWizard.Component;
 using DriveWizard.Component.Memobus.Data;
 using DriveWizard.Constants;
-using DriveWizard.Drivewizard.Application;
+using Drivewizard.Application;
 
 namespace DriveWizard.Model.Basic
 {

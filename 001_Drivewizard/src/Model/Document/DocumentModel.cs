@@ -1,5 +1,5 @@
 using DriveWizard.Component.IO.WebControl.Rest.ResultData;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.IO.WebControl;
 using DriveWizard.Model.Basic;
 using DriveWizard.Utils;

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Text;
 using DriveWizard.Component.Database;
-using DriveWizard.Component.IO.InverterControl.InverterEvent;
+using static DriveWizard.Component.IO.InverterControl.InverterEvent;
 
 namespace DriveWizard.Model.Parameter
 {

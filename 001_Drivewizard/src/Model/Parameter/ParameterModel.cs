@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using DriveWizard.Component.Database;
-using DriveWizard.Component.IO.InverterControl.InverterEvent;
+using static DriveWizard.Component.IO.InverterControl.InverterEvent;
 using DriveWizard.Component.IO.WebControl.Rest.ResultData;
 using DriveWizard.Component.Memobus.Data;
 using DriveWizard.IO.WebControl;

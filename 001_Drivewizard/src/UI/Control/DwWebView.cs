@@ -1,4 +1,3 @@
-using DriveWizard.Common;
 using Xamarin.Forms;
 
 namespace DriveWizard.UI.Control

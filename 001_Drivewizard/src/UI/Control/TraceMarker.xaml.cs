@@ -1,6 +1,6 @@
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 
 namespace DriveWizard.UI.Control
 {

@@ -4,7 +4,7 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 using DriveWizard.Application;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Utils;
 
 using static DriveWizard.Application.TracebackEnum;

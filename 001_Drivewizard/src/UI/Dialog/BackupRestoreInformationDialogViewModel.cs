@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Utils;
 using Prism.Commands;
 using Ixbeza.Xamarin.Framework.Base;

@@ -1,7 +1,7 @@
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.Component.Database;
 using Drivewizard.Application;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Base;
 using DriveWizard.Utils;
 using Prism.Commands;

@@ -1,5 +1,5 @@
-using DriveWizard.Application.InverterEnum;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.InverterEnum;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.DependencyServices;
 using DriveWizard.UI.Control;
 using DriveWizard.Utils;

@@ -1,11 +1,10 @@
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.DependencyServices;
 using DriveWizard.Utils;
 using Prism.Commands;
 using Prism.Navigation;
 using Xamarin.Forms;
 using Ixbeza.Xamarin.Framework.Base;
-using Ixbeza.Xamarin.Framework.Base.DialogService;
 
 namespace DriveWizard.UI.Dialog
 {

@@ -1,3 +1,5 @@
+using DriveWizard.Utils.DataItem;
+using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Ixbeza.Xamarin.Framework.Base;
 

@@ -1,6 +1,4 @@
-using DriveWizard.Application.Models;
-using DriveWizard.Application.ResourceDefine;
-using DriveWizard.UI.Common;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Utils;
 using Prism.Commands;
 using Prism.Services;
@@ -9,8 +7,6 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using Xamarin.Forms;
 using Ixbeza.Xamarin.Framework.Base;
-using Ixbeza.Xamarin.Framework.Common;
-using Ixbeza.Xamarin.Framework.Utils;
 
 namespace DriveWizard.UI.Dialog
 {

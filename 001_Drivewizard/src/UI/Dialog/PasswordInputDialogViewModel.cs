@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Utils;
 using Prism.Commands;
 using Ixbeza.Xamarin.Framework.Base;

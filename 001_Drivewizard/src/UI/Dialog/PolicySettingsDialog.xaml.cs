@@ -1,5 +1,5 @@
 using System.Text;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.DependencyServices;
 using Prism.Commands;
 

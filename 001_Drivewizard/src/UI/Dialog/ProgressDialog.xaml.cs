@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Ixbeza.Xamarin.Framework.Base;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.UI.Control;
 using Prism.Commands;
 using DriveWizard.Utils;

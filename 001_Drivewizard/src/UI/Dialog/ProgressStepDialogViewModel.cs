@@ -3,7 +3,7 @@ namespace DriveWizard.UI.Dialog
     using System.Collections .Generic ;
 
     using Ixbeza.Xamarin.Framework.Base;
-    using DriveWizard.Application.ResourceDefine;
+    using static DriveWizard.Application.ResourceDefine;
     using DriveWizard.Utils;
 
     /// <summary>

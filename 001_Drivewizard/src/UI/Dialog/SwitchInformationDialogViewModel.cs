@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Utils;
 
 using Prism.Commands;

@@ -1,4 +1,4 @@
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Utils;
 using Prism.Commands;
 using System;
@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.Linq;
 using Ixbeza.Xamarin.Framework.Base;
-using static DriveWizard.UI.Control.LogicalOperationControl;
 
 namespace DriveWizard.UI.Dialog
 {

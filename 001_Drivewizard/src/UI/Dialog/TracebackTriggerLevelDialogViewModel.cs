@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Text;
 using DriveWizard.Utils;
 using DriveWizard.Utils.DataItem;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Component.Memobus.Utils;
 
 namespace DriveWizard.UI.Dialog

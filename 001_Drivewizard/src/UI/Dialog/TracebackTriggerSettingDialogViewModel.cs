@@ -6,7 +6,7 @@ using DriveWizard.Utils;
 using Ixbeza.Xamarin.Framework.Base;
 using DriveWizard.Utils.DataItem;
 using DriveWizard.Component.Memobus.Utils;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.UI.Fragment.SmartOperator;
 
 namespace DriveWizard.UI.Dialog

@@ -3,7 +3,7 @@ using Xamarin.Forms.Xaml;
 
 using Ixbeza.Xamarin.Framework.Base;
 
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Utils;
 using DriveWizard.Utils.DataItem;
 
@@ -12,7 +12,6 @@ namespace DriveWizard.UI.Dialog
     /// <summary>
     ///  トレースバックのダイアログ(画面)
     /// </summary>
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class TracebackValueDialog : DialogBase
     {
     }

@@ -13,6 +13,8 @@ namespace DriveWizard.UI.Dialog
         public TracebackValueDialog()
         {
             // Must run first; it creates the XAML-named controls before any use.
+            // Builds the keypad from compiled XAML; all button actions bind to the binding
+            // context's commands.
             InitializeComponent();
         }
     }

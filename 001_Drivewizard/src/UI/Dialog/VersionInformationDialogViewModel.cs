@@ -1,5 +1,5 @@
 using System;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.DependencyServices;
 using DriveWizard.Utils;
 using Prism.Commands;

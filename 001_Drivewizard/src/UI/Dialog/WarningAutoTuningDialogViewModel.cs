@@ -1,6 +1,6 @@
 using System.Collections.Generic;
-using DriveWizard.Application.ApplicationDefine;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ApplicationDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.DependencyServices;
 using DriveWizard.Utils;
 using Prism.Commands;

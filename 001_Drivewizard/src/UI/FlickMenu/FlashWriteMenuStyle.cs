@@ -1,4 +1,4 @@
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Utils;
 using System.Collections.ObjectModel;
 using DriveWizard.UI.FlickMenu.Base;

@@ -22,9 +22,9 @@ namespace DriveWizard.UI.FlickMenu
             HomeIcon = "ic_home.png";
             HomeTitle = ResourceUtil.GetString(Strings.left_draw_item_home);
             MenuTitle = ResourceUtil.GetString(Strings.apphome_parameter_manager);
-            FlickMenus = new ObservableCollection<FlickMenu.FlickMenuItem>
+            FlickMenus = new ObservableCollection<FlickMenuItem>
                 {
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         // Section row styled as a header, with an arrow, leading to the other menu
                         // area.
@@ -39,7 +39,7 @@ namespace DriveWizard.UI.FlickMenu
                         IsEnabledMenuCell = true,
                         FragmentId = "G0401"
                     },
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         Id = "",
                         Icon = "ic_parameter_manager.png",
@@ -50,7 +50,7 @@ namespace DriveWizard.UI.FlickMenu
                         MenuMargin = new Thickness(0, 0, 0, 0),
                         IsEnabledMenuCell = false,
                     },
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         Id = "FM011",
                         Icon = "ic_ystick.png",
@@ -62,7 +62,7 @@ namespace DriveWizard.UI.FlickMenu
                         IsEnabledMenuCell = true,
                         FragmentId = "G5101"
                     },
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         Id = "FM012",
                         Icon = "ic_smartphone.png",
@@ -74,7 +74,7 @@ namespace DriveWizard.UI.FlickMenu
                         IsEnabledMenuCell = true,
                         FragmentId = "G5201"
                     },
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         Id = "FM013",
                         Icon = "ic_cloud.png",

@@ -33,9 +33,9 @@ namespace DriveWizard.UI.FlickMenu
             HomeIcon = "ic_home.png";
             HomeTitle = ResourceUtil.GetString(Strings.left_draw_item_home);
             MenuTitle = ResourceUtil.GetString(Strings.left_draw_subtitle2);
-            FlickMenus = new ObservableCollection<FlickMenu.FlickMenuItem>
+            FlickMenus = new ObservableCollection<FlickMenuItem>
                 {
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         // Empty Id marks a section header; FlickMenuAction returns early and
                         // IsEnabledMenuCell is false, so taps do nothing.
@@ -48,7 +48,7 @@ namespace DriveWizard.UI.FlickMenu
                         MenuMargin = new Thickness(0, 0, 0, 0),
                         IsEnabledMenuCell = false,
                     },
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         Id = "FM001",
                         Icon = "ic_monitor.png",
@@ -60,7 +60,7 @@ namespace DriveWizard.UI.FlickMenu
                         IsEnabledMenuCell = true,
                         FragmentId = "G4101"
                     },
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         Id = "FM008",
                         Icon = "ic_trace.png",
@@ -72,7 +72,7 @@ namespace DriveWizard.UI.FlickMenu
                         IsEnabledMenuCell = true,
                         FragmentId = "G4801"
                     },
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         Id = "FM015",
                         Icon = "ic_setupwizard.png",
@@ -84,7 +84,7 @@ namespace DriveWizard.UI.FlickMenu
                         IsEnabledMenuCell = true,
                         FragmentId = "G4001"
                     },
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         Id = "FM002",
                         Icon = "ic_parameter_change.png",
@@ -96,7 +96,7 @@ namespace DriveWizard.UI.FlickMenu
                         IsEnabledMenuCell = true,
                         FragmentId = "G4102"
                     },
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         Id = "FM003",
                         Icon = "ic_monito_with_star.png",
@@ -108,7 +108,7 @@ namespace DriveWizard.UI.FlickMenu
                         IsEnabledMenuCell = true,
                         FragmentId = "G4103"
                     },
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         Id = "FM004",
                         Icon = "ic_verify.png",
@@ -120,7 +120,7 @@ namespace DriveWizard.UI.FlickMenu
                         IsEnabledMenuCell = true,
                         FragmentId = "G4301"
                     },
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         Id = "FM005",
                         Icon = "ic_operation_history.png",
@@ -132,7 +132,7 @@ namespace DriveWizard.UI.FlickMenu
                         IsEnabledMenuCell = true,
                         FragmentId = "G4401"
                     },
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         Id = "FM007",
                         Icon = "ic_tuning.png",
@@ -144,7 +144,7 @@ namespace DriveWizard.UI.FlickMenu
                         IsEnabledMenuCell = true,
                         FragmentId = "G450101"
                     },
-                    new FlickMenu.FlickMenuItem
+                    new FlickMenuItem
                     {
                         Id = "FM006",
                         Icon = "ic_parameter_manager.png",

@@ -2,7 +2,7 @@ namespace DriveWizard.Utils.DataItem
 {
     using System;
     using DriveWizard.Component.Database;
-    using DriveWizard.Component.Utils.SmartOperatorUtil;
+    using static DriveWizard.Component.Utils.SmartOperatorUtil;
 
     /// <summary>
     /// Pairs a parameter's first value with its current value for comparison, along with the

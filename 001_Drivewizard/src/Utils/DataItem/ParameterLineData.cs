@@ -1,5 +1,5 @@
 using DriveWizard.Component.Memobus.Data;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using System.Collections.Generic;
 using System.Globalization;
 using Drivewizard.Application;

@@ -9,7 +9,7 @@ using DriveWizard.Component.IO.ConnectControl;
 using DriveWizard.Component.IO.DeviceControl;
 using System.Text.RegularExpressions;
 using DriveWizard.Application;
-using DriveWizard.Application.InverterEnum;
+using static DriveWizard.Application.InverterEnum;
 using DriveWizard.DependencyServices.BluetoothLE;
 
 namespace DriveWizard.Component.IO.InverterControl

@@ -1,4 +1,4 @@
-using DriveWizard.Application.InverterEnum;
+using static DriveWizard.Application.InverterEnum;
 using DriveWizard.Component.Memobus.Command.Base;
 using DriveWizard.Component.Memobus.Utils;
 using DriveWizard.Utils;

@@ -1,7 +1,6 @@
 using DriveWizard.Application;
 using DriveWizard.Component.Memobus.Command.Base;
 using DriveWizard.Component.Memobus.Utils;
-using DriveWizard.Models;
 using DriveWizard.Utils;
 using System;
 

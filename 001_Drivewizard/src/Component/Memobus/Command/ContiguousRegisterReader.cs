@@ -2,7 +2,6 @@ using System;
 using DriveWizard.Component.Memobus.Utils;
 using DriveWizard.Utils;
 using DriveWizard.Component.Memobus.Command.Base;
-using DriveWizard.Models;
 using DriveWizard.Application;
 
 /// <summary>

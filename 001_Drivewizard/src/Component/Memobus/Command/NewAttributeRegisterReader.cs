@@ -2,7 +2,6 @@ using System;
 using DriveWizard.Component.Memobus.Utils;
 using DriveWizard.Component.Memobus.Command.Base;
 using DriveWizard.Application;
-using DriveWizard.Models;
 
 namespace DriveWizard.Component.Memobus.Command
 {

@@ -1,5 +1,5 @@
 using System;
-using DriveWizard.Application.InverterEnum;
+using static DriveWizard.Application.InverterEnum;
 using DriveWizard.Component.Memobus.Command.Base;
 using DriveWizard.Component.Memobus.Utils;
 

@@ -1,6 +1,6 @@
 using System;
 using DriveWizard.Component.IO.ConnectControl;
-using DriveWizard.Application.InverterEnum;
+using static DriveWizard.Application.InverterEnum;
 using DriveWizard.Component.Memobus.Command.Base;
 using DriveWizard.Component.Memobus.Utils;
 using DriveWizard.Utils;

@@ -1,5 +1,5 @@
 using System.Text;
-using DriveWizard.Application.InverterEnum;
+using static DriveWizard.Application.InverterEnum;
 
 namespace DriveWizard.Component.Memobus.Data
 {

@@ -1,4 +1,4 @@
-using DriveWizard.Application.InverterEnum;
+using static DriveWizard.Application.InverterEnum;
 
 namespace DriveWizard.Component.Memobus.Data
 {

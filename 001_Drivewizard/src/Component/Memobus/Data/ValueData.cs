@@ -1,4 +1,4 @@
-using DriveWizard.Component.IO.InverterControl.InverterEvent;
+using static DriveWizard.Component.IO.InverterControl.InverterEvent;
 using DriveWizard.Component.Memobus.Command;
 
 namespace DriveWizard.Component.Memobus.Data

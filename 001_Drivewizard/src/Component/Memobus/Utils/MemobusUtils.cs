@@ -1,7 +1,7 @@
 using DriveWizard.Application;
 using DriveWizard.Component.Database;
 using DriveWizard.Component.Utils;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.Model.Basic;
 using DriveWizard.Utils;
 using System.Collections.Generic;

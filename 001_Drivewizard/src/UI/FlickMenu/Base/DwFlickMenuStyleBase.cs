@@ -37,7 +37,7 @@ namespace DriveWizard.UI.FlickMenu.Base
             set; 
         }
         
-        public IList<FlickMenu.FlickMenuItem> FlickMenus
+        public IList<FlickMenuItem> FlickMenus
         { 
             get; 
             set; 

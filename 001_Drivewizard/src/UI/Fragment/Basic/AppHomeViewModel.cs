@@ -1,5 +1,5 @@
 using DriveWizard.Application;
-using DriveWizard.Application.ApplicationEnum;
+using static DriveWizard.Application.ApplicationEnum;
 using DriveWizard.Base;
 using DriveWizard.Component.Database;
 using DriveWizard.Utils;
@@ -13,7 +13,7 @@ using Prism.Commands;
 using Xamarin.Forms;
 using Ixbeza.Xamarin.Framework.Base;
 using static DriveWizard.Utils.ResourceUtil;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Model.Activity;
 using System;
 using DriveWizard.Component.IO.WebControl;
@@ -297,7 +297,7 @@ namespace DriveWizard.UI.Fragment.Basic
             }
             else if (response is InverterConnectedResult)
             {
-                if ((InverterConnectedResult)response == InverterConnectedResult.Completed)
+                if ((InverterConnectedResult)response == InverterConnectedResult.Succeed)
                 {
                     // A completed connection goes straight to the smart operator screen.
                     GoNext("G4101");

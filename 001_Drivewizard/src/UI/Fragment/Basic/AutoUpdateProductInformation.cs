@@ -1,6 +1,6 @@
 using DriveWizard.Component.Database;
 using DriveWizard.Component.IO.WebControl;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.IO.WebControl;
 using DriveWizard.Model.Activity;
 using DriveWizard.Utils;

@@ -4,11 +4,10 @@ using System.Collections.ObjectModel;
 using System.Linq;
 using System.Threading.Tasks;
 using DriveWizard.Application;
-using DriveWizard.Application.ApplicationData;
-using DriveWizard.Application.InverterEnum;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.InverterEnum;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Component.Database;
-using DriveWizard.Component.IO.InverterControl.InverterEvent;
+using static DriveWizard.Component.IO.InverterControl.InverterEvent;
 using DriveWizard.Component.Memobus.Data;
 using DriveWizard.DependencyServices;
 using DriveWizard.DependencyServices.BluetoothLE;
@@ -219,7 +218,7 @@ namespace DriveWizard.UI.Fragment.Basic
                 title = string.Format(ResourceUtil.GetString(Strings.title_bluetoothle) + "\n" + ResourceUtil.GetString(Strings.sub_title_select_device));
                 IsFilterVisible = true;
             }
-            else if (StatusMonitorConnectType == InverterConnectType.USB)
+            else if (StatusMonitorConnectType == InverterConnectType.Usb)
             {
                 title = string.Format(ResourceUtil.GetString(Strings.dialog_inverter_connection_usb));
                 IsFilterVisible = false;
@@ -291,7 +290,7 @@ namespace DriveWizard.UI.Fragment.Basic
             // simply closes; only the first call from Loaded connects them.
             if (!isFirst)
             {
-                if ((StatusMonitorConnectType == InverterConnectType.USB) ||
+                if ((StatusMonitorConnectType == InverterConnectType.Usb) ||
                     (StatusMonitorConnectType == InverterConnectType.WiFi))
                 {
                     GoBack();
@@ -323,7 +322,7 @@ namespace DriveWizard.UI.Fragment.Basic
                 return;
             }
 
-            if (StatusMonitorConnectType == InverterConnectType.USB)
+            if (StatusMonitorConnectType == InverterConnectType.Usb)
             {
                 await ConnectInverterAsync(null);
                 return;

@@ -1,4 +1,3 @@
-using DriveWizard.UI.Fragment.Basic.BasicViewModels;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

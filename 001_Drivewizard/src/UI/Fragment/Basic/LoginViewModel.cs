@@ -9,7 +9,7 @@ namespace DriveWizard.UI.Fragment.Basic
     /// <summary>
     /// ログイン画面ViewModel
     /// </summary>
-    public class LoginViewModel : Base.FragmentViewModelBase
+    public class LoginViewModel : DriveWizard.Base.FragmentViewModelBase
     {
         #region 固定値
         // ParamKey

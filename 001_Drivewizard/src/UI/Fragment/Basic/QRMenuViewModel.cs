@@ -12,7 +12,7 @@ using DriveWizard.DependencyServices;
 using DriveWizard.Utils;
 using DriveWizard.Application;
 using DriveWizard.Component.IO.WebControl;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 
 namespace DriveWizard.UI.Fragment.Basic
 {

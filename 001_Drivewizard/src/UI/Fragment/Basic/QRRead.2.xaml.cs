@@ -1,12 +1,8 @@
 using System;
-using DriveWizard.UI.Fragment.Popup;
 using Ixbeza.Xamarin.Framework.Base;
 using Xamarin.Forms;
-using Prism.Modularity;
-using Prism.Ioc;
 using Prism.Commands;
 using DriveWizard.Base;
-using DriveWizard.Event;
 using DriveWizard.Utils;
 using DriveWizard.Application;
 using Xamarin.Forms.Xaml;

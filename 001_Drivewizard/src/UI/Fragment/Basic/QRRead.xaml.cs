@@ -1,13 +1,9 @@
 using System;
-using DriveWizard.UI.Fragment.Popup;
 using Ixbeza.Xamarin.Framework.Base;
 using Xamarin.Forms;
-using Prism.Modularity;
-using Prism.Ioc;
 using System.Collections.Generic;
 using Prism.Commands;
 using DriveWizard.Base;
-using DriveWizard.Event;
 using DriveWizard.Utils;
 using DriveWizard.Application;
 using Xamarin.Forms.Xaml;

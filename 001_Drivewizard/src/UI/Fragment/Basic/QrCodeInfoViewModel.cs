@@ -1,5 +1,5 @@
 using DriveWizard.Application;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Base;
 using DriveWizard.Component.Database;
 using DriveWizard.Component.IO.WebControl;

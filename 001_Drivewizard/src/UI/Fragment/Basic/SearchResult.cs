@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Ixbeza.Xamarin.Framework.Base;
 using DriveWizard.Base;
-using DriveWizard.UI.Chart;
 using DriveWizard.UI.Control;
 using Prism.Commands;
 using System.Collections.ObjectModel;

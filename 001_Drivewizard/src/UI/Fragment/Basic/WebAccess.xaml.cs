@@ -1,6 +1,6 @@
 using DriveWizard.Application;
-using DriveWizard.Application.ApplicationEnum;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ApplicationEnum;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Component.IO.WebControl;
 using DriveWizard.UI.Control;
 using System;

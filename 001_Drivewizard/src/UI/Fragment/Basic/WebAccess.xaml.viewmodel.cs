@@ -1,4 +1,4 @@
-using DriveWizard.Application.ApplicationEnum;
+using static DriveWizard.Application.ApplicationEnum;
 using DriveWizard.Base;
 using DriveWizard.UI.Control;
 using DriveWizard.UI.Fragment.Header;

@@ -4,27 +4,16 @@ namespace DriveWizard.UI.Fragment.Document
     using Ixbeza.Xamarin.Framework.Base;
     using DriveWizard.UI.Control;
     using DriveWizard.Utils;
-    using Ixbeza.Xamarin.Framework.Views;
 
-    using DLM = DriveWizard.Utils.DebugLogManager;
 
     using Xamarin.Forms;
     using OxyPlot;
-    using DriveWizard.Model.Diagnose;
-    using DriveWizard.Model.Monitor;
     using DriveWizard.Model.Document;
     using DriveWizard.UI.Fragment.Document.Base;
-    using DriveWizard.UI.Fragment.Option;
     using DriveWizard.UI.Fragment.Header;
-    using DriveWizard.Command;
-    using DriveWizard.Application.ResourceDefine;
-    using DriveWizard.Application.Settings;
-    using DriveWizard.Application.ApplicationEnum;
-    using DriveWizard.Application.Dependency;
+    using static DriveWizard.Application.ResourceDefine;
+    using static DriveWizard.Application.ApplicationEnum;
     using DriveWizard.Model.Basic;
-    using DriveWizard.Utils.Settings;
-    using DriveWizard.UI.Common;
-    using DriveWizard.Model.Interface;
 
     public class ArarmDetailViewModel : ReferenceDocumentDetailViewModelBase
     {

@@ -2,9 +2,7 @@ using Ixbeza.Xamarin.Framework.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Ixbeza.Xamarin.Framework.Behavior;
-using Ixbeza.Xamarin.Framework.Domain.Core;
 using DriveWizard.UI.Control;
-using Ixbeza.Xamarin.Framework.UI;
 
 namespace DriveWizard.UI.Fragment.Document
 {

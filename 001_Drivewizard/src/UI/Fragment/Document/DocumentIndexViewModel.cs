@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Component.Database;
 using DriveWizard.Model.Basic;
 using DriveWizard.UI.Control;

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Model.Basic;
 using DriveWizard.Model.Document;
 using DriveWizard.UI.Fragment.Basic;

@@ -1,4 +1,4 @@
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.UI.Control;
 using DriveWizard.UI.Fragment.Document.Base;
 using Xamarin.Forms;

@@ -1,4 +1,4 @@
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Model.Basic;
 using DriveWizard.Model.Document;
 using DriveWizard.UI.Fragment.Document.Base;

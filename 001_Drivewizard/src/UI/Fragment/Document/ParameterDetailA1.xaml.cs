@@ -2,8 +2,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 using Ixbeza.Xamarin.Framework.Base;
 
-using DriveWizard.ViewModel.Fragment.Document;
-using DriveWizard.ViewModel.Control;
 
 namespace DriveWizard.UI.Fragment.Document
 {

@@ -7,7 +7,7 @@ using DriveWizard.Model.Basic;
 using System.Collections.Generic;
 using System.Text;
 using DriveWizard.Model.Document;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using System.Linq;
 using DriveWizard.Extension;
 

@@ -1,12 +1,8 @@
 using System.Collections.Generic;
 using DriveWizard.Model.Basic;
-using DriveWizard.Model.Common;
 using DriveWizard.Model.Document;
 using DriveWizard.UI.Fragment.Document.Base;
-using DriveWizard.Util;
-using DriveWizard.Validation;
 using Xamarin.Forms;
-using Ixbeza.Xamarin.Framework.Controls.XControl;
 
 namespace DriveWizard.UI.Fragment.Document
 {

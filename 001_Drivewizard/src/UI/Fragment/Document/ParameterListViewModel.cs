@@ -1,11 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using DriveWizard.Util;
 using Xamarin.Forms;
 using DriveWizard.Model.Document;
 using DriveWizard.UI.Fragment.Document.Base;
 using DriveWizard.Model.Basic;
-using DriveWizard.Model.Help;
 
 namespace DriveWizard.UI.Fragment.Document
 {

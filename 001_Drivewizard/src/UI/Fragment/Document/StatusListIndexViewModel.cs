@@ -1,5 +1,4 @@
 using DriveWizard.Constants;
-using DriveWizard.Dagger.Parameters;
 using DriveWizard.Model.Basic;
 using DriveWizard.Model.Document;
 using DriveWizard.UI.Control;
@@ -9,12 +8,10 @@ using DriveWizard.Utils;
 using System.Collections.Generic;
 using Xamarin.Forms;
 using Ixbeza.Xamarin.Framework.Base;
-using Ixbeza.Xamarin.Framework.Utils;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.DependencyServices;
 using Plugin.Connectivity;
 using Prism.Commands;
-using DriveWizard.UI.Fragment.Document.Enums;
 using DriveWizard.UI.Fragment.Header;
 
 namespace DriveWizard.UI.Fragment.Document

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using DriveWizard.Constants;
-using DriveWizard.Dagger.Parameters;
 using DriveWizard.Extension;
 using DriveWizard.Model.Basic;
 using DriveWizard.Model.Document;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using DriveWizard.Application.ApplicationEnum;
+using static DriveWizard.Application.ApplicationEnum;
 
 namespace DriveWizard.UI.Fragment.FlashWrite
 {

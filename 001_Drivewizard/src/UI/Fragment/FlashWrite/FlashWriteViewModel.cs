@@ -5,14 +5,12 @@ using System.Text;
 using System.Threading.Tasks;
 using DriveWizard;
 using DriveWizard.Application;
-using DriveWizard.Application.ApplicationEnum;
-using DriveWizard.Application.InverterEnum;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ApplicationEnum;
+using static DriveWizard.Application.InverterEnum;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Component.IO.InverterControl;
-using DriveWizard.Component.IO.InverterModel;
 using DriveWizard.DependencyServices;
 using DriveWizard.UI.Control;
-using DriveWizard.UI.Dialog.Base;
 using DriveWizard.UI.Fragment.Basic.Base;
 using DriveWizard.UI.Fragment.Footer;
 using DriveWizard.UI.Fragment.Header;
@@ -216,7 +214,7 @@ namespace DriveWizard.UI.Fragment.FlashWrite
         {
             // Only a completed connection result continues. Cancel, failure or any other response
             // leaves the page as it is.
-            if (responce == null || !(responce is InverterConnectedResult) || (InverterConnectedResult)responce != InverterConnectedResult.Complete)
+            if (responce == null || !(responce is InverterConnectedResult) || (InverterConnectedResult)responce != InverterConnectedResult.Succeed)
             {
                 return;
             }

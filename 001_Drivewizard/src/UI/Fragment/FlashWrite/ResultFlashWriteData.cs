@@ -1,6 +1,6 @@
 namespace DriveWizard.UI.Fragment.FlashWrite
 {
-    using DriveWizard.Application.ApplicationEnum;
+    using static DriveWizard.Application.ApplicationEnum;
     /// <summary>
     /// Outcome of a flash write, with the error code kept next to the numeric result.
     /// </summary>

@@ -1,9 +1,7 @@
-using DriveWizard.Application.ResourceDefine;
-using DriveWizard.UI.Common;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Utils;
 using Prism.Commands;
 using Ixbeza.Xamarin.Framework.Base;
-using Ixbeza.Xamarin.Framework.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

@@ -1,12 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
-using DriveWizard.Application.ResourceDefine;
-using DriveWizard.Enum;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Utils;
 using Prism.Commands;
-using DriveWizard.UI.Common;
 using Ixbeza.Xamarin.Framework.Base;
-using Ixbeza.Xamarin.Framework.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 

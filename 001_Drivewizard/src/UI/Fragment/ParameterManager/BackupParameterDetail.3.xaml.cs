@@ -8,18 +8,8 @@ namespace DriveWizard.UI.Fragment.ParameterManager
 	/// <summary>
 	/// One screen of BackupParameter
 	/// </summary>
-	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class BackupParameterDetail
 	{
-		/// <summary>
-		/// constructor
-		/// </summary>
-		public BackupParameterDetail()
-		{
-			// Builds the list bound to BackupParameterList and BackupParameterTitle; the data
-			// context must supply both.
-			this.InitializeComponent();
-		}
 	}
 
 	/// <summary>

@@ -2,22 +2,30 @@ namespace DriveWizard.UI.Fragment.ParameterManager
 {
     using System;
     using DriveWizard.UI.Fragment.ParameterManager.Base;
+    using Xamarin.Forms;
     using Xamarin.Forms.Xaml;
     using Ixbeza.Xamarin.Framework.Base;
-    using Ixbeza.Xamarin.Framework.Util;
 
     /// <summary>
     /// Page that displays the details of a parameter backup
+    /// バックアップパラメータ選択画面
     /// </summary>
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class BackupParameterDetail : ContentBase
     {
+        #region [Public Constract]
         /// <summary>
         /// Initializes a new instance of the <see cref="BackupParameterDetail" /> class.
+        ///  バックアップパラメータ選択画面コンストラクタ
+        /// constructor
         /// </summary>
-        public BackupParameterDetail()
+        public BackupParameterDetail() : base()
         {
-            InitializeComponent();
+            // Loads the compiled XAML; it must run before any named element or binding on this
+            // view is used.
+            // Builds the list bound to BackupParameterList and BackupParameterTitle; the data
+            // context must supply both.
+            this.InitializeComponent();
             // LayoutChanged can fire more than once, so Loaded() may run on every layout pass;
             // only a local backup view model reacts, any other view model ignores the event.
             this.LayoutChanged += (sender, e) =>
@@ -26,6 +34,7 @@ namespace DriveWizard.UI.Fragment.ParameterManager
                     (this.GetViewModel() as LocalBackupParameterDetailViewModel).Loaded();
             };
         }
+        #endregion
 
         /// <summary>
         /// change the selected button to display the backup params

@@ -1,4 +1,4 @@
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Base;
 using DriveWizard.UI.Control;
 using DriveWizard.UI.Fragment.Header;

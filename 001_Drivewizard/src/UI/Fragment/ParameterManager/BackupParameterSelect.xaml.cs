@@ -1,6 +1,3 @@
-using DriveWizard.Drive;
-using DriveWizard.Parameter;
-using DriveWizard.Parameter.Transfer;
 using Xamarin.Forms;
 using Xamarin.Forms.Internals;
 using Xamarin.Forms.Xaml;

@@ -1,8 +1,8 @@
 namespace DriveWizard.UI.Fragment.ParameterManager
 {
     using DriveWizard.Application;
-    using DriveWizard.Application.ApplicationEnum;
-    using DriveWizard.Application.ResourceDefine;
+    using static DriveWizard.Application.ApplicationEnum;
+    using static DriveWizard.Application.ResourceDefine;
     using DriveWizard.Component.Database;
     using DriveWizard.Component.IO.WebControl.Rest.ResultData;
     using DriveWizard.IO.WebControl;

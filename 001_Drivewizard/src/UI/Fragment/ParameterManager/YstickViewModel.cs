@@ -13,11 +13,11 @@ using DriveWizard.UI.Fragment.Header;
 using DriveWizard.UI.Control;
 using DriveWizard.UI.Dialog;
 using DriveWizard.Utils;
-using DriveWizard.Application.ApplicationEnum;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ApplicationEnum;
+using static DriveWizard.Application.ResourceDefine;
 using Drivewizard.Application;
 using Prism.Commands;
-using DriveWizard.Application.InverterEnum;
+using static DriveWizard.Application.InverterEnum;
 using DriveWizard.Component.Memobus.Data;
 using Xamarin.Forms;
 
@@ -244,7 +244,7 @@ namespace DriveWizard.UI.Fragment.ParameterManager
                 else if (responce is InverterConnectedResult)
                 {
                     // B0022/B0023--INVERTER SELECT--
-                    if (((InverterConnectedResult)responce) == InverterConnectedResult.SUCCESS)
+                    if (((InverterConnectedResult)responce) == InverterConnectedResult.Succeed)
                     {
                         // インバータ通信確立
                         DisableFlickMenu();

@@ -1,5 +1,4 @@
 using Ixbeza.Xamarin.Framework.Base;
-using Ixbeza.Xamarin.Framework.Log;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -7,7 +6,6 @@ using Xamarin.Forms.Xaml;
 namespace DriveWizard.UI.Fragment.Settings
 {
 	[XamlCompilation(XamlCompilationOptions.Compile)]
-	[XamlFilePath("UI\\Fragment\\Settings\\ProductInfo.xaml")]
 	public partial class ProductInfo : ContentBase
 	{
 		/// <summary>

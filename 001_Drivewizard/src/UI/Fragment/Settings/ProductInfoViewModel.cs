@@ -1,8 +1,7 @@
 using System;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Base;
 using DriveWizard.Component.Database;
-using DriveWizard.Component.History;
 using DriveWizard.Component.IO.WebControl;
 using DriveWizard.UI.Fragment.Header;
 using DriveWizard.Utils;

@@ -17,7 +17,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Threading.Tasks;
-using DriveWizard.Application.ApplicationEnum;
+using static DriveWizard.Application.ApplicationEnum;
 using Strings = DriveWizard.Application.ResourceDefine.Strings;
 
 namespace DriveWizard.UI.Fragment.Settings

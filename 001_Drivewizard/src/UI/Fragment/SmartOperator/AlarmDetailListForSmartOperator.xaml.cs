@@ -2,10 +2,7 @@ using Ixbeza.Xamarin.Framework.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
-using Prism.Events;
-using Ixbeza.Xamarin.Framework.Event;
 using DriveWizard.UI.Fragment.Document;
-using DriveWizard.Adapter;
 
 using DriveWizard.UI.Control;
 

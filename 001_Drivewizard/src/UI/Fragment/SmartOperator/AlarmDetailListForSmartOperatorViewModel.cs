@@ -1,16 +1,13 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using DriveWizard.Application.Constant;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Base;
 using DriveWizard.Component.Database;
-using DriveWizard.Component.LogWriter;
 using DriveWizard.Extension;
 using DriveWizard.UI.Control;
 using DriveWizard.UI.Fragment.Header;
 using DriveWizard.Utils;
 using Plugin.Connectivity;
-using Prism.AppModel;
 using Prism.Commands;
 using Prism.Navigation;
 using Ixbeza.Xamarin.Framework.Base;

@@ -4,7 +4,7 @@ using System.Collections.ObjectModel;
 using System.Text;
 using System.Threading.Tasks;
 using DriveWizard.Application;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.UI.Control;
 using DriveWizard.UI.Fragment.Header;
 using DriveWizard.UI.Fragment.SmartOperator.Base;

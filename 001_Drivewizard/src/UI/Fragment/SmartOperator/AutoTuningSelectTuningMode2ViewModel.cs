@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using DriveWizard.Utils;
 using DriveWizard.UI.Fragment.Header;
 using System;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using System.Collections.ObjectModel;
 using System.Threading.Tasks;
 using DriveWizard.Utils.DataItem;

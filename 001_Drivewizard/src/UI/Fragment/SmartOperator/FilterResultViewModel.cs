@@ -1,10 +1,8 @@
 using DriveWizard.Application;
-using DriveWizard.Application.ApplicationEnum;
-using DriveWizard.Application.ResourceDefine;
-using DriveWizard.Component.ApLogic;
+using static DriveWizard.Application.ApplicationEnum;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Component.Database;
 using DriveWizard.Model;
-using DriveWizard.Model.InverterModel;
 using DriveWizard.UI.Control;
 using DriveWizard.UI.Dialog;
 using DriveWizard.UI.Fragment.Header;

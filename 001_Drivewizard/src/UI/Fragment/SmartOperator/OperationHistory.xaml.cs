@@ -1,7 +1,6 @@
 using Ixbeza.Xamarin.Framework.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Ixbeza.Xamarin.Framework.Data;
 
 namespace DriveWizard.UI.Fragment.SmartOperator
 {

@@ -1,5 +1,4 @@
-using DriveWizard.Application.ResourceDefine;
-using DriveWizard.UI.CustomControl;
+using static DriveWizard.Application.ResourceDefine;
 using Xamarin.Forms;
 
 namespace DriveWizard.UI.Fragment.SmartOperator

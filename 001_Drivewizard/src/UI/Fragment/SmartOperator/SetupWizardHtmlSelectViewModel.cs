@@ -1,12 +1,11 @@
 using DriveWizard.Application;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Component.Memobus.Data;
 using DriveWizard.Component.Xml.Data;
 using DriveWizard.DependencyServices;
 using DriveWizard.UI.Control;
 using DriveWizard.UI.Fragment.Header;
 using DriveWizard.UI.Fragment.SmartOperator.Base;
-using DriveWizard.UI.Fragment.SmartOperator.Component;
 using DriveWizard.UI.FlickMenu;
 using DriveWizard.Utils;
 using Prism.Commands;
@@ -16,7 +15,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Ixbeza.Xamarin.Framework.Base;
-using DriveWizard.UI.CustomControl;
 
 
 namespace DriveWizard.UI.Fragment.SmartOperator

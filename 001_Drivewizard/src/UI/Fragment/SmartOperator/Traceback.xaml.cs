@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 using Prism.Unity;
 
 using DriveWizard.UI.Control;
-using DriveWizard.UI.Manager;
 using Ixbeza.Xamarin.Framework.Base;
 
 using DriveWizard.UI.Fragment.SmartOperator;

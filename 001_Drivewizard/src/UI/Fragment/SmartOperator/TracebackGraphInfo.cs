@@ -1,5 +1,5 @@
 using System;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.Utils.DataItem;
 
 namespace DriveWizard.UI.Fragment.SmartOperator {

@@ -1,5 +1,5 @@
 using DriveWizard.Application;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.UI.Dialog;
 using DriveWizard.UI.Fragment.Header;
 using DriveWizard.Utils;

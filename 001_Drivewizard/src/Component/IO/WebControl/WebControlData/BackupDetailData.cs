@@ -1,4 +1,3 @@
-using DriveWizard.Parameter;
 
 namespace DriveWizard.Component.IO.WebControl.WebControlData
 {

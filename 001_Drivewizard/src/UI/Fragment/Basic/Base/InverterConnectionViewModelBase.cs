@@ -5,18 +5,18 @@ using System.Linq;
 using System.Threading.Tasks;
 using Drivewizard.Application;
 using DriveWizard.Application;
-using DriveWizard.Application.ApplicationEnum;
-using DriveWizard.Application.InverterEnum;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ApplicationEnum;
+using static DriveWizard.Application.InverterEnum;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Base;
 using DriveWizard.Component.Database;
 using DriveWizard.Component.IO.InverterControl;
 using DriveWizard.Component.IO.InverterControl.Data;
-using DriveWizard.Component.IO.InverterControl.InverterEvent;
+using static DriveWizard.Component.IO.InverterControl.InverterEvent;
 using DriveWizard.Component.Memobus;
 using DriveWizard.Component.Memobus.Data;
 using DriveWizard.Component.Memobus.Utils;
-using DriveWizard.Component.Utils.SmartOperatorUtil;
+using static DriveWizard.Component.Utils.SmartOperatorUtil;
 using DriveWizard.Extension;
 using DriveWizard.Model.Basic;
 using DriveWizard.Model.Document;
@@ -562,7 +562,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                             // The advice text depends on the transport. Bluetooth and Bluetooth LE
                             // get the command-timeout advice, while USB and any other type get the
                             // USB-disconnected advice.
-                            if (ict == InverterConnectType.USB)
+                            if (ict == InverterConnectType.Usb)
                             {
                                 Device.BeginInvokeOnMainThread(async () =>
                                 {
@@ -2426,7 +2426,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
             CreateAddressParamMap();
         }
 
-        protected async void StartMonitoringMonitorData(int pageNo, string filterKeyword)
+        protected async void StartMonitoringMonitorData(int pageNo, string filterKeyword = null)
         {
 
             if (StringUtils.IsNotEmpty(filterKeyword))
@@ -2668,7 +2668,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
             CreateShowHideParameterDataLists(InverterModel.TYPE.Parameter, isStar);
         }
 
-        public async void StartMonitoringParameterData(int pageNo, int groupPosition, string filterKeyword)
+        public async void StartMonitoringParameterData(int pageNo, int groupPosition, string filterKeyword = null)
         {
             if (StringUtils.IsNotEmpty(filterKeyword))
             {

@@ -10,7 +10,7 @@ using Prism.Commands;
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Extension;
 using Xamarin.Forms;
 using Ixbeza.Xamarin.Framework.Base;

@@ -8,7 +8,7 @@ using DriveWizard.Utils;
 using Prism.Commands;
 using System;
 using System.Linq;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Extension;
 using Xamarin.Forms;
 using Ixbeza.Xamarin.Framework.Base;

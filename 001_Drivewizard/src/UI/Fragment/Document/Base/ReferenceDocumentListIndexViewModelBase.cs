@@ -1,4 +1,4 @@
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Base;
 using DriveWizard.Model.Basic;
 using DriveWizard.Model.Document;

@@ -1,13 +1,11 @@
 using Drivewizard.Application;
-using DriveWizard.Application.ResourceDefine;
+using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Component.Database;
-using DriveWizard.Component.Event;
 using DriveWizard.Component.IO.InverterControl;
 using DriveWizard.Component.Memobus.Data;
 using DriveWizard.Component.Memobus.Utils;
 using DriveWizard.UI.Dialog;
 using DriveWizard.UI.Fragment.Basic.Base;
-using DriveWizard.UI.Fragment.Parameter;
 using DriveWizard.Utils;
 using DriveWizard.Utils.DataItem;
 using System;
@@ -15,8 +13,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Ixbeza.Xamarin.Framework.Base;
-using Ixbeza.Xamarin.Framework.Service.Message.Data;
-using Ixbeza.Xamarin.Framework.Service.Stylesheet.Data;
 
 namespace DriveWizard.UI.Fragment.SmartOperator.Base
 {
