@@ -37,7 +37,12 @@ namespace Android.Host
             Directory.CreateDirectory(AppDataFolder);
             var app = new Application();
             Directory.CreateDirectory(app.FilesDir.Path);
-            // On Android the app's Personal folder is its files folder.
+            // On Android the app's Personal (MyDocuments) folder is its files folder: the process's home
+            // and its documents folder (XDG user-dirs, as .NET reads it on Linux) point there.
+            string config = Path.Combine(AppDataFolder, "config");
+            Directory.CreateDirectory(config);
+            File.WriteAllText(Path.Combine(config, "user-dirs.dirs"), "XDG_DOCUMENTS_DIR=\"" + app.FilesDir.Path + "\"\n");
+            System.Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", config);
             System.Environment.SetEnvironmentVariable("HOME", app.FilesDir.Path);
             Application.Context = app;
         }
