@@ -76,7 +76,7 @@ namespace Android.Bluetooth
         public BluetoothGatt ConnectGatt(Context context, bool autoConnect, BluetoothGattCallback callback)
         {
             var gatt = new BluetoothGatt(this, callback);
-            gatt.Post(() => callback.OnConnectionStateChange(gatt, GattStatus.Success, ProfileState.Connected));
+            gatt.PostAfter(BluetoothGatt.ConnectLatencyMs, () => callback.OnConnectionStateChange(gatt, GattStatus.Success, ProfileState.Connected));
             return gatt;
         }
     }
@@ -102,6 +102,10 @@ namespace Android.Bluetooth
 
     public class BluetoothGatt : Java.Lang.Object
     {
+        /// <summary>Time the radio takes to set up a link and to discover the services, as a phone takes it.</summary>
+        internal const int ConnectLatencyMs = 300;
+        internal const int DiscoveryLatencyMs = 100;
+
         private readonly BluetoothDevice device;
         private readonly BluetoothGattCallback callback;
         private readonly BlockingCollection<Action> queue = new BlockingCollection<Action>();
@@ -160,9 +164,14 @@ namespace Android.Bluetooth
             }
         }
 
+        internal void PostAfter(int delayMs, Action action)
+        {
+            System.Threading.Tasks.Task.Delay(delayMs).ContinueWith(_ => Post(action));
+        }
+
         public bool DiscoverServices()
         {
-            Post(() => callback.OnServicesDiscovered(this, GattStatus.Success));
+            PostAfter(DiscoveryLatencyMs, () => callback.OnServicesDiscovered(this, GattStatus.Success));
             return true;
         }
 
