@@ -10,7 +10,8 @@ namespace Xamarin.Forms.Platform.Headless
     /// <summary>
     /// The main-thread dispatcher. The thread that calls <see cref="FormsPlatform.Init"/> becomes the
     /// main thread; work posted from any thread (BeginInvokeOnMainThread, await continuations of code
-    /// that started on the main thread, timers) runs on it, in order, while it pumps.
+    /// that started on the main thread, timers) runs on it, in order, while it pumps. An exception thrown by
+    /// an item (async void included) ends the pumping call with that exception, where a phone would crash.
     /// </summary>
     public sealed class MainLoop : SynchronizationContext
     {
