@@ -51,7 +51,7 @@ namespace Inverter
         public List<string> Units = new List<string>();
         public List<Param> Params = new List<Param>();
         public List<RegDef> Registers = new List<RegDef>();
-        public int ExternalFaultCode, RangeOpeCode;
+        public int ExternalFaultCode, RangeOpeCode, FwdRevAlarmCode;
 
         public static InverterData Read(string path)
         {
@@ -85,6 +85,7 @@ namespace Inverter
             {
                 if (Str(f, "cause") == "external") d.ExternalFaultCode = Int(f, "code");
                 if (Str(f, "cause") == "range") d.RangeOpeCode = Int(f, "code");
+                if (Str(f, "cause") == "fwdRev") d.FwdRevAlarmCode = Int(f, "code");
             }
             foreach (XElement r in root.Element("registers").Elements("reg"))
             {

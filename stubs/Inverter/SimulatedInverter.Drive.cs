@@ -45,7 +45,7 @@ namespace Inverter
                 case "run": return runCommand;
                 case "freq": return freqReference;
                 case "status": return StatusWord();
-                case "alarm": return 0;
+                case "alarm": return AlarmCode();
                 case "ope": return opeCode;
                 case "eepromPairs": return data.EepromPairs;
                 case "dwezSize": return data.DwezSize;
@@ -137,6 +137,10 @@ namespace Inverter
             if (dir < 0 && ByParamNo("B1-04")?.Ram == 1) return 0;
             return dir;
         }
+
+        /// <summary>Alarm EF while both run bits are set in FWD/STOP, REV/STOP mode.</summary>
+        private int AlarmCode() =>
+            ParamValue(IdRunSource) == 2 && ParamValue(IdRunMethod) == 0 && (runCommand & 0x03) == 0x03 ? data.FwdRevAlarmCode : 0;
 
         private Param ByParamNo(string no) => byNew.TryGetValue(InverterData.NewRegisterNo(no), out Param p) ? p : null;
 
