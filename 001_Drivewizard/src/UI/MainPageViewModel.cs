@@ -20,6 +20,7 @@ using Prism.Commands;
 using Prism.Services;
 
 using Xamarin.Forms;
+using DependencyService = Xamarin.Forms.DependencyService;
 
 using Ixbeza.Xamarin.Framework.Base;
 

@@ -127,7 +127,7 @@ namespace DriveWizard.Utils
         public static Color GetColor(String resourceName)
         {
 #pragma warning disable 612
-            return (Color)App.Current.Resources[resourceName];
+            return (Color)Xamarin.Forms.Application.Current.Resources[resourceName];
 #pragma warning restore 612
         }
     }

@@ -4,6 +4,7 @@ using DriveWizard.Model.Basic;
 using DriveWizard.Model.Document;
 using DriveWizard.UI.Control;
 using DriveWizard.UI.Fragment.ContextMenu;
+using ContextMenuStyle = DriveWizard.UI.Fragment.ContextMenu.ContextMenuStyle;
 using DriveWizard.UI.Fragment.Header;
 using DriveWizard.Utils;
 using Prism.Commands;
