@@ -5,6 +5,7 @@ using Android.Content.Res;
 using DriveWizard.DependencyServices;
 using Java.Util;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.BaseUrl))]
 namespace DriveWizard.Droid
 {
 	/// <summary>

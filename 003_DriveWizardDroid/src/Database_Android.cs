@@ -3,7 +3,6 @@ using Android.App;
 using Android.Content;
 using Android.Content.Res;
 using Android.Database.Sqlite;
-using DriveWizard.Common;
 using DriveWizard.DependencyServices;
 using DriveWizard.Droid.Utils;
 using DriveWizard.Utils;
@@ -11,6 +10,7 @@ using SQLite;
 using Xamarin.Forms;
 using Application = Android.App.Application;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Database_Android))]
 namespace DriveWizard.Droid
 {
     class Database_Android : IData
@@ -21,7 +21,7 @@ namespace DriveWizard.Droid
         {
             // Same file name as the helper, so the connection opens the file the helper just
             // created or upgraded.
-            var dbPath = Application.Context.GetDatabasePath(FileControlUtil.GetDatabaseName()).AbsolutePath;
+            var dbPath = Android.App.Application.Context.GetDatabasePath(FileControlUtil.GetDatabaseName()).AbsolutePath;
             SQLiteConnection connection = null;
             try
             {
@@ -49,7 +49,7 @@ namespace DriveWizard.Droid
 
         public string GetCreateScript()
         {
-            AssetManager ass = Application.Context.Assets;
+            AssetManager ass = Android.App.Application.Context.Assets;
             // The empty first segment leaves the path relative to the assets root.
             var filePath = Path.Combine("", "database", "create", "createTable.sql");
             string create;
@@ -63,7 +63,7 @@ namespace DriveWizard.Droid
 
         public string GetInsertScript()
         {
-            AssetManager ass = Application.Context.Assets;
+            AssetManager ass = Android.App.Application.Context.Assets;
             var filePath = Path.Combine("", "database", "insert", "insertData.sql");
             string insert;
             using (var sr = new StreamReader(ass.Open(filePath)))
@@ -82,7 +82,7 @@ namespace DriveWizard.Droid
         /// <summary>
         /// The schema version is 11; raising it runs OnUpgrade on existing installs.
         /// </summary>
-        public MySQLiteOpenHelper() : base(Application.Context, FileControlUtil.GetDatabaseName(), null, 11)
+        public MySQLiteOpenHelper() : base(Android.App.Application.Context, FileControlUtil.GetDatabaseName(), null, 11)
         {
         }
 
@@ -124,7 +124,7 @@ namespace DriveWizard.Droid
                     var encryption = new Encryption_Android();
                     // Decrypts with the old Android scheme and encrypts again with AesUtil; a
                     // blank password is stored as empty.
-                    encryptedPassword = AesUtil.EncryptString(encryption.Decrypt(password));
+                    encryptedPassword = DriveWizard.Utils.AesUtil.EncryptString(encryption.Decrypt(password));
                 }
                 preference.PutAccount(account, encryptedPassword);
             }

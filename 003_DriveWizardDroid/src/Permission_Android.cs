@@ -9,6 +9,7 @@ using DriveWizard.DependencyServices;
 using DriveWizard.Droid.Utils;
 using DriveWizard.Utils;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Permission_Android))]
 namespace DriveWizard.Droid
 {
     /// <summary>
@@ -37,10 +38,10 @@ namespace DriveWizard.Droid
 
         public async Task<int> AcquireCameraPermission()
         {
-            ApplicationEnum.PermissionStatus ret = ApplicationEnum.PermissionStatus.RequestedAndGranted;
+            ApplicationEnum.PermissionStatus ret = ApplicationEnum.PermissionStatus.Authorized;
             string permissionString = Android.Manifest.Permission.Camera;
 
-            // Already granted, or Android below 6.0, yields RequestedAndGranted without any
+            // Already granted, or Android below 6.0, yields Authorized without any
             // dialog.
             if (!this.CheckPermission(permissionString))
             {
@@ -56,14 +57,14 @@ namespace DriveWizard.Droid
                     else
                     {
                         // 権限NGの場合
-                        ret = ApplicationEnum.PermissionStatus.RequestDenid;
+                        ret = ApplicationEnum.PermissionStatus.Denied;
                     }
                 }
                 else
                 {
-                    // NotDisplayed means no dialog was shown because the rationale check said not
+                    // DeniedCanNotAsk means no dialog was shown because the rationale check said not
                     // to.
-                    ret = ApplicationEnum.PermissionStatus.NotDisplayed;
+                    ret = ApplicationEnum.PermissionStatus.DeniedCanNotAsk;
                 }
             }
 
@@ -71,23 +72,23 @@ namespace DriveWizard.Droid
         }
 
         /// <summary>
-        /// Only reports status and never shows a dialog; a missing permission is RequestDenid or
-        /// NotDisplayed.
+        /// Only reports status and never shows a dialog; a missing permission is Denied or
+        /// DeniedCanNotAsk.
         /// </summary>
         public int CheckLocationPermission()
         {
-            ApplicationEnum.PermissionStatus ret = ApplicationEnum.PermissionStatus.RequestedAndGranted;
+            ApplicationEnum.PermissionStatus ret = ApplicationEnum.PermissionStatus.Authorized;
             string permissionString = Android.Manifest.Permission.AccessCoarseLocation;
 
             if (!this.CheckPermission(permissionString))
             {
                 if (ShouldShowRequestPermissionRational(permissionString))
                 {
-                    ret = ApplicationEnum.PermissionStatus.RequestDenid;
+                    ret = ApplicationEnum.PermissionStatus.Denied;
                 }
                 else
                 {
-                    ret = ApplicationEnum.PermissionStatus.NotDisplayed;
+                    ret = ApplicationEnum.PermissionStatus.DeniedCanNotAsk;
                 }
             }
 
@@ -96,7 +97,7 @@ namespace DriveWizard.Droid
 
         public async Task<int> AcquireLocationPermission()
         {
-            ApplicationEnum.PermissionStatus ret = ApplicationEnum.PermissionStatus.RequestedAndGranted;
+            ApplicationEnum.PermissionStatus ret = ApplicationEnum.PermissionStatus.Authorized;
             string permissionString = Android.Manifest.Permission.AccessCoarseLocation;
 
             if (!this.CheckPermission(permissionString))
@@ -115,12 +116,12 @@ namespace DriveWizard.Droid
                     else
                     {
                         // 権限NGの場合
-                        ret = ApplicationEnum.PermissionStatus.RequestDenid;
+                        ret = ApplicationEnum.PermissionStatus.Denied;
                     }
                 }
                 else
                 {
-                    ret = ApplicationEnum.PermissionStatus.NotDisplayed;
+                    ret = ApplicationEnum.PermissionStatus.DeniedCanNotAsk;
                 }
             }
             return (int)ret;
@@ -128,7 +129,7 @@ namespace DriveWizard.Droid
 
         public async Task<int> AcquireReadExternalStoragePermission()
         {
-            ApplicationEnum.PermissionStatus ret = ApplicationEnum.PermissionStatus.RequestedAndGranted;
+            ApplicationEnum.PermissionStatus ret = ApplicationEnum.PermissionStatus.Authorized;
             string permissionString = Android.Manifest.Permission.ReadExternalStorage;
 
             if (!this.CheckPermission(permissionString))
@@ -145,12 +146,12 @@ namespace DriveWizard.Droid
                     else
                     {
                         // 権限NGの場合
-                        ret = ApplicationEnum.PermissionStatus.RequestDenid;
+                        ret = ApplicationEnum.PermissionStatus.Denied;
                     }
                 }
                 else
                 {
-                    ret = ApplicationEnum.PermissionStatus.NotDisplayed;
+                    ret = ApplicationEnum.PermissionStatus.DeniedCanNotAsk;
                 }
             }
             return (int)ret;
@@ -158,7 +159,7 @@ namespace DriveWizard.Droid
 
         public async Task<int> AcquireWriteExternalStoragePermission()
         {
-            ApplicationEnum.PermissionStatus ret = ApplicationEnum.PermissionStatus.RequestedAndGranted;
+            ApplicationEnum.PermissionStatus ret = ApplicationEnum.PermissionStatus.Authorized;
             string permissionString = Android.Manifest.Permission.WriteExternalStorage;
 
             if (!this.CheckPermission(permissionString))
@@ -175,12 +176,12 @@ namespace DriveWizard.Droid
                     else
                     {
                         // 権限NGの場合
-                        ret = ApplicationEnum.PermissionStatus.RequestDenid;
+                        ret = ApplicationEnum.PermissionStatus.Denied;
                     }
                 }
                 else
                 {
-                    ret = ApplicationEnum.PermissionStatus.NotDisplayed;
+                    ret = ApplicationEnum.PermissionStatus.DeniedCanNotAsk;
                 }
             }
             return (int)ret;
@@ -253,7 +254,7 @@ namespace DriveWizard.Droid
         /// </summary>
         public int CheckPhotosPermission()
         {
-            return (int)ApplicationEnum.PermissionStatus.RequestedAndGranted;
+            return (int)ApplicationEnum.PermissionStatus.Authorized;
         }
 
         // -+-+-+-+-+-+-+-+-+-+-+-+-+-+

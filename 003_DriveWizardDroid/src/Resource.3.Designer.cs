@@ -6,7 +6,6 @@ namespace DriveWizard.Droid {
 	/// <summary>
 	///  Auto-generated code.
 	/// </summary>
-	[System.CodeDom.Compiler.GeneratedCodeAttribute("Xamarin.Android.Build.Tasks", "1.0.0.0")]
 	public partial class Resource {
 		public partial class Id {
 			public const int ALT = 2131427378;

@@ -1,11 +1,11 @@
+using System.IO;
 using Android.App;
-using Android.Graphics.Drawables;
+using Android.Content.Res;
 using Android.OS;
-using Android.Views.InputMethods;
-using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms;
 using Ixbeza.Xamarin.Framework.DependencyServices;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Resource_Android))]
 namespace DriveWizard.Droid
 {
     /// <summary>
@@ -13,6 +13,15 @@ namespace DriveWizard.Droid
     /// </summary>
     public partial class Resource_Android : IResource
     {
+        /// <summary>
+        /// 稼動ファイルをロードしてResourceクラスを作成
+        /// Androidのリソースはアプリに組み込まれているため、読み込むファイルはない
+        /// </summary>
+        public void LoadResource()
+        {
+
+        }
+
         /// <summary>
         /// プラットフォーム個有のリソースを再読み込みする
         /// </summary>
@@ -52,6 +61,43 @@ namespace DriveWizard.Droid
         public string GetStringResource(string nameStringResource)
         {
             return getStringResourceByName(nameStringResource);
+        }
+
+        /// <summary>
+        /// モデルリストのダミーファイル取得する
+        /// （assets/dummy/modelList.xml）
+        /// </summary>
+        /// <returns>モデルリスト文字列</returns>
+        public string LoadDummyModelList()
+        {
+            return LoadDummyAsset(Path.Combine("dummy", "modelList.xml"));
+        }
+
+        /// <summary>
+        /// トラブルシュート関連のダミーファイル取得する
+        /// （assets/dummy/[機種]/[種別]_[言語].xml）
+        /// </summary>
+        /// <param name="model">機種</param>
+        /// <param name="type">種別(alarm/state/monitor/param)</param>
+        /// <param name="lang">言語</param>
+        /// <returns>トラブルシュート関連ファイル文字列</returns>
+        private string LoadDummyTroubleshoot(string model, string type, string lang)
+        {
+            return LoadDummyAsset(Path.Combine("dummy", model, type + "_" + lang + ".xml"));
+        }
+
+        /// <summary>
+        /// assetのファイルを文字列で取得する
+        /// </summary>
+        /// <param name="filePath">assetのパス</param>
+        /// <returns>ファイル文字列</returns>
+        private string LoadDummyAsset(string filePath)
+        {
+            AssetManager ass = Android.App.Application.Context.Assets;
+            using (var sr = new StreamReader(ass.Open(filePath)))
+            {
+                return sr.ReadToEnd();
+            }
         }
 
         /// <summary>

@@ -1,11 +1,11 @@
 using Android.Content;
-using Android.Graphics;
 using Android.OS;
 using DriveWizard;
 using DriveWizard.Utils;
 using Ixbeza.Xamarin.Framework.DependencyServices;
 using static Android.Resource;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Screen_Android))]
 namespace DriveWizard.Droid
 {
     /// <summary>

@@ -11,6 +11,7 @@ using DriveWizard.Utils;
 using static Android.Manifest;
 using static Java.IO.DataInputStream;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Stream_Android))]
 namespace DriveWizard.Droid
 {
     class Stream_Android : IStream

@@ -2,6 +2,7 @@ using Android.App;
 using Android.Widget;
 using Ixbeza.Xamarin.Framework.DependencyServices;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Toast_Droid))]
 namespace DriveWizard.Droid
 {
     /// <summary>
@@ -11,7 +12,7 @@ namespace DriveWizard.Droid
     {
         public void Show(string message)
         {
-            Toast.MakeText(Application.Context, message, ToastLength.Short).Show();
+            Toast.MakeText(Android.App.Application.Context, message, ToastLength.Short).Show();
         }
     }
 }

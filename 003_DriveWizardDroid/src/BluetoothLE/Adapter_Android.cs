@@ -5,15 +5,14 @@ using Android.Bluetooth;
 using Android.Bluetooth.LE;
 using Android.Content;
 using Android.Runtime;
-using DriveWizard.Content.SettingDrive.MsgMaker;
 using DriveWizard.DependencyServices.BluetoothLE;
 using DriveWizard.DependencyServices.BluetoothLE.Events;
 using DriveWizard.Utils;
 using Java.Util;
-using Microsoft.Practices.Unity;
 using Prism.Unity;
 using Xamarin.Forms;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.BluetoothLE.Adapter_Android))]
 namespace DriveWizard.Droid.BluetoothLE
 {
     /// <summary>

@@ -3,6 +3,7 @@ using System;
 using System.Security.Cryptography;
 using System.Text;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Utils.AesUtil))]
 namespace DriveWizard.Droid.Utils {
   internal class AesUtil : IAes {
     public string EncryptString(string sourceString, string password) {

@@ -16,6 +16,7 @@ using JServFile = Java.IO.File;
 using SupFileProvider = Android.Support.V4.Content.FileProvider;
 using Uri = Android.Net.Uri;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Utils.AppCollaborationUtil))]
 namespace DriveWizard.Droid.Utils {
   internal class AppCollaborationUtil : IAppCollaboration {
     private const string LogTag = "AppCollaborationUtil(Android)";

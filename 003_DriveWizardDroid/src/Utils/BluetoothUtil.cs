@@ -6,6 +6,7 @@ using DriveWizard.DependencyServices.BluetoothLE;
 using System.Diagnostics;
 using System.Threading.Tasks;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Utils.BluetoothUtil))]
 namespace DriveWizard.Droid.Utils {
   class BluetoothUtil : IBluetooth {
     private bool waitingActivityResult = false;

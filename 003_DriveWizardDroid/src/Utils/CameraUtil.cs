@@ -1,5 +1,6 @@
 using DriveWizard.DependencyServices.Camera;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Utils.CameraUtil))]
 namespace DriveWizard.Droid.Utils {
   internal class CameraUtil : ICamera {
     public bool HasFlash() {

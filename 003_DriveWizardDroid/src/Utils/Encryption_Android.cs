@@ -9,6 +9,7 @@ using System.Text;
 using DriveWizard.Utils;
 using DriveWizard.DependencyServices;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Utils.Encryption_Android))]
 namespace DriveWizard.Droid.Utils {
   public class Encryption_Android : IEncryption {
     private static readonly string LogTag = typeof(Encryption_Android).Name;

@@ -25,6 +25,7 @@ using Uri = Android.Net.Uri;
 
 using File = System.IO.File;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Utils.FileUtil))]
 namespace DriveWizard.Droid.Utils
 {
 	class FileUtil : IFileControl
@@ -141,6 +142,14 @@ namespace DriveWizard.Droid.Utils
 			}
 
 			return ret;
+		}
+
+		public byte[] ReadBinaryData(string path)
+		{
+			using (System.IO.Stream st = File.OpenRead(path))
+			{
+				return ReadBinaryData(st);
+			}
 		}
 
 		private static byte[] ReadBinaryData(System.IO.Stream st)
@@ -620,7 +629,7 @@ namespace DriveWizard.Droid.Utils
 
 		public UnzipWithPasswordResponse UnzipWithPassword(string file, string extract, string password)
 		{
-			UnzipWithPasswordResponse ret = UnzipWithPasswordResponse.Failed_Unzip;
+			UnzipWithPasswordResponse ret = UnzipWithPasswordResponse.Error;
 
 			try
 			{
@@ -636,16 +645,16 @@ namespace DriveWizard.Droid.Utils
 				}
 
 				fs.ExtractZip(file, extract, "");
-				ret = UnzipWithPasswordResponse.Success;
+				ret = UnzipWithPasswordResponse.Correct;
 			}
 			catch (ICSharpCode.SharpZipLib.Zip.ZipException)
 			{
-				ret = UnzipWithPasswordResponse.Password_Mismatch;
+				ret = UnzipWithPasswordResponse.Incorrect;
 			}
 			catch (Exception e)
 			{
 				LogUtil.e(LogTag, "UnzipWithPassword()", e);
-				ret = UnzipWithPasswordResponse.Failed_Unzip;
+				ret = UnzipWithPasswordResponse.Error;
 			}
 
 			return ret;

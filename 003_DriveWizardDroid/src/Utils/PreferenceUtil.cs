@@ -8,6 +8,7 @@ using Java.Util;
 using LogUtil = DriveWizard.Utils.LogUtil;
 
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Utils.PreferenceUtil))]
 namespace DriveWizard.Droid.Utils
 {
     /// <summary>

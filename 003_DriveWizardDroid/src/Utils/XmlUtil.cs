@@ -5,6 +5,7 @@ using DriveWizard.DependencyServices;
 using DriveWizard.Model.Parameter;
 using DriveWizard.UI.Fragment.ParameterManager;
 
+[assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Utils.XmlUtil))]
 namespace DriveWizard.Droid.Utils
 {
     class XmlUtil : IXml

@@ -1,0 +1,11 @@
+namespace DriveWizard.DependencyServices
+{
+    /// <summary>
+    /// データベーススクリプト(プラットフォーム実装)
+    /// </summary>
+    public interface IData
+    {
+        string GetCreateScript();
+        string GetInsertScript();
+    }
+}

@@ -1,0 +1,95 @@
+// Stands for android.content.Intent and ActivityFlags (Mono.Android) as 003 builds them.
+using System;
+using System.Collections.Generic;
+
+namespace Android.Content
+{
+    [Flags]
+    public enum ActivityFlags
+    {
+        GrantReadUriPermission = 0x00000001,
+        GrantPersistableUriPermission = 0x00000040,
+        NewTask = 0x10000000,
+    }
+
+    public class Intent : Java.Lang.Object
+    {
+        public const string ActionSend = "android.intent.action.SEND";
+        public const string ActionView = "android.intent.action.VIEW";
+        public const string ActionGetContent = "android.intent.action.GET_CONTENT";
+        public const string ActionChooser = "android.intent.action.CHOOSER";
+        public const string CategoryOpenable = "android.intent.category.OPENABLE";
+        public const string ExtraText = "android.intent.extra.TEXT";
+        public const string ExtraStream = "android.intent.extra.STREAM";
+
+        private readonly Dictionary<string, object> extras = new Dictionary<string, object>();
+        private readonly List<string> categories = new List<string>();
+
+        public Intent()
+        {
+        }
+
+        public Intent(string action)
+        {
+            Action = action;
+        }
+
+        public string Action { get; set; }
+
+        public Net.Uri Data { get; set; }
+
+        public string Type { get; private set; }
+
+        public ActivityFlags Flags { get; private set; }
+
+        public IList<string> Categories => categories;
+
+        public Intent SetType(string type)
+        {
+            Type = type;
+            return this;
+        }
+
+        public Intent SetDataAndType(Net.Uri data, string type)
+        {
+            Data = data;
+            Type = type;
+            return this;
+        }
+
+        public Intent PutExtra(string name, string value)
+        {
+            extras[name] = value;
+            return this;
+        }
+
+        public Intent PutExtra(string name, Net.Uri value)
+        {
+            extras[name] = value;
+            return this;
+        }
+
+        public object GetExtra(string name) => extras.TryGetValue(name, out var value) ? value : null;
+
+        public Intent SetFlags(ActivityFlags flags)
+        {
+            Flags = flags;
+            return this;
+        }
+
+        public Intent AddFlags(ActivityFlags flags)
+        {
+            Flags |= flags;
+            return this;
+        }
+
+        public Intent AddCategory(string category)
+        {
+            categories.Add(category);
+            return this;
+        }
+
+        public override string ToString() => "Intent { act=" + Action + (Type == null ? "" : " typ=" + Type)
+            + (Data == null ? "" : " dat=" + Data) + (extras.Count == 0 ? "" : " extras=" + string.Join(",", extras.Keys)) + " }";
+    }
+}
