@@ -33,6 +33,19 @@ namespace DriveWizard.Application
         public static int DialgDelay = 300;
 
         /// <summary>
+        /// Characters of a setup wizard request URL such as ".../new_get_value?paramno=b1-01":
+        /// the name sits between the last '/' and the '?', parameters are split on '&amp;' and
+        /// '=', "null" is the page's text for no value, and an 'x' in a register marks hex
+        /// ("0x0180").
+        /// </summary>
+        public const char Slash = '/';
+        public const char QuestionMark = '?';
+        public const char And = '&';
+        public const char Eqal = '=';
+        public const string Null = "null";
+        public const char x = 'x';
+
+        /// <summary>
         /// Header identifiers share the "G" screen-id style in some entries, so a header and a
         /// screen id must never collide.
         /// </summary>

@@ -66,7 +66,9 @@ namespace DriveWizard.Application
             Success,
             Failed,
             FailedShownMessage,
-            Cancel
+            Cancel,
+            // A removal stopped part-way; its error dialog has already been shown.
+            FailedRemove
         }
 
         public enum FilterType

@@ -1,4 +1,5 @@
 using Xamarin.Forms;
+using DriveWizard.DependencyServices.Camera;
 
 namespace DriveWizard.Utils {
     class CameraUtil {

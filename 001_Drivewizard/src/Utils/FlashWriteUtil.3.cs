@@ -108,5 +108,26 @@ namespace DriveWizard.Utils
 
             return KeypadRomBlockMap;
         }
+
+        /// <summary>
+        /// Returns the keypad flash sector map, built like GetKeypadBlockMap: each key is a
+        /// sector's start address and its value is that sector's last address, inclusive. The
+        /// sectors are the 2048 that WriteKeypadFlashAsync clears, numbered 0 to 2047 from address
+        /// 0. The code gives no sector size; 0x1000 is taken, the smallest keypad ROM block, so the
+        /// map covers 0x00000000 to 0x007FFFFF.
+        /// </summary>
+        public static Dictionary<Int64, Int64> GetKeypadFlashSectorMap()
+        {
+            if (KeypadFlashSectorMap == null)
+            {
+                KeypadFlashSectorMap = new Dictionary<Int64, Int64>();
+                for (Int64 sectorNo = 0; sectorNo < 2048; sectorNo++)
+                {
+                    KeypadFlashSectorMap.Add(sectorNo * 0x1000, sectorNo * 0x1000 + 0xFFF);
+                }
+            }
+
+            return KeypadFlashSectorMap;
+        }
     }
 }

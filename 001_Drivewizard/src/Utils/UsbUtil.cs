@@ -2,6 +2,7 @@ namespace DriveWizard.Utils
 {
     using DriveWizard.Application;
     using static DriveWizard.Application.InverterEnum;
+    using DriveWizard.DependencyServices.USB;
     using System;
     using Xamarin.Forms;
     /// <summary>

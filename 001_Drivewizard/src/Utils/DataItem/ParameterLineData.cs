@@ -19,6 +19,22 @@ namespace DriveWizard.Utils.DataItem
 		public const int KindPicker = 2;
 
 		public const int KindSeek = 3;
+
+		/// <summary>
+		/// Dialog types as MemobusUtils.GetDialogType sets them: 0 numeric entry, 1 selection
+		/// setting, 3 parameter-number value of an A2-prefixed parameter.
+		/// </summary>
+		public const int DIALOG_TYPE_TEXTBOX = 0;
+		public const int DIALOG_TYPE_RADIO = 1;
+		public const int DIALOG_TYPE_LINK = 3;
+
+		/// <summary>
+		/// Number display formats (attribute Base) as NumericalUtils.GetParameterValueFormat reads
+		/// them: 0 decimal, 1 hexadecimal, 2 binary.
+		/// </summary>
+		public const int NumberDisplayFormatV10 = 0;
+		public const int NumberDisplayFormatV16 = 1;
+		public const int NumberDisplayFormatV2 = 2;
 		private int mKind;
 		private string mCategoryId;
 		private string mParameterNo;

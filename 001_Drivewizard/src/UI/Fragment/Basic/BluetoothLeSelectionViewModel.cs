@@ -340,7 +340,7 @@ namespace DriveWizard.UI.Fragment.Basic
             {
                 // Scanning needs Bluetooth on; if enabling is refused or fails, the scan is not
                 // started.
-                if (await BluetoothUtil.SetBluetoothEnable() != ApplicationEnum.RequestPermissionResult.SUCCESS)
+                if (await BluetoothUtil.SetBluetoothEnable() != BluetoothUtil.SetBluetoothEnableResult.Ok)
                 {
                     LogUtil.d(logTag, "StartScanDevice end  isBtEnable:" + isBtEnable);
                     return;
@@ -354,7 +354,7 @@ namespace DriveWizard.UI.Fragment.Basic
                 bool dialogResult = (bool)await ShowDialogAsync("D0132");
                 if (dialogResult)
                 {
-                    if (await LocaleUtil.SetLocationEnable() != ApplicationEnum.RequestPermissionResult.SUCCESS)
+                    if (await LocaleUtil.SetLocationEnable() != LocaleUtil.SetLocationEnableResult.Ok)
                     {
                         LogUtil.d(logTag, "StartScanDevice end  isLocationEnable:" + isLocationEnable);
                         return;

@@ -891,7 +891,7 @@ namespace DriveWizard.UI.Fragment.FlashWrite
                          }
                      }
 
-                     if (checkData.ErrorCode == FlashWriteError.NOTHING)
+                     if (checkData.ErrorCode == FlashWriteError.NONE)
                      {
                          // 全領域書き込みで使うためinverterIdと定数ファイルの内容を比較
                          if (IsAllFlash && !inverterId.Equals(operationModeStr))
@@ -923,7 +923,7 @@ namespace DriveWizard.UI.Fragment.FlashWrite
                  }
 
                  // エラーでなければ種類と書き込みサイズをセットし、成功結果にする
-                 if (checkData.ErrorCode == FlashWriteError.NOTHING
+                 if (checkData.ErrorCode == FlashWriteError.NONE
                      || checkData.ErrorCode == FlashWriteError.INVERTER_ID_MISMATCH)
                  {
                      checkData.GemType = GemType;
@@ -1073,7 +1073,7 @@ namespace DriveWizard.UI.Fragment.FlashWrite
                         }
                     }
 
-                    if (checkData.ErrorCode == FlashWriteError.NOTHING)
+                    if (checkData.ErrorCode == FlashWriteError.NONE)
                     {
 
                         // アドレス順に並び変える
@@ -1095,7 +1095,7 @@ namespace DriveWizard.UI.Fragment.FlashWrite
                     checkData.ErrorCode = FlashWriteError.FORMAT_ERROR;
                 }
 
-                if (checkData.ErrorCode == FlashWriteError.NOTHING)
+                if (checkData.ErrorCode == FlashWriteError.NONE)
                 {
                     // 書き込みサイズ
                     checkData.WriteSize = 128;

@@ -223,12 +223,12 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 string strID = inverterInfoData.GetInverterId();
                 string strLocale = inverterInfoData.GetLocale();
                 string directoryPath = DependencyService.Get<IWebBaseUrl>(DependencyFetchTarget.GlobalInstance).GetSetupWizardUrl(strID, strLocale);
-                requestUrl = Path.Combine(directoryPath, ApplicationDefine.SetupWizardHtmlFilename);
+                requestUrl = Path.Combine(directoryPath, ApplicationDefine.SetupWizard.SetupWizardStartHtml);
                 isPrein = true;
             }
             else
             {
-                requestUrl = Path.Combine(url, ApplicationDefine.SetupWizardHtmlFilename);
+                requestUrl = Path.Combine(url, ApplicationDefine.SetupWizard.SetupWizardStartHtml);
             }
 
             // On Android only a path that is not pre-installed gets a file scheme, so a guide
@@ -1159,7 +1159,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
             FileControlUtil.DeleteCommonTmp();
 
             var cachesDir = FileControlUtil.GetChachesDirPath();
-            var extract = Path.Combine(cachesDir, ApplicationDefine.CommonTmpDirName, ApplicationDefine.ZipExtractDirName);
+            var extract = Path.Combine(cachesDir, FileControlUtil.CommonTmpDir, FileControlUtil.ZipExtractDir);
 
             string pickFile = await AppCollaborationUtil.ShowDocumentPickerZip();
             if (string.IsNullOrWhiteSpace(pickFile))
@@ -1206,7 +1206,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
             // matches, path is empty and ShowWebView falls back to the bundled guide.
             foreach (string file in files) {
                 string fileName = Path.GetFileName(file);
-                if (ApplicationDefine.SetupWizardHtmlFilename.Equals(fileName))
+                if (ApplicationDefine.SetupWizard.SetupWizardStartHtml.Equals(fileName))
                 {
                     path = file;
                 }

@@ -1376,10 +1376,10 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                 // Numbers starting with "U" are monitor (setting) documents and all others are
                 // edit parameters. Only a monitor alarm row with a non-empty value also offers the
                 // alarm detail entry.
-                int docType = data.ParameterNo.StartsWith("U") ? DocConstant.SETTING_PARAMETER : DocConstant.EDIT_PARAMETER;
+                int docType = data.ParameterNo.StartsWith("U") ? ApplicationDefine.DocumentType.Monitor : ApplicationDefine.DocumentType.Parameter;
                 List<string> items = new List<string>(new string[] { detailMenu });
 
-                if (docType == DocConstant.SETTING_PARAMETER && data.IsAlarmData && !ParameterUtils.IsVoidData(data.ParameterValue))
+                if (docType == ApplicationDefine.DocumentType.Monitor && data.IsAlarmData && !ParameterUtils.IsVoidData(data.ParameterValue))
                 {
                     items.Add(alarmMenu);
                 }
@@ -1396,7 +1396,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
 
                         int srgKey = InverterInformation.GetInstance().GetInverterInfo().GetSrgKey();
 
-                        if (docType == DocConstant.SETTING_PARAMETER)
+                        if (docType == ApplicationDefine.DocumentType.Monitor)
                         {
                             parameterDetailData = docModel.GetMonitorParameterDetailInfo(srgKey, data.ParameterNo);
                         }
@@ -1412,7 +1412,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
 
                         // The page with the detail list is opened when detail entries exist.
                         // Otherwise the other detail page is used.
-                        string destPage = parameterDetailData.ParameterDetailList != null && parameterDetailData.ParameterDetailList.Any() ? ViewConstants.G3304 : ViewConstants.G3306;
+                        string destPage = parameterDetailData.ParameterDetailList != null && parameterDetailData.ParameterDetailList.Any() ? ApplicationDefine.FragmentId.ParameterDetailA1 : ApplicationDefine.FragmentId.ParameterDetailB;
 
                         GoNext(destPage, new Dictionary<string, object>
                         {
@@ -1878,7 +1878,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     // Stop, forward, reverse and frequency are usable only when this tool holds
                     // both frequency and run operation. The fifth button, which takes or releases
                     // control, is never disabled here.
-                    if ((opSelFreqOperation == (int)SelectOperation.Operation) && (opSelRunOperation == (int)SelectOperation.Operation))
+                    if ((opSelFreqOperation == (int)SelectOperation.MemobusComm) && (opSelRunOperation == (int)SelectOperation.MemobusComm))
                     {
                         (PanelStyle as OperationPanelStyle).IsEnabledFunction1 = true;
                         (PanelStyle as OperationPanelStyle).IsEnabledFunction2 = true;
@@ -1917,7 +1917,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
             InverterStatusData statusData = invInfo.GetInverterStatusData();
 
             // Stopping requires that this tool holds both the frequency and the run selection.
-            if ((int)SelectOperation.Operation != statusData.GetSelFrequencyOperation() || (int)SelectOperation.Operation != statusData.GetSelRunOperation())
+            if ((int)SelectOperation.MemobusComm != statusData.GetSelFrequencyOperation() || (int)SelectOperation.MemobusComm != statusData.GetSelRunOperation())
             {
                 await ShowErrorDialogAsync(Strings.dialog_error_no_right_operation);
                 return;
@@ -1943,8 +1943,8 @@ namespace DriveWizard.UI.Fragment.Basic.Base
             // The debug state and the history entry are written even when the stop command failed.
             DebugUtil.SetRun(false);
 
-            OperationHistoryLogUtil.OutputOperationHistoryFile(OperationHistoryConstants.CATEGORY_OPERATOR,
-                    OperationHistoryConstants.TYPE_OPERATOR_STOP);
+            OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe,
+                    Constants.OpeHistDivOpeStop);
 
 
         }
@@ -1952,7 +1952,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
         public async void StartDriveFwd()
         {
             InverterInformation invInfo = InverterInformation.GetInstance();
-            string operation = OperationHistoryConstants.TYPE_OPERATOR_RUN;
+            string operation = Constants.OpeHistDivOpeRun;
 
             if (!invInfo.IsAgreeInverterControl())
             {
@@ -1972,7 +1972,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                 return;
             }
 
-            if ((int)SelectOperation.Operation != statusData.GetSelFrequencyOperation() || (int)SelectOperation.Operation != statusData.GetSelRunOperation())
+            if ((int)SelectOperation.MemobusComm != statusData.GetSelFrequencyOperation() || (int)SelectOperation.MemobusComm != statusData.GetSelRunOperation())
             {
                 await ShowErrorDialogAsync(Strings.dialog_error_no_right_operation);
                 return;
@@ -2008,7 +2008,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     DebugUtil.SetRun(true);
                     DebugUtil.SetForward(true);
 
-                    OperationHistoryLogUtil.OutputOperationHistoryFile(OperationHistoryConstants.CATEGORY_OPERATOR
+                    OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
                             ,operation 
                             );
                 }
@@ -2036,7 +2036,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     DebugUtil.SetRun(true);
                     DebugUtil.SetForward(true);
 
-                    OperationHistoryLogUtil.OutputOperationHistoryFile(OperationHistoryConstants.CATEGORY_OPERATOR
+                    OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
                             ,operation
                             );
                 }
@@ -2046,7 +2046,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
         public async void StartDriveRev()
         {
             InverterInformation invInfo = InverterInformation.GetInstance();
-            string operation = OperationHistoryConstants.TYPE_OPERATOR_REV;
+            string operation = Constants.OpeHistDivOpeRev;
 
             if (!invInfo.IsAgreeInverterControl())
             {
@@ -2066,7 +2066,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                 return;
             }
 
-            if ((int)SelectOperation.Operation != statusData.GetSelFrequencyOperation() || (int)SelectOperation.Operation != statusData.GetSelRunOperation())
+            if ((int)SelectOperation.MemobusComm != statusData.GetSelFrequencyOperation() || (int)SelectOperation.MemobusComm != statusData.GetSelRunOperation())
             {
                 await ShowErrorDialogAsync(Strings.dialog_error_no_right_operation);
                 return;
@@ -2099,7 +2099,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     DebugUtil.SetRun(true);
                     DebugUtil.SetForward(false);
 
-                    OperationHistoryLogUtil.OutputOperationHistoryFile(OperationHistoryConstants.CATEGORY_OPERATOR
+                    OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
                             ,operation 
                             );
                 }
@@ -2127,7 +2127,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     DebugUtil.SetRun(true);
                     DebugUtil.SetForward(false);
 
-                    OperationHistoryLogUtil.OutputOperationHistoryFile(OperationHistoryConstants.CATEGORY_OPERATOR
+                    OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
                             ,operation 
                             );
                 }
@@ -2201,8 +2201,8 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                                     switch (writeResult)
                                     {
                                         case Result.RESULT_SUCCESS:
-                                            OperationHistoryLogUtil.OutputOperationHistoryFile(OperationHistoryConstants.CATEGORY_OPERATOR
-                                                    , OperationHistoryConstants.TYPE_OPERATOR_FREQ
+                                            OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
+                                                    , Constants.OpeHistDivOpeFreq
                                                     );
                                             break;
                                         // Only RESULT_ERROR shows an error. A resend-over result
@@ -2266,7 +2266,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
 
             // When this tool already holds both selections, the button releases control. Otherwise
             // it requests control.
-            bool isRelease = ((int)SelectOperation.Operation == nowFreqOpe) && ((int)SelectOperation.Operation == nowRunOpe);
+            bool isRelease = ((int)SelectOperation.MemobusComm == nowFreqOpe) && ((int)SelectOperation.MemobusComm == nowRunOpe);
 
             if (isRelease)
             {
@@ -2380,7 +2380,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
             InverterInformation invInfo = InverterInformation.GetInstance();
             InverterStatusData statusData = invInfo.GetInverterStatusData();
 
-            if ((int)SelectOperation.Operation == statusData.GetSelFrequencyOperation() && (int)SelectOperation.Operation == statusData.GetSelRunOperation())
+            if ((int)SelectOperation.MemobusComm == statusData.GetSelFrequencyOperation() && (int)SelectOperation.MemobusComm == statusData.GetSelRunOperation())
             {
                 isOpeMode = true;
             }
