@@ -1,14 +1,26 @@
 using DriveWizard.Extension;
 using DriveWizard.Utils;
+using Xamarin.Forms.Platform.Headless;
 using Xunit;
 
 namespace DriveWizard.Tests
 {
     /// <summary>
-    /// Rules of 001's Utils and Extension that the document and flash-write jobs rest on.
+    /// Rules of 001's Utils and Extension that the log-in, document and flash-write jobs rest on.
+    /// Runs apart from the other test classes: the Forms start-up it shares with them is not thread-safe.
     /// </summary>
+    [Collection(nameof(UtilsTests))]
     public class UtilsTests
     {
+        [Fact]
+        public void StoredPasswordReadsBackAsTyped()
+        {
+            FormsPlatform.Init(typeof(DriveWizard.Droid.MainActivity).Assembly);
+            string stored = AesUtil.EncryptString("pass-1234");
+            Assert.NotEqual("pass-1234", stored);
+            Assert.Equal("pass-1234", AesUtil.DecryptString(stored));
+        }
+
         [Fact]
         public void DocumentTextTurnsEscapedSuperscriptIntoCharacter()
         {
@@ -34,5 +46,10 @@ namespace DriveWizard.Tests
             Assert.Equal(0L, FlashWriteUtil.GetKeypadFlashSectorStartAddress());
             Assert.Equal(0x7FFFFFL, FlashWriteUtil.GetKeypadFlashSectorEndAddress());
         }
+    }
+
+    [CollectionDefinition(nameof(UtilsTests), DisableParallelization = true)]
+    public class UtilsTestsCollection
+    {
     }
 }
