@@ -58,10 +58,10 @@ namespace DriveWizard.Model.Basic
             // Initialize
             //----------------------------------
             ObservableCollection<TraceData> tempTraceDataList = traceData.inverterCollection;
-            int receiveResult = MemobusResult.ERROR_FIRST_REQ_EXCEPTION_RESPONSE;
+            int receiveResult = Component.Memobus.Constants.Result.Failure;
             int[] receiveData;
             int prevStatus = traceData.status;
-            int status = (int)DriveWizard.Application.InverterEnum.TraceStatus.Init;
+            int status = (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusIdle;
             int prevIndex = traceData.prevIndex;
             int prevRingCount = traceData.prevRingCount;
             int newestIndex;
@@ -95,7 +95,7 @@ namespace DriveWizard.Model.Basic
             {
                 array.PointData = new List<double>();
             }
-            traceData.result = MemobusResult.SUCCESS_OK;
+            traceData.result = Component.Memobus.Constants.Result.Success;
 
             //----------------------------------
             // Proccess
@@ -108,7 +108,7 @@ namespace DriveWizard.Model.Basic
             try
             {
                 // Set trace status
-                UpdateTraceStatus(traceData, (int)InverterEnum.TraceStatus.WaitTrigger, isTimeLag, isOverflow);
+                UpdateTraceStatus(traceData, (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusWaitTrigger, isTimeLag, isOverflow);
 
                 // Update graph
                 UpdateTraceGraph(traceData, plotAction);
@@ -211,7 +211,7 @@ namespace DriveWizard.Model.Basic
                     //----------------------------------
                     // Command: Success
                     //----------------------------------
-                    if (receiveResult == MemobusResult.SUCCESS_OK)
+                    if (receiveResult == Component.Memobus.Constants.Result.Success)
                     {
                         receiveData = commandInfo.GetCommand().GetReadData();
 
@@ -243,7 +243,7 @@ namespace DriveWizard.Model.Basic
                         // polls again.
                         if (isWaitTrigger)
                         {
-                            if (status == (int)DriveWizard.Application.InverterEnum.TraceStatus.Measuring)
+                            if (status == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusSerial)
                             {
                                 isWaitTrigger = false;
 
@@ -272,7 +272,7 @@ namespace DriveWizard.Model.Basic
                                 // start point before the trigger.
                                 continue;
                             }
-                            else if (status == (int)DriveWizard.Application.InverterEnum.TraceStatus.OneShot)
+                            else if (status == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
                             {
                                 int priTriggerNum = traceData.priTriggerDataNum;
                                 int newestIndexPre = triggerPosition - priTriggerNum;
@@ -309,7 +309,7 @@ namespace DriveWizard.Model.Basic
                                 if (!nextTrigger)
                                 {
                                     // Arrived Trigger
-                                    if (status != (int)DriveWizard.Application.InverterEnum.TraceStatus.OneShot)
+                                    if (status != (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
                                     {
                                         continue;
                                     }
@@ -333,7 +333,7 @@ namespace DriveWizard.Model.Basic
                         //----------------------------------
                         // Set parameter for oneshot
                         //----------------------------------
-                        if (!traceData.isSerialTrace && !traceData.isTrigger && status == (int)DriveWizard.Application.InverterEnum.TraceStatus.OneShot && 0 < newestRingCount)
+                        if (!traceData.isSerialTrace && !traceData.isTrigger && status == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot && 0 < newestRingCount)
                         {
                             newestIndex = prevIndex;
                             newestRingCount = prevRingCount;
@@ -353,7 +353,7 @@ namespace DriveWizard.Model.Basic
 
                         if (readDataNum < maxReadDataNum)
                         {
-                            if (status == (int)DriveWizard.Application.InverterEnum.TraceStatus.OneShot)
+                            if (status == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
                             {
                                 // When a one-shot ends on the last index, one more sample is
                                 // counted so the final buffer slot is included.
@@ -398,7 +398,7 @@ namespace DriveWizard.Model.Basic
 
                             if (newestIndex == 0 && newestRingCount == 0)
                             {
-                                traceData.result = MemobusResult.SUCCESS_OK;
+                                traceData.result = Component.Memobus.Constants.Result.Success;
                                 UpdateTraceGraph(traceData, plotAction);
                             }
                         }
@@ -406,7 +406,7 @@ namespace DriveWizard.Model.Basic
                         //----------------------------------
                         // Set Receive Result
                         //----------------------------------
-                        receiveResult = MemobusResult.SUCCESS_OK;
+                        receiveResult = Component.Memobus.Constants.Result.Success;
 
                         //----------------------------------
                         // Set First Data
@@ -496,9 +496,9 @@ namespace DriveWizard.Model.Basic
                             // A one-shot in progress is shown as Measuring or WaitTrigger,
                             // depending on trigger mode. Complete is shown only once the outer
                             // status update runs.
-                            if (status == (int)DriveWizard.Application.InverterEnum.TraceStatus.OneShot)
+                            if (status == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
                             {
-                                loopStatus = traceData.isTrigger ? (int)DriveWizard.Application.InverterEnum.TraceStatus.Measuring : (int)DriveWizard.Application.InverterEnum.TraceStatus.WaitTrigger;
+                                loopStatus = traceData.isTrigger ? (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusSerial : (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusWaitTrigger;
                             }
 
                             newestDataAtList.Clear();
@@ -541,7 +541,7 @@ namespace DriveWizard.Model.Basic
                             //----------------------------------
                             // Command: Success
                             //----------------------------------
-                            if (receiveResult == MemobusResult.SUCCESS_OK)
+                            if (receiveResult == Component.Memobus.Constants.Result.Success)
                             {
                                 receiveData = commandInfo.GetCommand().GetReadData();
                                 LogUtil.d(logTag, "ReadTraceData()  Data  SendCommand() receiveData Len :" + receiveData.Length);
@@ -594,7 +594,7 @@ namespace DriveWizard.Model.Basic
                                     }
                                 }
 
-                                receiveResult = MemobusResult.SUCCESS_OK;
+                                receiveResult = Component.Memobus.Constants.Result.Success;
 
                                 // Update trace status
                                 UpdateTraceStatus(traceData, loopStatus, isTimeLag, isOverflow);
@@ -603,15 +603,15 @@ namespace DriveWizard.Model.Basic
 
 
                             }
-                            else if (receiveResult == MemobusResult.ERROR_FIRST_REQ_EXCEPTION_RESPONSE)
+                            else if (receiveResult == Component.Memobus.Constants.Result.Failure)
                             {
                                 isCheckError = true;
                             }
-                            else if (receiveResult == MemobusResult.ERROR_TIMEOUT || receiveResult == MemobusResult.ERROR_RECEIVE_DATA_FAILED)
+                            else if (receiveResult == 0)
                             {
-                                // A timeout becomes ERROR_RECEIVE_DATA_FAILED so the outer loop
-                                // handles it as one error.
-                                receiveResult = MemobusResult.ERROR_RECEIVE_DATA_FAILED;
+                                // A timeout (no reply, 0) stays 0 so the outer loop handles it
+                                // as one error.
+                                receiveResult = 0;
                             }
                             // Save provisor index and ringcount
 
@@ -622,7 +622,7 @@ namespace DriveWizard.Model.Basic
 
                             // In serial trace the inner loop gives up after serialCount chunks, so
                             // the status is polled again and the plot stays current.
-                            if (receiveResult != MemobusResult.SUCCESS_OK || (traceData.isSerialTrace && serialCount <= counter))
+                            if (receiveResult != Component.Memobus.Constants.Result.Success || (traceData.isSerialTrace && serialCount <= counter))
                             {
                                 break;
                             }
@@ -634,24 +634,23 @@ namespace DriveWizard.Model.Basic
                     //----------------------------------
                     // Command: First Error
                     //----------------------------------
-                    else if (receiveResult == MemobusResult.ERROR_FIRST_REQ_EXCEPTION_RESPONSE)
+                    else if (receiveResult == Component.Memobus.Constants.Result.Failure)
                     {
                         // An exception response is shown as an error status, but it does not set
-                        // traceData.result to ERROR_RECEIVE_DATA_FAILED.
+                        // traceData.result to 0.
                         isCheckError = true;
                     }
                     //----------------------------------
                     // Command: Timeout or Overflow
                     //----------------------------------
-                    else if (receiveResult == MemobusResult.ERROR_TIMEOUT ||
-                        receiveResult == MemobusResult.ERROR_RECEIVE_DATA_FAILED || isOverflow)
+                    else if (receiveResult == 0 || isOverflow)
                     {
-                        receiveResult = MemobusResult.ERROR_RECEIVE_DATA_FAILED;
+                        receiveResult = 0;
                     }
                     //----------------------------------
                     // Command: error => result
                     //----------------------------------
-                    if (receiveResult == MemobusResult.ERROR_RECEIVE_DATA_FAILED)
+                    if (receiveResult == 0)
                     {
                         traceData.result = receiveResult;
                     }
@@ -684,7 +683,7 @@ namespace DriveWizard.Model.Basic
                     //----------------------------------
                     IsTracebackCancel();
 
-                    if (receiveResult != MemobusResult.SUCCESS_OK)
+                    if (receiveResult != Component.Memobus.Constants.Result.Success)
                     {
                         break;
                     }
@@ -697,7 +696,7 @@ namespace DriveWizard.Model.Basic
             //----------------------------------
             catch (OperationCanceledException)
             {
-                receiveResult = MemobusResult.ERROR_RECEIVE_DATA_FAILED;
+                receiveResult = 0;
                 LogUtil.e(logTag, "ReadTraceData() OperationCanceledException");
 
                 // This releases UpdateTraceGraph if the plot action has not signalled yet. The
@@ -710,7 +709,7 @@ namespace DriveWizard.Model.Basic
             }
             catch (Exception ex)
             {
-                receiveResult = MemobusResult.ERROR_RECEIVE_DATA_FAILED;
+                receiveResult = 0;
                 UpdateTraceStatus(traceData, status, isTimeLag, isOverflow, true);
                 UpdateTraceGraph(traceData, plotAction);
 
@@ -735,8 +734,8 @@ namespace DriveWizard.Model.Basic
             double data = 0;
             double totalData = 0;
 
-            traceData.status = (int)DriveWizard.Application.InverterEnum.TraceStatus.Measuring;
-            traceData.result = MemobusResult.SUCCESS_OK;
+            traceData.status = (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusSerial;
+            traceData.result = Component.Memobus.Constants.Result.Success;
 
             bool direction = true;
 
@@ -771,7 +770,7 @@ namespace DriveWizard.Model.Basic
 
                     if (totalData > 15000)
                     {
-                        traceData.status = (int)DriveWizard.Application.InverterEnum.TraceStatus.Complete;
+                        traceData.status = (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusComplete;
                     }
 
                     IsTracebackCancel();
@@ -1082,7 +1081,7 @@ namespace DriveWizard.Model.Basic
                 uiStatus = DriveWizard.Application.TracebackEnum.TraceStatus.Error;
             }
             // Judge ui status
-            else if (inverterStatus == (int)DriveWizard.Application.InverterEnum.TraceStatus.OneShot)
+            else if (inverterStatus == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
             {
                 uiStatus = DriveWizard.Application.TracebackEnum.TraceStatus.Complete;
             }
@@ -1090,7 +1089,7 @@ namespace DriveWizard.Model.Basic
             {
                 uiStatus = DriveWizard.Application.TracebackEnum.TraceStatus.WarningLag;
             }
-            else if (trigger && inverterStatus == (int)DriveWizard.Application.InverterEnum.TraceStatus.WaitTrigger)
+            else if (trigger && inverterStatus == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusWaitTrigger)
             {
                 uiStatus = DriveWizard.Application.TracebackEnum.TraceStatus.WaitTrigger;
             }
@@ -1134,7 +1133,7 @@ namespace DriveWizard.Model.Basic
             //----------------------------------
             if (ConnectType == InverterEnum.InverterConnectType.BluetoothLE)
             {
-                if (receiveResult != MemobusResult.SUCCESS_OK) ret = false;
+                if (receiveResult != Component.Memobus.Constants.Result.Success) ret = false;
             }
 
             return ret;

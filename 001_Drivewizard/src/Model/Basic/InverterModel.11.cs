@@ -20,9 +20,9 @@ namespace DriveWizard.Model.Basic
 			await CreateTaskCancelToken();
 			bool isStub = DebugUtil.IsStubMode();
 			ResultFlashWriteData resultData = new ResultFlashWriteData();
-			// The result starts as WRITE_DATA_ERROR and is set to SEND_OK only on full success.
+			// The result starts as Failure and is set to Success only on full success.
 			// ErrorCode is never changed afterwards.
-			int result = (int)MemobusFcErrCode.WRITE_DATA_ERROR;
+			int result = (int)Component.Memobus.Constants.Result.Failure;
 			resultData.Result = result;
 			resultData.ErrorCode = FlashWriteError.WRITE_ERROR;
 			bool continueKey = true;
@@ -30,24 +30,24 @@ namespace DriveWizard.Model.Basic
 			List<SrecLineData> lineDataList = srecData.SrecLineData;
 			List<int> blockList = srecData.BlockList;
 
-			// The flash mode change is sent only over a serial connection. Other connection types
+			// The flash mode change is sent only over a USB (serial) connection. Other connection types
 			// go straight to laying out the image.
-			if (ConnectType == ConnectKind.SERIAL)
+			if (ConnectType == InverterEnum.InverterConnectType.Usb)
 			{
 				// フラッシュモード変更(0xC210を0x0001にチェンジ)
-				result = SendFlashModeChange((int)ModbusSlaveAddress.SLAVE, isStub).GetReceiveResult();
+				result = SendFlashModeChange((int)Component.Memobus.Constants.FlashSlaveAddress, isStub).GetReceiveResult();
 				// If the flash mode change fails, a soft reset is sent and the method returns at
 				// once with the preset error result. No block has been cleared at this point.
-				if (result != (int)MemobusFcErrCode.SEND_OK)
+				if (result != (int)Component.Memobus.Constants.Result.Success)
 				{
 					// ソフトリセットコマンド送信
-					SendSoftResetCommand((int)ModbusSlaveAddress.SLAVE, isStub);
+					SendSoftResetCommand((int)Component.Memobus.Constants.FlashSlaveAddress, isStub);
 					LogUtil.e(logTag, string.Format("WriteAllFlashAsync() End:{0} ErrorCode:{1}  FlashModeChange Fail.", resultData.Result, Enum.GetName(typeof(FlashWriteError), resultData.ErrorCode)));
 					return resultData;
 				}
 			}
 
-			int inverterId = srecData.InverterId;
+			string inverterId = srecData.InverterId;
 			int writeByteSize = srecData.WriteSize;
 			// フラッシュメモリーの最初アドレス
 			long startAddress = FlashWriteUtil.GetStartAddress(gamType);
@@ -132,8 +132,8 @@ namespace DriveWizard.Model.Basic
 					LogUtil.d(logTag, "WriteAllFlashAsync() Clear Block: " + maxBlockNo);
 				}
 				// クリアブロック
-				result = SendClearBlockCommand((int)ModbusSlaveAddress.SLAVE, maxBlockNo, isStub).GetReceiveResult();
-				if (result != (int)MemobusFcErrCode.SEND_OK)
+				result = SendClearBlockCommand((int)Component.Memobus.Constants.FlashSlaveAddress, maxBlockNo, isStub).GetReceiveResult();
+				if (result != (int)Component.Memobus.Constants.Result.Success)
 				{
 					LogUtil.e(logTag, "WriteAllFlashAsync() Error ClearBlock Fail.  BlockNo:" + maxBlockNo);
 					continueKey = false;
@@ -158,8 +158,8 @@ namespace DriveWizard.Model.Basic
 					}
 
 					// 書き込み
-					result = SendWriteCommand((int)ModbusSlaveAddress.SLAVE, writeAddress, writeData, isStub).GetReceiveResult();
-					if (result != (int)MemobusFcErrCode.SEND_OK)
+					result = SendWriteCommand((int)Component.Memobus.Constants.FlashSlaveAddress, writeAddress, writeData, isStub).GetReceiveResult();
+					if (result != (int)Component.Memobus.Constants.Result.Success)
 					{
 						LogUtil.e(logTag, string.Format("WriteAllFlashAsync() Error Write Fail.  Address:0x{0}  Data:{1}", writeAddress.ToString("x4").ToUpper(), ConvertFlashWriteData(writeData)));
 						continueKey = false;
@@ -185,10 +185,10 @@ namespace DriveWizard.Model.Basic
 				maxBlockNo--;
 			}
 			// Success needs every block down to 0 to finish. A break on a failed clear or write
-			// leaves maxBlockNo at 0 or above, so the result stays WRITE_DATA_ERROR.
+			// leaves maxBlockNo at 0 or above, so the result stays Failure.
 			if (continueKey && maxBlockNo == -1)
 			{
-				resultData.Result = (int)MemobusFcErrCode.SEND_OK;
+				resultData.Result = (int)Component.Memobus.Constants.Result.Success;
 				if (progressAction != null)
 				{
 					progressAction(100);
@@ -208,16 +208,16 @@ namespace DriveWizard.Model.Basic
 			await CreateTaskCancelToken();
 			bool isStub = DebugUtil.IsStubMode();
 			ResultFlashWriteData resultData = new ResultFlashWriteData();
-			int result = (int)MemobusFcErrCode.WRITE_DATA_ERROR;
+			int result = (int)Component.Memobus.Constants.Result.Failure;
 			resultData.Result = result;
 			resultData.ErrorCode = FlashWriteError.WRITE_ERROR;
 
 			// フラッシュモード変更(0xC210を0x0001にチェンジ)
-			result = SendFlashModeChange((int)ModbusSlaveAddress.SLAVE, isStub).GetReceiveResult();
-			if (result != (int)MemobusFcErrCode.SEND_OK)
+			result = SendFlashModeChange((int)Component.Memobus.Constants.FlashSlaveAddress, isStub).GetReceiveResult();
+			if (result != (int)Component.Memobus.Constants.Result.Success)
 			{
 				// ソフトリセットコマンド送信
-				SendSoftResetCommand((int)ModbusSlaveAddress.SLAVE, isStub);
+				SendSoftResetCommand((int)Component.Memobus.Constants.FlashSlaveAddress, isStub);
 				LogUtil.e(logTag, string.Format("WritePartialFlashAsync() End:{0} ErrorCode:{1}  FlashModeChange Fail.", resultData.Result, Enum.GetName(typeof(FlashWriteError), resultData.ErrorCode)));
 				return resultData;
 			}
@@ -293,8 +293,8 @@ namespace DriveWizard.Model.Basic
 					LogUtil.d(logTag, "WritePartialFlashAsync() Clear Block: " + blockNo);
 				}
 				// クリアブロック
-				result = SendClearBlockCommand((int)ModbusSlaveAddress.SLAVE, blockNo, isStub).GetReceiveResult();
-				if (result != (int)MemobusFcErrCode.SEND_OK)
+				result = SendClearBlockCommand((int)Component.Memobus.Constants.FlashSlaveAddress, blockNo, isStub).GetReceiveResult();
+				if (result != (int)Component.Memobus.Constants.Result.Success)
 				{
 					LogUtil.e(logTag, "WritePartialFlashAsync() Error ClearBlock Fail.  BlockNo:" + blockNo);
 					continueKey = false;
@@ -323,8 +323,8 @@ namespace DriveWizard.Model.Basic
 					}
 
 					// 書き込み
-					result = SendWriteCommand((int)ModbusSlaveAddress.SLAVE, nowAddress, writeData, isStub).GetReceiveResult();
-					if (result != (int)MemobusFcErrCode.SEND_OK)
+					result = SendWriteCommand((int)Component.Memobus.Constants.FlashSlaveAddress, nowAddress, writeData, isStub).GetReceiveResult();
+					if (result != (int)Component.Memobus.Constants.Result.Success)
 					{
 						LogUtil.e(logTag, string.Format("WritePartialFlashAsync() Error Write Fail.  Address:0x{0}  Data:{1}", nowAddress.ToString("x4").ToUpper(), ConvertFlashWriteData(writeData)));
 						continueKey = false;
@@ -345,7 +345,7 @@ namespace DriveWizard.Model.Basic
 
 			if (continueKey)
 			{
-				resultData.Result = (int)MemobusFcErrCode.SEND_OK;
+				resultData.Result = (int)Component.Memobus.Constants.Result.Success;
 				if (progressAction != null)
 				{
 					progressAction(100);
@@ -433,7 +433,7 @@ namespace DriveWizard.Model.Basic
 			ResultFlashWriteData writeResult = await Task.Run(async () =>
 			{
 				ResultFlashWriteData resultData = new ResultFlashWriteData();
-				int result = (int)MemobusFcErrCode.WRITE_DATA_ERROR;
+				int result = (int)Component.Memobus.Constants.Result.Failure;
 				resultData.Result = result;
 				resultData.ErrorCode = FlashWriteError.WRITE_ERROR;
 
@@ -521,7 +521,7 @@ namespace DriveWizard.Model.Basic
 
 						// 書き込み
 						result = SendKeypadWriteCommand(nowAddress, writeData, isStub).GetReceiveResult();
-						if (result != (int)MemobusFcErrCode.SEND_OK)
+						if (result != (int)Component.Memobus.Constants.Result.Success)
 						{
 							LogUtil.e(logTag, string.Format("WriteKeypadFlashAsync() Error Write Fail.  Address:0x{0}  Data:{1}", nowAddress.ToString("x4").ToUpper(), ConvertFlashWriteData(writeData)));
 							continueKey = false;
@@ -536,7 +536,7 @@ namespace DriveWizard.Model.Basic
 
 					if (continueKey)
 					{
-						resultData.Result = (int)MemobusFcErrCode.SEND_OK;
+						resultData.Result = (int)Component.Memobus.Constants.Result.Success;
 						if (progressAction != null)
 						{
 							progressAction(100);
@@ -565,18 +565,18 @@ namespace DriveWizard.Model.Basic
 				await CreateTaskCancelToken();
 				bool isStub = DebugUtil.IsStubMode();
 				ResultFlashWriteData resultData = new ResultFlashWriteData();
-				int result = (int)MemobusFcErrCode.WRITE_DATA_ERROR;
+				int result = (int)Component.Memobus.Constants.Result.Failure;
 				resultData.Result = result;
 				resultData.ErrorCode = FlashWriteError.WRITE_ERROR;
 
 				try
 				{
 					// フラッシュモード変更(0xC210を0x0001にチェンジ)
-					result = SendFlashModeChange((int)ModbusSlaveAddress.KEY_PAD, isStub).GetReceiveResult();
-					if (result != (int)MemobusFcErrCode.SEND_OK)
+					result = SendFlashModeChange((int)Component.Memobus.Constants.DefaultSlaveAddress, isStub).GetReceiveResult();
+					if (result != (int)Component.Memobus.Constants.Result.Success)
 					{
 						// ソフトリセットコマンド送信
-						SendSoftResetCommand((int)ModbusSlaveAddress.KEY_PAD, isStub);
+						SendSoftResetCommand((int)Component.Memobus.Constants.DefaultSlaveAddress, isStub);
 						LogUtil.e(logTag, string.Format("WriteKeypadRomAsync() End:{0} ErrorCode:{1}  FlashModeChange Fail.", resultData.Result, Enum.GetName(typeof(FlashWriteError), resultData.ErrorCode)));
 						return resultData;
 					}
@@ -636,7 +636,7 @@ namespace DriveWizard.Model.Basic
 							LogUtil.d(logTag, "WriteKeypadRomAsync() Clear Block: " + i);
 						}
 						// ブロック消去
-						SendClearBlockCommand((int)ModbusSlaveAddress.KEY_PAD, i, isStub);
+						SendClearBlockCommand((int)Component.Memobus.Constants.DefaultSlaveAddress, i, isStub);
 						progressValue++;
 						progressRate = (int)((progressValue / sum) * 100);
 						progressAction?.Invoke(progressRate);
@@ -653,8 +653,8 @@ namespace DriveWizard.Model.Basic
 						}
 
 						// 書き込み
-						result = SendWriteCommand((int)ModbusSlaveAddress.KEY_PAD, nowAddress, writeData, isStub).GetReceiveResult();
-						if (result != (int)MemobusFcErrCode.SEND_OK)
+						result = SendWriteCommand((int)Component.Memobus.Constants.DefaultSlaveAddress, nowAddress, writeData, isStub).GetReceiveResult();
+						if (result != (int)Component.Memobus.Constants.Result.Success)
 						{
 							LogUtil.e(logTag, string.Format("WriteKeypadRomAsync() Error Write Fail.  Address:0x{0}  Data:{1}", nowAddress.ToString("x4").ToUpper(), ConvertFlashWriteData(writeData)));
 							continueKey = false;
@@ -669,7 +669,7 @@ namespace DriveWizard.Model.Basic
 
 					if (continueKey)
 					{
-						resultData.Result = (int)MemobusFcErrCode.SEND_OK;
+						resultData.Result = (int)Component.Memobus.Constants.Result.Success;
 						if (progressAction != null)
 						{
 							progressAction(100);
@@ -701,7 +701,7 @@ namespace DriveWizard.Model.Basic
 				MemobusCommandInfo commandInfo = MemobusCommandCreator.CreateKeypadFlashWriteCommandInfo(starAddress, data);
 				// Keypad writes and sector clears are sent to the DEFAULT slave address, not to
 				// KEY_PAD.
-				receiveData = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandInfo, (int)ModbusSlaveAddress.DEFAULT);
+				receiveData = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandInfo, (int)Component.Memobus.Constants.DefaultSlaveAddress);
 			}
 			return receiveData;
 		}
@@ -717,7 +717,7 @@ namespace DriveWizard.Model.Basic
 			else
 			{
 				MemobusCommandInfo commandInfo = MemobusCommandCreator.CreateKeypadFlashClearSector(sectorNo);
-				receiveData = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandInfo, (int)ModbusSlaveAddress.DEFAULT);
+				receiveData = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandInfo, (int)Component.Memobus.Constants.DefaultSlaveAddress);
 			}
 			return receiveData;
 		}

@@ -23,7 +23,7 @@ namespace DriveWizard.Model.Basic
         #region 新レジスタI/F指令（押し下げ指令) 
         /// <summary>
         /// Writes a block of registers in one command and, when isEnter is set, sends an Enter
-        /// command afterwards. It returns an InverterResult code as an int and does not throw: a
+        /// command afterwards. It returns a Constants.Result code as an int and does not throw: a
         /// cancellation becomes RESULT_CANCEL and any other exception becomes RESULT_ERROR.
         /// </summary>
         private async Task<int> WriteRegAddress(int[] address, int[] writeValue, bool isEnter)
@@ -33,7 +33,7 @@ namespace DriveWizard.Model.Basic
             // caught instead of rethrown.
             await CreateTaskCancelToken();
 
-            int result = (int)InverterResult.RESULT_ERROR;
+            int result = (int)Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "WriteRegAddress start");
@@ -50,7 +50,7 @@ namespace DriveWizard.Model.Basic
 
                 // A failed register write is only logged here. The Enter command below is still
                 // sent when isEnter is set.
-                if ((int)InverterResult.RESULT_SUCCESS != result)
+                if ((int)Component.Memobus.Constants.Result.Success != result)
                 {
                     LogUtil.e(logTag, "WriteRegAddressAsync() Error:" + result);
                 }
@@ -75,12 +75,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)InverterResult.RESULT_CANCEL;
+                result = (int)Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "WriteRegAddress TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)InverterResult.RESULT_ERROR;
+                result = (int)Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "WriteRegAddress Exception" + e);
             }
 
@@ -121,7 +121,7 @@ namespace DriveWizard.Model.Basic
         {
             await CreateTaskCancelToken();
 
-            int result = (int)InverterResult.RESULT_ERROR;
+            int result = (int)Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "WriteRegAddress start");
@@ -136,7 +136,7 @@ namespace DriveWizard.Model.Basic
 
                 IsTaskCancel();
 
-                if ((int)InverterResult.RESULT_SUCCESS != result)
+                if ((int)Component.Memobus.Constants.Result.Success != result)
                 {
                     LogUtil.e(logTag, "WriteRegAddressAsync() Error:" + result);
                 }
@@ -161,12 +161,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)InverterResult.RESULT_CANCEL;
+                result = (int)Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "WriteRegAddress TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)InverterResult.RESULT_ERROR;
+                result = (int)Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "WriteRegAddress Exception" + e);
             }
 
@@ -198,11 +198,11 @@ namespace DriveWizard.Model.Basic
             // sent, so callers see a success even though nothing was written.
             if (DebugUtil.IsStubMode())
             {
-                return (int)InverterResult.RESULT_SUCCESS;
+                return (int)Component.Memobus.Constants.Result.Success;
             }
             await CreateTaskCancelToken();
 
-            int result = (int)InverterResult.RESULT_ERROR;
+            int result = (int)Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "SingleWriteRegAddress start");
@@ -215,7 +215,7 @@ namespace DriveWizard.Model.Basic
                 result = (int)commandInfo.GetReceiveResult();
                 LogUtil.d(logTag, "SingleWriteRegAddress GetReceiveResult");
 
-                if ((int)InverterResult.RESULT_SUCCESS != result)
+                if ((int)Component.Memobus.Constants.Result.Success != result)
                 {
                     LogUtil.e(logTag, "SingleWriteRegAddress() Error:" + result);
                 }
@@ -226,12 +226,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)InverterResult.RESULT_CANCEL;
+                result = (int)Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "SingleWriteRegAddress TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)InverterResult.RESULT_ERROR;
+                result = (int)Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "SingleWriteRegAddress Exception" + e);
             }
 
@@ -292,7 +292,7 @@ namespace DriveWizard.Model.Basic
 
                 IsTaskCancel();
 
-                if ((int)InverterConstants.RESULT.SUCCESS == result)
+                if ((int)Component.Memobus.Constants.Result.Success == result)
                 {
                     // 取得した機種コードを、取得した値の論理値とする
                     int modelDataValue = commandInfo.GetCommand().GetReadData()[0];
@@ -317,7 +317,7 @@ namespace DriveWizard.Model.Basic
                 InverterInformation.GetInstance().GetInverterInfo().SetControlMode(modelNo);
 
 
-                if ((int)InverterConstants.RESULT.SUCCESS == result)
+                if ((int)Component.Memobus.Constants.Result.Success == result)
                 {
                     // ソフトウェアのバージョン番号を取得するコマンド情報を作成
                     var softVersion = InverterInformation.GetInstance().GetInverterInfo().GetSoftVersion();
@@ -328,14 +328,14 @@ namespace DriveWizard.Model.Basic
                     commandInfo = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(cmd, 1);
                     result = commandInfo.GetReceiveResult();
                     IsTaskCancel();
-                    if ((int)InverterConstants.RESULT.SUCCESS == result)
+                    if ((int)Component.Memobus.Constants.Result.Success == result)
                     {
                         int[] responseBufData = commandInfo.GetCommand().GetReadData();
                         // 非連続の属性情報リスト
                         NonContiguousAttribute nonContiguousAttribute
                             = new NonContiguousAttribute(AttributeData.ParameterType.Monitor, responseBufData);
 
-                        List<AttributeData> attributeList = nonContiguousAttribute.GetAttributeDataList();
+                        IList<AttributeData> attributeList = nonContiguousAttribute.GetAttributeDataList();
                         foreach (var attribute in attributeList)
                         {
                             int numberOfDigit
@@ -376,12 +376,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)InverterConstants.RESULT.CANCEL;
+                result = (int)Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "ReadModelInfo TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)InverterConstants.RESULT.ERROR;
+                result = (int)Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "ReadModelInfo Exception" + e);
             }
 
@@ -401,7 +401,7 @@ namespace DriveWizard.Model.Basic
             ResultReadFreqRunOperationData resData = new ResultReadFreqRunOperationData();
             // The result starts as CANCEL. Only SUCCESS or ERROR from the read replaces it, so any
             // other result code is reported as a cancel and the data fields are left unset.
-            resData.result = (int)InverterResult.RESULT_CANCEL;
+            resData.result = (int)Component.Memobus.Constants.Result.Cancel;
 
             // The order of this array fixes the order of the reply: index 0 is the frequency
             // source and index 1 is the run source.
@@ -410,13 +410,13 @@ namespace DriveWizard.Model.Basic
 
             ReadNewRegAddressData readNewRegAddressData = await ReadNewRegAddressAsync(readItems);
             int result = readNewRegAddressData.GetResult();
-            if ((int)InverterResult.RESULT_SUCCESS == result)
+            if ((int)Component.Memobus.Constants.Result.Success == result)
             {
                 resData.result = result;
                 resData.freqOperation = readNewRegAddressData.GetData()[0];
                 resData.runOperation = readNewRegAddressData.GetData()[1];
             }
-            else if ((int)InverterResult.RESULT_ERROR == result)
+            else if ((int)Component.Memobus.Constants.Result.Failure == result)
             {
                 resData.result = result;
             }
@@ -445,7 +445,7 @@ namespace DriveWizard.Model.Basic
 
             switch (readNewRegAddressData.GetResult())
             {
-                case (int)InverterResult.RESULT_SUCCESS:
+                case (int)Component.Memobus.Constants.Result.Success:
                     if (readNewRegAddressData.GetData()[0] == 0)
                     {
                         retEvent = InverterEvent.Event.READ_COMMUNICATION_ENTER_FUNCTION_0;
@@ -456,7 +456,7 @@ namespace DriveWizard.Model.Basic
                     }
                     break;
 
-                case (int)InverterResult.RESULT_ERROR:
+                case (int)Component.Memobus.Constants.Result.Failure:
                     retEvent = InverterEvent.Event.READ_COMMUNICATION_ERROR;
                     break;
 
@@ -501,7 +501,7 @@ namespace DriveWizard.Model.Basic
         {
             ReadNewRegAddressData readData = new ReadNewRegAddressData();
 
-            int result = (int)InverterResult.RESULT_ERROR;
+            int result = (int)Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "ReadNewRegAddress start");
@@ -513,18 +513,18 @@ namespace DriveWizard.Model.Basic
                 //メモバス通信送信処理(結果取得)
                 int resultReceiveinverterInfo = (int)commandInfo.GetReceiveResult();
                 LogUtil.d(logTag, "ReadNewRegAddress GetReceiveResult");
-                if ((int)InverterResult.RESULT_SUCCESS != resultReceiveinverterInfo)
+                if ((int)Component.Memobus.Constants.Result.Success != resultReceiveinverterInfo)
                 {
                     // The receive result is mapped to RESULT_ERROR rather than passed through, so
                     // callers see only SUCCESS, ERROR or CANCEL.
                     LogUtil.e(logTag, "ReadNewRegAddress() Error:" + result);
-                    result = (int)InverterResult.RESULT_ERROR;
+                    result = (int)Component.Memobus.Constants.Result.Failure;
                 }
                 else
                 {
                     //読込み値取得
                     readData.SetData(commandInfo.GetCommand().GetReadData());
-                    result = (int)InverterResult.RESULT_SUCCESS;
+                    result = (int)Component.Memobus.Constants.Result.Success;
                 }
 
                 // Checked after the data has been stored. A cancel here reports CANCEL even though
@@ -534,12 +534,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)InverterResult.RESULT_CANCEL;
+                result = (int)Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "ReadNewRegAddress() TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)InverterResult.RESULT_ERROR;
+                result = (int)Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "ReadNewRegAddress() Exception" + e);
             }
 
@@ -579,7 +579,7 @@ namespace DriveWizard.Model.Basic
         {
             ReadOldRegAddressData readData = new ReadOldRegAddressData();
 
-            int result = (int)InverterResult.RESULT_ERROR;
+            int result = (int)Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "ReadOldRegAddress start");
@@ -591,16 +591,16 @@ namespace DriveWizard.Model.Basic
                 //メモバス通信送信処理(結果取得)
                 int resultReceiveinverterInfo = (int)commandInfo.GetReceiveResult();
                 LogUtil.d(logTag, "ReadOldRegAddress GetReceiveResult");
-                if ((int)InverterResult.RESULT_SUCCESS != resultReceiveinverterInfo)
+                if ((int)Component.Memobus.Constants.Result.Success != resultReceiveinverterInfo)
                 {
                     LogUtil.e(logTag, "ReadOldRegAddress() Error:" + result);
-                    result = (int)InverterResult.RESULT_ERROR;
+                    result = (int)Component.Memobus.Constants.Result.Failure;
                 }
                 else
                 {
                     //読込み値取得
                     readData.SetData(commandInfo.GetCommand().GetReadData());
-                    result = (int)InverterResult.RESULT_SUCCESS;
+                    result = (int)Component.Memobus.Constants.Result.Success;
                 }
 
                 IsTaskCancel();
@@ -608,12 +608,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)InverterResult.RESULT_CANCEL;
+                result = (int)Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "ReadOldRegAddress() TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)InverterResult.RESULT_ERROR;
+                result = (int)Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "ReadOldRegAddress() Exception" + e);
             }
 
@@ -653,7 +653,7 @@ namespace DriveWizard.Model.Basic
         {
             ReadOldRegAddressData readData = new ReadOldRegAddressData();
 
-            int result = (int)InverterResult.RESULT_ERROR;
+            int result = (int)Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "ReadOldRegAddress start");
@@ -665,16 +665,16 @@ namespace DriveWizard.Model.Basic
                 //メモバス通信送信処理(結果取得)
                 int resultReceiveinverterInfo = (int)commandInfo.GetReceiveResult();
                 LogUtil.d(logTag, "ReadOldRegAddress GetReceiveResult");
-                if ((int)InverterResult.RESULT_SUCCESS != resultReceiveinverterInfo)
+                if ((int)Component.Memobus.Constants.Result.Success != resultReceiveinverterInfo)
                 {
                     LogUtil.e(logTag, "ReadOldRegAddress() Error:" + result);
-                    result = (int)InverterResult.RESULT_ERROR;
+                    result = (int)Component.Memobus.Constants.Result.Failure;
                 }
                 else
                 {
                     //読込み値取得
                     readData.SetData(commandInfo.GetCommand().GetReadData());
-                    result = (int)InverterResult.RESULT_SUCCESS;
+                    result = (int)Component.Memobus.Constants.Result.Success;
                 }
 
                 IsTaskCancel();
@@ -682,12 +682,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)InverterResult.RESULT_CANCEL;
+                result = (int)Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "ReadOldRegAddress() TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)InverterResult.RESULT_ERROR;
+                result = (int)Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "ReadOldRegAddress() Exception" + e);
             }
 
@@ -717,11 +717,11 @@ namespace DriveWizard.Model.Basic
 
             switch (readData.GetResult())
             {
-                case (int)InverterResult.RESULT_SUCCESS:
+                case (int)Component.Memobus.Constants.Result.Success:
                     retEvent = InverterEvent.Event.WROTE_PARAMETER;
                     break;
 
-                case (int)InverterResult.RESULT_ERROR:
+                case (int)Component.Memobus.Constants.Result.Failure:
                     retEvent = InverterEvent.Event.WROTE_PARAMETER_ERROR;
                     break;
 
@@ -748,13 +748,13 @@ namespace DriveWizard.Model.Basic
             EnterType enterType = EnterType.RomEnter;
 
             WriteNewRegAddressData taskData = new WriteNewRegAddressData();
-            taskData.SetResult((int)InverterResult.RESULT_ERROR);
+            taskData.SetResult((int)Component.Memobus.Constants.Result.Failure);
 
             //エンタ操作有無確認用読み込みパラメータ取得
             bool isEnterFunction = IsEnterFunctionSetting(dict);
 
             //エンタ操作有無確認用読み込み
-            int resultRead = (int)InverterResult.RESULT_SUCCESS;
+            int resultRead = (int)Component.Memobus.Constants.Result.Success;
             //非同期で実行
             ReadNewRegAddressData newRegAddressData = await Task.Run(async () =>
             {
@@ -773,7 +773,7 @@ namespace DriveWizard.Model.Basic
             // what the caller sees.
             taskData.SetResult(resultRead);
             string initializeParam = InverterInformation.GetInstance().GetFixedId().GetInitialization();
-            if ((int)InverterResult.RESULT_SUCCESS == resultRead)
+            if ((int)Component.Memobus.Constants.Result.Success == resultRead)
             {
                 // A non-zero value means the setting is already on, so it is neither switched on
                 // nor restored. A write that includes the initialization parameter is sent without
@@ -799,9 +799,9 @@ namespace DriveWizard.Model.Basic
             }
 
             //エンタ操作有無確認用読み込みが成功した場合
-            if ((int)InverterResult.RESULT_SUCCESS == resultRead)
+            if ((int)Component.Memobus.Constants.Result.Success == resultRead)
             {
-                int resultSetting = (int)InverterResult.RESULT_SUCCESS;
+                int resultSetting = (int)Component.Memobus.Constants.Result.Success;
                 if (isEnterFunction)
                 {
                    LogUtil.d(logTag, "WriteNewRegAddressAsync PreSetting");
@@ -820,7 +820,7 @@ namespace DriveWizard.Model.Basic
                     taskData.SetResult(resultSetting);
                 }
 
-                if ((int)InverterResult.RESULT_SUCCESS == resultSetting)
+                if ((int)Component.Memobus.Constants.Result.Success == resultSetting)
                 {
                     LogUtil.d(logTag, "WriteNewRegAddressAsync Setting value");
                     //書込み操作実行
@@ -853,8 +853,8 @@ namespace DriveWizard.Model.Basic
                     });
 
                     //他の処理でTaskResultに値が設定された場合は上書き禁止する
-                    if ((int)InverterResult.RESULT_SUCCESS != resultAfterSetting
-                        && taskData.GetResult() != (int)InverterResult.RESULT_CANCEL)
+                    if ((int)Component.Memobus.Constants.Result.Success != resultAfterSetting
+                        && taskData.GetResult() != (int)Component.Memobus.Constants.Result.Cancel)
                     {
                         taskData.SetResult(resultAfterSetting);
                     }

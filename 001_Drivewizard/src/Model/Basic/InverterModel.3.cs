@@ -37,7 +37,7 @@ namespace DriveWizard.Model.Basic
             WriteNewRegAddressData result = new WriteNewRegAddressData();
 
             // ステータス用変数設定
-            int status = ResultStatusCode.AsyncTaskError;
+            int status = Component.Memobus.Constants.Result.Failure;
             // 書き込み結果格納領域設定
             Dictionary<int, int> resultWriteData = new Dictionary<int, int>();
 
@@ -69,7 +69,7 @@ namespace DriveWizard.Model.Basic
                     IsTaskCancel();
 
                     // ステータスチェック
-                    if (receiveStatus != ResultStatusCode.AsyncTaskSuccess)
+                    if (receiveStatus != Component.Memobus.Constants.Result.Success)
                     {
                         LogUtil.e(logTag, "WriteNewRegAddress() Error:" + status);
                     }
@@ -103,7 +103,7 @@ namespace DriveWizard.Model.Basic
                         LogUtil.d(logTag, "WriteNewRegAddress Enter SendCommand");
 
                         // ENTERが成功していた場合のみ書き込んだパラメータ情報格納
-                        if (statusEnter == ResultStatusCode.AsyncTaskSuccess)
+                        if (statusEnter == Component.Memobus.Constants.Result.Success)
                         {
                             // Add throws on a repeated register number, and the general catch
                             // below then turns the whole call into an error.
@@ -112,7 +112,7 @@ namespace DriveWizard.Model.Basic
                         else
                         {
                             // 代入するだけなので、ログは出さない
-                            status = ResultStatusCode.AsyncTaskError;
+                            status = Component.Memobus.Constants.Result.Failure;
                             // A failed ENTER stops the loop so later parameters are not written,
                             // and the error status is kept.
                             break;
@@ -120,7 +120,7 @@ namespace DriveWizard.Model.Basic
                     }
 
                     // 代入するだけなので、ログは出さない
-                    status = ResultStatusCode.AsyncTaskSuccess;
+                    status = Component.Memobus.Constants.Result.Success;
                 }
 
                 // キャンセル確認
@@ -130,12 +130,12 @@ namespace DriveWizard.Model.Basic
             {
                 // Cancellation can come from any IsTaskCancel check, so the returned data may hold
                 // only part of dict.
-                status = ResultStatusCode.AsyncTaskCancel;
+                status = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "WriteNewRegAddress() TaskCancel");
             }
             catch (Exception ex)
             {
-                status = ResultStatusCode.AsyncTaskError;
+                status = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "WriteNewRegAddress() Exception" + ex);
             }
 
@@ -176,11 +176,11 @@ namespace DriveWizard.Model.Basic
         /// </summary>
         /// <param name="parameterNo">アドレス</param>
         /// <param name="value">書き込み値</param>
-        /// <returns>書き込み処理結果（ResultStatusCode）</returns>
+        /// <returns>書き込み処理結果（Constants.Result）</returns>
         public async Task<int> WriteParameterValueAsync(string parameterNo, int value)
         {
             // Wraps a single parameter so the batch write path can be reused; the result is a
-            // ResultStatusCode value.
+            // Constants.Result value.
             Dictionary<string, int> dict = new Dictionary<string, int>();
             dict.Add(parameterNo, value);
 
@@ -194,8 +194,8 @@ namespace DriveWizard.Model.Basic
         /// アラームリセット非同期処理
         /// </summary>
         /// <param name="driveData">Driveデータ</param>
-        /// <returns>書き込み処理結果（ResultStatusCode）</returns>
-        public async Task<int> ResetAlarmFlagOffAsync(int driveData)
+        /// <returns>書き込み処理結果（Constants.Result）</returns>
+        public async Task<int> ResetAlarmFlagOffAsync(int driveData = 0)
         {
             LogUtil.d(logTag, "ResetAlarmFlagOffAsync() Start");
 
@@ -222,7 +222,7 @@ namespace DriveWizard.Model.Basic
 
             // Stays an error if building or sending the command throws before a status is
             // received.
-            int status = ResultStatusCode.AsyncTaskError;
+            int status = Component.Memobus.Constants.Result.Failure;
 
             // The mask 1111111111110111 clears bit 3 (value 8) and every bit above bit 15 while
             // keeping the rest, e.g. 0x000F becomes 0x0007 and 0x1000F also becomes 0x0007.
@@ -237,12 +237,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                status = ResultStatusCode.AsyncTaskCancel;
+                status = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.d(logTag, "ResetAlarmFlagOffAsync() TaskCancel");
             }
             catch (Exception ex)
             {
-                status = ResultStatusCode.AsyncTaskError;
+                status = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "ResetAlarmFlagOffAsync() Exception" + ex);
             }
             // TaskCancel用TOKEN破棄
@@ -267,7 +267,7 @@ namespace DriveWizard.Model.Basic
                                List<ParameterLineData> paramList,
                                List<ParameterLineData> oldParamList,
                                Dictionary<string, DbPagerParameterModel.Category.SubCategory.Item> parameterMap,
-                               Dictionary<string, DbPagerParameterModel.Category.SubCategory.Item> parameterMapOldReg)
+                               Dictionary<string, DbPagerParameterModel.Category.SubCategory.Item> parameterMapOldReg = null)
         {
             // Reads show/hide flags, then attributes, then values for the displayed parameters;
             // any error or cancel returns early without the page data.
@@ -290,7 +290,7 @@ namespace DriveWizard.Model.Basic
                 ResultMonitoringData result = new ResultMonitoringData();
                 // Starts as an error so every early return below reports failure unless it sets
                 // cancel.
-                result.SetResult(ResultStatusCode.AsyncTaskError);
+                result.SetResult(Component.Memobus.Constants.Result.Failure);
 
                 MemobusCommandInfo receiveInfo;
                 int status;
@@ -312,7 +312,7 @@ namespace DriveWizard.Model.Basic
                         // 空のフラグを立てる
                         result.SetIsEmpty(true);
                         // An empty page is a success with the empty flag set and no commands sent.
-                        result.SetResult(ResultStatusCode.AsyncTaskSuccess);
+                        result.SetResult(Component.Memobus.Constants.Result.Success);
                         // TaskCancel用TOKEN破棄
                         DiscardCancelToken();
 
@@ -362,15 +362,15 @@ namespace DriveWizard.Model.Basic
                             // final batch below with false.
                             receiveInfo = SendCommand(commandInfo, 1);
                             status = receiveInfo.GetReceiveResult();
-                            if (status == ResultStatusCode.AsyncTaskError)
+                            if (status == Component.Memobus.Constants.Result.Failure)
                             {
                                 // TaskCancel用TOKEN破棄
                                 DiscardCancelToken();
                                 return result;
                             }
-                            else if (status == 0 || status == ResultStatusCode.AsyncTaskCancel)
+                            else if (status == 0 || status == Component.Memobus.Constants.Result.Cancel)
                             {
-                                result.SetResult(ResultStatusCode.AsyncTaskCancel);
+                                result.SetResult(Component.Memobus.Constants.Result.Cancel);
                                 // TaskCancel用TOKEN破棄
                                 DiscardCancelToken();
                                 return result;
@@ -419,15 +419,15 @@ namespace DriveWizard.Model.Basic
                     MemobusCommandInfo remainCommandInfo = MemobusCommandCreator.CreateParameterShowHideAttributeCommandInfo(parametersNo, pageNo, false);
                     receiveInfo = SendCommand(remainCommandInfo, 1);
                     status = receiveInfo.GetReceiveResult();
-                    if (status == ResultStatusCode.AsyncTaskError)
+                    if (status == Component.Memobus.Constants.Result.Failure)
                     {
                         // TaskCancel用TOKEN破棄
                         DiscardCancelToken();
                         return result;
                     }
-                    else if (status == 0 || status == ResultStatusCode.AsyncTaskCancel)
+                    else if (status == 0 || status == Component.Memobus.Constants.Result.Cancel)
                     {
-                        result.SetResult(ResultStatusCode.AsyncTaskCancel);
+                        result.SetResult(Component.Memobus.Constants.Result.Cancel);
                         // TaskCancel用TOKEN破棄
                         DiscardCancelToken();
                         return result;
@@ -465,15 +465,15 @@ namespace DriveWizard.Model.Basic
                             MemobusCommandInfo commandInfo = MemobusCommandCreator.CreateParameterAttributeCommandInfo(attributeParamsNo, j * 60, true);
                             receiveInfo = SendCommand(commandInfo, 1);
                             status = receiveInfo.GetReceiveResult();
-                            if (status == ResultStatusCode.AsyncTaskError)
+                            if (status == Component.Memobus.Constants.Result.Failure)
                             {
                                 // TaskCancel用TOKEN破棄
                                 DiscardCancelToken();
                                 return result;
                             }
-                            else if (status == 0 || status == ResultStatusCode.AsyncTaskCancel)
+                            else if (status == 0 || status == Component.Memobus.Constants.Result.Cancel)
                             {
-                                result.SetResult(ResultStatusCode.AsyncTaskCancel);
+                                result.SetResult(Component.Memobus.Constants.Result.Cancel);
                                 // TaskCancel用TOKEN破棄
                                 DiscardCancelToken();
                                 return result;
@@ -492,15 +492,15 @@ namespace DriveWizard.Model.Basic
                             MemobusCommandInfo commandInfo = MemobusCommandCreator.CreateParameterAttributeCommandInfo(attributeParamsNo, j * 60, false);
                             receiveInfo = SendCommand(commandInfo, 1);
                             status = receiveInfo.GetReceiveResult();
-                            if (status == ResultStatusCode.AsyncTaskError)
+                            if (status == Component.Memobus.Constants.Result.Failure)
                             {
                                 // TaskCancel用TOKEN破棄
                                 DiscardCancelToken();
                                 return result;
                             }
-                            else if (status == 0 || status == ResultStatusCode.AsyncTaskCancel)
+                            else if (status == 0 || status == Component.Memobus.Constants.Result.Cancel)
                             {
-                                result.SetResult(ResultStatusCode.AsyncTaskCancel);
+                                result.SetResult(Component.Memobus.Constants.Result.Cancel);
                                 // TaskCancel用TOKEN破棄
                                 DiscardCancelToken();
                                 return result;
@@ -571,15 +571,15 @@ namespace DriveWizard.Model.Basic
                                     MemobusCommandInfo commandInfo = new MemobusCommandInfo(28674, 49, parametersListIndex1, CommandCreator.MakeReadCommand(78, readParametersNo[i]));
                                     receiveInfo = SendCommand(commandInfo, 1);
                                     status = receiveInfo.GetReceiveResult();
-                                    if (status == ResultStatusCode.AsyncTaskError)
+                                    if (status == Component.Memobus.Constants.Result.Failure)
                                     {
                                         // TaskCancel用TOKEN破棄
                                         DiscardCancelToken();
                                         return result;
                                     }
-                                    else if (status == 0 || status == ResultStatusCode.AsyncTaskCancel)
+                                    else if (status == 0 || status == Component.Memobus.Constants.Result.Cancel)
                                     {
-                                        result.SetResult(ResultStatusCode.AsyncTaskCancel);
+                                        result.SetResult(Component.Memobus.Constants.Result.Cancel);
                                         // TaskCancel用TOKEN破棄
                                         DiscardCancelToken();
                                         return result;
@@ -593,15 +593,15 @@ namespace DriveWizard.Model.Basic
 
                                 receiveInfo = SendCommand(newMemobusCommandInfo, 1);
                                 status = receiveInfo.GetReceiveResult();
-                                if (status == ResultStatusCode.AsyncTaskError)
+                                if (status == Component.Memobus.Constants.Result.Failure)
                                 {
                                     // TaskCancel用TOKEN破棄
                                     DiscardCancelToken();
                                     return result;
                                 }
-                                else if (status == 0 || status == ResultStatusCode.AsyncTaskCancel)
+                                else if (status == 0 || status == Component.Memobus.Constants.Result.Cancel)
                                 {
-                                    result.SetResult(ResultStatusCode.AsyncTaskCancel);
+                                    result.SetResult(Component.Memobus.Constants.Result.Cancel);
                                     // TaskCancel用TOKEN破棄
                                     DiscardCancelToken();
                                     return result;
@@ -621,7 +621,7 @@ namespace DriveWizard.Model.Basic
                     LogUtil.d(logTag, "MonitoringDataAsync() ReadValue:" + status);
 
                     // 正常終了
-                    result.SetResult(ResultStatusCode.AsyncTaskSuccess);
+                    result.SetResult(Component.Memobus.Constants.Result.Success);
 
                     // 結果格納用古典にデータ格納
                     result.SetPageNo(pageNo);
@@ -637,12 +637,12 @@ namespace DriveWizard.Model.Basic
                 }
                 catch (OperationCanceledException)
                 {
-                    result.SetResult(ResultStatusCode.AsyncTaskCancel);
+                    result.SetResult(Component.Memobus.Constants.Result.Cancel);
                     LogUtil.e(logTag, "MonitoringDataAsync() TaskCancel  (type:" + type + "  pageNo:" + pageNo + ")");
                 }
                 catch (Exception ex)
                 {
-                    result.SetResult(ResultStatusCode.AsyncTaskError);
+                    result.SetResult(Component.Memobus.Constants.Result.Failure);
                     LogUtil.e(logTag, "MonitoringDataAsync() Exception" + ex);
                 }
                 // TaskCancel用TOKEN破棄

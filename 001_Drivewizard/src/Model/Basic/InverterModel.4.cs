@@ -8,7 +8,6 @@ using DriveWizard.Component.Memobus.Command;
 using DriveWizard.Component.Memobus.Data;
 using DriveWizard.Component.Memobus.Utils;
 using static DriveWizard.Component.Utils.SmartOperatorUtil;
-using DriveWizard.Component.Utils.SmartOperatorUtil.ForM;
 using DriveWizard.Extension;
 using DriveWizard.Utils;
 using DriveWizard.Utils.DataItem;
@@ -370,7 +369,7 @@ namespace DriveWizard.Model.Basic
                 ReadVerifyListData retData = new ReadVerifyListData();
                 // The result defaults to error so that any early return without an explicit result
                 // reports a failure.
-                retData.SetResult(Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_ERROR_COMMON);
+                retData.SetResult(Component.Memobus.Constants.Result.Failure);
                 IList<DbOperationParameterSettingModel.Item> paramList = new List<DbOperationParameterSettingModel.Item>();
                 try
                 {
@@ -404,15 +403,15 @@ namespace DriveWizard.Model.Basic
                         LogUtil.d(logTag, "ReadVerifyParameterAsync() ReadChangeParameter:" + result);
 
                         // エラー応答
-                        if (result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_ERROR_COMMON)
+                        if (result == Component.Memobus.Constants.Result.Failure)
                         {
                             DiscardCancelToken();
                             return retData;
                         }
                         // 中止応答
-                        else if (result == 0 || result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL)
+                        else if (result == 0 || result == Component.Memobus.Constants.Result.Cancel)
                         {
-                            retData.SetResult(Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL);
+                            retData.SetResult(Component.Memobus.Constants.Result.Cancel);
                             DiscardCancelToken();
                             return retData;
                         }
@@ -453,15 +452,15 @@ namespace DriveWizard.Model.Basic
                             LogUtil.d(logTag, "ReadVerifyParameterAsync() ReadShowHide:" + result);
 
                             // エラー応答
-                            if (result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_ERROR_COMMON)
+                            if (result == Component.Memobus.Constants.Result.Failure)
                             {
                                 DiscardCancelToken();
                                 return retData;
                             }
                             // 中止応答
-                            else if (result == 0 || result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL)
+                            else if (result == 0 || result == Component.Memobus.Constants.Result.Cancel)
                             {
-                                retData.SetResult(Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL);
+                                retData.SetResult(Component.Memobus.Constants.Result.Cancel);
                                 DiscardCancelToken();
                                 return retData;
                             }
@@ -487,7 +486,7 @@ namespace DriveWizard.Model.Basic
                     // オールパラメータの取得
                     if (changeBetaList.Count == 0)
                     {
-                        retData.SetResult(Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_SUCCESS);
+                        retData.SetResult(Component.Memobus.Constants.Result.Success);
                         retData.SetParamList(paramList);
                         DiscardCancelToken();
                         return retData;
@@ -517,15 +516,15 @@ namespace DriveWizard.Model.Basic
                         LogUtil.d(logTag, "ReadVerifyParameterAsync() ReadCurrentValue:" + result);
 
                         // エラー応答
-                        if (result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_ERROR_COMMON)
+                        if (result == Component.Memobus.Constants.Result.Failure)
                         {
                             DiscardCancelToken();
                             return retData;
                         }
                         // 中止応答
-                        else if (result == 0 || result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL)
+                        else if (result == 0 || result == Component.Memobus.Constants.Result.Cancel)
                         {
-                            retData.SetResult(Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL);
+                            retData.SetResult(Component.Memobus.Constants.Result.Cancel);
                             DiscardCancelToken();
                             return retData;
                         }
@@ -605,15 +604,15 @@ namespace DriveWizard.Model.Basic
                         LogUtil.d(logTag, "ReadVerifyParameterAsync() ReadCurrentAttribute:" + result);
 
                         // エラー応答
-                        if (result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_ERROR_COMMON)
+                        if (result == Component.Memobus.Constants.Result.Failure)
                         {
                             DiscardCancelToken();
                             return retData;
                         }
                         // 中止応答
-                        else if (result == 0 || result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL)
+                        else if (result == 0 || result == Component.Memobus.Constants.Result.Cancel)
                         {
-                            retData.SetResult(Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL);
+                            retData.SetResult(Component.Memobus.Constants.Result.Cancel);
                             DiscardCancelToken();
                             return retData;
                         }
@@ -665,15 +664,15 @@ namespace DriveWizard.Model.Basic
                         LogUtil.d(logTag, "ReadVerifyParameterAsync() ReadDefaultValue:" + result);
 
                         // エラー応答
-                        if (result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_ERROR_COMMON)
+                        if (result == Component.Memobus.Constants.Result.Failure)
                         {
                             DiscardCancelToken();
                             return retData;
                         }
                         // 中止応答
-                        else if (result == 0 || result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL)
+                        else if (result == 0 || result == Component.Memobus.Constants.Result.Cancel)
                         {
-                            retData.SetResult(Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL);
+                            retData.SetResult(Component.Memobus.Constants.Result.Cancel);
                             DiscardCancelToken();
                             return retData;
                         }
@@ -694,18 +693,18 @@ namespace DriveWizard.Model.Basic
                         }
                     }
 
-                    retData.SetResult(Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_SUCCESS);
+                    retData.SetResult(Component.Memobus.Constants.Result.Success);
                     retData.SetParamList(paramList);
 
                 }
                 catch (OperationCanceledException)
                 {
-                    retData.SetResult(Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL);
+                    retData.SetResult(Component.Memobus.Constants.Result.Cancel);
                     LogUtil.e(logTag, "ReadVerifyParameterAsync() TaskCancel");
                 }
                 catch (Exception e)
                 {
-                    retData.SetResult(Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_ERROR_COMMON);
+                    retData.SetResult(Component.Memobus.Constants.Result.Failure);
                     LogUtil.e(logTag, "ReadVerifyParameterAsync() Exception" + e);
                 }
 
@@ -911,12 +910,12 @@ namespace DriveWizard.Model.Basic
             if (currentFreqOpe != 2)
             {
                 // 書き込みのみコマンドを使用
-                int[] regName = { invInfo.GetFixedId().GetFixedIdNewRegNo(MemobusDefine.FIXED_NO_FREQ) };
+                int[] regName = { invInfo.GetFixedId().GetFixedIdNewRegNo(FixedIdInfoData.PrmFixedId.SelectFreqOperation) };
                 int[] value = { 2 };
                 // The frequency source is written first, so that a failed run-source write can
                 // undo it.
                 int freRet = await WriteRegAddressAsync(regName, value, true);
-                if (freRet == MemobusDefine.RESULT_MEMOBUS_TASK_SUCCESS)
+                if (freRet == Component.Memobus.Constants.Result.Success)
                 {
                     isFreqWrite = true;
                 }
@@ -924,7 +923,7 @@ namespace DriveWizard.Model.Basic
                 {
                     LogUtil.e(logTag, "RequestOperationAsync() Write FreqOperation:" + freRet);
 
-                    if (freRet == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL)
+                    if (freRet == Component.Memobus.Constants.Result.Cancel)
                     {
                         ret = Event.WROTE_CANCEL_REQUEST_OPERATION;
                     }
@@ -936,21 +935,21 @@ namespace DriveWizard.Model.Basic
             // 運転指令
             if (currentRunOpe != 2)
             {
-                int[] regName = { invInfo.GetFixedId().GetFixedIdNewRegNo(MemobusDefine.FIXED_NO_RUN) };
+                int[] regName = { invInfo.GetFixedId().GetFixedIdNewRegNo(FixedIdInfoData.PrmFixedId.SelectRunOperation) };
                 int[] value = { 2 };
                 var wroteInvStatus = await WriteRegAddressAsync(regName, value, true);
-                if (wroteInvStatus != MemobusDefine.RESULT_MEMOBUS_TASK_SUCCESS)
+                if (wroteInvStatus != Component.Memobus.Constants.Result.Success)
                 {
                     LogUtil.e(logTag, "RequestOperationAsync() Write RunOperation:" + wroteInvStatus);
 
-                    if (wroteInvStatus == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL)
+                    if (wroteInvStatus == Component.Memobus.Constants.Result.Cancel)
                     {
                         ret = Event.WROTE_CANCEL_REQUEST_OPERATION;
                     }
                     // 運転指令の切替ができない場合は周波数指令を元に戻す
                     else if (isFreqWrite)
                     {
-                        regName[0] = invInfo.GetFixedId().GetFixedIdNewRegNo(MemobusDefine.FIXED_NO_FREQ);
+                        regName[0] = invInfo.GetFixedId().GetFixedIdNewRegNo(FixedIdInfoData.PrmFixedId.SelectFreqOperation);
                         value[0] = currentFreqOpe;
                         await WriteRegAddressAsync(regName, value, true);
                     }
@@ -995,36 +994,36 @@ namespace DriveWizard.Model.Basic
 
             // 周波数
             {
-                int[] regName = { invInfo.GetFixedId().GetFixedIdNewRegNo(MemobusDefine.FIXED_NO_FREQ) };
+                int[] regName = { invInfo.GetFixedId().GetFixedIdNewRegNo(FixedIdInfoData.PrmFixedId.SelectFreqOperation) };
                 int[] value = { rollbackFreqOpe };
                 int ret = await WriteRegAddressAsync(regName, value, true);
-                if (ret == MemobusDefine.RESULT_MEMOBUS_TASK_ERROR_COMMON)
+                if (ret == Component.Memobus.Constants.Result.Failure)
                 {
-                    return Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_ERROR_COMMON;
+                    return Component.Memobus.Constants.Result.Failure;
                 }
-                else if (ret == MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL)
+                else if (ret == Component.Memobus.Constants.Result.Cancel)
                 {
-                    return Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL;
+                    return Component.Memobus.Constants.Result.Cancel;
                 }
             }
             // 運転指令
             {
-                int[] regName = { invInfo.GetFixedId().GetFixedIdNewRegNo(MemobusDefine.FIXED_NO_RUN) };
+                int[] regName = { invInfo.GetFixedId().GetFixedIdNewRegNo(FixedIdInfoData.PrmFixedId.SelectRunOperation) };
                 int[] value = { rollbackRunOpe };
                 var ret = await WriteRegAddressAsync(regName, value, true);
-                if (ret == MemobusDefine.RESULT_MEMOBUS_TASK_ERROR_COMMON)
+                if (ret == Component.Memobus.Constants.Result.Failure)
                 {
                     // 運転指令の返却できない場合は周波数指令を切替前に戻す
-                    int[] regName2 = { invInfo.GetFixedId().GetFixedIdNewRegNo(MemobusDefine.FIXED_NO_FREQ) };
+                    int[] regName2 = { invInfo.GetFixedId().GetFixedIdNewRegNo(FixedIdInfoData.PrmFixedId.SelectFreqOperation) };
                     int[] value2 = { currentFrewOpe };
                     await WriteRegAddressAsync(regName2, value2, true);
 
-                    return Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_ERROR_COMMON;
+                    return Component.Memobus.Constants.Result.Failure;
                 }
 
-                if (ret == MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL)
+                if (ret == Component.Memobus.Constants.Result.Cancel)
                 {
-                    return Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL;
+                    return Component.Memobus.Constants.Result.Cancel;
                 }
 
                 LogUtil.d(logTag, "RollbackOperationAsync() End result:" + ret);
@@ -1067,7 +1066,7 @@ namespace DriveWizard.Model.Basic
                 string activeParameterNo = InverterInformation.GetInstance().GetFixedId().GetActiveParameter();
 
                 // 現在の値を取得する
-                MemobusCommandInfo memobusData = MemobusCommandCreator.CreateRegReadCommandInfo(InverterInformation.GetInstance().GetFixedId().GetFixedIdOldRegNo(MemobusDefine.FIXED_NO_MONITOR1));
+                MemobusCommandInfo memobusData = MemobusCommandCreator.CreateRegReadCommandInfo(InverterInformation.GetInstance().GetFixedId().GetFixedIdOldRegNo(FixedIdInfoData.MbusFixedId.Frequency));
 
                 // 命令送信
                 MemobusCommandInfo memobusCommandInfo = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(memobusData, 1);
@@ -1077,7 +1076,7 @@ namespace DriveWizard.Model.Basic
                 LogUtil.d(logTag, "ReadFrequency() ReadValue:" + result);
                 IsTaskCancel();
 
-                if (result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_SUCCESS)
+                if (result == Component.Memobus.Constants.Result.Success)
                 {
                     // Only the first register word is used.
                     ret.SetCurValue(memobusCommandInfo.GetCommand().GetReadData()[0]);
@@ -1089,7 +1088,7 @@ namespace DriveWizard.Model.Basic
                     LogUtil.d(logTag, "ReadFrequency() ReadMaxValue:" + result);
                     IsTaskCancel();
 
-                    if (result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_SUCCESS)
+                    if (result == Component.Memobus.Constants.Result.Success)
                     {
                         // 最小値取得
                         ValueData minValueData = ReadMinValue(activeParameterNo);
@@ -1098,7 +1097,7 @@ namespace DriveWizard.Model.Basic
                         LogUtil.d(logTag, "ReadFrequency() ReadMinValue:" + result);
                         IsTaskCancel();
 
-                        if (result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_SUCCESS)
+                        if (result == Component.Memobus.Constants.Result.Success)
                         {
                             ValueData valueData = ReadDefaultValue(activeParameterNo);
                             result = valueData.GetResult();
@@ -1106,7 +1105,7 @@ namespace DriveWizard.Model.Basic
                             LogUtil.d(logTag, "ReadFrequency() ReadDefaultValue:" + result);
                             IsTaskCancel();
 
-                            if (result == Component.Define.MemobusDefine.RESULT_MEMOBUS_TASK_SUCCESS)
+                            if (result == Component.Memobus.Constants.Result.Success)
                             {
                                 // 属性の取得
                                 NewAttributeData newAttribute = GetNewAttribute(NewAttributeData.ParameterType.Parameter, activeParameterNo);
@@ -1123,12 +1122,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = MemobusDefine.RESULT_MEMOBUS_TASK_CANCEL;
+                result = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "WriteRegAddress TaskCancel");
             }
             catch (Exception e)
             {
-                result = MemobusDefine.RESULT_MEMOBUS_TASK_ERROR_COMMON;
+                result = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "WriteRegAddress Exception" + e);
             }
 
@@ -1144,7 +1143,7 @@ namespace DriveWizard.Model.Basic
         {
             LogUtil.d(logTag, "WriteFrequencyAsync() Start value:" + value);
 
-            int regNo = InverterInformation.GetInstance().GetFixedId().GetFixedIdOldRegNo(MemobusDefine.FIXED_NO_MONITOR1);
+            int regNo = InverterInformation.GetInstance().GetFixedId().GetFixedIdOldRegNo(FixedIdInfoData.MbusFixedId.Frequency);
             int ret = await WriteRegAddressAsync(regNo, value, true);
 
             LogUtil.d(logTag, "WriteFrequencyAsync() End " + ret);

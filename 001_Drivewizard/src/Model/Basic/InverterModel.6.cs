@@ -64,11 +64,11 @@ namespace DriveWizard.Model.Basic
                 try
                 {
                     sendEE = MemobusCommandCreator.CreateRegReadCommandInfo(eepromEzAddrRegNo);
-                    recvEE = applicationInfo.GetInverterConnectionManager().SendCommand(sendEE, MemobusCommandDefine.RegReadCommand.READ_COM_CNT_1);
+                    recvEE = applicationInfo.GetInverterConnectionManager().SendCommand(sendEE, 1);
                     retVal = recvEE.GetReceiveResult();
 
                     LogUtil.d(logTag, "ReadDwezBackUpData() ReadE2PROM EZ ADDRESS:" + retVal);
-                    if (retVal == MemobusResultUtil.COM_SEND_NORMAL)
+                    if (retVal == Component.Memobus.Constants.Result.Success)
                     {
                         // Only the first returned word is used as the start address.
                         sendEzAddrStartAddress = recvEE.GetCommand().GetReadData()[0];
@@ -105,11 +105,11 @@ namespace DriveWizard.Model.Basic
                 try
                 {
                     sendEE = MemobusCommandCreator.CreateRegReadCommandInfo(eepromEzSizeRegNo);
-                    recvEE = applicationInfo.GetInverterConnectionManager().SendCommand(sendEE, MemobusCommandDefine.RegReadCommand.READ_COM_CNT_1);
+                    recvEE = applicationInfo.GetInverterConnectionManager().SendCommand(sendEE, 1);
                     retVal = recvEE.GetReceiveResult();
 
                     LogUtil.d(logTag, "ReadDwezBackUpData() ReadE2PROM EZ SIZE:" + retVal);
-                    if (retVal == MemobusResultUtil.COM_SEND_NORMAL)
+                    if (retVal == Component.Memobus.Constants.Result.Success)
                     {
                         // Only the first returned word is used as the word count.
                         sendEzSizeStartSize = recvEE.GetCommand().GetReadData()[0];
@@ -159,9 +159,9 @@ namespace DriveWizard.Model.Basic
                 int sendAddr = kvp.Key;
                 int sendSize = kvp.Value;
                 sendEE = MemobusCommandCreator.CreateE2promReadCommandInfo(sendAddr, sendSize);
-                recvEE = applicationInfo.GetInverterConnectionManager().SendCommand(sendEE, MemobusCommandDefine.RegReadCommand.READ_COM_CNT_1);
+                recvEE = applicationInfo.GetInverterConnectionManager().SendCommand(sendEE, 1);
                 retVal = recvEE.GetReceiveResult();
-                if (retVal == MemobusResultUtil.COM_SEND_NORMAL)
+                if (retVal == Component.Memobus.Constants.Result.Success)
                 {
                     // EEPROM(DWEZ)バッファー出力
                     SetReadEePromDwezData2ParameterInfo(recvEE, data);
@@ -255,7 +255,7 @@ namespace DriveWizard.Model.Basic
             }
 
             // The attribute requests are batched with the attribute command maximum.
-            List<MemobusSendDataInfo> sendList = GetMemobusSendData(MemobusCommandDefine.RegReadCommand.PARAMATTRIBUTE_COMMAND_MAX, data.GetParameterList());
+            List<MemobusSendDataInfo> sendList = GetMemobusSendData(Component.Memobus.Constants.MemobusConst.MonitoringAttributeMax, data.GetParameterList());
             return ReadAttribute(data, sendList, false);
         }
 
@@ -320,18 +320,18 @@ namespace DriveWizard.Model.Basic
         /// <param name="isMonitor">true:モニタ、false:パラメータ</param>
         protected int ReadAttribute(ParameterManagerData data, List<MemobusSendDataInfo> sendDataList, bool isMonitor)
         {
-            int result = MemobusResultUtil.COM_SEND_NORMAL;
+            int result = Component.Memobus.Constants.Result.Success;
 
             foreach (MemobusSendDataInfo sendData in sendDataList)
             {
                 MemobusCommandInfo sendInfo = MemobusCommandCreator.CreateParameterAttributeCommandInfo(sendData.GetParamNo());
-                MemobusCommandInfo receiveInfo = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(sendInfo, MemobusCommandDefine.RegReadCommand.READ_COM_CNT_1);
+                MemobusCommandInfo receiveInfo = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(sendInfo, 1);
                 // Only the result of the last batch is returned, so an earlier failure followed by
                 // a success still reports success.
                 result = receiveInfo.GetReceiveResult();
 
                 LogUtil.d(logTag, "ReadAttribute() result:" + result);
-                if (result == MemobusResultUtil.COM_SEND_NORMAL)
+                if (result == Component.Memobus.Constants.Result.Success)
                 {
                     if (!isMonitor)
                     {
@@ -568,15 +568,15 @@ namespace DriveWizard.Model.Basic
                 }
             }
 
-            List<MemobusSendDataInfo> sendListShowHide = GetMemobusSendData(MemobusCommandDefine.RegReadCommand.PARAMATTRIBUTE_COMMAND_MAX_DISPLAY_HIDE, allList);
+            List<MemobusSendDataInfo> sendListShowHide = GetMemobusSendData(Component.Memobus.Constants.MemobusConst.MonitoringShowHideMax, allList);
             for (int i = 0; i < sendListShowHide.Count; i++)
             {
                 MemobusCommandInfo sendInfo = MemobusCommandCreator.CreateParameterShowHideAttributeCommandInfo(sendListShowHide[i].GetParamNo());
 
-                MemobusCommandInfo receiveInfo = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(sendInfo, MemobusCommandDefine.RegReadCommand.READ_COM_CNT_1);
+                MemobusCommandInfo receiveInfo = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(sendInfo, 1);
                 retVal = receiveInfo.GetReceiveResult();
 
-                if (retVal == MemobusResultUtil.COM_SEND_NORMAL)
+                if (retVal == Component.Memobus.Constants.Result.Success)
                 {
                     int[] readData = receiveInfo.GetCommand().GetReadData();
                     int[] registersNo = receiveInfo.GetCommand().GetRegistersNo();
@@ -620,7 +620,7 @@ namespace DriveWizard.Model.Basic
         /// <param name="data">管理データ</param>
         private void ReadTargetMonitorParameterAttribute(ParameterManagerData data)
         {
-            List<MemobusSendDataInfo> sendList = GetMemobusSendData(MemobusCommandDefine.RegReadCommand.PARAMATTRIBUTE_COMMAND_MAX, data.GetMonitorParameterList());
+            List<MemobusSendDataInfo> sendList = GetMemobusSendData(Component.Memobus.Constants.MemobusConst.MonitoringAttributeMax, data.GetMonitorParameterList());
             ReadAttribute(data, sendList, true);
         }
 
@@ -633,15 +633,15 @@ namespace DriveWizard.Model.Basic
             int retVal = 0x9001;
 
             // Values are read in batches of the show/hide maximum, not the attribute maximum.
-            List<MemobusSendDataInfo> sendList = GetMemobusSendData(MemobusCommandDefine.RegReadCommand.PARAMATTRIBUTE_COMMAND_MAX_DISPLAY_HIDE, data.GetMonitorParameterList());
+            List<MemobusSendDataInfo> sendList = GetMemobusSendData(Component.Memobus.Constants.MemobusConst.MonitoringShowHideMax, data.GetMonitorParameterList());
             foreach (MemobusSendDataInfo sendData in sendList)
             {
                 MemobusCommandInfo sendinfo = MemobusCommandCreator.CreateNewRegReadCommandInfo(sendData.GetParamNo());
 
-                MemobusCommandInfo receiveInfo = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(sendinfo, MemobusCommandDefine.RegReadCommand.READ_COM_CNT_1);
+                MemobusCommandInfo receiveInfo = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(sendinfo, 1);
                 retVal = receiveInfo.GetReceiveResult();
 
-                if (retVal == MemobusResultUtil.COM_SEND_NORMAL)
+                if (retVal == Component.Memobus.Constants.Result.Success)
                 {
                     // The address map is rebuilt for every successful batch.
                     Dictionary<string, DbPagerParameterModel.Category.SubCategory.Item> list = GetBackupParameterList();
@@ -799,13 +799,13 @@ namespace DriveWizard.Model.Basic
         private void ReadParameterValue(ParameterManagerData data)
         {
             // Values are read in the same batch sizes used for the show/hide reads.
-            List<MemobusSendDataInfo> sendList = GetMemobusSendData(MemobusCommandDefine.RegReadCommand.PARAMATTRIBUTE_COMMAND_MAX_DISPLAY_HIDE, data.GetParameterList());
+            List<MemobusSendDataInfo> sendList = GetMemobusSendData(Component.Memobus.Constants.MemobusConst.MonitoringShowHideMax, data.GetParameterList());
             foreach (MemobusSendDataInfo sendData in sendList)
             {
                 MemobusCommandInfo sendinfo = MemobusCommandCreator.CreateNewRegReadCommandInfo(sendData.GetParamNo());
 
-                MemobusCommandInfo receiveInfo = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(sendinfo, MemobusCommandDefine.RegReadCommand.READ_COM_CNT_1);
-                if (receiveInfo.GetReceiveResult() == MemobusResultUtil.COM_SEND_NORMAL)
+                MemobusCommandInfo receiveInfo = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(sendinfo, 1);
+                if (receiveInfo.GetReceiveResult() == Component.Memobus.Constants.Result.Success)
                 {
                     SetVerfyParameterValue(receiveInfo, data);
                 }

@@ -85,9 +85,7 @@ namespace DriveWizard.Model.Basic
                         var regReadInfo = AppInfo.GetInstance().GetInverterConnectionManager().SendCommand(regReadCommand, InverterConnectionManager.DEFAULT_DRIVER_ID);
                         result = regReadInfo.GetReceiveResult();
                         LogUtil.d(logTag, "WriteBackUpData() ReadE2PROM EZ ADDRESS:" + result);
-                        // In this code COMMAND_RESULT_CODE_WAIT is the success code for a
-                        // completed exchange, and the same test is used throughout this file.
-                        if (result == MemobusCommand.COMMAND_RESULT_CODE_WAIT)
+                        if (result == Component.Memobus.Constants.Result.Success)
                         {
                             regAddress = regReadInfo.GetCommand().GetReadData()[0];
                         }
@@ -218,14 +216,14 @@ namespace DriveWizard.Model.Basic
         /// <param name="isWriteType">Backup/ Restore Command Type.</param>
         private bool SetRestoreReesult(MemobusCommandInfo recvInfo, int result, ParameterManagerData data, bool isWriteType)
         {
-            // Success needs both a transport result of WAIT and a zero in reply word 9. Any other
+            // Success needs both a transport result of Success and a zero in reply word 9. Any other
             // combination reports the restore or revert failure matching isWriteType.
             bool bol = false;
             if (isWriteType)
             {
                 // A reply with fewer than 10 read words throws IndexOutOfRangeException here. The
                 // caller catches it as a general failure.
-                if (result == MemobusCommand.COMMAND_RESULT_CODE_WAIT && recvInfo.GetCommand().GetReadData()[9] == 0)
+                if (result == Component.Memobus.Constants.Result.Success && recvInfo.GetCommand().GetReadData()[9] == 0)
                 {
                     data.SetResult(Event.RECEIVED_RESTORE_SUCCESS);
                     bol = true;
@@ -238,7 +236,7 @@ namespace DriveWizard.Model.Basic
             }
             else
             {
-                if (result == MemobusCommand.COMMAND_RESULT_CODE_WAIT && recvInfo.GetCommand().GetReadData()[9] == 0)
+                if (result == Component.Memobus.Constants.Result.Success && recvInfo.GetCommand().GetReadData()[9] == 0)
                 {
                     data.SetResult(Event.RECEIVED_RESTORE_REVERT_SUCCESS);
                     bol = true;
@@ -428,7 +426,7 @@ namespace DriveWizard.Model.Basic
             TargetParameterSettingValueData data = new TargetParameterSettingValueData();
             // The result starts as an error, so an exception thrown before the first read reports
             // an error.
-            int result = MemobusCommand.COMMAND_RESULT_CODE_ERROR;
+            int result = Component.Memobus.Constants.Result.Failure;
             try
             {
                 var isWritableData = ReadIsWritable(parameterNo);
@@ -442,9 +440,9 @@ namespace DriveWizard.Model.Basic
                 IsTaskCancel();
 
                 // Reads run in a chain: writable, then max, min and default. Each step runs only
-                // if the one before returned WAIT, and the value fields of steps that did not run
+                // if the one before returned Success, and the value fields of steps that did not run
                 // are left unset. The last result reached is the one reported.
-                if (result == MemobusCommand.COMMAND_RESULT_CODE_WAIT)
+                if (result == Component.Memobus.Constants.Result.Success)
                 {
                     var maxValueData = ReadMaxValue(parameterNo);
                     result = maxValueData.GetResult();
@@ -457,7 +455,7 @@ namespace DriveWizard.Model.Basic
 
                     IsTaskCancel();
 
-                    if (result == MemobusCommand.COMMAND_RESULT_CODE_WAIT)
+                    if (result == Component.Memobus.Constants.Result.Success)
                     {
                         var minValueData = ReadMinValue(parameterNo);
                         result = minValueData.GetResult();
@@ -466,7 +464,7 @@ namespace DriveWizard.Model.Basic
 
                         IsTaskCancel();
 
-                        if (result == MemobusCommand.COMMAND_RESULT_CODE_WAIT)
+                        if (result == Component.Memobus.Constants.Result.Success)
                         {
                             var defaultValueData = ReadDefaultValue(parameterNo);
                             result = defaultValueData.GetResult();
@@ -482,12 +480,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL;
+                result = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.d(logTag, "ReadTargetParameterSettingValueDetail() TaskCancel");
             }
             catch (Exception e)
             {
-                result = MemobusCommand.COMMAND_RESULT_CODE_ERROR;
+                result = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "ReadTargetParameterSettingValueDetail() Exception" + e);
             }
             data.SetResult(result);
@@ -517,7 +515,7 @@ namespace DriveWizard.Model.Basic
         public TargetParameterSettingValueData ReadTargetParameterListSelectableValue(string parameterNo)
         {
             TargetParameterSettingValueData data = new TargetParameterSettingValueData();
-            int result = MemobusCommand.COMMAND_RESULT_CODE_ERROR;
+            int result = Component.Memobus.Constants.Result.Failure;
             try
             {
                 var isWritableData = ReadIsWritable(parameterNo);
@@ -531,7 +529,7 @@ namespace DriveWizard.Model.Basic
 
                 // Selections are read only for a writable-check read that succeeded, and the
                 // default value only after the selections succeed.
-                if (result == MemobusCommand.COMMAND_RESULT_CODE_WAIT)
+                if (result == Component.Memobus.Constants.Result.Success)
                 {
                     var selectionsData = ReadTargetParameterSelections(parameterNo);
                     result = selectionsData.GetResult();
@@ -542,7 +540,7 @@ namespace DriveWizard.Model.Basic
 
                     IsTaskCancel();
 
-                    if (result == MemobusCommand.COMMAND_RESULT_CODE_WAIT)
+                    if (result == Component.Memobus.Constants.Result.Success)
                     {
                         var defaultValueData = ReadDefaultValue(parameterNo);
                         result = defaultValueData.GetResult();
@@ -555,12 +553,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL;
+                result = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.d(logTag, "ReadTargetParameterListSelectableValue() TaskCancel");
             }
             catch (Exception e)
             {
-                result = MemobusCommand.COMMAND_RESULT_CODE_ERROR;
+                result = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "ReadTargetParameterListSelectableValue() Exception" + e);
             }
             data.SetResult(result);
@@ -583,18 +581,16 @@ namespace DriveWizard.Model.Basic
             int result = receiveInfo.GetReceiveResult();
             // On error the result code is passed through unchanged, and the writable flag is left
             // at its default.
-            if (result == MemobusCommand.COMMAND_RESULT_CODE_ERROR)
+            if (result == Component.Memobus.Constants.Result.Failure)
             {
 
                 dataResult.SetResult(result);
                 return dataResult;
             }
-            // Both a connection cancel and a task cancel are reported as TASKCANCEL, so callers
-            // only need to handle one cancel code.
-            if (result == MemobusCommand.COMMAND_RESULT_CODE_CANCEL || result == MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL)
+            if (result == Component.Memobus.Constants.Result.Cancel)
             {
 
-                dataResult.SetResult(MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL);
+                dataResult.SetResult(Component.Memobus.Constants.Result.Cancel);
                 return dataResult;
             }
             //Set RegisterValue.
@@ -603,7 +599,7 @@ namespace DriveWizard.Model.Basic
             //Unwritable Check
             bool isWritable = (attData.GetAttributeDetailValue(Component.IO.InverterControl.Data.NewAttributeData.ParameterAttributeEnum.Unwritable) == 1 ? false : true);
 
-            dataResult.SetResult(MemobusCommand.COMMAND_RESULT_CODE_WAIT);
+            dataResult.SetResult(Component.Memobus.Constants.Result.Success);
             dataResult.SetWritable(isWritable);
             return dataResult;
         }
@@ -622,13 +618,13 @@ namespace DriveWizard.Model.Basic
             //WaitComplete Handle.
             int result = receiveInfo.GetReceiveResult();
             // On error no result is set, so ValueData's own default result is returned.
-            if (result == MemobusCommand.COMMAND_RESULT_CODE_ERROR)
+            if (result == Component.Memobus.Constants.Result.Failure)
             {
                 return valueData;
             }
-            if (result == MemobusCommand.COMMAND_RESULT_CODE_CANCEL || result == MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL)
+            if (result == Component.Memobus.Constants.Result.Cancel)
             {
-                valueData.SetResult(MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL);
+                valueData.SetResult(Component.Memobus.Constants.Result.Cancel);
                 return valueData;
             }
 
@@ -639,7 +635,7 @@ namespace DriveWizard.Model.Basic
             // IndexOutOfRangeException, which the caller catches as an error.
             int value = readData[0];
 
-            valueData.SetResult(MemobusCommand.COMMAND_RESULT_CODE_WAIT);
+            valueData.SetResult(Component.Memobus.Constants.Result.Success);
             valueData.SetValue(value);
             return valueData;
         }
@@ -657,13 +653,13 @@ namespace DriveWizard.Model.Basic
 
             //WaitComplete Handle.
             int result = receiveInfo.GetReceiveResult();
-            if (result == MemobusCommand.COMMAND_RESULT_CODE_ERROR)
+            if (result == Component.Memobus.Constants.Result.Failure)
             {
                 return valueData;
             }
-            if (result == MemobusCommand.COMMAND_RESULT_CODE_CANCEL || result == MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL)
+            if (result == Component.Memobus.Constants.Result.Cancel)
             {
-                valueData.SetResult(MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL);
+                valueData.SetResult(Component.Memobus.Constants.Result.Cancel);
                 return valueData;
             }
 
@@ -671,7 +667,7 @@ namespace DriveWizard.Model.Basic
             int[] readData = receiveInfo.GetCommand().GetReadData();
             int value = readData[0];
 
-            valueData.SetResult(MemobusCommand.COMMAND_RESULT_CODE_WAIT);
+            valueData.SetResult(Component.Memobus.Constants.Result.Success);
             valueData.SetValue(value);
 
             return valueData;
@@ -679,7 +675,7 @@ namespace DriveWizard.Model.Basic
 
         /// <summary>
         /// This reads defaults for several parameters in one command; the raw register words are
-        /// copied only on WAIT, otherwise only the result code is returned.
+        /// copied only on Success, otherwise only the result code is returned.
         /// </summary>
         public async Task<ValueData> GetParamDefaultValueAsync(string[] parameterNo)
         {
@@ -691,7 +687,7 @@ namespace DriveWizard.Model.Basic
                  var receiveInfo = AppInfo.GetInstance().GetInverterConnectionManager().SendCommand(command, InverterConnectionManager.DEFAULT_DRIVER_ID);
                  int result = receiveInfo.GetReceiveResult();
                  valueData.SetResult(result);
-                 if (result == MemobusCommand.COMMAND_RESULT_CODE_WAIT)
+                 if (result == Component.Memobus.Constants.Result.Success)
                  {
                      valueData.SetValues(receiveInfo.GetCommand().GetReadData());
                  }
@@ -713,13 +709,13 @@ namespace DriveWizard.Model.Basic
 
             //WaitComplete Handle.
             int result = receiveInfo.GetReceiveResult();
-            if (result == MemobusCommand.COMMAND_RESULT_CODE_ERROR)
+            if (result == Component.Memobus.Constants.Result.Failure)
             {
                 return valueData;
             }
-            if (result == MemobusCommand.COMMAND_RESULT_CODE_CANCEL || result == MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL)
+            if (result == Component.Memobus.Constants.Result.Cancel)
             {
-                valueData.SetResult(MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL);
+                valueData.SetResult(Component.Memobus.Constants.Result.Cancel);
                 return valueData;
             }
 
@@ -727,7 +723,7 @@ namespace DriveWizard.Model.Basic
             int[] readData = receiveInfo.GetCommand().GetReadData();
             int value = readData[0];
 
-            valueData.SetResult(MemobusCommand.COMMAND_RESULT_CODE_WAIT);
+            valueData.SetResult(Component.Memobus.Constants.Result.Success);
             valueData.SetValue(value);
 
             return valueData;
@@ -741,7 +737,7 @@ namespace DriveWizard.Model.Basic
         private TargetParameterSelectionData ReadTargetParameterSelections(string parameterNo)
         {
             TargetParameterSelectionData data = new TargetParameterSelectionData();
-            int result = MemobusCommand.COMMAND_RESULT_CODE_ERROR;
+            int result = Component.Memobus.Constants.Result.Failure;
             List<int> valueList = new List<int>();
             int index = 0;
             // Pages through the selection list starting at index, 120 values per reply. A reply
@@ -755,15 +751,15 @@ namespace DriveWizard.Model.Basic
 
                 //WaitComplete Handle.
                 result = receiveInfo.GetReceiveResult();
-                if (result == MemobusCommand.COMMAND_RESULT_CODE_ERROR)
+                if (result == Component.Memobus.Constants.Result.Failure)
                 {
                     // An error or cancel on any page stops paging, but the values collected from
                     // earlier pages are still returned with that result.
                     break;
                 }
-                if (result == MemobusCommand.COMMAND_RESULT_CODE_CANCEL || result == MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL)
+                if (result == Component.Memobus.Constants.Result.Cancel)
                 {
-                    result = MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL;
+                    result = Component.Memobus.Constants.Result.Cancel;
                     break;
                 }
 
@@ -777,7 +773,7 @@ namespace DriveWizard.Model.Basic
 
                 if (readData.Length == 0 || readData.Length != 120)
                 {
-                    result = MemobusCommand.COMMAND_RESULT_CODE_WAIT;
+                    result = Component.Memobus.Constants.Result.Success;
                     break;
                 }
 
@@ -803,7 +799,7 @@ namespace DriveWizard.Model.Basic
 
             //WaitComplete Handle.
             int result = receiveInfo.GetReceiveResult();
-            if (result == MemobusCommand.COMMAND_RESULT_CODE_ERROR)
+            if (result == Component.Memobus.Constants.Result.Failure)
             {
                 // On error or cancel the attribute object is built without register data, so only
                 // its result code is meaningful.
@@ -811,16 +807,16 @@ namespace DriveWizard.Model.Basic
                 attData.SetResult(result);
                 return attData;
             }
-            if (result == MemobusCommand.COMMAND_RESULT_CODE_CANCEL || result == MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL)
+            if (result == Component.Memobus.Constants.Result.Cancel)
             {
                 Component.IO.InverterControl.Data.NewAttributeData attData = new Component.IO.InverterControl.Data.NewAttributeData(type);
-                attData.SetResult(MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL);
+                attData.SetResult(Component.Memobus.Constants.Result.Cancel);
                 return attData;
             }
             //Set RegisterValue
             int[] readData = receiveInfo.GetCommand().GetReadData();
             Component.IO.InverterControl.Data.NewAttributeData data = new Component.IO.InverterControl.Data.NewAttributeData(type, readData);
-            data.SetResult(MemobusCommand.COMMAND_RESULT_CODE_WAIT);
+            data.SetResult(Component.Memobus.Constants.Result.Success);
             return data;
         }
 
@@ -865,12 +861,12 @@ namespace DriveWizard.Model.Basic
                 DiscardCancelToken();
 
 
-                if (recvResult == MemobusCommand.COMMAND_RESULT_CODE_ERROR)
+                if (recvResult == Component.Memobus.Constants.Result.Failure)
                 {
                     data.SetResult(Event.READ_ERROR_SHOW_HIDE);
                     return data;
                 }
-                else if (recvResult == MemobusCommand.COMMAND_RESULT_CODE_CANCEL || recvResult == MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL)
+                else if (recvResult == Component.Memobus.Constants.Result.Cancel)
                 {
                     data.SetResult(Event.READ_CANCEL_SHOW_HIDE);
                     return data;
@@ -961,9 +957,9 @@ namespace DriveWizard.Model.Basic
                 //WaitComplete Handle.
                 int recvResult = receiveInfo.GetReceiveResult();
                 data.Result = recvResult;
-                // On any result other than WAIT the returned attribute is an empty object carrying
+                // On any result other than Success the returned attribute is an empty object carrying
                 // only that result code.
-                if (recvResult != MemobusCommand.COMMAND_RESULT_CODE_WAIT)
+                if (recvResult != Component.Memobus.Constants.Result.Success)
                 {
                     return data;
                 }
@@ -975,19 +971,19 @@ namespace DriveWizard.Model.Basic
                 // A new object replaces the empty one, so the result is set again after the
                 // replacement.
                 data = new NonContiguousAttribute(paramNo, readData);
-                data.Result = MemobusCommand.COMMAND_RESULT_CODE_WAIT;
-                // A cancel seen here turns an already built attribute object into a TASKCANCEL
+                data.Result = Component.Memobus.Constants.Result.Success;
+                // A cancel seen here turns an already built attribute object into a Cancel
                 // result, but its data is kept.
                 IsTaskCancel();
             }
             catch (OperationCanceledException)
             {
-                data.Result = MemobusCommand.COMMAND_RESULT_CODE_TASKCANCEL;
+                data.Result = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "GetParameterAttribute TaskCancel");
             }
             catch (Exception e)
             {
-                data.Result = MemobusCommand.COMMAND_RESULT_CODE_ERROR;
+                data.Result = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "GetParameterAttribute Exception" + e);
             }
             return data;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.Threading.Tasks;
 using Drivewizard.Application;
+using DriveWizard.Application;
 using DriveWizard.Component.Database;
 using DriveWizard.Component.Memobus;
 using DriveWizard.Component.Memobus.Data;

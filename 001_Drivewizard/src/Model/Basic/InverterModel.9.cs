@@ -28,7 +28,7 @@ namespace DriveWizard.Model.Basic
             //Returning result
             var returningValue = new ResultReadTargetParameterData();
             //Status code
-            int status = ReceiveResult.StatusError;
+            int status = Component.Memobus.Constants.Result.Failure;
 
             // Every exit of this method has a status: an early return sets it, and every other
             // path reaches the SetResult after the catch blocks.
@@ -42,18 +42,18 @@ namespace DriveWizard.Model.Basic
                 // cancelled instead of running further reads.
                 IsTaskCancel();
                 //送受信エラー
-                if (writableStatus == ReceiveResult.StatusError)
+                if (writableStatus == Component.Memobus.Constants.Result.Failure)
                 {
                     LogUtil.e(logTag, "ReadTargetTuningParameterListSelectableValue() Error:" + status);
-                    returningValue.SetResult(ReceiveResult.StatusError);
+                    returningValue.SetResult(Component.Memobus.Constants.Result.Failure);
                     DiscardCancelToken();
                     return returningValue;
                 }
                 //処理キャンセル
-                else if (status == 0 || writableStatus == ReceiveResult.StatusCancel)
+                else if (status == 0 || writableStatus == Component.Memobus.Constants.Result.Cancel)
                 {
                     LogUtil.e(logTag, "ReadTargetTuningParameterListSelectableValue() Cancel");
-                    returningValue.SetResult(ReceiveResult.StatusCancel);
+                    returningValue.SetResult(Component.Memobus.Constants.Result.Cancel);
                     DiscardCancelToken();
                     return returningValue;
                 }
@@ -73,15 +73,15 @@ namespace DriveWizard.Model.Basic
                 //値を読み取る
                 status = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandParameterValue, 1).GetReceiveResult();
                 IsTaskCancel();
-                if (status == ReceiveResult.StatusError)
+                if (status == Component.Memobus.Constants.Result.Failure)
                 {
-                    returningValue.SetResult(ReceiveResult.StatusError);
+                    returningValue.SetResult(Component.Memobus.Constants.Result.Failure);
                     DiscardCancelToken();
                     return returningValue;
                 }
-                else if(status == 0 || status == ReceiveResult.StatusCancel)
+                else if(status == 0 || status == Component.Memobus.Constants.Result.Cancel)
                 {
-                    returningValue.SetResult(ReceiveResult.StatusCancel);
+                    returningValue.SetResult(Component.Memobus.Constants.Result.Cancel);
                     DiscardCancelToken();
                     return returningValue;
                 }
@@ -112,15 +112,15 @@ namespace DriveWizard.Model.Basic
                     // Each block read ends with a cancel check, so a long list can be abandoned
                     // between blocks.
                     IsTaskCancel();
-                    if (status == ReceiveResult.StatusError)
+                    if (status == Component.Memobus.Constants.Result.Failure)
                     {
-                        returningValue.SetResult(ReceiveResult.StatusError);
+                        returningValue.SetResult(Component.Memobus.Constants.Result.Failure);
                         DiscardCancelToken();
                         return returningValue;
                     }
-                    else if(status == 0 || status == ReceiveResult.StatusCancel)
+                    else if(status == 0 || status == Component.Memobus.Constants.Result.Cancel)
                     {
-                        returningValue.SetResult(ReceiveResult.StatusCancel);
+                        returningValue.SetResult(Component.Memobus.Constants.Result.Cancel);
                         DiscardCancelToken();
                         return returningValue;
                     }
@@ -140,7 +140,7 @@ namespace DriveWizard.Model.Basic
                 {
                     // Reading zero values overall means there is no selectable list, and that is
                     // reported as an error rather than an empty success.
-                    returningValue.SetResult(ReceiveResult.StatusError);
+                    returningValue.SetResult(Component.Memobus.Constants.Result.Failure);
                     DiscardCancelToken();
                     return returningValue;
                 }
@@ -150,15 +150,15 @@ namespace DriveWizard.Model.Basic
                 //デフォルト値を読み取る
                 status = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandDefaultParameterValue, 1).GetReceiveResult();
                 IsTaskCancel();
-                if (status == ReceiveResult.StatusError)
+                if (status == Component.Memobus.Constants.Result.Failure)
                 {
-                    returningValue.SetResult(ReceiveResult.StatusError);
+                    returningValue.SetResult(Component.Memobus.Constants.Result.Failure);
                     DiscardCancelToken();
                     return returningValue;
                 }
-                else if (status == 0 || status == ReceiveResult.StatusCancel)
+                else if (status == 0 || status == Component.Memobus.Constants.Result.Cancel)
                 {
-                    returningValue.SetResult(ReceiveResult.StatusCancel);
+                    returningValue.SetResult(Component.Memobus.Constants.Result.Cancel);
                     DiscardCancelToken();
                     return returningValue;
                 }
@@ -169,17 +169,17 @@ namespace DriveWizard.Model.Basic
                 status = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandReadWriteInfo, 1).GetReceiveResult();
                 // This current-value read comes last. It has no cancel check of its own; the check
                 // at the end of the try still applies.
-                if (status == ReceiveResult.StatusError)
+                if (status == Component.Memobus.Constants.Result.Failure)
                 {
                     return returningValue;
                 }
-                else if (status == 0 || status == ReceiveResult.StatusCancel)
+                else if (status == 0 || status == Component.Memobus.Constants.Result.Cancel)
                 {
-                    returningValue.SetResult(ReceiveResult.StatusCancel);
+                    returningValue.SetResult(Component.Memobus.Constants.Result.Cancel);
                     return returningValue;
                 }
                 //操作成功。
-                status = ReceiveResult.StatusSuccess;
+                status = Component.Memobus.Constants.Result.Success;
                 //書き込み可能かどうか
                 returningValue.SetWritable(isWritable);
                 //パラメータNo
@@ -190,18 +190,18 @@ namespace DriveWizard.Model.Basic
                 returningValue.SetDefaultParameterInfo(commandDefaultParameterValue);
                 //現在値データ
                 returningValue.SetCurrentParameterInfo(commandReadWriteInfo);
-                // A cancel noticed here still turns a finished read into StatusCancel through the
+                // A cancel noticed here still turns a finished read into Cancel through the
                 // catch below.
                 IsTaskCancel();
             }
             catch (OperationCanceledException)
             {
-                status = ReceiveResult.StatusCancel;
+                status = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "ReadTuningModeShowHide() TaskCancel");
             }
             catch (Exception e)
             {
-                status = ReceiveResult.StatusError;
+                status = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "ReadTuningModeShowHide() Exception" + e.Message);
             }
 
@@ -249,9 +249,9 @@ namespace DriveWizard.Model.Basic
             //Returning result
             var returningValue = new ResultWriteInverterParameterData();
             //Canceling is treated as a failure
-            returningValue.SetResult(ReceiveResult.StatusError);
+            returningValue.SetResult(Component.Memobus.Constants.Result.Failure);
 
-            // The result was preset to StatusError, so any path that does not reach the success
+            // The result was preset to Failure, so any path that does not reach the success
             // branch reports an error.
             try
             {
@@ -263,7 +263,7 @@ namespace DriveWizard.Model.Basic
 
                 LogUtil.d(logTag, "WriteInverterParameter() Write:" + status);
                 // A failed parameter write is only logged. The Enter command below is still sent.
-                if (status != ReceiveResult.StatusSuccess)
+                if (status != Component.Memobus.Constants.Result.Success)
                 {
                     LogUtil.d(logTag, "WriteInverterParameter() write parameter error.");
                 }
@@ -276,7 +276,7 @@ namespace DriveWizard.Model.Basic
 
                 LogUtil.d(logTag, "WriteInverterParameter() Write Enter:" + status);
                 //操作が成功したら結果を返る
-                if (status == ReceiveResult.StatusSuccess)
+                if (status == Component.Memobus.Constants.Result.Success)
                 {
                     returningValue.SetResult(status);
                     // The reported register number and value are the ones placed in the write
@@ -288,12 +288,12 @@ namespace DriveWizard.Model.Basic
             catch (OperationCanceledException)
             {
                 LogUtil.e(logTag, "WriteInverterParameter() TaskCancel");
-                returningValue.SetResult(ReceiveResult.StatusCancel);
+                returningValue.SetResult(Component.Memobus.Constants.Result.Cancel);
             }
             catch (Exception e)
             {
                 LogUtil.e(logTag, "WriteInverterParameter() Exception" + e.Message);
-                returningValue.SetResult(ReceiveResult.StatusError);
+                returningValue.SetResult(Component.Memobus.Constants.Result.Failure);
             }
 
             return returningValue;
@@ -326,7 +326,7 @@ namespace DriveWizard.Model.Basic
         private async Task<ResultWriteAutoTuningOperationData> WriteAutoTuningOperation(int request)
         {
             var resultData = new ResultWriteAutoTuningOperationData();
-            resultData.SetResult(ReceiveResult.StatusError);
+            resultData.SetResult(Component.Memobus.Constants.Result.Failure);
             try
             {
 
@@ -379,12 +379,12 @@ namespace DriveWizard.Model.Basic
             catch (OperationCanceledException)
             {
                 LogUtil.e(logTag, "WriteAutoTuningOperation() TaskCancel");
-                resultData.SetResult(ReceiveResult.StatusCancel);
+                resultData.SetResult(Component.Memobus.Constants.Result.Cancel);
             }
             catch (Exception e)
             {
                 LogUtil.e(logTag, "WriteAutoTuningOperation() Exception" + e.Message);
-                resultData.SetResult(ReceiveResult.StatusError);
+                resultData.SetResult(Component.Memobus.Constants.Result.Failure);
             }
 
             LogUtil.d(logTag, "WriteAutoTuningOperation() End:" + resultData.GetResult());
@@ -419,7 +419,7 @@ namespace DriveWizard.Model.Basic
             //Status code
             int status;
             var returningValue = new ResultReadAutoTuningStatusData();
-            returningValue.SetResult(ReceiveResult.StatusError);
+            returningValue.SetResult(Component.Memobus.Constants.Result.Failure);
 
             try
             {
@@ -432,7 +432,7 @@ namespace DriveWizard.Model.Basic
                 // runs.
                 returningValue.SetResult(status);
                 LogUtil.d(logTag, "ReadAutoTuningStatus() Progress:" + status);
-                if (status == ReceiveResult.StatusSuccess)
+                if (status == Component.Memobus.Constants.Result.Success)
                 {
                     // Only the first word of the response is kept as the status.
                     returningValue.SetStatus(commandInfo.GetCommand().GetReadData()[0]);
@@ -445,7 +445,7 @@ namespace DriveWizard.Model.Basic
                 status = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandErrorInfo, 1).GetReceiveResult();
                 returningValue.SetResult(status);
                 LogUtil.d(logTag, "ReadAutoTuningStatus() ErrorNo:" + status);
-                if (status == ReceiveResult.StatusSuccess)
+                if (status == Component.Memobus.Constants.Result.Success)
                 {
                     // This reads the auto-tuning error code register. It is filled only when its
                     // own read succeeded.
@@ -459,7 +459,7 @@ namespace DriveWizard.Model.Basic
                 status = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandEndInfo, 1).GetReceiveResult();
                 returningValue.SetResult(status);
                 LogUtil.d(logTag, "ReadAutoTuningStatus() EndNo:" + status);
-                if (status == ReceiveResult.StatusSuccess)
+                if (status == Component.Memobus.Constants.Result.Success)
                 {
                     // This reads the tuning end code register. The same rule applies: it is set
                     // only on a successful read.
@@ -470,12 +470,12 @@ namespace DriveWizard.Model.Basic
             catch (OperationCanceledException)
             {
                 LogUtil.e(logTag, "ReadAutoTuningStatus() TaskCancel");
-                returningValue.SetResult(ReceiveResult.StatusCancel);
+                returningValue.SetResult(Component.Memobus.Constants.Result.Cancel);
             }
             catch (Exception e)
             {
                 LogUtil.e(logTag, "ReadAutoTuningStatus() Exception" + e.Message);
-                returningValue.SetResult(ReceiveResult.StatusError);
+                returningValue.SetResult(Component.Memobus.Constants.Result.Failure);
             }
 
             return returningValue;
@@ -508,7 +508,7 @@ namespace DriveWizard.Model.Basic
             //Status code
             int status;
             var returningValue = new ResultReadAutoTuningProgressRateData();
-            returningValue.SetResult(ReceiveResult.StatusError);
+            returningValue.SetResult(Component.Memobus.Constants.Result.Failure);
 
             try
             {
@@ -518,7 +518,7 @@ namespace DriveWizard.Model.Basic
                 status = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandInfo, 1).GetReceiveResult();
                 // The rate is the first response word and is set only when the read succeeded.
                 returningValue.SetResult(status);
-                if (status == ReceiveResult.StatusSuccess)
+                if (status == Component.Memobus.Constants.Result.Success)
                 {
                     returningValue.SetRate(commandInfo.GetCommand().GetReadData()[0]);
                 }
@@ -527,12 +527,12 @@ namespace DriveWizard.Model.Basic
             catch (OperationCanceledException)
             {
                 LogUtil.e(logTag, "ReadAutoTuningProgressRate() TaskCancel");
-                returningValue.SetResult(ReceiveResult.StatusCancel);
+                returningValue.SetResult(Component.Memobus.Constants.Result.Cancel);
             }
             catch (Exception e)
             {
                 LogUtil.e(logTag, "ReadAutoTuningProgressRate() Exception" + e.Message);
-                returningValue.SetResult(ReceiveResult.StatusError);
+                returningValue.SetResult(Component.Memobus.Constants.Result.Failure);
             }
 
             return returningValue;
@@ -567,7 +567,7 @@ namespace DriveWizard.Model.Basic
             int[] valueData, registerNo;
             //Returning result
             var returningValue = new ResultReadAutoTuningParameterData();
-            returningValue.SetResult(ReceiveResult.StatusError);
+            returningValue.SetResult(Component.Memobus.Constants.Result.Failure);
             // These strings start out empty. If a register is missing from the response,
             // Convert.ToInt32 on the empty string throws FormatException, and the general catch
             // reports an error.
@@ -582,18 +582,18 @@ namespace DriveWizard.Model.Basic
                 //実行
                 status = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandInfo, 1).GetReceiveResult();
                 //送受信エラー
-                if (status == ReceiveResult.StatusError)
+                if (status == Component.Memobus.Constants.Result.Failure)
                 {
-                    // The result is still the preset StatusError at this point.
+                    // The result is still the preset Failure at this point.
                     return returningValue;
                 }
                 //処理キャンセル
-                else if (status == 0 || status == ReceiveResult.StatusCancel)
+                else if (status == 0 || status == Component.Memobus.Constants.Result.Cancel)
                 {
-                    returningValue.SetResult(ReceiveResult.StatusCancel);
+                    returningValue.SetResult(Component.Memobus.Constants.Result.Cancel);
                     return returningValue;
                 }
-                returningValue.SetResult(ReceiveResult.StatusSuccess);
+                returningValue.SetResult(Component.Memobus.Constants.Result.Success);
                 valueData = commandInfo.GetCommand().GetReadData();
                 registerNo = commandInfo.GetCommand().GetRegistersNo();
 
@@ -625,19 +625,19 @@ namespace DriveWizard.Model.Basic
                 //実行
                 status = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandCurrentInfo, 1).GetReceiveResult();
                 //送受信エラー
-                if (status == ReceiveResult.StatusError)
+                if (status == Component.Memobus.Constants.Result.Failure)
                 {
                     return returningValue;
                 }
                 //処理キャンセル
-                else if (status == 0 || status == ReceiveResult.StatusCancel)
+                else if (status == 0 || status == Component.Memobus.Constants.Result.Cancel)
                 {
-                    returningValue.SetResult(ReceiveResult.StatusCancel);
+                    returningValue.SetResult(Component.Memobus.Constants.Result.Cancel);
                     return returningValue;
                 }
                 // The result is set to success after each read. A later failure or cancel then
                 // replaces it.
-                returningValue.SetResult(ReceiveResult.StatusSuccess);
+                returningValue.SetResult(Component.Memobus.Constants.Result.Success);
                 var valueCurrentData = commandCurrentInfo.GetCommand().GetReadData();
                 //アンペア計算
                 int nV = (Convert.ToInt32(outCurrentValue) * Convert.ToInt32(ratedCurrentValue)) / 8192;
@@ -655,17 +655,17 @@ namespace DriveWizard.Model.Basic
                 //実行
                 status = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandFreqInfo, 1).GetReceiveResult();
                 //送受信エラー
-                if (status == ReceiveResult.StatusError)
+                if (status == Component.Memobus.Constants.Result.Failure)
                 {
                     return returningValue;
                 }
                 //処理キャンセル
-                else if (status == 0 || status == ReceiveResult.StatusCancel)
+                else if (status == 0 || status == Component.Memobus.Constants.Result.Cancel)
                 {
-                    returningValue.SetResult(ReceiveResult.StatusCancel);
+                    returningValue.SetResult(Component.Memobus.Constants.Result.Cancel);
                     return returningValue;
                 }
-                returningValue.SetResult(ReceiveResult.StatusSuccess);
+                returningValue.SetResult(Component.Memobus.Constants.Result.Success);
                 var freqValueData = commandFreqInfo.GetCommand().GetReadData();
                 // The frequency shown is the raw parameter value read earlier, formatted with the
                 // monitor attribute just read.
@@ -682,12 +682,12 @@ namespace DriveWizard.Model.Basic
             catch (OperationCanceledException)
             {
                 LogUtil.e(logTag, "ReadAutoTuningParameter() TaskCancel");
-                returningValue.SetResult(ReceiveResult.StatusCancel);
+                returningValue.SetResult(Component.Memobus.Constants.Result.Cancel);
             }
             catch (Exception e)
             {
                 LogUtil.e(logTag, "ReadAutoTuningParameter() Exception" + e.Message);
-                returningValue.SetResult(ReceiveResult.StatusError);
+                returningValue.SetResult(Component.Memobus.Constants.Result.Failure);
             }
             return returningValue;
 
@@ -710,7 +710,7 @@ namespace DriveWizard.Model.Basic
         private ResultReadUnitNameData ReadUnitName()
         {
             var returnValue = new ResultReadUnitNameData();
-            var status = ReceiveResult.StatusSuccess;
+            var status = Component.Memobus.Constants.Result.Success;
             var unitNames = new Dictionary<int, string>();
 
             try
@@ -729,23 +729,23 @@ namespace DriveWizard.Model.Basic
                     var sendResultData = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(memobusCommandInfo, 1);
                     nextLoopIndex = sendResultData.GetReceiveResult();
 
-                    // A connection cut-off is passed through as its own status. It is not folded
+                    // A not-supported result is passed through as its own status. It is not folded
                     // into a general error.
-                    if (nextLoopIndex == ReceiveResult.StatusConnCutOff)
+                    if (nextLoopIndex == Component.Memobus.Constants.Result.NotSupported)
                     {
-                        status = ReceiveResult.StatusConnCutOff;
+                        status = Component.Memobus.Constants.Result.NotSupported;
                         break;
                     }
-                    if (nextLoopIndex == ReceiveResult.StatusError)
+                    if (nextLoopIndex == Component.Memobus.Constants.Result.Failure)
                     {
-                        status = ReceiveResult.StatusError;
+                        status = Component.Memobus.Constants.Result.Failure;
                         break;
                     }
                     // Zero or a cancel from the send is reported here as an error, not as a
                     // cancel.
-                    if (nextLoopIndex == 0 || nextLoopIndex == ReceiveResult.StatusCancel)
+                    if (nextLoopIndex == 0 || nextLoopIndex == Component.Memobus.Constants.Result.Cancel)
                     {
-                        status = ReceiveResult.StatusError;
+                        status = Component.Memobus.Constants.Result.Failure;
                         break;
                     }
 
@@ -764,7 +764,7 @@ namespace DriveWizard.Model.Basic
 
                 // Parsing runs only when every chunk read succeeded. Otherwise the map stays
                 // empty.
-                if (status == ReceiveResult.StatusSuccess)
+                if (status == Component.Memobus.Constants.Result.Success)
                 {
                     var listUnitsName = new List<int[]>();
 
@@ -845,18 +845,18 @@ namespace DriveWizard.Model.Basic
 
                     IsTaskCancel();
 
-                    status = ReceiveResult.StatusSuccess;
+                    status = Component.Memobus.Constants.Result.Success;
                 }
             }
             catch (OperationCanceledException)
             {
-                status = ReceiveResult.StatusCancel;
+                status = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "ReadUnitName() Cancel");
             }
             catch (Exception e)
             {
                 LogUtil.e(logTag, "ReadUnitName() Exception() ", e);
-                status = ReceiveResult.StatusError;
+                status = Component.Memobus.Constants.Result.Failure;
             }
 
             returnValue.result = status;
@@ -883,7 +883,7 @@ namespace DriveWizard.Model.Basic
             var returningValue = new ResultReadTraceInitInfo();
 
             //Status code
-            var status = ReceiveResult.StatusError;
+            var status = Component.Memobus.Constants.Result.Failure;
 
             try
             {
@@ -906,15 +906,15 @@ namespace DriveWizard.Model.Basic
                 LogUtil.d(logTag, "ReadTraceInitInfo SendCommand end");
 
                 var receiveResult = tempCommandResult.GetReceiveResult();
-                if (receiveResult == ReceiveResult.StatusError)
+                if (receiveResult == Component.Memobus.Constants.Result.Failure)
                 {
                     LogUtil.e(logTag, "ReadTraceInitInfo() Error:" + status);
-                    status = ReceiveResult.StatusError;
+                    status = Component.Memobus.Constants.Result.Failure;
                 }
-                else if (status == 0 || receiveResult == ReceiveResult.StatusCancel)
+                else if (status == 0 || receiveResult == Component.Memobus.Constants.Result.Cancel)
                 {
                     LogUtil.e(logTag, "ReadTraceInitInfo() Cancel");
-                    status = ReceiveResult.StatusCancel;
+                    status = Component.Memobus.Constants.Result.Cancel;
                 }
                 else
                 {
@@ -952,21 +952,21 @@ namespace DriveWizard.Model.Basic
                         $"ReadTraceInitInfo Status:{returningValue.traceStatus} AreaAddress:{returningValue.traceDataAreaAddress} AreaSize:{returningValue.traceDataAreaSize} SamplingTime:{returningValue.traceSamplingTime} SamplingIntervalLower:{returningValue.traceSamplingIntervalLower} SamplingIntervalUpper:{returningValue.traceSamplingIntervalUpper}"
                         ));
 
-                    status = ReceiveResult.StatusSuccess;
+                    status = Component.Memobus.Constants.Result.Success;
                 }
                 // A cancel noticed after a successful read still changes the result to
-                // StatusCancel.
+                // Cancel.
                 IsTaskCancel();
 
             }
             catch (OperationCanceledException)
             {
-                status = ReceiveResult.StatusCancel;
+                status = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "ReadTraceInitInfo() TaskCancel");
             }
             catch (Exception e)
             {
-                status = ReceiveResult.StatusError;
+                status = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "ReadTraceInitInfo() Exception" + e);
             }
             finally

@@ -269,7 +269,7 @@ namespace DriveWizard.Model.Basic
             FixedIdInfoData taskData = await Task.Run(async () =>
             {
                 await CreateTaskCancelToken();
-                int result = MemobusDefine.RESULT_OK;
+                int result = Component.Memobus.Constants.Result.Success;
                 MemobusCommandInfo commandinfo;
                 MemobusCommandInfo resultCommand;
                 FixedIdInfoData fixedIdInfoData = new FixedIdInfoData();
@@ -291,7 +291,7 @@ namespace DriveWizard.Model.Basic
                         result = resultCommand.GetReceiveResult();
                         LogUtil.d(logTag, "GetReceiveResult:0x" + result.ToString("x4"));
                         IsTaskCancel();
-                        if (result != MemobusDefine.RESULT_OK)
+                        if (result != Component.Memobus.Constants.Result.Success)
                         {
                             break;
                         }
@@ -304,7 +304,7 @@ namespace DriveWizard.Model.Basic
 
                     LogUtil.d(logTag, "for end1(Success=0x9000):0x" + result.ToString("x4"));
                     //旧IDが取れたら
-                    if (result == MemobusDefine.RESULT_OK)
+                    if (result == Component.Memobus.Constants.Result.Success)
                     {
                         for (int idx = 0; idx < fixedIdsList.Length; idx++)
                         {
@@ -320,7 +320,7 @@ namespace DriveWizard.Model.Basic
                             resultCommand = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandinfo, 1);
                             result = resultCommand.GetReceiveResult();
                             IsTaskCancel();
-                            if (result == MemobusDefine.RESULT_OK)
+                            if (result == Component.Memobus.Constants.Result.Success)
                             {
                                 int[] newAddressList = resultCommand.GetCommand().GetReadData();
                                 for (int idx = 0; idx < newRegsList.Length; idx++)
@@ -331,7 +331,7 @@ namespace DriveWizard.Model.Basic
                             }
                         }
                     }
-                    if (result != MemobusDefine.RESULT_OK)
+                    if (result != Component.Memobus.Constants.Result.Success)
                     {
                         LogUtil.e(logTag, "GetFixedIdListAsync() Error:" + result);
                     }
@@ -339,12 +339,12 @@ namespace DriveWizard.Model.Basic
                 }
                 catch (OperationCanceledException)
                 {
-                    result = MemobusDefine.RESULT_TASK_CANCEL;
+                    result = Component.Memobus.Constants.Result.Cancel;
                     LogUtil.e(logTag, "GetFixedIdListAsync() TaskCancel");
                 }
                 catch (Exception e)
                 {
-                    result = MemobusDefine.RESULT_ERROR;
+                    result = Component.Memobus.Constants.Result.Failure;
                     LogUtil.e(logTag, "GetFixedIdListAsync() Exception", e);
                 }
                 LogUtil.d(logTag, "GetFixedIdListAsync() result:" + result);
@@ -353,7 +353,7 @@ namespace DriveWizard.Model.Basic
                 return fixedIdInfoData;
             });
             LogUtil.d(logTag, "for end3");
-            if ((taskData != null) && (taskData.GetTaskResult() == MemobusDefine.RESULT_OK))
+            if ((taskData != null) && (taskData.GetTaskResult() == Component.Memobus.Constants.Result.Success))
             {
                 Drivewizard.Application.InverterInformation.GetInstance().SetFixedIdInfo(fixedIdsList, taskData);
             }
@@ -398,7 +398,7 @@ namespace DriveWizard.Model.Basic
         public async Task<int> ReadInverterInfoAsync()
         {
             LogUtil.d(logTag, "ReadInverterInfoAsync() Start");
-            int ret = MemobusDefine.RESULT_ERROR;
+            int ret = Component.Memobus.Constants.Result.Failure;
             InverterInfoData taskData = await Task.Run(async () =>
             {
                 await CreateTaskCancelToken();
@@ -448,7 +448,7 @@ namespace DriveWizard.Model.Basic
                     result = resultCommand.GetReceiveResult();
                     LogUtil.d(logTag, "ReadInverterInfoAsync GetReceiveResult:" + result.ToString());
                     IsTaskCancel();
-                    if (result == MemobusDefine.RESULT_OK)
+                    if (result == Component.Memobus.Constants.Result.Success)
                     {
                         int size;
                         string tmpWord;
@@ -586,7 +586,7 @@ namespace DriveWizard.Model.Basic
                         Array.Copy(tmp, index, arrayInt, 0, arrayInt.Length);
                         inverterInfoData.SetSoftVersion(arrayInt[0]);
                     }
-                    if (result != MemobusDefine.RESULT_OK)
+                    if (result != Component.Memobus.Constants.Result.Success)
                     {
                         LogUtil.e(logTag, "ReadInverterInfoAsync() Error:" + result);
                     }
@@ -607,12 +607,12 @@ namespace DriveWizard.Model.Basic
                 }
                 catch (OperationCanceledException)
                 {
-                    result = MemobusDefine.RESULT_TASK_CANCEL;
+                    result = Component.Memobus.Constants.Result.Cancel;
                     LogUtil.e(logTag, "ReadInverterInfoAsync() TaskCancel");
                 }
                 catch (Exception e)
                 {
-                    result = MemobusDefine.RESULT_ERROR;
+                    result = Component.Memobus.Constants.Result.Failure;
                     LogUtil.e(logTag, "ReadInverterInfoAsync() Exception" + e);
                 }
                 inverterInfoData.SetTaskResult(result);
@@ -623,7 +623,7 @@ namespace DriveWizard.Model.Basic
             if (taskData != null)
             {
                 ret = taskData.GetTaskResult();
-                if (ret == MemobusDefine.RESULT_OK)
+                if (ret == Component.Memobus.Constants.Result.Success)
                 {
                     Drivewizard.Application.InverterInformation.GetInstance().SetInverterInfo(taskData);
                     ApplicationInformation.GetInstance().SetParameterDivisionValueMap(DbUtil.GetParameterDivisionConstNameMap());
@@ -647,7 +647,7 @@ namespace DriveWizard.Model.Basic
                 NonContiguousAttribute attribute = await GetParameterAttributeAsync(paramNo);
                 int ret = attribute.Result;
                 string strColon = ResourceUtil.GetString(ResourceDefine.Strings.colon);
-                if (ret == MemobusDefine.RESULT_OK)
+                if (ret == Component.Memobus.Constants.Result.Success)
                 {
                     AttributeData attributeData = attribute.GetAttributeDataList()[0];
                     lineData.SetParameterNo(paramNo);
@@ -699,14 +699,14 @@ namespace DriveWizard.Model.Basic
             int ret = readNewRegAddressData.GetResult();
             switch (ret)
             {
-                case MemobusDefine.RESULT_OK:
+                case Component.Memobus.Constants.Result.Success:
                     string bluetoothId = readNewRegAddressData.GetData()[0].ToString();
                     char pad = '0';
                     bluetoothId = bluetoothId.PadLeft(4, pad);
                     Drivewizard.Application.InverterInformation.GetInstance().GetInverterInfo().SetInverterBluetoothId(bluetoothId);
                     result = Event.READ_BLIETOOTH_ID;
                     break;
-                case MemobusDefine.RESULT_ERROR:
+                case Component.Memobus.Constants.Result.Failure:
                     result = Event.READ_ERROR_BLIETOOTH_ID;
                     break;
                 default:
@@ -723,7 +723,7 @@ namespace DriveWizard.Model.Basic
         /// <param name="address">書き込むアドレス</param>
         /// <param name="writeValue">書き込む値</param>
         /// <returns>結果</returns>
-        public async Task<int> WriteRegAddressAsync(int address, int writeValue, bool isEnter)
+        public async Task<int> WriteRegAddressAsync(int address, int writeValue, bool isEnter = true)
         {
             LogUtil.d(logTag, "WriteRegAddressAsync start");
             int result = await Task.Run(async () => {
@@ -742,7 +742,7 @@ namespace DriveWizard.Model.Basic
         private async Task<int> WriteRegAddress(int address, int writeValue, bool isEnter)
         {
             await CreateTaskCancelToken();
-            int result = MemobusDefine.RESULT_ERROR;
+            int result = Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "WriteRegAddress start");
@@ -752,7 +752,7 @@ namespace DriveWizard.Model.Basic
                 result = resultCommand.GetReceiveResult();
                 LogUtil.d(logTag, "WriteRegAddress GetReceiveResult");
                 IsTaskCancel();
-                if (result != MemobusDefine.RESULT_OK)
+                if (result != Component.Memobus.Constants.Result.Success)
                 {
                     LogUtil.e(logTag, "WriteRegAddressAsync() Error:" + result);
                 }
@@ -769,12 +769,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = MemobusDefine.RESULT_TASK_CANCEL;
+                result = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "WriteRegAddress TaskCancel");
             }
             catch (Exception e)
             {
-                result = MemobusDefine.RESULT_ERROR;
+                result = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "WriteRegAddress Exception" + e);
             }
             LogUtil.d(logTag, "WriteRegAddress end:" + result.ToString());

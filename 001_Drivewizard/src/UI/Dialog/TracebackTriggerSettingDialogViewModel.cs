@@ -233,7 +233,7 @@ namespace DriveWizard.UI.Dialog
                 // N selects item N-1. Bit traces list only three entries, so a stored type of 4 to
                 // 6 on a bit parameter would index past the end; the two lists must keep this
                 // order.
-                TriggerType = TriggerTypeList[mTraceData.TracebackTargetData.TraceTriggerType - 1];
+                TriggerType = TriggerTypeList[(int)mTraceData.TracebackTargetData.TraceTriggerType - 1];
             }
 
             // Bit parameters only offer edge triggers, which have no level, so the level row is

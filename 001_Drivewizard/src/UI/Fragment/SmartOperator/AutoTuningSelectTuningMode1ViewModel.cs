@@ -126,14 +126,14 @@ namespace DriveWizard.UI.Fragment.SmartOperator
 
             AutoTuningModeData tuningMode = await GetAutoTuningModeDataT0Async();
 
-            // On timeout nothing is shown and the list keeps the monitoring row; on failure or an
+            // On cancel nothing is shown and the list keeps the monitoring row; on failure or an
             // empty list, OrgAutoTuningModeData stays as it was.
-            if (tuningMode.Result == DmViewModelBase.ResultFailure)
+            if (tuningMode.Result == Component.Memobus.Constants.Result.Failure)
             {
                 // 取得失敗時
                 await ShowErrorDialogAsync(Strings.dialog_error_monitoring);
             }
-            else if (tuningMode.Result == DmViewModelBase.ResultTimeOut)
+            else if (tuningMode.Result == Component.Memobus.Constants.Result.Cancel)
             {
                 return;
             }
@@ -215,15 +215,15 @@ namespace DriveWizard.UI.Fragment.SmartOperator
 
                 CloseDialog(null);
 
-                // A timeout returns without any dialog, so the user stays on this screen with no
+                // A cancel returns without any dialog, so the user stays on this screen with no
                 // message.
-                if (resultData.GetResult() == ResultFailure)
+                if (resultData.GetResult() == Component.Memobus.Constants.Result.Failure)
                 {
                     // 失敗時
                     await ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
                     return;
                 }
-                else if (resultData.GetResult() == ResultTimeOut)
+                else if (resultData.GetResult() == Component.Memobus.Constants.Result.Cancel)
                 {
                     return;
                 }

@@ -93,7 +93,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     var readData = await ReadSelectMotorAsync();
                     CloseDialog(null);
 
-                    if (readData.GetResult() != ResultSuccess)
+                    if (readData.GetResult() != Component.Memobus.Constants.Result.Success)
                     {
                         await ShowErrorDialogAsync(Strings.dialog_error_show_setting_dialog);
                     }
@@ -139,12 +139,12 @@ namespace DriveWizard.UI.Fragment.SmartOperator
 
             AutoTuningModeData tuningMode = await GetAutoTuningModeDataNoneT0Async();
 
-            if (tuningMode.Result == DmViewModelBase.ResultFailure)
+            if (tuningMode.Result == Component.Memobus.Constants.Result.Failure)
             {
                 // 取得失敗時
                 await ShowErrorDialogAsync(Strings.dialog_error_monitoring);
             }
-            else if (tuningMode.Result == DmViewModelBase.ResultTimeOut)
+            else if (tuningMode.Result == Component.Memobus.Constants.Result.Cancel)
             {
                 return;
             }
@@ -228,9 +228,9 @@ namespace DriveWizard.UI.Fragment.SmartOperator
 
                 CloseDialog(null);
 
-                // Only a successful write moves to G4502; a failure shows an error, and a timeout
+                // Only a successful write moves to G4502; a failure shows an error, and a cancel
                 // is only logged.
-                if (ResultData.GetResult() == ResultSuccess)
+                if (ResultData.GetResult() == Component.Memobus.Constants.Result.Success)
                 {
                     var dicData = new Dictionary<string, object>()
                     {
@@ -241,13 +241,13 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     // 遷移画面の場合
                     GoNext("G4502", dicData);
                 }
-                else if (ResultData.GetResult() == ResultFailure)
+                else if (ResultData.GetResult() == Component.Memobus.Constants.Result.Failure)
                 {
                     // 失敗時
                     await ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
                     return;
                 }
-                else if (ResultData.GetResult() == ResultTimeOut)
+                else if (ResultData.GetResult() == Component.Memobus.Constants.Result.Cancel)
                 {
                     LogUtil.d(logTag, "TappedParameterListView() result cancel");
                     return;
@@ -306,11 +306,11 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 // Unlike the mode write, this one runs without a progress dialog.
                 var writeData = await InverterModel.WriteInverterParameterAsync( mTargetParameterNo, resultData.ParameterData.GetValue());
 
-                if (writeData.GetResult() == DmViewModelBase.ResultFailure)
+                if (writeData.GetResult() == Component.Memobus.Constants.Result.Failure)
                 {
                     await ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
                 }
-                else if (writeData.GetResult() == DmViewModelBase.ResultTimeOut)
+                else if (writeData.GetResult() == Component.Memobus.Constants.Result.Cancel)
                 {
                     return;
                 }

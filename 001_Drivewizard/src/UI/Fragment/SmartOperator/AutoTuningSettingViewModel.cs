@@ -508,7 +508,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
             LogUtil.d(logTag, "ExecuteAutoTuning() start");
 
             // 駆動中の場合はオートチューニング中止
-            DriveStatusData drive = Drivewizard.Application.InverterInformation.GetInstance().GetInverterStatusData();
+            InverterStatusData drive = Drivewizard.Application.InverterInformation.GetInstance().GetInverterStatusData();
             // Tuning is refused unless the drive reports the stopped state.
             if (drive.GetRunState() != RunState.Stop)
             {

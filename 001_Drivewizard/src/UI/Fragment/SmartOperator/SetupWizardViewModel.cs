@@ -173,9 +173,9 @@ namespace DriveWizard.UI.Fragment.SmartOperator
             DictJavaScriptResult = new Dictionary<int, string>();
             // Maps the Memobus completion codes to the strings the page's result callbacks expect;
             // every handler indexes this map by the code it received.
-            DictJavaScriptResult.Add(MemobusDefine.RES_COMP_NORMAL, "SUCCESS");
-            DictJavaScriptResult.Add(MemobusDefine.RES_COMP_ERROR, "FAILURE");
-            DictJavaScriptResult.Add(MemobusDefine.RES_COMP_CANCELED, "CANCEL");
+            DictJavaScriptResult.Add(Component.Memobus.Constants.Result.Success, "SUCCESS");
+            DictJavaScriptResult.Add(Component.Memobus.Constants.Result.Failure, "FAILURE");
+            DictJavaScriptResult.Add(Component.Memobus.Constants.Result.Cancel, "CANCEL");
         }
 
         /// <summary>
@@ -317,7 +317,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
             int settingValue = -1;
             bool isEnter = true;
 
-            int result = MemobusDefine.RES_COMP_ERROR;
+            int result = Component.Memobus.Constants.Result.Failure;
 
             foreach (string param in strParams)
             {
@@ -384,11 +384,11 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     result = await InverterModel.WriteRegAddressAsync(regNo, settingValue, isEnter);
                     strValue = settingValue.ToString();
 
-                    if (result == MemobusDefine.RES_COMP_ERROR)
+                    if (result == Component.Memobus.Constants.Result.Failure)
                     {
                         throw new Exception("Value Write Error");
                     }
-                    if (result == MemobusDefine.RES_COMP_CANCELED)
+                    if (result == Component.Memobus.Constants.Result.Cancel)
                     {
                         throw new TaskCanceledException("Value Write Cancel");
                     }
@@ -402,7 +402,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
 
                 // A cancel is not an error, so only a write failure shows the dialog; the page
                 // still gets the CANCEL result through the callback below.
-                if (result == MemobusDefine.RES_COMP_ERROR)
+                if (result == Component.Memobus.Constants.Result.Failure)
                 {
                     await ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
                 }
@@ -428,7 +428,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
             string strRegNo = string.Empty;
             string val = string.Empty;
             string strValue = string.Empty;
-            int result = MemobusDefine.RES_COMP_ERROR;
+            int result = Component.Memobus.Constants.Result.Failure;
 
             foreach (string param in strParams)
             {
@@ -471,11 +471,11 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     // Only the first word of the read data is returned to the page.
                     ReadOldRegAddressData readOldRegAddressData = await this.InverterModel.ReadOldRegAddressAsync(regNo);
                     result = readOldRegAddressData.GetResult();
-                    if (result == MemobusDefine.RES_COMP_ERROR)
+                    if (result == Component.Memobus.Constants.Result.Failure)
                     {
                         throw new Exception("Value Read Error");
                     }
-                    if (result == MemobusDefine.RES_COMP_CANCELED)
+                    if (result == Component.Memobus.Constants.Result.Cancel)
                     {
                         throw new TaskCanceledException("Value Read Cancel");
                     }
@@ -490,7 +490,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
 
                 this.CloseDialog();
 
-                if (result == MemobusDefine.RES_COMP_ERROR)
+                if (result == Component.Memobus.Constants.Result.Failure)
                 {
                     await ShowErrorDialogAsync(Strings.dialog_error_data);
                 }
@@ -564,7 +564,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 if (!flag)
                 {
                     await ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
-                    result = DictJavaScriptResult[MemobusDefine.RES_COMP_ERROR];
+                    result = DictJavaScriptResult[Component.Memobus.Constants.Result.Failure];
                     script = "javascript:" + "result_new_set_value(\"" + result + "\"" + ",\"" + EscapeJsString(paramNo) + "\"" + ",\"" + string.Empty + "\");";
                     this.ResultCall(script);
                     return;
@@ -593,11 +593,11 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     // 属性読出
                     NonContiguousAttribute attributeResultData = await this.InverterModel.GetParameterAttributeAsync(paramNo);
 
-                    if (attributeResultData.Result == MemobusDefine.RES_COMP_ERROR)
+                    if (attributeResultData.Result == Component.Memobus.Constants.Result.Failure)
                     {
                         throw new Exception("Attribute Read Error");
                     }
-                    if (attributeResultData.Result == MemobusDefine.RES_COMP_CANCELED)
+                    if (attributeResultData.Result == Component.Memobus.Constants.Result.Cancel)
                     {
                         throw new TaskCanceledException("Attribute Read Cancel");
                     }
@@ -605,11 +605,11 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     // 新レジスタ番地リード
                     var paramNos = new string[] { paramNo };
                     ReadNewRegAddressData valueResultData = await this.InverterModel.ReadNewRegAddressAsync(paramNos);
-                    if (valueResultData.GetResult() == MemobusDefine.RES_COMP_ERROR)
+                    if (valueResultData.GetResult() == Component.Memobus.Constants.Result.Failure)
                     {
                         throw new Exception("Attribute Read Error");
                     }
-                    if (valueResultData.GetResult() == MemobusDefine.RES_COMP_CANCELED)
+                    if (valueResultData.GetResult() == Component.Memobus.Constants.Result.Cancel)
                     {
                         throw new TaskCanceledException("Attribute Read Cancel");
                     }
@@ -660,15 +660,15 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                         {
                             // ダイアログ表示
                             WriteNewRegAddressData ret = await this.ShowParameterDialogForSetupWizardAsync(lineData);
-                            if (ret.GetResult() == MemobusDefine.RES_COMP_NORMAL)
+                            if (ret.GetResult() == Component.Memobus.Constants.Result.Success)
                             {
                                 strValue = ret.GetNewRegData()[paramNo].ToString();
-                                result = DictJavaScriptResult[MemobusDefine.RES_COMP_NORMAL];
+                                result = DictJavaScriptResult[Component.Memobus.Constants.Result.Success];
                                 dispValue = MemobusUtils.ConvertDisplayValueByAttributeValueOnly(attributeData, paramNo, strValue, lineData.IsTenHour());
                             }
-                            else if (ret.GetResult() == MemobusDefine.RES_COMP_CANCELED)
+                            else if (ret.GetResult() == Component.Memobus.Constants.Result.Cancel)
                             {
-                                result = DictJavaScriptResult[MemobusDefine.RES_COMP_CANCELED];
+                                result = DictJavaScriptResult[Component.Memobus.Constants.Result.Cancel];
                             }
                             else
                             {
@@ -696,9 +696,9 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                             // SUCCESS is set whatever the write returned; strValue and dispValue
                             // are only filled on a normal result, so a failed write shows as
                             // SUCCESS with empty values.
-                            result = DictJavaScriptResult[MemobusDefine.RES_COMP_NORMAL];
+                            result = DictJavaScriptResult[Component.Memobus.Constants.Result.Success];
 
-                            if (ret == MemobusDefine.RES_COMP_NORMAL)
+                            if (ret == Component.Memobus.Constants.Result.Success)
                             {
                                 strValue = writeValue.ToString();
                                 dispValue = MemobusUtils.ConvertDisplayValueByAttributeValueOnly(attributeData, paramNo, strValue, lineData.IsTenHour());
@@ -710,7 +710,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 {
                     LogUtil.d(logTag, $"SetNewValue() {te.Message}");
                     this.CloseDialog();
-                    result = DictJavaScriptResult[MemobusDefine.RES_COMP_CANCELED];
+                    result = DictJavaScriptResult[Component.Memobus.Constants.Result.Cancel];
                 }
                 catch (Exception ex)
                 {
@@ -724,7 +724,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     LogUtil.e(logTag, "SetNewValue() Exception:", ex);
                     this.CloseDialog();
                     await ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
-                    result = DictJavaScriptResult[MemobusDefine.RES_COMP_ERROR];
+                    result = DictJavaScriptResult[Component.Memobus.Constants.Result.Failure];
                 }
 
                 // ダイアログが表示されていた場合クローズ
@@ -807,11 +807,11 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     // 属性読出
                     NonContiguousAttribute attributeResultData = await this.InverterModel.GetParameterAttributeAsync(paramNo);
 
-                    if (attributeResultData.Result == MemobusDefine.RES_COMP_ERROR)
+                    if (attributeResultData.Result == Component.Memobus.Constants.Result.Failure)
                     {
                         throw new Exception("Attribute Read Error");
                     }
-                    if (attributeResultData.Result == MemobusDefine.RES_COMP_CANCELED)
+                    if (attributeResultData.Result == Component.Memobus.Constants.Result.Cancel)
                     {
                         throw new TaskCanceledException("Attribute Read Cancel");
                     }
@@ -819,18 +819,18 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     // 新レジスタ番地リード
                     var paramNos = new string[] { paramNo };
                     ReadNewRegAddressData valueResultData = await this.InverterModel.ReadNewRegAddressAsync(paramNos);
-                    if (valueResultData.GetResult() == MemobusDefine.RES_COMP_ERROR)
+                    if (valueResultData.GetResult() == Component.Memobus.Constants.Result.Failure)
                     {
                         throw new Exception("Attribute Read Error");
                     }
-                    if (valueResultData.GetResult() == MemobusDefine.RES_COMP_CANCELED)
+                    if (valueResultData.GetResult() == Component.Memobus.Constants.Result.Cancel)
                     {
                         throw new TaskCanceledException("Attribute Read Cancel");
                     }
 
                     // SUCCESS is set first and then replaced by a display-state code if one
                     // applies, so a readable value can come back with ABSENCE or NON_DISPLAY.
-                    result = DictJavaScriptResult[MemobusDefine.RES_COMP_NORMAL];
+                    result = DictJavaScriptResult[Component.Memobus.Constants.Result.Success];
 
                     ParameterLineData lineData = new ParameterLineData();
                     lineData.SetParameterNo(paramNo);
@@ -886,7 +886,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 {
                     LogUtil.d(logTag, $"GetNewValue() {te.Message}");
                     this.CloseDialog();
-                    result = DictJavaScriptResult[MemobusDefine.RES_COMP_CANCELED];
+                    result = DictJavaScriptResult[Component.Memobus.Constants.Result.Cancel];
                 }
                 catch (Exception ex)
                 {
@@ -900,7 +900,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     LogUtil.e(logTag, "GetNewValue() Exception:", ex);
                     this.CloseDialog();
                     await ShowErrorDialogAsync(Strings.dialog_error_data);
-                    result = DictJavaScriptResult[MemobusDefine.RES_COMP_ERROR];
+                    result = DictJavaScriptResult[Component.Memobus.Constants.Result.Failure];
                 }
 
                 string script = "javascript:" + "result_new_get_value(\"" + EscapeJsString(result) + "\"" + ",\"" + EscapeJsString(paramNo) + "\"" + ",\"" + EscapeJsString(nowValue) + "\"" + ",\"" + EscapeJsString(dispValue) + "\"" + ",\"" + EscapeJsString(unitValue) + "\");";
@@ -917,7 +917,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
             TargetParameterSettingValueData settingData;
 
             // 処理結果取得
-            int result = MemobusDefine.RES_COMP_ERROR;
+            int result = Component.Memobus.Constants.Result.Failure;
 
             // 結果(処理結果、データ値、JavaScript戻り値)を取得
             WriteNewRegAddressData ret = new WriteNewRegAddressData();
@@ -975,9 +975,9 @@ namespace DriveWizard.UI.Fragment.SmartOperator
             }
 
             // 処理結果が正常/キャンセル以外はエラー
-            if (settingData.GetResult() != MemobusDefine.RES_COMP_NORMAL)
+            if (settingData.GetResult() != Component.Memobus.Constants.Result.Success)
             {
-                if (settingData.GetResult() != MemobusDefine.RES_COMP_CANCELED)
+                if (settingData.GetResult() != Component.Memobus.Constants.Result.Cancel)
                 {
                     await this.ShowErrorDialogAsync(Strings.dialog_error_show_setting_dialog);
                 }
@@ -989,7 +989,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
             // 書き込み可能かチェック
             if (!settingData.IsWritable())
             {
-                ret.SetResult(MemobusDefine.RES_COMP_ERROR);
+                ret.SetResult(Component.Memobus.Constants.Result.Failure);
                 ret.SetSetupWizardResult("UNEDITABLE");
                 return ret;
             }
@@ -1026,7 +1026,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 result = await this.InverterModel.WriteParameterValueAsync(paramNo, writeValue);
 
                 ret.SetResult(result);
-                if (result == MemobusDefine.RES_COMP_NORMAL)
+                if (result == Component.Memobus.Constants.Result.Success)
                 {
                     // On success the written value is returned keyed by parameter number, which
                     // the caller reads back with the same key.
@@ -1034,7 +1034,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     dic.Add(paramNo, writeValue);
                     ret.SetNewRegData(dic);
                 }
-                else if (result == MemobusDefine.RES_COMP_ERROR)
+                else if (result == Component.Memobus.Constants.Result.Failure)
                 {
                     await this.ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
                     ret.SetSetupWizardResult("FAILURE");

@@ -1907,7 +1907,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
             // explicit false result aborts, so null still goes on.
             if (!invInfo.IsAgreeInverterControl())
             {
-                object dialogResult = await ShowDialogAsync(DiaLogConstants.RecoverMonitorData, null);
+                object dialogResult = await ShowDialogAsync(ApplicationDefine.DialogId.WarningDrive, null);
                 if (dialogResult != null && (bool)dialogResult == false)
                 {
                     return;
@@ -1956,7 +1956,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
 
             if (!invInfo.IsAgreeInverterControl())
             {
-                object result = await ShowDialogAsync(DiaLogConstants.RecoverMonitorData, null);
+                object result = await ShowDialogAsync(ApplicationDefine.DialogId.WarningDrive, null);
                 if (result != null && (bool)result == false)
                 {
                     return;
@@ -2050,7 +2050,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
 
             if (!invInfo.IsAgreeInverterControl())
             {
-                object result = await ShowDialogAsync(DiaLogConstants.RecoverMonitorData, null);
+                object result = await ShowDialogAsync(ApplicationDefine.DialogId.WarningDrive, null);
                 if (result != null && (bool)result == false)
                 {
                     return;
@@ -2138,7 +2138,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
         {
             if (!InverterInformation.GetInstance().IsAgreeInverterControl())
             {
-                object result = await ShowDialogAsync(DiaLogConstants.RecoverMonitorData, null);
+                object result = await ShowDialogAsync(ApplicationDefine.DialogId.WarningDrive, null);
                 if (result != null && (bool)result == false)
                 {
                     return;
@@ -2178,7 +2178,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     Dictionary<string, Object> param = new Dictionary<string, Object>
                     {
                         { "key_data_order", paramData },
-                        { DiaLogConstants.KEY_SHOULD_VALUE_CHANGE, true }
+                        { UI.Dialog.ParameterEditorDialogViewModel.KeyShoildValueChange, true }
                     };
 
                     // Format 0 uses the D01062 dialog and every other format uses D01063.
@@ -2187,9 +2187,9 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     {
                         if (res is Dictionary<string, object> result)
                         {
-                            if (result.ContainsKey(DiaLogConstants.KEY_RET_PARAMETER_DATA))
+                            if (result.ContainsKey(UI.Dialog.ParameterEditorDialogViewModel.KeyRetParameterData))
                             {
-                                if (result[DiaLogConstants.KEY_RET_PARAMETER_DATA] is ParameterLineData retData)
+                                if (result[UI.Dialog.ParameterEditorDialogViewModel.KeyRetParameterData] is ParameterLineData retData)
                                 {
                                     int val = retData.GetParameterValue();
 
@@ -2234,7 +2234,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
 
             if (!invInfo.IsAgreeInverterControl())
             {
-                object result = await ShowDialogAsync(DiaLogConstants.RecoverMonitorData, null);
+                object result = await ShowDialogAsync(ApplicationDefine.DialogId.WarningDrive, null);
                 if (result != null && (bool)result == false)
                 {
                     return;
