@@ -33,7 +33,7 @@ namespace DriveWizard.Component.Memobus
         {
             // The wait is 7000 ms normally and 500 ms while a flash write is in progress, so each
             // reply in a write sequence times out quickly.
-            if (ApplicationInformation.GetInstance().GetFlashWriteState() == eFlashWriteState.None)
+            if (ApplicationInformation.GetInstance().GetFlashWriteState() == ApplicationEnum.FlashWriteStatus.IDLE)
             {
                 ReceiveTimeoutMs = 7000;
             }

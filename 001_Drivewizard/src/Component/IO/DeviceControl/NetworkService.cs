@@ -108,6 +108,14 @@ namespace DriveWizard.Component.IO.DeviceControl
         }
 
         /// <summary>
+        /// Wi-Fiでの接続(スタブ接続もこの経路を使う)
+        /// </summary>
+        public override Task<bool> ConnectSync()
+        {
+            return ConnectWifiAsync();
+        }
+
+        /// <summary>
         /// Starts a background loop with no exit condition: it reads a response after each send and
         /// otherwise polls every 10 ms. Each call starts another loop.
         /// </summary>

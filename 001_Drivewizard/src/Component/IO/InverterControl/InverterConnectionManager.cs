@@ -59,6 +59,18 @@ namespace DriveWizard.Component.IO.InverterControl
         private static readonly string logTag = typeof(InverterConnectionManager).Name;
 
         /// <summary>
+        /// Connection failures GetStatus reports after a failed connect (the service status numbers).
+        /// </summary>
+        public const int STATUS_CONNECT_TIMEOUT = ConnectService.STATUS_TIMEOUT;
+        public const int STATUS_USB_DISCONNECT = ConnectService.STATUS_NONE_DEVICE;
+        public const int STATUS_PHYSICAL_LAYER_ERROR = ConnectService.STATUS_CONNECT_FAIL;
+
+        /// <summary>
+        /// Slave address of the drive.
+        /// </summary>
+        public const int DEFAULT_DRIVER_ID = Constants.DefaultSlaveAddress;
+
+        /// <summary>
         /// Attempts per command in ProcessCommand, counting the first send.
         /// </summary>
         private static readonly int MaxCommandResend = 3;
@@ -238,6 +250,7 @@ namespace DriveWizard.Component.IO.InverterControl
 
                             mConnectServiceCreator = new BluetoothLeConnectServiceFactory();
                             mConnectService = mConnectServiceCreator.Create();
+                            mConnectService.SetConnectCallback(ReceiveDataCallback, NotifyMsgCallback, NotifyStatusCallback);
                         }
 
                         mConnectService.Init();
@@ -591,7 +604,7 @@ namespace DriveWizard.Component.IO.InverterControl
                 {
                     if (command.Decode(mInverterConnectionInfo.ConnectType, readBuff))
                     {
-                        info.SetReceiveResult(DockControlParameter.DOCKINGCONTROL_EVENT_SUCCESS);
+                        info.SetReceiveResult(Constants.Result.Success);
                         info.SetCommand(command);
 
                         SendMessage(info);
@@ -599,19 +612,19 @@ namespace DriveWizard.Component.IO.InverterControl
                     else
                     {
                         info.SetCommand(command);
-                        info.SetReceiveResult(DockControlParameter.DOCKINGCONTROL_EVENT_COMMAND_NOTSUPPORT);
+                        info.SetReceiveResult(Constants.Result.Failure);
 
                         SendMessage(info);
                     }
                 }
                 else if (MemobusControl.MessageCheckResultEnum.ERROR_MESSAGE == result)
                 {
-                    info.SetReceiveResult(DockControlParameter.DOCKINGCONTROL_EVENT_SLAVEADDRESS_UNKNOWN);
+                    info.SetReceiveResult(Constants.Result.Failure);
                     SendMessage(info);
                 }
                 else
                 {
-                    info.SetReceiveResult(DockControlParameter.DOCKINGCONTROL_EVENT_COMMAND_NOTSUPPORT);
+                    info.SetReceiveResult(Constants.Result.Failure);
                     SendMessage(info);
                 }
                 return;
@@ -637,7 +650,7 @@ namespace DriveWizard.Component.IO.InverterControl
                     return;
                 }
             }
-            this.SendMessageResult(DockControlParameter.DOCKINGCONTROL_RECEIVED_DATA, info);
+            this.SendMessageResult(InverterEvent.InverterManageRequest.UPDATE_MONITORING_DATE_REQUEST_CODE, info);
         }
 
         /// <summary>
@@ -658,7 +671,7 @@ namespace DriveWizard.Component.IO.InverterControl
                     if (mIsCancel)
                     {
                         LogUtil.d(logTag, "SendCommand cancel");
-                        info.SetReceiveResult(DockControlParameter.DOCKINGCONTROL_EVENT_CANCEL);
+                        info.SetReceiveResult(Constants.Result.Cancel);
                         return info;
                     }
                     info.mCountDownLatch = new CountdownEvent(1);
@@ -671,7 +684,7 @@ namespace DriveWizard.Component.IO.InverterControl
                 catch (Exception e)
                 {
                     LogUtil.d(logTag, "SendCommand Exception:" + e.Message);
-                    info.SetReceiveResult(DockControlParameter.DOCKINGCONTROL_EVENT_CANCEL);
+                    info.SetReceiveResult(Constants.Result.Cancel);
                 }
             }
             LogUtil.d(logTag, "SendCommand end");
@@ -731,23 +744,23 @@ namespace DriveWizard.Component.IO.InverterControl
                 // Status 4 is reported as success; 5, 7, 8 and 9 are reported with the
                 // not-supported code.
                 case 4:
-                    eventId = DockControlParameter.DOCKINGCONTROL_EVENT_INVERTER_STATUS;
-                    eventParam = DockControlParameter.DOCKINGCONTROL_EVENT_SUCCESS;
+                    eventId = InverterEvent.ConnectDeviceRequest.CONNECT_DEVICE_RESULT_REQUEST_CODE;
+                    eventParam = Constants.Result.Success;
                     break;
                 case 5:
                 case 7:
                 case 8:
                 case 9:
-                    eventId = DockControlParameter.DOCKINGCONTROL_EVENT_INVERTER_STATUS;
-                    eventParam = DockControlParameter.DOCKINGCONTROL_EVENT_COMMAND_NOTSUPPORT;
+                    eventId = InverterEvent.ConnectDeviceRequest.CONNECT_DEVICE_RESULT_REQUEST_CODE;
+                    eventParam = Constants.Result.Failure;
                     break;
             }
             // Leaving status 6 while the worker runs is reported as a disconnect, and this
             // replaces any event chosen above.
             if (mConnectStatus == 6 && status != 6 && mInverterConnectionManagerTask != null)
             {
-                eventId = DockControlParameter.DOCKINGCONTROL_EVENT_INVERTER_DISCONNECT;
-                eventParam = DockControlParameter.DOCKINGCONTROL_EVENT_COMMAND_NOTSUPPORT;
+                eventId = InverterEvent.DisconnectDeviceRequest.DISCONNECT_DEVICE_RESULT_REQUEST_CODE;
+                eventParam = Constants.Result.Failure;
             }
 
             mConnectStatus = status;

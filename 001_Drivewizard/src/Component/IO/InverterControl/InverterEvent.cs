@@ -354,5 +354,30 @@ namespace DriveWizard.Component.IO.InverterControl
             READ_CANCEL_SHOW_HIDE,
             READ_ERROR_SHOW_HIDE,
         }
+
+        /// <summary>
+        /// InverterConnectionManagerが親ハンドラへ送るイベントID(値は推定、切断の5003のみコードに記載あり)
+        /// 引数は接続結果(Constants.Result)
+        /// </summary>
+        public static class ConnectDeviceRequest
+        {
+            public const int CONNECT_DEVICE_RESULT_REQUEST_CODE = 5001;
+        }
+
+        /// <summary>
+        /// 引数はステータスコマンドのMemobusCommandInfo
+        /// </summary>
+        public static class InverterManageRequest
+        {
+            public const int UPDATE_MONITORING_DATE_REQUEST_CODE = 5002;
+        }
+
+        /// <summary>
+        /// 引数は切断結果(Constants.Result)
+        /// </summary>
+        public static class DisconnectDeviceRequest
+        {
+            public const int DISCONNECT_DEVICE_RESULT_REQUEST_CODE = 5003;
+        }
     }
 }

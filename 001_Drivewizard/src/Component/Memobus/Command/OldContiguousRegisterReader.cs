@@ -17,7 +17,7 @@ namespace DriveWizard.Component.Memobus.Command
         /// <param name="numOfRegister">読み出し要求を行うレジスタ数</param>
 		public OldContiguousRegisterReader(int startRegisterNo, int numOfRegister)
 		{
-			mFuncCode           = Constants.CommandCode03;
+			mFuncCode           = Constants.FunctionCode.ContiguousReadRegister;
 		    // 0xFF is set as the sub-function code, but the encoders here never write it.
 		    mSubFuncCode        = 0xFF;
 			mRegisterNumbers    = new int[1];

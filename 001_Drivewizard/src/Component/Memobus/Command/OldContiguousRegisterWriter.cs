@@ -19,7 +19,7 @@ namespace DriveWizard.Component.Memobus.Command
 		{
 			// Writes a run of consecutive registers starting at startRegisterNo with the older
 			// frame layout.
-			mFuncCode           = Constants.CommandCode10;
+			mFuncCode           = Constants.FunctionCode.ContiguousWriteRegister;
 		    mSubFuncCode        = 0xFF;
 			mRegisterNumbers    = new int[1];
 			mRegisterNumbers[0] = startRegisterNo;

@@ -14,7 +14,7 @@ namespace DriveWizard.Component.Memobus.Command
 		public OldNonContiguousRegisterReader(int[] registerNo)
 		{
 			// ファンクション・コード (T800's=103 ,E5=3 J7's=53)
-			mFuncCode = Constants.CommandCode67;
+			mFuncCode = Constants.FunctionCode.NewMemobusCommand;
             mSubFuncCode = 0x010D;
             mNumberOfRegister = registerNo.Length;
 			mRegisterNumbers = new int[registerNo.Length];

@@ -28,7 +28,7 @@ namespace DriveWizard.Component.Memobus.Command
 		/// </summary>
 		public OldSingleRegisterWriter(int registerNo, int[] writeData)
 		{
-			mFuncCode = Constants.CommandCode06;
+			mFuncCode = Constants.FunctionCode.SingleWriteRegister;
 		    mSubFuncCode = 0xFF;
 			mRegisterNumbers = new int[1];
 			mRegisterNumbers[0] = registerNo;

@@ -15,7 +15,7 @@ namespace DriveWizard.Component.Memobus.Command
 		    // Stored for the parameterless Encode; the addressed overload uses its argument
 		    // instead.
 		    slaveAddrss = slaveAddress;
-		    mFuncCode = Constants.CommandCode73;
+		    mFuncCode = Constants.FunctionCode.FlashCommand;
 		    mSubFuncCode = subFunctionCode;
 
             mNumberOfRegister = 1;

@@ -26,7 +26,7 @@ namespace DriveWizard.Component.Memobus.Control
 
         public const int BitReverse = 2;
 
-        public enum MessageCheckResultEnum { NOT_SUPPORTED, SUCCESS, FAILURE, CANCEL }
+        public enum MessageCheckResultEnum { NOT_SUPPORTED, SUCCESS, FAILURE, CANCEL, ERROR_MESSAGE }
 
         public static readonly string Tag = typeof(MemobusControl).Name;
 

@@ -73,10 +73,10 @@ namespace DriveWizard.Component.Memobus.Utils
         /// <returns>[NEW]アズ・パラメータの数値</returns>
         public static int ConvertParamNo2NewRegisterNo(string param)
         {
-            //初期値は0x9001
-            int ret = 0x9001;
+            //初期値は-1
+            int ret = -1;
 
-            // 0x9001 is returned for null, blank or unmatched input.
+            // -1 is returned for null, blank or unmatched input.
             if (!string.IsNullOrWhiteSpace(param))
             {
                 //アズ・パラメータ フォーマットに一致する場合
@@ -762,7 +762,7 @@ namespace DriveWizard.Component.Memobus.Utils
 
             //Conversion processing current and the display value of the prescribed
             //Judging of moving source
-            if (attribute.GetType() == DriveWizard.Component.Memobus.Data.AttributeType.PRM)
+            if (attribute.GetType() == DriveWizard.Component.Memobus.Data.AttributeData.ParameterType.Parameter)
             {
                 int decimalNum = attribute.GetDisplayAttributeDetailValue(DriveWizard.Component.Memobus.Data.AttributeData.PrmDisplayAttrEnum.DecimalPoint);
                 int numberDigits = attribute.GetDisplayAttributeDetailValue(DriveWizard.Component.Memobus.Data.AttributeData.PrmDisplayAttrEnum.NumberOfDigits);
