@@ -88,6 +88,7 @@ namespace DriveWizard.Component.Database
                 {
                     var currDb = ApplicationInformation.GetInstance().GetDatabase();
                     currDb.Dispose();
+                    ApplicationInformation.GetInstance().SetDatabase(null);
                     LogUtil.d("DbApi", "データベース解除");
                 }
                 var db = OpenDatabase();
@@ -1885,11 +1886,11 @@ namespace DriveWizard.Component.Database
                         if (cnt > 0)
                         {
                             lang = localeList[0].locale_name;
-                            foreach (var locale in localeList)
+                            foreach (var localeItem in localeList)
                             {
-                                if (locale.locale_name.Equals("eng"))
+                                if (localeItem.locale_name.Equals("eng"))
                                 {
-                                    lang = locale.locale_name;
+                                    lang = localeItem.locale_name;
                                     break;
                                 }
                             }

@@ -1,5 +1,7 @@
 namespace DriveWizard.Component.Database
 {
+    using Utils = DriveWizard.Utils;
+
     /// <summary>
     /// バックアップしたパラメタ情報の取得、登録、削除を行うコンポーネント クラス。
     /// </summary>

@@ -172,7 +172,7 @@ namespace DriveWizard.Component.Database
                 /* ドライブID */
                 whereArgs.Add("master_inverter_manager_id", srgKey.ToString());
                 /* パラメータNo */
-                whereArgs.Add("parameter_no", "'" + parameterNo + "'");
+                whereArgs.Add("parameter_no", parameterNo);
                 /* パラメータタイプ */
                 whereArgs.Add("parameter_type", parameterType);
 

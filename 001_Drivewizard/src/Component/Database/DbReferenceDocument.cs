@@ -53,7 +53,7 @@ namespace DriveWizard.Component.Database
                 // statement. The alarm type, which is a string, is bound as a parameter.
                 sql.Append("   refDocVerMng.master_inverter_manager_id = " + inverterItem.SrgKey);
                 sql.Append(" AND");
-                sql.Append("   refDocVerMng.document_type = " + Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_ALARM);   // 警告リスト
+                sql.Append("   refDocVerMng.document_type = " + DbConstantInfo.DocumentType.DocumentTypeAlarm);   // 警告リスト
                 sql.Append(" AND");
                 sql.Append("   masterAlarmInfoMng.alarm_type = ?");
 
@@ -153,8 +153,8 @@ namespace DriveWizard.Component.Database
                 sql.Append(" AND");
                 // The parentheses keep the OR inside, so the inverter and category filters apply
                 // to both document types.
-                sql.Append("   (refDocVerMng.document_type = " + Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_MONITOR);   // モニタリスト
-                sql.Append("   OR  refDocVerMng.document_type = " + Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_PARAMETER + ")");   // パラメータリスト
+                sql.Append("   (refDocVerMng.document_type = " + DbConstantInfo.DocumentType.DocumentTypeMonitor);   // モニタリスト
+                sql.Append("   OR  refDocVerMng.document_type = " + DbConstantInfo.DocumentType.DocumentTypeParameter + ")");   // パラメータリスト
                 sql.Append(" AND");
                 sql.Append("   masterSubCateMng.master_category_manager_id = " + masterCategoryManagerId);
 
@@ -217,7 +217,7 @@ namespace DriveWizard.Component.Database
                 sql.Append(" WHERE");
                 sql.Append("   refDocVerMng.master_inverter_manager_id = " + masterInverterManagerSrgKey);
                 sql.Append(" AND");
-                sql.Append("   refDocVerMng.document_type = " + Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_STATE);   // 状態監視
+                sql.Append("   refDocVerMng.document_type = " + DbConstantInfo.DocumentType.DocumentTypeState);   // 状態監視
 
                 // ドキュメントのリスト一覧
                 foreach (VDbStateList dto in db.Query<VDbStateList>(sql.ToString()))
@@ -286,11 +286,11 @@ namespace DriveWizard.Component.Database
                 sql.Append("     on  mstInvMng._id = refDocVerMng.master_inverter_manager_id");
                 // Parameter and monitor types are grouped together, so either one returns rows
                 // from both document kinds. Other types bind documentType as the first parameter.
-                if (Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_PARAMETER == documentType ||
-                    Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_MONITOR == documentType)
+                if (DbConstantInfo.DocumentType.DocumentTypeParameter == documentType ||
+                    DbConstantInfo.DocumentType.DocumentTypeMonitor == documentType)
                 {
-                    sql.Append("     and (refDocVerMng.document_type = " + Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_PARAMETER);   //パラメタリスト
-                    sql.Append("     or refDocVerMng.document_type = " + Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_MONITOR + ")");   //モニターリスト
+                    sql.Append("     and (refDocVerMng.document_type = " + DbConstantInfo.DocumentType.DocumentTypeParameter);   //パラメタリスト
+                    sql.Append("     or refDocVerMng.document_type = " + DbConstantInfo.DocumentType.DocumentTypeMonitor + ")");   //モニターリスト
                 }
                 else
                 {
@@ -343,8 +343,8 @@ namespace DriveWizard.Component.Database
 
                 // This test must mirror the one used while building the SQL, or the argument count
                 // will not match the placeholders.
-                if (Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_PARAMETER == documentType ||
-                    Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_MONITOR == documentType)
+                if (DbConstantInfo.DocumentType.DocumentTypeParameter == documentType ||
+                    DbConstantInfo.DocumentType.DocumentTypeMonitor == documentType)
                 {
                     // sql文　を実行
                     list = db.Query<VDbDocumentSubList>(sql.ToString(),
@@ -370,8 +370,8 @@ namespace DriveWizard.Component.Database
                     {
                         // Alarm and state lists show text. AlarmNote comes from the alarm's note
                         // and is null for state lists, since they have no alarm row.
-                        case Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_ALARM:    //警告リスト
-                        case Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_STATE:    //状態監視リスト
+                        case DbConstantInfo.DocumentType.DocumentTypeAlarm:    //警告リスト
+                        case DbConstantInfo.DocumentType.DocumentTypeState:    //状態監視リスト
                             //  文字列
                             item.ListName = dto.mstLangRefDocSubListMngLang;
                             item.SrgKey = int.Parse(dto.refDocSubListMng_id);
@@ -379,8 +379,8 @@ namespace DriveWizard.Component.Database
                             break;
                         // Parameter and monitor lists keep the number from the coalesce in
                         // ParameterNo and show the translated parameter name.
-                        case Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_PARAMETER:    //パラメータリスト
-                        case Constants.BATCH_ES2_REFERENCE_DOCUMENT_VERSION_MANAGER_DOCUMENT_TYPE_MONITOR:  //モニタリスト
+                        case DbConstantInfo.DocumentType.DocumentTypeParameter:    //パラメータリスト
+                        case DbConstantInfo.DocumentType.DocumentTypeMonitor:  //モニタリスト
                             //  型名
                             item.ParameterNo = dto.mstLangRefDocSubListMngLang;
                             item.SrgKey = int.Parse(dto.refDocSubListMng_id);

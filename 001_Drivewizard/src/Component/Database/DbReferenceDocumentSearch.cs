@@ -41,14 +41,14 @@ namespace DriveWizard.Component.Database
                 // Alarm and troubleshooting share one query shape; parameters and monitors use a
                 // different one because their names come from per-item info tables rather than the
                 // list name.
-                result.Alarm = SearchReferenceDocumentAlarmAndState(DocumentTypeData.Alarm, srgKey, keyWord);
+                result.Alarm = SearchReferenceDocumentAlarmAndState(DbConstantInfo.DocumentType.DocumentTypeAlarm, srgKey, keyWord);
                 result.AlarmHitCount = result.Alarm.Count;
 
                 result.Param = SearchReferenceDocumentParameterCategory
-                    (DocumentTypeData.Parameter, srgKey, keyWord);
+                    (DbConstantInfo.DocumentType.DocumentTypeParameter, srgKey, keyWord);
                 result.ParamHitCount = result.Param.Count;
 
-                result.Trouble = SearchReferenceDocumentAlarmAndState(DocumentTypeData.Trouble, srgKey, keyWord);
+                result.Trouble = SearchReferenceDocumentAlarmAndState(DbConstantInfo.DocumentType.DocumentTypeState, srgKey, keyWord);
                 result.TroubleHitCount = result.Trouble.Count;
 
                 // Each list is capped at 100 rows by its query, so the total is at most 300 even
@@ -109,7 +109,7 @@ namespace DriveWizard.Component.Database
                 // matches the code and the results sort by code first. The left outer join on the
                 // alarm table yields a null code for non-alarm rows, and null concatenation would
                 // make the whole name null, so the prefix is only used for the alarm type.
-                if (DocumentTypeData.Alarm == documentType)
+                if (DbConstantInfo.DocumentType.DocumentTypeAlarm == documentType)
                 {
                     sb.Append("             mstAlarmInfoMng.alarm_code || ' ' ||mstLangRefDocListMng.language mstLangRefDocListMngLang,");
                 }
@@ -260,8 +260,8 @@ namespace DriveWizard.Component.Database
                 // parameter_info_manager_id, monitor rows on monitor_info_manager_id. For any
                 // other type the CASE yields null, so no sub-list row joins.
                 sb.Append("     on  case");
-                sb.Append("             when document_type = " + DocumentTypeData.Parameter + " then srgKey = refDocSubListMng.parameter_info_manager_id");
-                sb.Append("             when document_type = " + DocumentTypeData.Monitor + " then srgKey = refDocSubListMng.monitor_info_manager_id");
+                sb.Append("             when document_type = " + DbConstantInfo.DocumentType.DocumentTypeParameter + " then srgKey = refDocSubListMng.parameter_info_manager_id");
+                sb.Append("             when document_type = " + DbConstantInfo.DocumentType.DocumentTypeMonitor + " then srgKey = refDocSubListMng.monitor_info_manager_id");
                 sb.Append("         end");
                 sb.Append(" where");
                 // The same escaped keyword is bound twice, once for each placeholder, so the

@@ -31,6 +31,22 @@ namespace DriveWizard.IO.WebControl
 		private static int mRunningEvent = 0;
 
 		/// <summary>
+		/// 製品情報取得、バックアップ登録/削除/取得の結果コード (result を int.Parse した値)。
+		/// 0～4 はサーバーの値 (CloudServerResult と同じ)、それ以外はアプリ側で付ける値。
+		/// </summary>
+		public enum YamUploadResult
+		{
+			Sucsess = (int)CloudServerResult.Success,
+			Datanotexist = (int)CloudServerResult.Success_NoData,
+			RequestError = (int)CloudServerResult.Fail_Request,
+			ServerError = (int)CloudServerResult.Fail_AccessViolation,
+			SossverError = (int)CloudServerResult.Fail_Server,
+			TimeOutError = (int)Component.Define.WebControlError.ErrNetWork,
+			AccessError = ConstWeb.RESULT_CODE_ERROR_SESSION,
+			SystemError = ConstWeb.RESULT_CODE_CANCELED,
+		}
+
+		/// <summary>
 		/// Every new instance resets the shared running-event state to NO_RUNNING, so creating one
 		/// while another call is in progress clears that call's state.
 		/// </summary>

@@ -352,7 +352,7 @@ namespace DriveWizard.Component.IO.DeviceControl
                                 // レスポンスのフレーム長はデータ長フィールドの値+8だが、
                                 // 任意のタイミングでFunctionError電文を受け取ることによって上記
                                 // が破綻する事象を回避するため、マージンをとった長さにしておく。
-                                recvSize = 6 + Constants.FullAtrributeOneOfDataSize;
+                                recvSize = 6 + Memobus.Constants.FullAtrributeOneOfDataSize;
                                 break;
                             case 101:
                                 recvSize = 12;

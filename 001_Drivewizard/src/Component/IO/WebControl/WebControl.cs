@@ -52,7 +52,7 @@ namespace DriveWizard.Component.IO.WebControl
         /// <returns>処理結果</returns>
         public async Task<int> GetSession(string account, string password)
         {
-            int result = ConstDw.RESULT_CODE_ERROR_DEFAULT;
+            int result = ConstWeb.RESULT_CODE_ERROR_DEFAULT;
             LogUtil.d(LogTag, "GetSession() [START]");
             try
             {
@@ -101,7 +101,7 @@ namespace DriveWizard.Component.IO.WebControl
         /// <returns>処理結果</returns>
         public async Task<int> Login(string account, string password)
         {
-            int result = ConstDw.RESULT_CODE_ERROR_DEFAULT;
+            int result = ConstWeb.RESULT_CODE_ERROR_DEFAULT;
             LogUtil.d(LogTag, "Login() [START]");
             try
             {
@@ -294,7 +294,7 @@ namespace DriveWizard.Component.IO.WebControl
         /// <returns>処理結果</returns>
         public async Task<int> GetModelListInfoLangChange()
         {
-            int result = ConstDw.RESULT_CODE_ERROR_DEFAULT;
+            int result = ConstWeb.RESULT_CODE_ERROR_DEFAULT;
             ModelListData modelListData = new ModelListData();
             Rest.RestClient restClient = new Rest.RestClient();
             string ticket = GetTicket();
@@ -520,7 +520,7 @@ namespace DriveWizard.Component.IO.WebControl
         /// <returns>処理結果</returns>
         public async Task<int> GetTroubleshoot(int inverterManagerSrgKey)
         {
-            int result = ConstDw.RESULT_CODE_ERROR_DEFAULT;
+            int result = ConstWeb.RESULT_CODE_ERROR_DEFAULT;
 
             try
             {
@@ -552,7 +552,7 @@ namespace DriveWizard.Component.IO.WebControl
             // the UI thread.
             return await Task.Run(async () =>
             {
-                int result = ConstDw.RESULT_CODE_ERROR_DEFAULT;
+                int result = ConstWeb.RESULT_CODE_ERROR_DEFAULT;
                 Rest.RestClient restClient = new Rest.RestClient();
                 string ticket = GetTicket();
                 string inverterId = DbUtil.GetInverterId(inverterManagerSrgKey);
@@ -595,7 +595,7 @@ namespace DriveWizard.Component.IO.WebControl
                     }
 
                     TroubleshootResult restResult = new TroubleshootResult();
-                    restResult.result = ConstDw.RESULT_CODE_ERROR_DEFAULT;
+                    restResult.result = ConstWeb.RESULT_CODE_ERROR_DEFAULT;
                     bool parseResult = false;
                     List<ImageList> imageListArray = new List<ImageList>();
 
@@ -622,7 +622,7 @@ namespace DriveWizard.Component.IO.WebControl
                             int documentType = item.documentType;
                             switch (documentType)
                             {
-                                case ConstDw.DOCUMENT_TYPE_CODE_ALARM:  // アラーム
+                                case DbConstantInfo.DocumentType.DocumentTypeAlarm:  // アラーム
                                     AlarmXmlData alarmXmlData = XmlParser.AlarmParse(xmlString, baseUrl);
                                     // The result of registering the alarm data decides whether
                                     // this document is accepted; a false result rolls back
@@ -636,7 +636,7 @@ namespace DriveWizard.Component.IO.WebControl
                                     }
                                     break;
 
-                                case ConstDw.DOCUMENT_TYPE_CODE_PARAMETER:  // パラメータ
+                                case DbConstantInfo.DocumentType.DocumentTypeParameter:  // パラメータ
                                     ParamXmlData paramXmlData = XmlParser.ParamParse(xmlString, baseUrl);
                                     parseResult = XmlParser.ParamRegister(ref db, paramXmlData);
                                     if (paramXmlData.imageList.fileList.Count > 0)
@@ -645,7 +645,7 @@ namespace DriveWizard.Component.IO.WebControl
                                     }
                                     break;
 
-                                case ConstDw.DOCUMENT_TYPE_CODE_STATE:  // トラブルサーチ
+                                case DbConstantInfo.DocumentType.DocumentTypeState:  // トラブルサーチ
                                     StateXmlData stateXmlData = XmlParser.StateParse(xmlString, baseUrl);
                                     parseResult = XmlParser.StateRegister(ref db, stateXmlData);
                                     if (stateXmlData.imageList.fileList.Count > 0)
@@ -654,7 +654,7 @@ namespace DriveWizard.Component.IO.WebControl
                                     }
                                     break;
 
-                                case ConstDw.DOCUMENT_TYPE_CODE_MONITOR:  // モニタ
+                                case DbConstantInfo.DocumentType.DocumentTypeMonitor:  // モニタ
                                     MonitorXmlData monitorXmlData = XmlParser.MonitorParse(xmlString, baseUrl);
                                     parseResult = XmlParser.MonitorRegister(ref db, monitorXmlData);
                                     if (monitorXmlData.imageList.fileList.Count > 0)
@@ -1186,7 +1186,7 @@ namespace DriveWizard.Component.IO.WebControl
                     return response;
                 }
 
-                BackupResult result = await restClient.RestUploadOperationHistory(ticket, cancelToken);
+                var result = await restClient.RestUploadOperationHistory(ticket, cancelToken);
                 // The server's result is compared as a three-digit string, for example success
                 // code 0 as "000".
                 if (result.result.Equals(ConstWeb.RESULT_CODE_SUCCEED.ToString("000")))

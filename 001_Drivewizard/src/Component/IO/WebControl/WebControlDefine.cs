@@ -67,7 +67,7 @@ namespace DriveWizard.Component.IO.WebControl
         {
             // Both branches assign every field, so calling this again in either mode fully resets
             // the endpoints rather than leaving a mix of test and live hosts.
-            if (Utils.DebugUtil.GetTestUrlMode())
+            if (DriveWizard.Utils.DebugUtil.GetTestUrlMode())
             {
                 TestMode = true;
                 // The test servers are reached over plain http, so the scheme must change together

@@ -583,13 +583,13 @@ namespace DriveWizard.UI.Fragment.Basic
             {
                 // DOWNLOADED and UPDATE fall through to reading the model data without asking the
                 // user.
-                case DbModel.StatusDownload.DOWNLOADED:                 //DOWNLOADED
+                case DbConstantInfo.DownloadStatusInfo.DOWNLOADED:                 //DOWNLOADED
                     LogUtil.d(logTag, "DOWNLOADED");
                     break;
-                case DbModel.StatusDownload.UPDATE:                     //UPDATE
+                case DbConstantInfo.DownloadStatusInfo.UPDATE:                     //UPDATE
                     LogUtil.d(logTag, "UPDATE");
                     break;
-                case DbModel.StatusDownload.ANOTHERLANGUAGE_DOWNLOADED: //ANOTHERLANGUAGE_DOWNLOADED
+                case DbConstantInfo.DownloadStatusInfo.ANOTHERLANGUAGE_DOWNLOADED: //ANOTHERLANGUAGE_DOWNLOADED
                     LogUtil.d(logTag, "ANOTHERLANGUAGE_DOWNLOADED");
                     bool anotherLangResult = await ShowConfirmDialogAsync(
                         ResourceUtil.GetString(Strings.dialog_change_troubleshoot_locale_title),
@@ -612,7 +612,7 @@ namespace DriveWizard.UI.Fragment.Basic
                     // Declining the other-language download keeps the current connection and goes
                     // on to read model data.
                     break;
-                case DbModel.StatusDownload.NOT_DOWNLOADED:             //NOT_DOWNLOADED
+                case DbConstantInfo.DownloadStatusInfo.NOT_DOWNLOADED:             //NOT_DOWNLOADED
                     {
                         LogUtil.d(logTag, "NOT_DOWNLOADED");
                         // The drive is disconnected before asking, so both answers end in a fresh
@@ -639,7 +639,7 @@ namespace DriveWizard.UI.Fragment.Basic
                     return;
                 // A model with no guide record cannot be used; the flow stops after an error and a
                 // rescan.
-                case DbModel.StatusDownload.NOT_MODEL:                  //NOT_MODEL
+                case DbConstantInfo.DownloadStatusInfo.NOT_MODEL:                  //NOT_MODEL
                     LogUtil.d(logTag, "NOT_MODEL");
                     await DisconnectInverterAsync();
                     await ShowDisconnectInverterDialogAsync(

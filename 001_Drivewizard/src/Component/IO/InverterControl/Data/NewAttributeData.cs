@@ -319,7 +319,7 @@ namespace DriveWizard.Component.IO.InverterControl.Data
 		{
 			this.mType = type;
 			// Indices up to 15 are read below, so the expected size must be at least 16.
-			if (values.Length == Constants.FullAtrributeOneOfDataSize)
+			if (values.Length == Memobus.Constants.FullAtrributeOneOfDataSize)
 			{
 				//Bit不明のため、仮で配列の長さを設定
 				int[] info1 = new int[1];

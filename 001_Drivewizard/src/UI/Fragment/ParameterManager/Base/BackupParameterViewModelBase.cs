@@ -4,6 +4,7 @@ using DriveWizard.Base;
 using DriveWizard.Component.Database;
 using DriveWizard.Component.IO.WebControl;
 using DriveWizard.Component.IO.WebControl.Rest.ResultData;
+using WebControlData = DriveWizard.Component.IO.WebControl.WebControlData;
 using DriveWizard.Component.Memobus.Utils;
 using DriveWizard.Component.Xml;
 using DriveWizard.DependencyServices;

@@ -6,9 +6,10 @@ namespace DriveWizard.Component.IO.WebControl.Rest.ResultData
     public class BackupDetailResult
     {
         /// <summary>
-        /// Typed as object so the result value can be taken whatever JSON type it arrives as.
+        /// Result code as text, like the other result classes; a numeric JSON value is read as its
+        /// text, so callers can int.Parse it.
         /// </summary>
-        public object result;
+        public string result;
 
         /// <summary>
         /// バックアップ情報
