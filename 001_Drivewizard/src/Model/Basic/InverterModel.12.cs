@@ -57,17 +57,17 @@ namespace DriveWizard.Model.Basic
 				// 65535 means no size register is known for this drive, so the default E2PROM size
 				// is used instead of a register read.
 				int e2PromSizeRegNo = 65535;
-				if (fixedIdInfo.IsAlreadyReadFixedId((int)DriveWizard.Constants.ParameterConst.RegAddressList.REG_E2PROM_REMAIN_SIZE))    // 0x597
+				if (fixedIdInfo.IsAlreadyReadFixedId(FixedIdInfoData.MbusFixedId.EepromSize))    // 0x597
 				{
 					// 0x0597
-					e2PromSizeRegNo = fixedIdInfo.GetFixedIdOldRegNo((int)DriveWizard.Constants.ParameterConst.RegAddressList.REG_E2PROM_REMAIN_SIZE);
+					e2PromSizeRegNo = fixedIdInfo.GetFixedIdOldRegNo(FixedIdInfoData.MbusFixedId.EepromSize);
 				}
 				
 				// E2PROMサイズの取得
 				int eepRomSize = -1;
 				if (e2PromSizeRegNo == 65535)
 				{
-					eepRomSize = (int)Constants.ParameterConst.ParameterE2PromSize.DEFAULT_SIZE;     // 0x0096
+					eepRomSize = Component.Memobus.Constants.EepromSizeDefault;     // 0x0096
 				}
 				else
 				{
