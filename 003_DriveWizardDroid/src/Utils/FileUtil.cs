@@ -28,7 +28,7 @@ using File = System.IO.File;
 [assembly: Xamarin.Forms.Dependency(typeof(DriveWizard.Droid.Utils.FileUtil))]
 namespace DriveWizard.Droid.Utils
 {
-	class FileUtil : IFileControl
+	public class FileUtil : IFileControl
 	{
 		private const string LogTag = "FileUtil(Android)";
 		public const string FilePickTmpDir = "FilePickTmp";
