@@ -3,7 +3,6 @@ using DriveWizard.Base;
 using DriveWizard.Model.Basic;
 using DriveWizard.UI.Control;
 using DriveWizard.UI.Fragment.ContextMenu;
-using ContextMenuStyle = DriveWizard.UI.Fragment.ContextMenu.ContextMenuStyle;
 using DriveWizard.UI.Fragment.Header;
 using DriveWizard.Utils;
 using Prism.Commands;
