@@ -54,7 +54,14 @@ namespace Prism.Navigation
             {
                 var page = CreatePage(segment);
                 Notify(page, aware => aware.OnNavigatingTo(parameters));
-                var parent = pages.LastOrDefault();
+                pages.Add(page);
+            }
+            // As Prism 6 does, the path is put together from its end: a page has its own child (a
+            // MasterDetailPage its Detail) before it goes into its parent.
+            for (int i = pages.Count - 1; i > 0; i--)
+            {
+                var page = pages[i];
+                var parent = pages[i - 1];
                 if (parent is NavigationPage navigationPage)
                 {
                     await navigationPage.PushAsync(page, false);
@@ -63,11 +70,10 @@ namespace Prism.Navigation
                 {
                     masterDetailPage.Detail = page;
                 }
-                else if (parent != null)
+                else
                 {
-                    throw new InvalidOperationException($"'{segment}' can not be shown inside {parent.GetType().Name}");
+                    throw new InvalidOperationException($"'{page.GetType().Name}' can not be shown inside {parent.GetType().Name}");
                 }
-                pages.Add(page);
             }
             application.MainPage = pages.First();
             foreach (var page in pages)
