@@ -1,6 +1,6 @@
 // Starts the app on this machine's stand-ins, prints each screen it shows, and runs its main loop until
 // stopped (Ctrl+C). The app's data (preferences, database, files) lives in the folder given as the first
-// argument, else in DriveWizard/ under the user's local application data: a first start shows the terms.
+// argument, else in appdata/ beside the program: a fresh build or a new folder is a first start.
 using System;
 using System.IO;
 using DriveWizard.Example;
@@ -8,7 +8,7 @@ using Xamarin.Forms.Platform.Headless;
 
 string folder = args.Length > 0
     ? Path.GetFullPath(args[0])
-    : Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "DriveWizard");
+    : Path.Combine(AppContext.BaseDirectory, "appdata");
 Console.WriteLine($"app data: {folder}");
 Start.Run(folder, id => Console.WriteLine($"screen: {id}"));
 FormsPlatform.Run();
