@@ -1,5 +1,6 @@
 namespace DriveWizard.UI.Fragment.Document
 {
+    using DriveWizard.Model.Basic;
     using DriveWizard.Model.Document;
     using DriveWizard.UI.Control;
     using DriveWizard.UI.Fragment.Basic;

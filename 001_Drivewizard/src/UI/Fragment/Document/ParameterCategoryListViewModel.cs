@@ -35,7 +35,7 @@ namespace DriveWizard.UI.Fragment.Document
                     // by this value.
                     DocumentCategoryData data = new DocumentCategoryData()
                     {
-                        DocumentType = categoryItem.categoryId.StartsWith("U") == true ? (int)DocumentType.USER_PARAMETER : (int)DocumentType.PARAMETER,
+                        DocumentType = categoryItem.categoryId.StartsWith("U") == true ? ApplicationDefine.DocumentType.Monitor : ApplicationDefine.DocumentType.Parameter,
                         CategoryId = categoryItem.categoryId,
                         CategoryName = categoryItem.categoryName,
                     };

@@ -10,12 +10,12 @@ namespace DriveWizard.UI.Fragment.Document
     public class ParameterColorConverter : IValueConverter
     {
         /// <summary>
-        /// Maps a document type to a hex colour string: USER_PARAMETER gets one colour, any other
-        /// type the other. The value must be a boxed int, or the cast throws.
+        /// Maps a document type to a hex colour string: a monitor (U) parameter gets one colour, any
+        /// other type the other. The value must be a boxed int, or the cast throws.
         /// </summary>
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if ((int)value != (int)Application.DocumentType.USER_PARAMETER)
+            if ((int)value != Application.ApplicationDefine.DocumentType.Monitor)
             {
                 return "#4BBBBA";
             }

@@ -58,7 +58,7 @@ namespace DriveWizard.UI.Fragment.Document
             {
                 // Setting and monitor entries share history recording and navigation but load
                 // their details through different model calls; other document types do nothing.
-                if (data.DocumentType == DocumentType.PARAMETERSETTING) // from parameter
+                if (data.DocumentType == DriveWizard.Application.ApplicationDefine.DocumentType.Parameter) // from parameter
                 {
                     model.AddReferenceDocumentHistory(data.InverterManagerSrgKey, data.DocVersionManagerSrgKey, data.DocListManagerSrgKey, data.DocSubListManagerSrgKey);
 
@@ -74,7 +74,7 @@ namespace DriveWizard.UI.Fragment.Document
                         { "ParameterDetailData", parameterDetailData }
                     });
                 }
-                else if (data.DocumentType == DocumentType.PARAMETERMONITOR) // from monitor
+                else if (data.DocumentType == DriveWizard.Application.ApplicationDefine.DocumentType.Monitor) // from monitor
                 {
                     model.AddReferenceDocumentHistory(data.InverterManagerSrgKey, data.DocVersionManagerSrgKey, data.DocListManagerSrgKey, data.DocSubListManagerSrgKey);
 

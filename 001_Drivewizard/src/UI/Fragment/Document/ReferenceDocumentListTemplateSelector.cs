@@ -15,12 +15,12 @@ namespace DriveWizard.UI.Fragment.Document {
             // The item is cast with "as", so anything that is not a DocumentListIndexData becomes
             // null and reading DocumentType then throws NullReferenceException.
             switch ((item as DocumentListIndexData).DocumentType) {
-                case (int)DocumentType.ALARM:
+                case DriveWizard.Application.ApplicationDefine.DocumentType.Alarm:
                     return AlarmTemplate;
-                case (int)DocumentType.PARAMETER:
-                case (int)DocumentType.MODIFIED_PARAMETER:
+                case DriveWizard.Application.ApplicationDefine.DocumentType.Parameter:
+                case DriveWizard.Application.ApplicationDefine.DocumentType.Monitor:
                     return ParameterTemplate;
-                case (int)DocumentType.STATUS:
+                case DriveWizard.Application.ApplicationDefine.DocumentType.States:
                     return StatusTemplate;
                 // Unlisted document types get no template.
                 default:

@@ -41,10 +41,10 @@ namespace DriveWizard.UI.Fragment.Document
             // template.
             switch (docSubListData.DocumentType)
             {
-                case DriveWizard.Constants.DocumentType.PARAMETER:
-                case DriveWizard.Constants.DocumentType.MONITOR:
+                case DriveWizard.Application.ApplicationDefine.DocumentType.Parameter:
+                case DriveWizard.Application.ApplicationDefine.DocumentType.Monitor:
                     return ParameterTemplate;
-                case DriveWizard.Constants.DocumentType.STATUS:
+                case DriveWizard.Application.ApplicationDefine.DocumentType.States:
                     return StatusTemplate;
                 default:
                     return null;

@@ -41,7 +41,7 @@ namespace DriveWizard.UI.Fragment.Document
             // menu item is dropped and a STATUS category is added.
             param.Clear();
             param.Add(BasicArgumentKeys.InverterItem, inverterItem);
-            param.Add(DocumentArgumentKeys.DocumentCategoryData, new DocumentCategoryData() { DocumentType = DocumentType.STATUS });
+            param.Add(DocumentArgumentKeys.DocumentCategoryData, new DocumentCategoryData() { DocumentType = DriveWizard.Application.ApplicationDefine.DocumentType.States });
 
             // The base is given only the inverter and a STATUS category; the header title is set
             // after it returns.

@@ -687,7 +687,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                 {
                     Dictionary<string, Object> param = new Dictionary<string, object>();
                     param.Add("Category", subCategoryId);
-                    ChangeNext(Constants.ViewMonitorDetail, param);
+                    ChangeNext(ApplicationDefine.FragmentId.SmartOperatorMonitor, param);
                 }
                 else
                 {
@@ -761,7 +761,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     Dictionary<string, Object> param = new Dictionary<string, object>();
                     param.Add("Category", subCategoryId);
                     param.Add("ParameterNo", opeErrorNo);
-                    ChangeNext(Constants.ViewMonitorDetail, param);
+                    ChangeNext(ApplicationDefine.FragmentId.SmartOperatorMonitor, param);
                 }
                 else
                 {
@@ -875,7 +875,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     Dictionary<string, object> param = new Dictionary<string, object>();
                     param.Add("AlarmData", alarmInfo);
                     param.Add("Title", old_title);
-                    GoNext(Constants.ViewAlarmDetail, param);
+                    GoNext(ApplicationDefine.FragmentId.AlarmDetailListForSmartOperator, param);
                 }
             }
         }
@@ -923,7 +923,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     Dictionary<string, object> param = new Dictionary<string, object>();
                     param.Add("AlarmData", alarmInfo);
                     param.Add("Title", old_title);
-                    GoNext(Constants.ViewAlarmDetail, param);
+                    GoNext(ApplicationDefine.FragmentId.AlarmDetailListForSmartOperator, param);
                 }
             }
         }
@@ -1416,10 +1416,10 @@ namespace DriveWizard.UI.Fragment.Basic.Base
 
                         GoNext(destPage, new Dictionary<string, object>
                         {
-                            {Constants.KEY_DOCUMENT_TYPE, docType},
-                            {Constants.KEY_INVERTER_ITEM, inverter },
-                            {Constants.KEY_PARAMETER_DETAIL, parameterDetailData },
-                            {Constants.KEY_PARAMETER_TOP_IS_SEARCH_ICON, false }
+                            {Constants.DocumentArgumentKeys.DocumentType, docType},
+                            {Constants.BasicArgumentKeys.InverterItem, inverter },
+                            {Constants.DocumentArgumentKeys.ParameterDetailData, parameterDetailData },
+                            {Constants.DocumentArgumentKeys.IsSearchIcon, false }
                         });
                     }
                 }

@@ -99,7 +99,7 @@ namespace DriveWizard.UI.Fragment.Document.Base
             ContextMenuStyle = new ContextMenuStyle
             {
                 // Help
-                new ContextMenuItem { Id = ContextMenuItems.HELP.ID, Text = ResourceUtil.GetString(Strings.option_menu_help), Action = () => { ShowHelp(); } },
+                new ContextMenuItem { Id = DriveWizard.Application.ApplicationDefine.MenuId.Help, Text = ResourceUtil.GetString(Strings.option_menu_help), Action = () => { ShowHelp(); } },
             };
         }
 
@@ -143,8 +143,8 @@ namespace DriveWizard.UI.Fragment.Document.Base
 
             DocumentType = documentType;
             // Both flags are false for types other than parameter and monitor.
-            IsParameter = documentType == DriveWizard.Constants.DocumentType.PARAMETER;
-            IsMonitor = documentType == DriveWizard.Constants.DocumentType.MONITOR;
+            IsParameter = documentType == DriveWizard.Application.ApplicationDefine.DocumentType.Parameter;
+            IsMonitor = documentType == DriveWizard.Application.ApplicationDefine.DocumentType.Monitor;
 
             ParameterNo = data.ParameterNo;
             ParameterName = data.ParameterName;

@@ -67,7 +67,7 @@ namespace DriveWizard.UI.Fragment.Document.Base
             ContextMenuStyle = new ContextMenuStyle
             {
                 // Help
-                new ContextMenuItem { Id = ContextMenuItems.HELP.ID, Text = ResourceUtil.GetString(Strings.option_menu_help), Action = () => { ShowHelp(); } },
+                new ContextMenuItem { Id = DriveWizard.Application.ApplicationDefine.MenuId.Help, Text = ResourceUtil.GetString(Strings.option_menu_help), Action = () => { ShowHelp(); } },
             };
         }
 

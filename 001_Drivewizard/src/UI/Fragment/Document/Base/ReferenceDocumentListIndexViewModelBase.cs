@@ -3,7 +3,6 @@ using DriveWizard.Base;
 using DriveWizard.Model.Basic;
 using DriveWizard.Model.Document;
 using DriveWizard.UI.Control;
-using DriveWizard.UI.Fragment.ContextMenu;
 using DriveWizard.UI.Fragment.Header;
 using DriveWizard.Utils;
 using Prism.Commands;

@@ -2,7 +2,6 @@ using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Base;
 using DriveWizard.Model.Basic;
 using DriveWizard.UI.Control;
-using DriveWizard.UI.Fragment.ContextMenu;
 using DriveWizard.UI.Fragment.Header;
 using DriveWizard.Utils;
 using Prism.Commands;
