@@ -14,6 +14,7 @@ namespace DriveWizard.Tests
     /// <summary>
     /// The Android head's platform services, resolved through DependencyService as the app resolves them.
     /// </summary>
+    [Collection(AndroidHostCollection.Name)]
     public class AndroidServicesTests
     {
         private static readonly object StartLock = new object();
@@ -42,7 +43,7 @@ namespace DriveWizard.Tests
             Assert.Equal("127.0.0.1", DependencyService.Get<IPreference>(DependencyFetchTarget.NewInstance).GetInverterIPAddress());
         }
 
-        [Fact(Skip = "waits for Assets/database/create/createTable.sql (data branch)")]
+        [Fact]
         public void DataReturnsTheCreateScriptAsset()
         {
             string asset = File.ReadAllText(Path.Combine(AndroidHost.AssetsFolder, "database", "create", "createTable.sql"));
