@@ -1,0 +1,37 @@
+using System.Linq;
+using DriveWizard.Component.Database;
+using DriveWizard.DependencyServices;
+using Xamarin.Forms;
+using Xunit;
+
+namespace DriveWizard.Tests
+{
+    /// <summary>
+    /// The start's database set-up (DbApi.Setup) on the Android head.
+    /// Kept out of the build (DriveWizard.Tests.csproj) until DbApi compiles in 001; once it runs,
+    /// DatabaseTests.InitDatabaseOnANewFileCreatesEveryTableAndTheSeedRows is the same path and goes.
+    /// </summary>
+    [Collection(AndroidHostCollection.Name)]
+    public class DatabaseSetupTests
+    {
+        [Fact]
+        public void SetupOnANewFileCreatesEveryTableAndTheSeedRows()
+        {
+            AndroidHostCollection.Start();
+            AndroidHostCollection.DeleteDatabase();
+
+            Assert.True(DbApi.Setup());
+
+            var db = DbApi.OpenDatabase();
+            var names = db.Query<TableName>("SELECT name FROM sqlite_master WHERE type = 'table'").Select(t => t.name);
+            Assert.Empty(DatabaseTests.Tables.Except(names));
+            Assert.Equal(1, db.ExecuteScalar<int>("SELECT count(*) FROM etc_manager WHERE magic_number = 1"));
+            Assert.Equal(DbApi.NOW_DB_VERSION, DependencyService.Get<IPreference>().GetDatabaseVersion());
+        }
+
+        private class TableName
+        {
+            public string name { get; set; }
+        }
+    }
+}
