@@ -1,3 +1,5 @@
+using SQLite;
+
 namespace DriveWizard.DependencyServices
 {
     /// <summary>
@@ -5,6 +7,7 @@ namespace DriveWizard.DependencyServices
     /// </summary>
     public interface IData
     {
+        SQLiteConnection GetMainDatabase();
         string GetCreateScript();
         string GetInsertScript();
     }

@@ -142,14 +142,14 @@ namespace DriveWizard.Component.IO.ConnectControl
         {
             switch (buffer[1])
             {
-                case Constants.FunctionCode.ContiguousReadRegister:
+                case Component.Memobus.Constants.FunctionCode.ContiguousReadRegister:
                     // SLAVE FUNC BYTE_COUNT DATA CKI
                     return 3 + (((buffer[4] << 8) + buffer[5]) * 2) + 2;
-                case Constants.FunctionCode.SingleWriteRegister:
-                case Constants.FunctionCode.ContiguousWriteRegister:
+                case Component.Memobus.Constants.FunctionCode.SingleWriteRegister:
+                case Component.Memobus.Constants.FunctionCode.ContiguousWriteRegister:
                     return 8;
                 default:
-                    return Constants.InverterReceiveMaxSize;
+                    return Component.Memobus.Constants.InverterReceiveMaxSize;
             }
         }
     }

@@ -68,7 +68,7 @@ namespace DriveWizard.Component.IO.InverterControl
         /// <summary>
         /// Slave address of the drive.
         /// </summary>
-        public const int DEFAULT_DRIVER_ID = Constants.DefaultSlaveAddress;
+        public const int DEFAULT_DRIVER_ID = Component.Memobus.Constants.DefaultSlaveAddress;
 
         /// <summary>
         /// Attempts per command in ProcessCommand, counting the first send.
@@ -604,7 +604,7 @@ namespace DriveWizard.Component.IO.InverterControl
                 {
                     if (command.Decode(mInverterConnectionInfo.ConnectType, readBuff))
                     {
-                        info.SetReceiveResult(Constants.Result.Success);
+                        info.SetReceiveResult(Component.Memobus.Constants.Result.Success);
                         info.SetCommand(command);
 
                         SendMessage(info);
@@ -612,19 +612,19 @@ namespace DriveWizard.Component.IO.InverterControl
                     else
                     {
                         info.SetCommand(command);
-                        info.SetReceiveResult(Constants.Result.Failure);
+                        info.SetReceiveResult(Component.Memobus.Constants.Result.Failure);
 
                         SendMessage(info);
                     }
                 }
                 else if (MemobusControl.MessageCheckResultEnum.ERROR_MESSAGE == result)
                 {
-                    info.SetReceiveResult(Constants.Result.Failure);
+                    info.SetReceiveResult(Component.Memobus.Constants.Result.Failure);
                     SendMessage(info);
                 }
                 else
                 {
-                    info.SetReceiveResult(Constants.Result.Failure);
+                    info.SetReceiveResult(Component.Memobus.Constants.Result.Failure);
                     SendMessage(info);
                 }
                 return;
@@ -671,7 +671,7 @@ namespace DriveWizard.Component.IO.InverterControl
                     if (mIsCancel)
                     {
                         LogUtil.d(logTag, "SendCommand cancel");
-                        info.SetReceiveResult(Constants.Result.Cancel);
+                        info.SetReceiveResult(Component.Memobus.Constants.Result.Cancel);
                         return info;
                     }
                     info.mCountDownLatch = new CountdownEvent(1);
@@ -684,7 +684,7 @@ namespace DriveWizard.Component.IO.InverterControl
                 catch (Exception e)
                 {
                     LogUtil.d(logTag, "SendCommand Exception:" + e.Message);
-                    info.SetReceiveResult(Constants.Result.Cancel);
+                    info.SetReceiveResult(Component.Memobus.Constants.Result.Cancel);
                 }
             }
             LogUtil.d(logTag, "SendCommand end");
@@ -745,14 +745,14 @@ namespace DriveWizard.Component.IO.InverterControl
                 // not-supported code.
                 case 4:
                     eventId = InverterEvent.ConnectDeviceRequest.CONNECT_DEVICE_RESULT_REQUEST_CODE;
-                    eventParam = Constants.Result.Success;
+                    eventParam = Component.Memobus.Constants.Result.Success;
                     break;
                 case 5:
                 case 7:
                 case 8:
                 case 9:
                     eventId = InverterEvent.ConnectDeviceRequest.CONNECT_DEVICE_RESULT_REQUEST_CODE;
-                    eventParam = Constants.Result.Failure;
+                    eventParam = Component.Memobus.Constants.Result.Failure;
                     break;
             }
             // Leaving status 6 while the worker runs is reported as a disconnect, and this
@@ -760,7 +760,7 @@ namespace DriveWizard.Component.IO.InverterControl
             if (mConnectStatus == 6 && status != 6 && mInverterConnectionManagerTask != null)
             {
                 eventId = InverterEvent.DisconnectDeviceRequest.DISCONNECT_DEVICE_RESULT_REQUEST_CODE;
-                eventParam = Constants.Result.Failure;
+                eventParam = Component.Memobus.Constants.Result.Failure;
             }
 
             mConnectStatus = status;
