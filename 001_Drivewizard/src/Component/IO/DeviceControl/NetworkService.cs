@@ -108,6 +108,14 @@ namespace DriveWizard.Component.IO.DeviceControl
         }
 
         /// <summary>
+        /// Wi-Fiでの接続(スタブ接続もこの経路を使う)
+        /// </summary>
+        public override Task<bool> ConnectSync()
+        {
+            return ConnectWifiAsync();
+        }
+
+        /// <summary>
         /// Starts a background loop with no exit condition: it reads a response after each send and
         /// otherwise polls every 10 ms. Each call starts another loop.
         /// </summary>
@@ -352,7 +360,7 @@ namespace DriveWizard.Component.IO.DeviceControl
                                 // レスポンスのフレーム長はデータ長フィールドの値+8だが、
                                 // 任意のタイミングでFunctionError電文を受け取ることによって上記
                                 // が破綻する事象を回避するため、マージンをとった長さにしておく。
-                                recvSize = 6 + Constants.FullAtrributeOneOfDataSize;
+                                recvSize = 6 + Memobus.Constants.FullAtrributeOneOfDataSize;
                                 break;
                             case 101:
                                 recvSize = 12;
