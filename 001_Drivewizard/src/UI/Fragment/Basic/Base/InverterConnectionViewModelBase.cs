@@ -1943,8 +1943,8 @@ namespace DriveWizard.UI.Fragment.Basic.Base
             // The debug state and the history entry are written even when the stop command failed.
             DebugUtil.SetRun(false);
 
-            OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe,
-                    Constants.OpeHistDivOpeStop);
+            OperationHistoryLogUtil.OutputOperationHistoryFile(Component.Memobus.Constants.OpeHistDivOpe,
+                    Component.Memobus.Constants.OpeHistDivOpeStop);
 
 
         }
@@ -1952,7 +1952,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
         public async void StartDriveFwd()
         {
             InverterInformation invInfo = InverterInformation.GetInstance();
-            string operation = Constants.OpeHistDivOpeRun;
+            string operation = Component.Memobus.Constants.OpeHistDivOpeRun;
 
             if (!invInfo.IsAgreeInverterControl())
             {
@@ -2008,7 +2008,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     DebugUtil.SetRun(true);
                     DebugUtil.SetForward(true);
 
-                    OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
+                    OperationHistoryLogUtil.OutputOperationHistoryFile(Component.Memobus.Constants.OpeHistDivOpe
                             ,operation 
                             );
                 }
@@ -2036,7 +2036,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     DebugUtil.SetRun(true);
                     DebugUtil.SetForward(true);
 
-                    OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
+                    OperationHistoryLogUtil.OutputOperationHistoryFile(Component.Memobus.Constants.OpeHistDivOpe
                             ,operation
                             );
                 }
@@ -2046,7 +2046,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
         public async void StartDriveRev()
         {
             InverterInformation invInfo = InverterInformation.GetInstance();
-            string operation = Constants.OpeHistDivOpeRev;
+            string operation = Component.Memobus.Constants.OpeHistDivOpeRev;
 
             if (!invInfo.IsAgreeInverterControl())
             {
@@ -2099,7 +2099,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     DebugUtil.SetRun(true);
                     DebugUtil.SetForward(false);
 
-                    OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
+                    OperationHistoryLogUtil.OutputOperationHistoryFile(Component.Memobus.Constants.OpeHistDivOpe
                             ,operation 
                             );
                 }
@@ -2127,7 +2127,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     DebugUtil.SetRun(true);
                     DebugUtil.SetForward(false);
 
-                    OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
+                    OperationHistoryLogUtil.OutputOperationHistoryFile(Component.Memobus.Constants.OpeHistDivOpe
                             ,operation 
                             );
                 }
@@ -2201,8 +2201,8 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                                     switch (writeResult)
                                     {
                                         case Result.RESULT_SUCCESS:
-                                            OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
-                                                    , Constants.OpeHistDivOpeFreq
+                                            OperationHistoryLogUtil.OutputOperationHistoryFile(Component.Memobus.Constants.OpeHistDivOpe
+                                                    , Component.Memobus.Constants.OpeHistDivOpeFreq
                                                     );
                                             break;
                                         // Only RESULT_ERROR shows an error. A resend-over result
