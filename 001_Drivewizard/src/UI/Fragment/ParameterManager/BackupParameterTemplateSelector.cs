@@ -35,7 +35,7 @@ namespace DriveWizard.UI.Fragment.ParameterManager
 
             switch (backup.DataType)
             {
-                case BackupParameterData.RowDataType.GroupHeaderRow:
+                case BackupParameterData.RowDataType.HeaderRow:
                     return this.GroupHeaderTemplate;
 
                 case BackupParameterData.RowDataType.BackupRarameterRow:

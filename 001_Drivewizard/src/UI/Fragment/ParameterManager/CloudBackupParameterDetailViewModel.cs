@@ -53,7 +53,7 @@ namespace DriveWizard.UI.Fragment.ParameterManager
             // The server identifies the backup by its cloud id, not by the app-side id.
             var cloudbackup_id = this.BackupParameterData.BackupItemDtail.cloudbackup_id;
             var webAccess = new WebControlInterface();
-            BackupResult backupResult = await webAccess.EditBackupComment(cloudbackup_id, backupComment);
+            var backupResult = await webAccess.EditBackupComment(cloudbackup_id, backupComment);
             // The progress dialog is closed before any result dialog so the two never overlap.
             CloseDialog();
 
@@ -129,7 +129,7 @@ namespace DriveWizard.UI.Fragment.ParameterManager
                 this.BackupParameterData
             });
 
-            if (backupResult == ExecuteBackupResult.Completed)
+            if (backupResult == ExecuteBackupResult.Success)
             {
                 await ShowInformationDialogAsync(Strings.dialog_information_backup_parametaer_delete);
             }

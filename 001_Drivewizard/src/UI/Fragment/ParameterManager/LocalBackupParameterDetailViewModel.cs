@@ -143,7 +143,7 @@ namespace DriveWizard.UI.Fragment.ParameterManager
                 this.BackupParameterData
             });
 
-            if (backupResult == ExecuteBackupResult.Completed)
+            if (backupResult == ExecuteBackupResult.Success)
             {
                 await ShowInformationDialogAsync(Strings.dialog_information_backup_parametaer_delete);
             }

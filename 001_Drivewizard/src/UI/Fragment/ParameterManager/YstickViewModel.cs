@@ -15,6 +15,7 @@ using DriveWizard.UI.Dialog;
 using DriveWizard.Utils;
 using static DriveWizard.Application.ApplicationEnum;
 using static DriveWizard.Application.ResourceDefine;
+using DriveWizard.Application;
 using Drivewizard.Application;
 using Prism.Commands;
 using static DriveWizard.Application.InverterEnum;

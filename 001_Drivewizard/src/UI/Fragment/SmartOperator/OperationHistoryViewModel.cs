@@ -142,7 +142,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator {
 			var responseObjects = response as Dictionary<string, object>;
 			// A SortState returned by the previous screen wins; otherwise the current sort is
 			// kept.
-			var sortState = responseObjects != null && responseObjects.ContainsKey(nameof(SortState)) ? (ApplicationEnum.ItemSort)responseObjects[nameof(SortState)] : GetSortState();
+			var sortState = responseObjects != null && responseObjects.ContainsKey("SortState") ? (ApplicationEnum.ItemSort)responseObjects["SortState"] : GetSortState();
 			SetSortState(sortState);
 
 			var updateModel = responseObjects != null && responseObjects.ContainsKey("ParameterData") ? responseObjects["ParameterData"] as DbOperationParameterSettingModel : null;

@@ -357,12 +357,12 @@ namespace DriveWizard.UI.Fragment.SmartOperator
 
             // 監視中のパラメータ情報を取得.
             int position = SwipPosition;
-            List<DataItem.ParameterLineData> monitorDataLists = GetMonitorDataLists(position);
+            List<Utils.DataItem.ParameterLineData> monitorDataLists = GetMonitorDataLists(position);
             // i counts enabled rows already placed, so new rows are inserted in monitor order
             // ahead of the spacer. For example, with two existing rows, a third new reading goes
             // in at index 2.
             int i = 0;
-            foreach (DataItem.ParameterLineData lineData in monitorDataLists)
+            foreach (Utils.DataItem.ParameterLineData lineData in monitorDataLists)
             {
                 ParameterMonitorData data = vm.ParameterDatas.FirstOrDefault(x => x.ParameterNo == lineData.GetParameterNo());
 

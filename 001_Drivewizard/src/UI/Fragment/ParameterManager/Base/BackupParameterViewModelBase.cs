@@ -467,7 +467,7 @@ namespace DriveWizard.UI.Fragment.ParameterManager.Base
                     // it also changes the in-memory detail.
                     itemData.language = LocaleUtil.GetLanguageSetting();
 
-                    ControlRegistBackupResult uploadResult = await web.RegistBackup(itemData.language, itemData.appbackup_id, itemData.update_date, itemData.product_identify, itemData.product_type
+                    var uploadResult = await web.RegistBackup(itemData.language, itemData.appbackup_id, itemData.update_date, itemData.product_identify, itemData.product_type
                             , itemData.product_name, itemData.product_nickname, itemData.serial_no, itemData.software_version, itemData.capacity, itemData.control_mode, itemData.initialize_mode
                             , itemData.comment, backupParamList, upLoadData.backUpData);
 
@@ -605,7 +605,7 @@ namespace DriveWizard.UI.Fragment.ParameterManager.Base
             foreach (BackupParameterData item in backupParameterList)
             {
                 isSuccess = false;
-                ControlRemoveBackupResult result = await web.DeleteBackup(item.BackupItemDtail.cloudbackup_id);
+                var result = await web.DeleteBackup(item.BackupItemDtail.cloudbackup_id);
                 int code = int.Parse(result.result);
                 switch (code)
                 {

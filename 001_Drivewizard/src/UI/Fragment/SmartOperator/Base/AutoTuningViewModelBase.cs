@@ -180,7 +180,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
 
             // SRG KEY取得
             // Get SRG KEY
-            string srgKey = InverterInformation.GetInstance().GetInverterInfo().GetSrgKey();
+            int srgKey = InverterInformation.GetInstance().GetInverterInfo().GetSrgKey();
             string inverterId = InverterInformation.GetInstance().GetInverterInfo().GetInverterId();
 
             // 取得済みパラメータグループ一覧取得

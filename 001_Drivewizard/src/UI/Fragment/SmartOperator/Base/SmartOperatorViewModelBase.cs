@@ -84,7 +84,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                     CloseDialog(null);
                     switch (settingData.GetResult())
                     {
-                        case DriveWizardEvent.ResultSuccessful:
+                        case Component.Memobus.Constants.Result.Success:
                             // The limits are stored on the line data itself, so the clone passed
                             // to the dialog carries them.
                             data.LineData.SetParameterEditDialogValue(settingData.GetMaxValue(), settingData.GetMinValue(),
@@ -121,10 +121,10 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                                     ShowProgressDialogNoneCancel(ResourceUtil.GetString(Strings.dialog_progress_parameter_settings), string.Empty);
                                     int writeResult = await WriteParameter(data.ParameterNo, writeValue);
                                     CloseDialog(null);
-                                    // Only ResultSuccessful and ResultError are handled. Any other
+                                    // Only Success and Failure are handled. Any other
                                     // write result closes the progress dialog silently, with no
                                     // history entry.
-                                    if (writeResult == DriveWizardEvent.ResultSuccessful)
+                                    if (writeResult == Component.Memobus.Constants.Result.Success)
                                     {
                                         RegistWriteParamHistory(data.LineData.GetParameterSrgKey(), oldValue.ToString(),
                                             writeValue.ToString(), data.LineData.GetDialogType(), data.LineData.GetUnitId(), data.LineData.GetDecimalPoint(),
@@ -134,7 +134,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                                         // actually accepted.
                                         CreateUndoData(data.LineData, oldValue, writeValue);
                                     }
-                                    else if (writeResult == DriveWizardEvent.ResultError)
+                                    else if (writeResult == Component.Memobus.Constants.Result.Failure)
                                     {
                                         await ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
                                     }
@@ -150,7 +150,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                             }
                             break;
                         // Cancelling the read closes the progress dialog and shows no message.
-                        case DriveWizardEvent.ResultCancel:
+                        case Component.Memobus.Constants.Result.Cancel:
                             break;
                         default:
                             await ShowErrorDialogAsync(Strings.dialog_error_show_setting_dialog);
@@ -164,9 +164,9 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                     CloseDialog(null);
                     switch (settingData.GetResult())
                     {
-                        case DriveWizardEvent.ResultCancel:
+                        case Component.Memobus.Constants.Result.Cancel:
                             break;
-                        case DriveWizardEvent.ResultSuccessful:
+                        case Component.Memobus.Constants.Result.Success:
                             List<EditParameterData> selectDatas = GetSelectableValueName(data.LineData, settingData.GetSelectionList());
                             // If no selectable value equals the default, defaultValue stays null
                             // and no row is marked as default. The IsNullOrWhiteSpace guard below
@@ -204,14 +204,14 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                                     int writeValue = resData.ParameterData.GetValue();
                                     int writeResult = await WriteParameter(data.ParameterNo, resData.ParameterData.GetValue());
                                     CloseDialog(null);
-                                    if (writeResult == DriveWizardEvent.ResultSuccessful)
+                                    if (writeResult == Component.Memobus.Constants.Result.Success)
                                     {
                                         RegistWriteParamHistory(data.LineData.GetParameterSrgKey(), oldValue.ToString(),
                                             writeValue.ToString(), data.LineData.GetDialogType(), data.LineData.GetUnitId(), data.LineData.GetDecimalPoint(),
                                             data.LineData.GetNumberDisplayFormat(), data.LineData.IsZeroPadding(), data.LineData.GetNumberOfDigits());
                                         CreateUndoData(data.LineData, oldValue, writeValue);
                                     }
-                                    else if (writeResult == DriveWizardEvent.ResultError)
+                                    else if (writeResult == Component.Memobus.Constants.Result.Failure)
                                     {
                                         await ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
                                     }
@@ -277,7 +277,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                     CloseDialog(null);
                     switch (settingData.GetResult())
                     {
-                        case DriveWizardEvent.ResultSuccessful:
+                        case Component.Memobus.Constants.Result.Success:
                             data.LineData.SetParameterEditDialogValue(settingData.GetMaxValue(), settingData.GetMinValue(),
                                settingData.GetDefaultValue());
                             int oldValue = data.LineData.GetParameterValue();
@@ -298,14 +298,14 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                                     ShowProgressDialogNoneCancel(ResourceUtil.GetString(Strings.dialog_progress_parameter_settings), string.Empty);
                                     int writeResult = await WriteParameter(data.ParameterNo, writeValue);
                                     CloseDialog(null);
-                                    if (writeResult == DriveWizardEvent.ResultSuccessful)
+                                    if (writeResult == Component.Memobus.Constants.Result.Success)
                                     {
                                         RegistWriteParamHistory(data.LineData.GetParameterSrgKey(), oldValue.ToString(),
                                             writeValue.ToString(), data.LineData.GetDialogType(), data.LineData.GetUnitId(), data.LineData.GetDecimalPoint(),
                                             data.LineData.GetNumberDisplayFormat(), data.LineData.IsZeroPadding(), data.LineData.GetNumberOfDigits());
                                         CreateUndoData(data.LineData, oldValue, writeValue);
                                     }
-                                    else if (writeResult == DriveWizardEvent.ResultError)
+                                    else if (writeResult == Component.Memobus.Constants.Result.Failure)
                                     {
                                         await ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
                                     }
@@ -320,7 +320,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                                 }
                             }
                             break;
-                        case DriveWizardEvent.ResultCancel:
+                        case Component.Memobus.Constants.Result.Cancel:
                             break;
                         default:
                             await ShowErrorDialogAsync(Strings.dialog_error_show_setting_dialog);
@@ -338,9 +338,9 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                     CloseDialog(null);
                     switch (settingData.GetResult())
                     {
-                        case DriveWizardEvent.ResultCancel:
+                        case Component.Memobus.Constants.Result.Cancel:
                             break;
-                        case DriveWizardEvent.ResultSuccessful:
+                        case Component.Memobus.Constants.Result.Success:
                             List<ParameterSelectData> radioGroupSourceData = new List<ParameterSelectData>();
                             foreach (EditParameterData selectData in selectDatas)
                             {
@@ -369,14 +369,14 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                                 int writeValue = resData.ParameterData.GetValue();
                                 int writeResult = await WriteParameter(data.ParameterNo, resData.ParameterData.GetValue());
                                 CloseDialog(null);
-                                if (writeResult == DriveWizardEvent.ResultSuccessful)
+                                if (writeResult == Component.Memobus.Constants.Result.Success)
                                 {
                                     RegistWriteParamHistory(data.LineData.GetParameterSrgKey(), oldValue.ToString(),
                                         writeValue.ToString(), data.LineData.GetDialogType(), data.LineData.GetUnitId(), data.LineData.GetDecimalPoint(),
                                         data.LineData.GetNumberDisplayFormat(), data.LineData.IsZeroPadding(), data.LineData.GetNumberOfDigits());
                                     CreateUndoData(data.LineData, oldValue, writeValue);
                                 }
-                                else if (writeResult == DriveWizardEvent.ResultError)
+                                else if (writeResult == Component.Memobus.Constants.Result.Failure)
                                 {
                                     await ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
                                 }
@@ -433,7 +433,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                 CloseDialog(null);
                 switch (settingData.GetResult())
                 {
-                    case DriveWizardEvent.ResultSuccessful:
+                    case Component.Memobus.Constants.Result.Success:
                         data.LineData.SetParameterEditDialogValue(settingData.GetMaxValue(), settingData.GetMinValue(), settingData.GetDefaultValue());
                         int oldValue = data.LineData.GetParameterValue();
                         ParameterLineData editData = data.LineData.Clone();
@@ -470,7 +470,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                                 ShowProgressDialogNoneCancel(ResourceUtil.GetString(Strings.dialog_progress_parameter_settings), string.Empty);
                                 int writeResult = await WriteParameter(data.ParameterNo, writeValue);
                                 CloseDialog(null);
-                                if (writeResult == DriveWizardEvent.ResultSuccessful)
+                                if (writeResult == Component.Memobus.Constants.Result.Success)
                                 {
                                     // This path looks the SRG key up in the database by parameter
                                     // number instead of reading it from the line data. No undo
@@ -479,7 +479,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                                         writeValue.ToString(), data.LineData.GetDialogType(), data.LineData.GetUnitId(), data.LineData.GetDecimalPoint(),
                                         data.LineData.GetNumberDisplayFormat(), data.LineData.IsZeroPadding(), data.LineData.GetNumberOfDigits());
                                 }
-                                else if (writeResult == DriveWizardEvent.ResultError)
+                                else if (writeResult == Component.Memobus.Constants.Result.Failure)
                                 {
                                     await ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
                                 }
@@ -494,7 +494,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                             }
                         }
                         break;
-                    case DriveWizardEvent.ResultCancel:
+                    case Component.Memobus.Constants.Result.Cancel:
                         break;
                     default:
                         await ShowErrorDialogAsync(Strings.dialog_error_show_setting_dialog);
@@ -510,9 +510,9 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                 CloseDialog(null);
                 switch (settingData.GetResult())
                 {
-                    case DriveWizardEvent.ResultCancel:
+                    case Component.Memobus.Constants.Result.Cancel:
                         break;
-                    case DriveWizardEvent.ResultSuccessful:
+                    case Component.Memobus.Constants.Result.Success:
                         List<ParameterSelectData> radioGroupSourceData = new List<ParameterSelectData>();
                         foreach (EditParameterData selectData in selectDatas)
                         {
@@ -557,13 +557,13 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                                 int writeValue = resData.ParameterData.GetValue();
                                 int writeResult = await WriteParameter(data.ParameterNo, resData.ParameterData.GetValue());
                                 CloseDialog(null);
-                                if (writeResult == DriveWizardEvent.ResultSuccessful)
+                                if (writeResult == Component.Memobus.Constants.Result.Success)
                                 {
                                     RegistWriteParamHistory(DbOperationParameterSetting.GetParameterSrgKey(data.LineData.GetParameterNo()), oldValue.ToString(),
                                         writeValue.ToString(), data.LineData.GetDialogType(), data.LineData.GetUnitId(), data.LineData.GetDecimalPoint(),
                                         data.LineData.GetNumberDisplayFormat(), data.LineData.IsZeroPadding(), data.LineData.GetNumberOfDigits());
                                 }
-                                else if (writeResult == DriveWizardEvent.ResultError)
+                                else if (writeResult == Component.Memobus.Constants.Result.Failure)
                                 {
                                     await ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
                                 }
@@ -680,7 +680,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
 
                     int writeResult = await InverterModel.WriteParameterValueAsync(lineData.GetParameterNo(),sendParam);
                     CloseDialog(null);
-                    if (writeResult == DriveWizardEvent.ResultSuccessful)
+                    if (writeResult == Component.Memobus.Constants.Result.Success)
                     {
                         // Old and new are passed in swapped order on purpose: writing the old
                         // value back is itself recorded as a change, from the current value to the
@@ -693,7 +693,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                         await ReloadMonitorDataAsync();
                         UpdateMonitorData();
                     }
-                    else if (writeResult == DriveWizardEvent.ResultError)
+                    else if (writeResult == Component.Memobus.Constants.Result.Failure)
                     {
                         await ShowErrorDialogAsync(Strings.dialog_error_inverter_write_back);
                     }
