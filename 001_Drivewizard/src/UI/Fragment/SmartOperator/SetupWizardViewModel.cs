@@ -551,7 +551,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
 
                 // DB情報取得
                 var parameterAllMap = InverterInformation.GetInstance().GetInverterDbData().GetMonitorParameterAllList();
-                DbPagerParameterModel.Category.SubCategory.Item item = null;
+                Category.SubCategory.Item item = null;
                 // The DB keys may be in either case, so the lookup tries lower case and then upper
                 // case before reporting the parameter as unknown.
                 bool flag = parameterAllMap.TryGetValue(paramNo.ToLower(), out item);
