@@ -428,8 +428,8 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     // values swapped compared to the original write.
                     this.RegistWriteParamHistory(
                         this.UndoLineData.GetParameterSrgKey(),
-                        this.UndoLineData.GetParameterOldValue().ToString(),
                         this.UndoLineData.GetParameterValue().ToString(),
+                        this.UndoLineData.GetParameterOldValue().ToString(),
                         this.UndoLineData.GetDialogType(),
                         this.UndoLineData.GetUnitId(),
                         this.UndoLineData.GetDecimalPoint(),

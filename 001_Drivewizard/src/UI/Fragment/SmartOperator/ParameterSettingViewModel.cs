@@ -533,7 +533,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     // 0x9000 is the only result that records history and disables undo; 0x9001
                     // shows a write error, and any other result leaves the undo entry untouched.
                     case 0x9000:
-                        RegistWriteParamHistory(UndoLineData.GetParameterSrgKey(), UndoLineData.GetParameterOldValue().ToString(), UndoLineData.GetParameterValue().ToString(), pdDialogType,
+                        RegistWriteParamHistory(UndoLineData.GetParameterSrgKey(), UndoLineData.GetParameterValue().ToString(), UndoLineData.GetParameterOldValue().ToString(), pdDialogType,
                             UndoLineData.GetUnitId(), UndoLineData.GetDecimalPoint(), pdNumberDisplayFormat, UndoLineData.IsZeroPadding(), UndoLineData.GetNumberOfDigits());
                         UndoLineData = null;
                         // アンドゥメニュー操作不可
