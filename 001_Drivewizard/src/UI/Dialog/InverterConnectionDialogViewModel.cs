@@ -2,6 +2,7 @@ using static DriveWizard.Application.InverterEnum;
 using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.DependencyServices;
 using DriveWizard.UI.Control;
+using RadioButtonGroup = DriveWizard.UI.Control.RadioButtonGroup;
 using DriveWizard.Utils;
 using Prism.Commands;
 using System;

@@ -129,7 +129,7 @@ namespace DriveWizard.UI.Dialog
             // With no parameters the default guidance text is shown. A non-null dictionary must
             // contain all three keys, and Guide must hold a boxed int, or the indexer or the cast
             // throws.
-            guideId = (int) GuideMessageType.None;
+            guideId = (int) LoginStatus.LoginOK;
             if (param != null)
             {
                 // A null account or password stays null, because of the null-conditional ToString.
@@ -157,7 +157,7 @@ namespace DriveWizard.UI.Dialog
         }
 
         /// <summary>
-        /// Maps an int-cast GuideMessageType to a resource key and loads its text. None, or any
+        /// Maps an int-cast LoginStatus to a resource key and loads its text. LoginOK, or any
         /// unlisted value, shows the normal login guidance. Guide does not raise a change
         /// notification, so this must run before the view binds, as it does in Initialize.
         /// </summary>
@@ -166,28 +166,28 @@ namespace DriveWizard.UI.Dialog
             string message;
             switch (guideId)
             {
-                case (int)GuideMessageType.IdShortage:
+                case (int)LoginStatus.IdError:
                     message = "dialog_error_no_id";
                     break;
-                case (int)GuideMessageType.PasswordShortage:
+                case (int)LoginStatus.PasswordError:
                     message = "dialog_error_no_password";
                     break;
-                case (int)GuideMessageType.NetworkUnavailable:
+                case (int)LoginStatus.NoNetwork:
                      message = "dialog_error_no_network_login";
                     break;
-                case (int)GuideMessageType.InvalidIdOrPassword:
+                case (int)LoginStatus.WrongIdPass:
                     message = "dialog_error_wrong_id_pass";
                     break;
-                case (int)GuideMessageType.LoginTimeOut:
+                case (int)LoginStatus.NetworkTimeout:
                     message = "dialog_error_timeout";
                     break;
-                case (int)GuideMessageType.LoginFailure:
+                case (int)LoginStatus.LoginFailed:
                     message = "dialog_error_login_failed";
                     break;
-                case (int)GuideMessageType.CloudAccessViolation:
+                case (int)LoginStatus.ServiceUrlAccessViolation:
                     message = "dialog_error_cloud_access_violation_message";
                     break;
-                case (int)GuideMessageType.CloudServerError:
+                case (int)LoginStatus.ServiceUrlServerError:
                     message = "dialog_error_cloud_server_error_message";
                     break;
                 default:

@@ -3,6 +3,7 @@ using Xamarin.Forms.Xaml;
 
 using Ixbeza.Xamarin.Framework.Base;
 
+using DriveWizard.Application;
 using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.Utils;
 using DriveWizard.Utils.DataItem;

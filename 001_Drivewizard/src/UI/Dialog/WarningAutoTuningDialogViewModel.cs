@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using DriveWizard.Application;
 using static DriveWizard.Application.ApplicationDefine;
 using static DriveWizard.Application.ResourceDefine;
 using DriveWizard.DependencyServices;
