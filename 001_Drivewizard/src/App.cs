@@ -179,7 +179,7 @@ namespace DriveWizard {
 			DiContener.RegisterDialog<UI.Dialog.DescriptionDialog, UI.Dialog.PermissionDescriptionDialogViewModel>("D0131");
 			DiContener.RegisterDialog<UI.Dialog.DescriptionDialog, UI.Dialog.LocationDescriptionDialogViewModel>("D0132");
 			DiContener.RegisterDialog<UI.Dialog.ProgressStepDialog, UI.Dialog.ProgressStepDialogViewModel>("D0157");
-			DiContener.RegisterDialog<UI.Dialog.BackupInformationDialog, UI.Dialog.SwitchInformationDialogViewModel>("D0158");
+			DiContener.RegisterDialog<UI.Dialog.SwitchInformationDialog, UI.Dialog.SwitchInformationDialogViewModel>("D0158");
 			DiContener.RegisterDialog<UI.Dialog.CheckSelectDialog, UI.Dialog.CheckSelectDialogViewModel>("D0159");
 			DiContener.RegisterDialog<UI.Dialog.CheckSelectDialog, UI.Dialog.GemCheckSelectDialogViewModel>("D0162");
 			DiContener.RegisterDialog<UI.Dialog.BackupEzPasswordInputDialog, UI.Dialog.BackupEzPasswordInputDialogViewModel>("D0160");

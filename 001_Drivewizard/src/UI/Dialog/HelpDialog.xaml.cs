@@ -26,7 +26,7 @@ namespace DriveWizard.UI.Dialog
                 //横
                 IScreen screen = DependencyService.Get<IScreen>();
                 int left = screen.GetNonSafeAreaLeft();
-                int right = screen.GetNonSafeAreaLeft();
+                int right = screen.GetNonSafeAreaRight();
                 actionBar.Margin = new Thickness(left, 0, right, 0);
             }
             else

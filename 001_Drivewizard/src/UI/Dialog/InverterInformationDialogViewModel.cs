@@ -529,10 +529,9 @@ namespace DriveWizard.UI.Dialog
                 // インバーター情報名称のエディッタ非表示
                 HideInverterNameEditor();
 
-                // Unlike the name editor, the placeholder is not stripped here. A blank serial
-                // therefore opens as the 15 asterisks, which pass CheckSerialNo and would be
-                // written back unless the user changes them.
-                SerialNoEdit = SerialNo;
+                // As in the name editor, the placeholder shown for a blank serial is stripped, so
+                // the editor starts empty instead of holding the asterisks.
+                SerialNoEdit = SerialNo.Replace(NullStrFilter, string.Empty);
 
                 if (CheckSerialNo(SerialNoEdit) == true)
                 {
