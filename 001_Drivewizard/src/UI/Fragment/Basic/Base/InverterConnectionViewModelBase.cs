@@ -687,7 +687,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                 {
                     Dictionary<string, Object> param = new Dictionary<string, object>();
                     param.Add("Category", subCategoryId);
-                    ChangeNext(Constants.ViewMonitorDetail, param);
+                    ChangeNext(ApplicationDefine.FragmentId.SmartOperatorMonitor, param);
                 }
                 else
                 {
@@ -761,7 +761,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     Dictionary<string, Object> param = new Dictionary<string, object>();
                     param.Add("Category", subCategoryId);
                     param.Add("ParameterNo", opeErrorNo);
-                    ChangeNext(Constants.ViewMonitorDetail, param);
+                    ChangeNext(ApplicationDefine.FragmentId.SmartOperatorMonitor, param);
                 }
                 else
                 {
@@ -875,7 +875,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     Dictionary<string, object> param = new Dictionary<string, object>();
                     param.Add("AlarmData", alarmInfo);
                     param.Add("Title", old_title);
-                    GoNext(Constants.ViewAlarmDetail, param);
+                    GoNext(ApplicationDefine.FragmentId.AlarmDetailListForSmartOperator, param);
                 }
             }
         }
@@ -923,7 +923,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     Dictionary<string, object> param = new Dictionary<string, object>();
                     param.Add("AlarmData", alarmInfo);
                     param.Add("Title", old_title);
-                    GoNext(Constants.ViewAlarmDetail, param);
+                    GoNext(ApplicationDefine.FragmentId.AlarmDetailListForSmartOperator, param);
                 }
             }
         }
@@ -1416,10 +1416,10 @@ namespace DriveWizard.UI.Fragment.Basic.Base
 
                         GoNext(destPage, new Dictionary<string, object>
                         {
-                            {Constants.KEY_DOCUMENT_TYPE, docType},
-                            {Constants.KEY_INVERTER_ITEM, inverter },
-                            {Constants.KEY_PARAMETER_DETAIL, parameterDetailData },
-                            {Constants.KEY_PARAMETER_TOP_IS_SEARCH_ICON, false }
+                            {Constants.DocumentArgumentKeys.DocumentType, docType},
+                            {Constants.BasicArgumentKeys.InverterItem, inverter },
+                            {Constants.DocumentArgumentKeys.ParameterDetailData, parameterDetailData },
+                            {Constants.DocumentArgumentKeys.IsSearchIcon, false }
                         });
                     }
                 }
@@ -1943,8 +1943,8 @@ namespace DriveWizard.UI.Fragment.Basic.Base
             // The debug state and the history entry are written even when the stop command failed.
             DebugUtil.SetRun(false);
 
-            OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe,
-                    Constants.OpeHistDivOpeStop);
+            OperationHistoryLogUtil.OutputOperationHistoryFile(Component.Memobus.Constants.OpeHistDivOpe,
+                    Component.Memobus.Constants.OpeHistDivOpeStop);
 
 
         }
@@ -1952,7 +1952,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
         public async void StartDriveFwd()
         {
             InverterInformation invInfo = InverterInformation.GetInstance();
-            string operation = Constants.OpeHistDivOpeRun;
+            string operation = Component.Memobus.Constants.OpeHistDivOpeRun;
 
             if (!invInfo.IsAgreeInverterControl())
             {
@@ -2008,7 +2008,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     DebugUtil.SetRun(true);
                     DebugUtil.SetForward(true);
 
-                    OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
+                    OperationHistoryLogUtil.OutputOperationHistoryFile(Component.Memobus.Constants.OpeHistDivOpe
                             ,operation 
                             );
                 }
@@ -2036,7 +2036,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     DebugUtil.SetRun(true);
                     DebugUtil.SetForward(true);
 
-                    OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
+                    OperationHistoryLogUtil.OutputOperationHistoryFile(Component.Memobus.Constants.OpeHistDivOpe
                             ,operation
                             );
                 }
@@ -2046,7 +2046,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
         public async void StartDriveRev()
         {
             InverterInformation invInfo = InverterInformation.GetInstance();
-            string operation = Constants.OpeHistDivOpeRev;
+            string operation = Component.Memobus.Constants.OpeHistDivOpeRev;
 
             if (!invInfo.IsAgreeInverterControl())
             {
@@ -2099,7 +2099,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     DebugUtil.SetRun(true);
                     DebugUtil.SetForward(false);
 
-                    OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
+                    OperationHistoryLogUtil.OutputOperationHistoryFile(Component.Memobus.Constants.OpeHistDivOpe
                             ,operation 
                             );
                 }
@@ -2127,7 +2127,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     DebugUtil.SetRun(true);
                     DebugUtil.SetForward(false);
 
-                    OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
+                    OperationHistoryLogUtil.OutputOperationHistoryFile(Component.Memobus.Constants.OpeHistDivOpe
                             ,operation 
                             );
                 }
@@ -2201,8 +2201,8 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                                     switch (writeResult)
                                     {
                                         case Result.RESULT_SUCCESS:
-                                            OperationHistoryLogUtil.OutputOperationHistoryFile(Constants.OpeHistDivOpe
-                                                    , Constants.OpeHistDivOpeFreq
+                                            OperationHistoryLogUtil.OutputOperationHistoryFile(Component.Memobus.Constants.OpeHistDivOpe
+                                                    , Component.Memobus.Constants.OpeHistDivOpeFreq
                                                     );
                                             break;
                                         // Only RESULT_ERROR shows an error. A resend-over result
