@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using DriveWizard.Example;
+using DriveWizard.UI.Fragment.Basic;
 using Xamarin.Forms.Platform.Headless;
 using Xamarin.Forms.Xaml;
 using Xunit;
@@ -21,15 +22,23 @@ namespace DriveWizard.Tests
         private static App StartFresh(List<string> shown) =>
             Start.Run(Path.Combine(Path.GetTempPath(), "dw-start-" + Guid.NewGuid().ToString("N")), shown.Add);
 
+        /// <summary>Job 1: terms, tutorial, then (going on without signing in) the home hub.</summary>
         [Fact]
-        public void FirstStartShowsTheTermsAndAgreeingShowsTheTutorial()
+        public void FirstStartShowsTheTermsThenTheTutorialThenTheHomeHub()
         {
             var shown = new List<string>();
-            var app = StartFresh(shown);
+            var main = Start.MainPageViewModel(StartFresh(shown));
             Assert.Equal("D0501", shown.Last());
 
-            Start.MainPageViewModel(app).Dialog.GetViewModel().PositiveCommand.Execute();
+            main.Dialog.GetViewModel().PositiveCommand.Execute();    // closes with "1": agreed
             Assert.True(FormsPlatform.RunUntil(() => shown.Last() == "G0201", Timeout), string.Join(" ", shown));
+
+            var tutorial = (TutorialViewModel)main.Content.GetViewModel();
+            for (int page = 0; page < tutorial.ItemsSource.Count; page++) tutorial.NextPageCommand.Execute();
+            Assert.True(FormsPlatform.RunUntil(() => shown.Last() == "G0301", Timeout), string.Join(" ", shown));
+
+            ((LoginViewModel)main.Content.GetViewModel()).NonLoginCommand.Execute();
+            Assert.True(FormsPlatform.RunUntil(() => shown.Last() == "G0401", Timeout), string.Join(" ", shown));
         }
 
         [Fact]
