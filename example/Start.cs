@@ -26,10 +26,10 @@ namespace DriveWizard.Example
         {
             // MyApplication.OnCreate (OxyPlot's Android renderer has no part here)
             AndroidHost.Setup(appDataFolder);
-            new MainActivity();
             DriveWizard.Droid.Utils.PreferenceUtil.setContext(Android.App.Application.Context);
 
-            // MainActivity.OnCreate
+            // MainActivity.OnCreate (the launcher activity Android creates: 003/Host/MainActivity.cs)
+            new MainActivity();
             FormsPlatform.Init(typeof(App).Assembly, typeof(XamarinApplication).Assembly, typeof(MainActivity).Assembly);
             var app = new App(null);    // AndroidInitializer.RegisterTypes registers nothing
             FormsPlatform.LoadApplication(app);
