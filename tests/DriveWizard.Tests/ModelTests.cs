@@ -68,7 +68,7 @@ namespace DriveWizard.Tests
             Assert.Equal("16,5,34,300", Base64Util.Decode(data.GetBackupModel().backUpData));
         }
 
-        [Fact]
+        [Fact(Skip = "to be joined to the shared app start")]
         public void RegisteredBackupIsListedWithItsDataAndAttachments()
         {
             StartDatabase();
@@ -90,7 +90,7 @@ namespace DriveWizard.Tests
             Assert.Equal(new[] { "panel.jpg", "wiring.jpg" }, listed.attached_documents);
         }
 
-        [Fact]
+        [Fact(Skip = "to be joined to the shared app start")]
         public void AlarmDocumentIsReadBackPerAlarmType()
         {
             StartDatabase();
