@@ -17,34 +17,18 @@ namespace DriveWizard.Tests
     [Collection(AppStartCollection.Name)]
     public class StartTests
     {
-        private static readonly TimeSpan Timeout = TimeSpan.FromSeconds(20);
-
-        private static App StartFresh(List<string> shown) =>
-            Start.Run(Path.Combine(Path.GetTempPath(), "dw-start-" + Guid.NewGuid().ToString("N")), shown.Add);
-
         /// <summary>Job 1: terms, tutorial, then (going on without signing in) the home hub.</summary>
         [Fact]
         public void FirstStartShowsTheTermsThenTheTutorialThenTheHomeHub()
         {
-            var shown = new List<string>();
-            var main = Start.MainPageViewModel(StartFresh(shown));
-            Assert.Equal("D0501", shown.Last());
-
-            main.Dialog.GetViewModel().PositiveCommand.Execute();    // closes with "1": agreed
-            Assert.True(FormsPlatform.RunUntil(() => shown.Last() == "G0201", Timeout), string.Join(" ", shown));
-
-            var tutorial = (TutorialViewModel)main.Content.GetViewModel();
-            for (int page = 0; page < tutorial.ItemsSource.Count; page++) tutorial.NextPageCommand.Execute();
-            Assert.True(FormsPlatform.RunUntil(() => shown.Last() == "G0301", Timeout), string.Join(" ", shown));
-
-            ((LoginViewModel)main.Content.GetViewModel()).NonLoginCommand.Execute();
-            Assert.True(FormsPlatform.RunUntil(() => shown.Last() == "G0401", Timeout), string.Join(" ", shown));
+            var app = AppHarness.StartAtHome();
+            Assert.Equal(new[] { "D0501", "G0201", "G0301", "G0401" }, app.Shown.Distinct());
         }
 
         [Fact]
         public void EveryXamlOfTheMainPageMenusAndControlsLoads()
         {
-            StartFresh(new List<string>());    // App.xaml's resources, which the views look up
+            AppHarness.Start();    // App.xaml's resources, which the views look up
             var folders = new[] { "src/UI/MainPage", "src/UI/DwMasterDetailPage", "src/UI/FlickMenuPage", "src/UI/FlickMenu/", "src/UI/Control/" };
             var views = typeof(App).Assembly.GetTypes()
                 .Where(type => type.GetCustomAttribute<XamlFilePathAttribute>() is XamlFilePathAttribute xaml

@@ -1,0 +1,98 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Http;
+using Cloud;
+using DriveWizard.DependencyServices;
+using DriveWizard.Example;
+using DriveWizard.UI.Fragment.Basic;
+using Ixbeza.Xamarin.Framework.Base;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Headless;
+using Xunit;
+
+// Xamarin.Forms, the stand-ins and the app keep their state in statics: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace DriveWizard.Tests
+{
+    /// <summary>
+    /// The app as a user drives it: started as example/ starts it (Start.Run), from a fresh app data folder,
+    /// and moved on by executing the commands that the screens bind.
+    /// </summary>
+    public class AppHarness
+    {
+        public static readonly TimeSpan Timeout = TimeSpan.FromSeconds(30);
+        private static CloudServer cloud;
+
+        public List<string> Shown { get; } = new List<string>();
+        public App App { get; private set; }
+        public MainPageViewModelBase Main { get; private set; }
+        public string DataFolder { get; private set; }
+
+        /// <summary>The cloud stand-in of this test run, reached as the app's test-URL mode and http_proxy reach it.</summary>
+        public static CloudServer Cloud
+        {
+            get
+            {
+                if (cloud == null)
+                {
+                    cloud = CloudServer.Start();
+                    HttpClient.DefaultProxy = new WebProxy(cloud.ProxyUrl);
+                }
+                return cloud;
+            }
+        }
+
+        /// <summary>A first start: the terms dialog D0501 is showing.</summary>
+        public static AppHarness Start(bool useCloud = false)
+        {
+            var harness = new AppHarness { DataFolder = Path.Combine(Path.GetTempPath(), "dw-test-" + Guid.NewGuid().ToString("N")) };
+            if (useCloud)
+            {
+                _ = Cloud;
+            }
+            harness.App = DriveWizard.Example.Start.Run(harness.DataFolder, harness.Shown.Add);
+            harness.Main = DriveWizard.Example.Start.MainPageViewModel(harness.App);
+            if (useCloud)
+            {
+                // The debug preferences that switch the app to its test hosts (read when the home hub opens).
+                var preference = DependencyService.Get<IPreference>();
+                preference.PutDebugModeKey(true);
+                preference.PutDebugTestUrlKey(true);
+            }
+            return harness;
+        }
+
+        /// <summary>Terms agreed, tutorial paged through, going on without signing in: the home hub G0401.</summary>
+        public static AppHarness StartAtHome(bool useCloud = false)
+        {
+            var harness = Start(useCloud);
+            harness.WaitFor("D0501");
+            harness.Main.Dialog.GetViewModel().PositiveCommand.Execute();    // closes with "1": agreed
+            harness.WaitFor("G0201");
+            var tutorial = harness.Content<TutorialViewModel>();
+            for (int page = 0; page < tutorial.ItemsSource.Count; page++) tutorial.NextPageCommand.Execute();
+            harness.WaitFor("G0301");
+            harness.Content<LoginViewModel>().NonLoginCommand.Execute();
+            harness.WaitFor("G0401");
+            return harness;
+        }
+
+        /// <summary>Pumps the main loop until the screen (fragment or dialog id) is the last one shown.</summary>
+        public void WaitFor(string id) =>
+            Assert.True(FormsPlatform.RunUntil(() => Shown.LastOrDefault() == id, Timeout), "waited for " + id + ", shown: " + string.Join(" ", Shown));
+
+        /// <summary>Pumps the main loop until the condition holds.</summary>
+        public void WaitUntil(Func<bool> condition, string what) =>
+            Assert.True(FormsPlatform.RunUntil(condition, Timeout), "waited for " + what + ", shown: " + string.Join(" ", Shown));
+
+        /// <summary>The view model of the content screen showing now.</summary>
+        public T Content<T>() where T : class => (T)(object)Main.Content.GetViewModel();
+
+        /// <summary>The view model of the dialog showing now.</summary>
+        public T Dialog<T>() where T : class => (T)(object)Main.Dialog.GetViewModel();
+    }
+}
