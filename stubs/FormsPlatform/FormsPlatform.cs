@@ -174,7 +174,8 @@ namespace Xamarin.Forms.Platform.Headless
             if (e.PropertyName == nameof(Application.MainPage)) ShowPage(((Application)sender).MainPage);
         }
 
-        private static void OnDescendantAdded(object sender, ElementEventArgs e) => Enable(e.Element);
+        /// <summary>A renderer is made for an added element, and laid out, in the next pass of the main loop (not inside the change).</summary>
+        private static void OnDescendantAdded(object sender, ElementEventArgs e) => MainLoop.Post(_ => Enable(e.Element), null);
 
         private static void ShowPage(Page page)
         {

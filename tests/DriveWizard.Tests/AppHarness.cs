@@ -66,10 +66,15 @@ namespace DriveWizard.Tests
             return harness;
         }
 
-        /// <summary>Terms agreed, tutorial paged through, going on without signing in: the home hub G0401.</summary>
-        public static AppHarness StartAtHome(bool useCloud = false)
+        /// <summary>
+        /// Terms agreed, tutorial paged through, going on without signing in: the home hub G0401 (or the screen
+        /// <paramref name="endsAt"/> it moves on to). <paramref name="started"/> runs right after the start, e.g. to
+        /// hand the app a file as MainActivity.NewIntentProcess does.
+        /// </summary>
+        public static AppHarness StartAtHome(bool useCloud = false, Action<AppHarness> started = null, string endsAt = "G0401")
         {
             var harness = Start(useCloud);
+            started?.Invoke(harness);
             harness.WaitFor("D0501");
             harness.Main.Dialog.GetViewModel().PositiveCommand.Execute();    // closes with "1": agreed
             harness.WaitFor("G0201");
@@ -77,7 +82,7 @@ namespace DriveWizard.Tests
             for (int page = 0; page < tutorial.ItemsSource.Count; page++) tutorial.NextPageCommand.Execute();
             harness.WaitFor("G0301");
             harness.Content<LoginViewModel>().NonLoginCommand.Execute();
-            harness.WaitFor("G0401");
+            harness.WaitFor(endsAt);
             return harness;
         }
 

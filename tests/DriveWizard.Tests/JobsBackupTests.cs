@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.IO.Compression;
+using System.Linq;
+using System.Text;
+using Android.App;
+using Android.Content;
+using Android.Host;
+using DriveWizard.Component.Database;
+using DriveWizard.UI.Fragment.Footer;
+using Ixbeza.Xamarin.Framework.Base;
+using DriveWizard.UI.Fragment.ParameterManager;
+using DriveWizard.Utils;
+using static DriveWizard.Application.ResourceDefine;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Headless;
+using Xunit;
+
+namespace DriveWizard.Tests
+{
+    /// <summary>
+    /// Jobs 11-13: back up, verify and restore on the simulated inverter; local backups; cloud backups.
+    /// </summary>
+    [Collection(AppStartCollection.Name)]
+    public class JobsBackupTests
+    {
+        /// <summary>A .dwbkp as the export writes it (003 XmlUtil, zipped): backup/&lt;name&gt;.xml and backup/attached/.</summary>
+        private static byte[] Dwbkp(string comment, string c101, string attached)
+        {
+            string Param(string no, string name, string value, int kind) =>
+                $"<parameter_info><param_no>{no}</param_no><param_name>{name}</param_name><param_value>{value}</param_value><param_unit></param_unit><kind>{kind}</kind></parameter_info>";
+            var xml = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?><backuplist><header><version><major>1</major><minor>0</minor></version></header>" +
+                "<backup_info><app_backuplist_id>00000000000000000001</app_backuplist_id><cloud_backuplist_id></cloud_backuplist_id><update_date>2024-01-02 03:04:05</update_date>" +
+                "<product_series>SIMDRV</product_series><product_id>SIMDRV-2A0015</product_id><serial_no>SIM0000042</serial_no><product_type>2A0015</product_type>" +
+                "<product_nickname>SIMDRV_0042</product_nickname><control_mode>0</control_mode><capacity>0015</capacity><initialize_mode>0</initialize_mode>" +
+                $"<soft_version>1010</soft_version><comment>{comment}</comment><detail_info>{Param("b1-01", "Frequency Reference Selection 1", "2", 1)}" +
+                $"{Param("C1-01", "Acceleration Time 1", c101, 1)}</detail_info><backup_param>{Base64Util.Encode("16,2,34,100")}</backup_param><backup_ez_param></backup_ez_param></backup_info></backuplist>";
+            using (var stream = new MemoryStream())
+            {
+                using (var zip = new ZipArchive(stream, ZipArchiveMode.Create))
+                {
+                    using (var writer = new StreamWriter(zip.CreateEntry("backup/20240102_03_04_05_00.xml").Open(), Encoding.UTF8)) writer.Write(xml);
+                    if (attached != null) using (var image = zip.CreateEntry("backup/attached/" + attached).Open()) image.Write(new byte[] { 0x42, 0x4D, 0, 0 });
+                }
+                return stream.ToArray();
+            }
+        }
+
+        /// <summary>Presses the accept button of the next alert (confirm/information) that shows.</summary>
+        private static void Accept(AppHarness app, string what)
+        {
+            DialogRequest alert = null;
+            app.WaitUntil(() => (alert = FormsPlatform.OpenDialogs.FirstOrDefault()) != null, what);
+            alert.Answer(alert.Accept ?? alert.Cancel);
+        }
+
+        private static void Menu(ContentViewModelBase screen, string id) => screen.ContextMenuStyle.Single(x => x.Id == id).Action();
+
+        /// <summary>Job 12: a .dwbkp handed to the app is imported; export, compare, attach, delete from the local list.</summary>
+        [Fact]
+        public void LocalBackupsAreImportedExportedComparedAttachedAndDeleted()
+        {
+            var app = AppHarness.StartAtHome(started: h => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "site-a.dwbkp"), Dwbkp("before retrofit", "10.0", "panel.bmp")), endsAt: "G5201");
+            Accept(app, "import confirmation");
+            var local = app.Content<LocalBackupParameterViewModel>();
+            app.WaitUntil(() => local.BackupParameters.Any(x => x.BackupComment == "before retrofit"), "imported backup listed");
+
+            // Import from the menu: the document picker hands over a second file.
+            var picked = Path.Combine(app.DataFolder, "site-b.dwbkp");
+            File.WriteAllBytes(picked, Dwbkp("after retrofit", "20.0", null));
+            AndroidHost.ActivityResponder = (intent, request) => (Result.Ok, new Intent { Data = Android.Net.Uri.FromFile(new Java.IO.File(picked)) });
+            Menu(local, "M0024");
+            Accept(app, "import confirmation");
+            app.WaitUntil(() => local.BackupParameters.Count(x => x.DataType == BackupParameterData.RowDataType.BackupRarameterRow) == 2, "two backups listed");
+            AndroidHost.ActivityResponder = null;
+
+            // Compare the two: G5102, check both, execute -> G5204 flags C1-01.
+            Menu(local, "M0023");
+            app.WaitFor("G5102");
+            var select = app.Content<BackupParameterSelectViewModel>();
+            foreach (var row in select.BackupParameters.Where(x => x.DataType == BackupParameterData.RowDataType.BackupRarameterRow).ToList())
+                select.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, row));
+            ((OperationFooterStyle)select.FooterStyle).Function1Action();
+            app.WaitFor("G5204");
+            var difference = app.Content<BackupParameterDifferenceViewModel>().BackupDifferenceDatas.Where(x => x.IsDifference).Select(x => x.ParameterNo);
+            Assert.Equal(new[] { "C1-01" }, difference);
+
+            // The detail of the first: its imported attachment, a photo taken on the empty page, then the export.
+            app.Main.OnBackKey();
+            app.Main.OnBackKey();
+            app.WaitFor("G5201");
+            local.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, local.BackupParameters.Single(x => x.BackupComment == "before retrofit")));
+            app.WaitFor("G540101");
+            var detail = app.Content<LocalBackupParameterDetailViewModel>();
+            Assert.EndsWith(".bmp", detail.AttachedDocuments[0].FileName);    // the file from the .dwbkp, copied under a new name
+            detail.NextButtonCommand.Execute();
+            detail.AttachedDocumentOperationComamnd.Execute();
+            DialogRequest sheet = null;
+            app.WaitUntil(() => (sheet = FormsPlatform.OpenDialogs.FirstOrDefault()) != null, "attach choices");
+            sheet.Answer(ResourceUtil.GetString(Strings.dialog_item_camera));
+            app.WaitUntil(() => !detail.AttachedDocuments[1].IsEmpty, "photo attached");
+            var attached = DbBackupParameterInfo.GetBackupUpLoadData(local.BackupParameters.Single(x => x.BackupComment == "before retrofit").BackupNo).attachedDocuments.Split(':');
+            Assert.Equal(2, attached.Length);
+            Assert.All(attached, path => Assert.True(File.Exists(Path.Combine(app.DataFolder, "files", path)), path));
+
+            Menu(detail, "M0025");
+            string exported = null;
+            app.WaitUntil(() => Directory.Exists(FileControlUtil.GetZipDir()) && (exported = Directory.GetFiles(FileControlUtil.GetZipDir(), "*.dwbkp").FirstOrDefault()) != null, "exported file");
+            using (var zip = ZipFile.OpenRead(exported))
+            {
+                Assert.Equal(2, zip.Entries.Count(x => x.FullName.StartsWith("backup/attached/")));
+                using (var xml = new StreamReader(zip.Entries.Single(x => x.FullName.EndsWith(".xml")).Open()))
+                    Assert.Contains("<comment>before retrofit</comment>", xml.ReadToEnd());
+            }
+
+            // Delete the second: G5102, check it, execute, confirm.
+            app.Main.OnBackKey();
+            app.WaitFor("G5201");
+            Menu(local, "M0022");
+            app.WaitFor("G5102");
+            select = app.Content<BackupParameterSelectViewModel>();
+            select.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, select.BackupParameters.Single(x => x.BackupComment == "after retrofit")));
+            ((OperationFooterStyle)select.FooterStyle).Function1Action();
+            Accept(app, "delete confirmation");
+            Accept(app, "deleted");
+            app.WaitFor("G5201");
+            Assert.Equal(new[] { "before retrofit" }, DbBackupParameterInfo.GetBackupParameterListInfo().Select(x => x.userComment));
+        }
+    }
+}
