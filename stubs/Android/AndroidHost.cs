@@ -2,8 +2,10 @@
 // AndroidHost.Setup(appDataFolder, assetsFolder) once, as Android does when it creates the app's process:
 // it makes the one Application (Application.Context) whose files, databases, shared preferences and cache
 // live under appDataFolder, and whose AssetManager reads assetsFolder (003_DriveWizardDroid/Assets, copied
-// beside the build output). Activities started with StartActivityForResult are answered by ActivityResponder.
+// beside the build output). Activities started with StartActivityForResult are answered by ActivityResponder;
+// those started without a result are kept in StartedActivities.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Android.App;
 using Android.Content;
@@ -28,6 +30,9 @@ namespace Android.Host
         /// the request code, returns the result code and data. Without one, the activity is cancelled.
         /// </summary>
         public static Func<Intent, int, (Result result, Intent data)> ActivityResponder { get; set; }
+
+        /// <summary>Activities started without a result (what another app would be handed), in order.</summary>
+        public static List<Intent> StartedActivities { get; } = new List<Intent>();
 
         /// <summary>Sets up the app's process. assetsFolder defaults to "Assets" beside the running program.</summary>
         public static void Setup(string appDataFolder, string assetsFolder = null)

@@ -83,10 +83,11 @@ namespace Android.Content
             }
         }
 
-        /// <summary>No other app exists here: what would open is printed.</summary>
+        /// <summary>No other app exists here: what would open is printed and kept in AndroidHost.StartedActivities.</summary>
         public void StartActivity(Intent intent)
         {
             Console.WriteLine("startActivity: " + intent);
+            Host.AndroidHost.StartedActivities.Add(intent);
         }
     }
 }
