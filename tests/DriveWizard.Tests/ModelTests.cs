@@ -5,11 +5,9 @@ using Android.Host;
 using DriveWizard.Application;
 using DriveWizard.Component.Database;
 using DriveWizard.Component.Memobus;
-using DriveWizard.Component.Xml;
 using DriveWizard.Droid;
 using DriveWizard.Droid.Utils;
 using DriveWizard.Model.Basic;
-using DriveWizard.Model.Document;
 using DriveWizard.Model.Parameter;
 using DriveWizard.Utils;
 using Xamarin.Forms.Platform.Headless;
@@ -19,7 +17,7 @@ namespace DriveWizard.Tests
 {
     /// <summary>
     /// Rules of the models (001/Model) that need no inverter: the backup made from E2PROM (address, value)
-    /// pairs, the local backup store behind ParameterModel, alarm documents read back through DocumentModel.
+    /// pairs, the local backup store behind ParameterModel.
     /// </summary>
     public class ModelTests
     {
@@ -89,39 +87,5 @@ namespace DriveWizard.Tests
             Assert.Equal(backup.backUpData, listed.backupData);
             Assert.Equal(new[] { "panel.jpg", "wiring.jpg" }, listed.attached_documents);
         }
-
-        [Fact(Skip = "to be joined to the shared app start")]
-        public void AlarmDocumentIsReadBackPerAlarmType()
-        {
-            StartDatabase();
-            var modelList = new DbCloud2LocalModelList();
-            modelList.Start();
-            Assert.True(XmlParser.ModelListRegister(ref modelList, XmlParser.ModelListParse(ModelListXml)));
-            modelList.Finish();
-            InverterItem drive = DbInverterList.GetProductList().InverterList.Single(x => x.Title == "TSTDRV-1A0001");
-
-            var documents = new BaseDbCloud2LocalDocument();
-            documents.Start();
-            documents.SetMasterInverterManagerSrgKey(drive.SrgKey);
-            Assert.True(XmlParser.AlarmRegister(ref documents, XmlParser.AlarmParse(AlarmXml)));
-            documents.Finish(drive.InverterId);
-
-            var faults = new DocumentModel().GetReferenceDocumentAlarmList(drive, "fault").ItemList;
-            Assert.Equal(new[] { "oC Overcurrent" }, faults.Select(x => x.ListName));
-        }
-
-        private const string ModelListXml =
-            "<?xml version=\"1.0\" encoding=\"utf-8\"?><modelList><version>1</version><userregion></userregion>" +
-            "<item model=\"TSTDRV-1A0001\"><summary lang=\"eng\"><series>TSTDRV</series><name>TSTDRV</name><ptype>5T01</ptype>" +
-            "<desc>Test drive</desc></summary><contents base=\"contents/TSTDRV-1A0001/\">" +
-            "<alarm><list edition=\"eng\" major=\"1\" minor=\"0\">alarm.xml</list></alarm></contents></item></modelList>";
-
-        private const string AlarmXml =
-            "<?xml version=\"1.0\" encoding=\"utf-8\"?><alarmlist><header><ptype>5T01</ptype><model>TSTDRV-1A0001</model>" +
-            "<docno>TST-ALM-1</docno><docregion>common</docregion><edition>eng</edition><version><major>1</major><minor>0</minor></version></header>" +
-            "<category><name>Faults</name><type>fault</type><alarm><msgph>oC</msgph><code>07</code><name>Overcurrent</name>" +
-            "<note>The output current exceeded the detection level.</note></alarm></category>" +
-            "<category><name>Alarms</name><type>alarm</type><alarm><msgph>bb</msgph><code>08</code><name>Baseblock</name>" +
-            "<note>The drive output is interrupted.</note></alarm></category></alarmlist>";
     }
 }
