@@ -7,6 +7,8 @@ using Android.App;
 using Android.Content;
 using Android.Host;
 using DriveWizard.Component.Database;
+using DriveWizard.UI.Dialog;
+using DriveWizard.UI.FlickMenu.Base;
 using DriveWizard.UI.Fragment.Footer;
 using Ixbeza.Xamarin.Framework.Base;
 using DriveWizard.UI.Fragment.ParameterManager;
@@ -125,6 +127,63 @@ namespace DriveWizard.Tests
             Accept(app, "deleted");
             app.WaitFor("G5201");
             Assert.Equal(new[] { "before retrofit" }, DbBackupParameterInfo.GetBackupParameterListInfo().Select(x => x.userComment));
+        }
+
+        /// <summary>Job 13: a local backup uploaded (signing in on the way), listed, its comment edited, downloaded, deleted.</summary>
+        [Fact]
+        public void CloudBackupsAreUploadedListedEditedDownloadedAndDeleted()
+        {
+            var app = AppHarness.StartAtHome(useCloud: true, started: h => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "site-a.dwbkp"), Dwbkp("cloud copy", "10.0", null)), endsAt: "G5201");
+            Accept(app, "import confirmation");
+            var local = app.Content<LocalBackupParameterViewModel>();
+            app.WaitUntil(() => local.BackupParameters.Any(x => x.BackupComment == "cloud copy"), "imported backup listed");
+
+            Menu(local, "M0021");
+            LogIn(app);
+            app.WaitFor("G5102");
+            var select = app.Content<BackupParameterSelectViewModel>();
+            select.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, select.BackupParameters.First()));
+            ((OperationFooterStyle)select.FooterStyle).Function1Action();
+            Accept(app, "upload confirmation");
+            Accept(app, "uploaded");
+            app.WaitFor("G5201");
+            var record = AppHarness.Cloud.Service.Backups.Single(x => x.Account == "tester@example.com" && (string)x.Data["comment"] == "cloud copy");
+
+            // The cloud list (flick menu), the detail, a new comment.
+            var menu = (FlickMenuViewModelBase)app.Main.FlickMenu.GetViewModel();
+            menu.MenuTapCommand.Execute(menu.FlickMenus.Single(x => x.Id == "FM013"));
+            app.WaitFor("G5301");
+            var cloud = app.Content<CloudBackupParameterViewModel>();
+            app.WaitUntil(() => cloud.BackupParameters.Any(x => x.CloudBackupNo == record.CloudBackupId), "uploaded backup listed");
+            cloud.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, cloud.BackupParameters.Single(x => x.CloudBackupNo == record.CloudBackupId)));
+            app.WaitFor("G540102");
+            var detail = app.Content<CloudBackupParameterDetailViewModel>();
+            Assert.Contains(detail.BackupParameterDetails, x => x.ParameterNo == "C1-01");
+            detail.BackupCommentEditCommad.Execute();
+            app.WaitFor("D0124");
+            var note = app.Dialog<NoteDialogViewModel>();
+            note.Comment = "cloud copy, edited";
+            note.PositiveCommand.Execute();
+            app.WaitUntil(() => (string)AppHarness.Cloud.Service.Backups.Single(x => x.CloudBackupId == record.CloudBackupId).Data["comment"] == "cloud copy, edited", "comment edited in the cloud");
+
+            // Download it into the local list, then delete it from the cloud.
+            Menu(detail, "M0031");
+            Accept(app, "download confirmation");
+            app.WaitUntil(() => DbBackupParameterInfo.GetBackupParameterListInfo().Count == 2, "downloaded backup stored");
+            Menu(detail, "M0032");
+            Accept(app, "delete confirmation");
+            Accept(app, "deleted");
+            Assert.DoesNotContain(AppHarness.Cloud.Service.Backups, x => x.CloudBackupId == record.CloudBackupId);
+        }
+
+        /// <summary>The login dialog D0112 that a cloud call opens for a user who never signed in: the test account signs in.</summary>
+        private static void LogIn(AppHarness app)
+        {
+            app.WaitFor("D0112");
+            var login = app.Dialog<LoginDialogViewModel>();
+            login.Account = "tester@example.com";
+            login.Password = "drive-test-1";
+            login.PositiveCommand.Execute();
         }
     }
 }
