@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Specialized;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -7,8 +8,11 @@ using Android.App;
 using Android.Content;
 using Android.Host;
 using DriveWizard.Component.Database;
+using DriveWizard.Component.Memobus.Utils;
+using Inverter;
 using DriveWizard.UI.Dialog;
 using DriveWizard.UI.FlickMenu.Base;
+using DriveWizard.UI.Fragment.Basic;
 using DriveWizard.UI.Fragment.Footer;
 using Ixbeza.Xamarin.Framework.Base;
 using DriveWizard.UI.Fragment.ParameterManager;
@@ -48,15 +52,112 @@ namespace DriveWizard.Tests
             }
         }
 
-        /// <summary>Presses the accept button of the next alert (confirm/information) that shows.</summary>
-        private static void Accept(AppHarness app, string what)
+        /// <summary>Presses a button (else the accept button) of the next alert (confirm/information) that shows.</summary>
+        private static void Accept(AppHarness app, string what, string button = null)
         {
             DialogRequest alert = null;
             app.WaitUntil(() => (alert = FormsPlatform.OpenDialogs.FirstOrDefault()) != null, what);
-            alert.Answer(alert.Accept ?? alert.Cancel);
+            alert.Answer(button ?? alert.Accept ?? alert.Cancel);
         }
 
         private static void Menu(ContentViewModelBase screen, string id) => screen.ContextMenuStyle.Single(x => x.Id == id).Action();
+
+        /// <summary>Job 11: Y-stick G5101 backs the simulated inverter up (signing in and connecting on the way), verifies, restores.</summary>
+        [Fact]
+        public void InverterParametersAreBackedUpVerifiedAndRestored()
+        {
+            var app = AppHarness.StartAtHome(useCloud: true);
+            var home = app.Content<AppHomeViewModel>();
+            home.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, home.Menus.Single(x => x.Id == "G5101")));
+            app.WaitFor("G5101");
+            var ystick = app.Content<YstickViewModel>();
+            ystick.BackupCommand.Execute();
+            LogIn(app);
+            Connect(app);
+            app.WaitFor("D012501");    // backup information: parameters only
+            app.Dialog<BackupInformationDialogViewModel>().PositiveCommand.Execute();
+            app.WaitFor("D0124");
+            var note = app.Dialog<NoteDialogViewModel>();
+            note.Comment = "as delivered";
+            note.PositiveCommand.Execute();
+            app.WaitFor("G540101");
+            // The drive's changed parameters (C6-02 = 2, d1-01 = 30.00 Hz) from its E2PROM area, as (register, value) pairs.
+            var backup = DbBackupParameterInfo.GetBackupParameterListInfo().Single();
+            Assert.StartsWith("548,2,640,3000,0,", Base64Util.Decode(backup.backUpData));
+            Assert.Equal(new[] { "C6-02", "d1-01" }, DbBackupParameterInfo.GetBackupParameterInfo(backup.backUpKey, false).backupParameterList.Select(x => x.parameterNo));
+            Accept(app, "upload it? not now", ResourceUtil.GetString(Strings.dialog_button_cancel));
+            app.Main.OnBackKey();
+            app.WaitFor("G5101");
+
+            // Verify: the drive still matches the backup.
+            Choose(app, ystick.VerifyCommand);
+            Accept(app, "verify: same data");
+            // The drive's d1-01 is changed on its keypad: verify lists it.
+            var drive = InverterRegistry.Default;
+            SetOnDrive(drive, 0x0280, 2500);
+            Choose(app, ystick.VerifyCommand);
+            app.WaitFor("G5204");
+            Assert.Equal(new[] { "d1-01" }, app.Content<BackupParameterDifferenceViewModel>().BackupDifferenceDatas.Where(x => x.IsDifference).Select(x => x.ParameterNo));
+            app.Main.OnBackKey();
+            app.WaitFor("G5101");
+
+            // Restore (without a backup first): written through the E2PROM area, verified, and the drive holds 30.00 Hz again.
+            Choose(app, ystick.RestoreCommand);
+            app.WaitFor("D012502");
+            app.Dialog<BackupRestoreInformationDialogViewModel>().PositiveCommand.Execute();
+            Accept(app, "restored");
+            Assert.Equal(3000, drive.GetParameter("d1-01"));
+        }
+
+        /// <summary>Verify or restore: the backup list G5102 opens, the (only) backup is checked and chosen.</summary>
+        private static void Choose(AppHarness app, Prism.Commands.DelegateCommand command)
+        {
+            command.Execute();
+            app.WaitFor("G5102");
+            var select = app.Content<BackupParameterSelectViewModel>();
+            var row = select.BackupParameters.First();
+            if (!row.IsChecked) select.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, row));
+            ((OperationFooterStyle)select.FooterStyle).Function1Action();
+        }
+
+        /// <summary>A value set on the drive itself (its keypad): written to the old register and stored (ENTER), through its MEMOBUS port.</summary>
+        private static void SetOnDrive(SimulatedInverter drive, int register, int value)
+        {
+            foreach (var (reg, word) in new[] { (register, value), (drive.GetFixedIdRegister(1410), 0) })
+            {
+                var frame = new byte[] { 1, 0x10, (byte)(reg >> 8), (byte)reg, 0, 1, 2, (byte)(word >> 8), (byte)word };
+                Assert.NotNull(drive.Handle(frame.Concat(CRC16Calculator.Calculate(frame)).ToArray()));
+            }
+        }
+
+        /// <summary>D0101 Bluetooth LE, then G4701 lists the simulated inverter and a tap connects it.</summary>
+        private static void Connect(AppHarness app)
+        {
+            app.WaitFor("D0101");
+            var connection = app.Dialog<InverterConnectionDialogViewModel>();
+            connection.RadioButtonGroup.ClickCommand.Execute(2);
+            connection.ConnectionCommand.Execute();
+            app.WaitFor("G4701");
+            var selection = app.Content<BluetoothLeSelectionViewModel>();
+            void Tap()
+            {
+                app.WaitUntil(() => selection.Devices.Any(x => x.DeviceName == "SIMDRV_0042"), "SIMDRV_0042 listed");
+                selection.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, selection.Devices.First(x => x.DeviceName == "SIMDRV_0042")));
+            }
+            // A first connection asks to download the drive's documents, then scans again: the drive is tapped again.
+            var rescanned = false;
+            selection.Devices.CollectionChanged += (sender, e) => rescanned |= e.Action == NotifyCollectionChangedAction.Reset;
+            FormsPlatform.PreparedAnswers.Enqueue(ResourceUtil.GetString(Strings.dialog_download_troubleshoot_positive));
+            Tap();
+            app.WaitUntil(() => rescanned, "documents downloaded");
+            Tap();
+            app.WaitFor("D0128");    // the drive's information: go on
+            app.Dialog<InverterInformationDialogViewModel>().PositiveCommand.Execute();
+            app.WaitFor("D0129");    // the drive's Bluetooth ID (H9-01), typed on the dialog's keys
+            var id = app.Dialog<BluetoothIdInputDialogViewModel>();
+            foreach (var key in "1234") id.NumButtonCommand.Execute(key.ToString());
+            id.PositiveCommand.Execute();
+        }
 
         /// <summary>Job 12: a .dwbkp handed to the app is imported; export, compare, attach, delete from the local list.</summary>
         [Fact]
