@@ -175,12 +175,17 @@ namespace Xamarin.Forms.Platform.Headless
         }
 
         /// <summary>A renderer is made for an added element, and laid out, in the next pass of the main loop (not inside the change).</summary>
-        private static void OnDescendantAdded(object sender, ElementEventArgs e) => MainLoop.Post(_ => Enable(e.Element), null);
+        private static void OnDescendantAdded(object sender, ElementEventArgs e) => MainLoop.Post(_ => { if (sender == sApplication) Enable(e.Element); }, null);
 
         private static void ShowPage(Page page)
         {
             if (page == sShownPage) return;
-            sShownPage?.SendDisappearing();
+            if (sShownPage != null)
+            {
+                // The page that is replaced (by another, or by another application's) loses its renderers: no more layout.
+                sShownPage.SendDisappearing();
+                Enable(sShownPage, false);
+            }
             sShownPage = page;
             if (page == null) return;
             Enable(page);
@@ -190,13 +195,13 @@ namespace Xamarin.Forms.Platform.Headless
         }
 
         /// <summary>What creating renderers does: the element and everything under it become platform-enabled.</summary>
-        private static void Enable(Element element)
+        private static void Enable(Element element, bool enabled = true)
         {
-            if (element is VisualElement visual) visual.IsPlatformEnabled = true;
+            if (element is VisualElement visual) visual.IsPlatformEnabled = enabled;
             foreach (var descendant in element.Descendants())
             {
-                if (descendant is VisualElement v) v.IsPlatformEnabled = true;
-                if (descendant is FlyoutPage flyout)
+                if (descendant is VisualElement v) v.IsPlatformEnabled = enabled;
+                if (descendant is FlyoutPage flyout && enabled)
                 {
                     flyout.SizeChanged -= OnFlyoutSizeChanged;
                     flyout.SizeChanged += OnFlyoutSizeChanged;

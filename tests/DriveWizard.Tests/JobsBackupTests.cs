@@ -7,8 +7,10 @@ using System.Text;
 using Android.App;
 using Android.Content;
 using Android.Host;
+using DriveWizard.Application;
 using DriveWizard.Component.Database;
 using DriveWizard.Component.Memobus.Utils;
+using DriveWizard.DependencyServices;
 using Inverter;
 using DriveWizard.UI.Dialog;
 using DriveWizard.UI.FlickMenu.Base;
@@ -31,13 +33,13 @@ namespace DriveWizard.Tests
     public class JobsBackupTests
     {
         /// <summary>A .dwbkp as the export writes it (003 XmlUtil, zipped): backup/&lt;name&gt;.xml and backup/attached/.</summary>
-        private static byte[] Dwbkp(string comment, string c101, string attached)
+        private static byte[] Dwbkp(string comment, string c101, string attached, string productId = "SIMDRV-2A0015")
         {
             string Param(string no, string name, string value, int kind) =>
                 $"<parameter_info><param_no>{no}</param_no><param_name>{name}</param_name><param_value>{value}</param_value><param_unit></param_unit><kind>{kind}</kind></parameter_info>";
             var xml = "<?xml version=\"1.0\" encoding=\"UTF-8\" standalone=\"yes\"?><backuplist><header><version><major>1</major><minor>0</minor></version></header>" +
                 "<backup_info><app_backuplist_id>00000000000000000001</app_backuplist_id><cloud_backuplist_id></cloud_backuplist_id><update_date>2024-01-02 03:04:05</update_date>" +
-                "<product_series>SIMDRV</product_series><product_id>SIMDRV-2A0015</product_id><serial_no>SIM0000042</serial_no><product_type>2A0015</product_type>" +
+                $"<product_series>SIMDRV</product_series><product_id>{productId}</product_id><serial_no>SIM0000042</serial_no><product_type>2A0015</product_type>" +
                 "<product_nickname>SIMDRV_0042</product_nickname><control_mode>0</control_mode><capacity>0015</capacity><initialize_mode>0</initialize_mode>" +
                 $"<soft_version>1010</soft_version><comment>{comment}</comment><detail_info>{Param("b1-01", "Frequency Reference Selection 1", "2", 1)}" +
                 $"{Param("C1-01", "Acceleration Time 1", c101, 1)}</detail_info><backup_param>{Base64Util.Encode("16,2,34,100")}</backup_param><backup_ez_param></backup_ez_param></backup_info></backuplist>";
@@ -52,11 +54,11 @@ namespace DriveWizard.Tests
             }
         }
 
-        /// <summary>Presses a button (else the accept button) of the next alert (confirm/information) that shows.</summary>
+        /// <summary>Presses a button (else the accept button) of the next alert (confirm/information) that this app shows.</summary>
         private static void Accept(AppHarness app, string what, string button = null)
         {
             DialogRequest alert = null;
-            app.WaitUntil(() => (alert = FormsPlatform.OpenDialogs.FirstOrDefault()) != null, what);
+            app.WaitUntil(() => (alert = FormsPlatform.OpenDialogs.FirstOrDefault(x => x.Page == app.App.MainPage)) != null, what);
             alert.Answer(button ?? alert.Accept ?? alert.Cancel);
         }
 
@@ -72,7 +74,7 @@ namespace DriveWizard.Tests
             app.WaitFor("G5101");
             var ystick = app.Content<YstickViewModel>();
             ystick.BackupCommand.Execute();
-            LogIn(app);
+            LogIn(app, "D0101");
             Connect(app);
             app.WaitFor("D012501");    // backup information: parameters only
             app.Dialog<BackupInformationDialogViewModel>().PositiveCommand.Execute();
@@ -107,6 +109,65 @@ namespace DriveWizard.Tests
             app.Dialog<BackupRestoreInformationDialogViewModel>().PositiveCommand.Execute();
             Accept(app, "restored");
             Assert.Equal(3000, drive.GetParameter("d1-01"));
+            GoHome(app);
+        }
+
+        /// <summary>
+        /// The Y-stick's guards: a backup whose two E2PROM reads differ (the drive changed in between) is refused and
+        /// not stored; a restore of a backup of another model is refused and writes nothing.
+        /// </summary>
+        [Fact]
+        public void YstickRefusesAChangingBackupAndARestoreOfAnotherModel()
+        {
+            var app = AppHarness.StartAtHome(useCloud: true, started: h => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "other.dwbkp"), Dwbkp("other model", "10.0", null, "OTHDRV-4A0002")), endsAt: "G5201");
+            Accept(app, "import confirmation");
+            app.WaitUntil(() => DbBackupParameterInfo.GetBackupParameterListInfo().Count == 1, "imported");
+            GoHome(app);
+            var home = app.Content<AppHomeViewModel>();
+            home.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, home.Menus.Single(x => x.Id == "G5101")));
+            app.WaitFor("G5101");
+            var ystick = app.Content<YstickViewModel>();
+
+            // d1-01 is changed on the drive after the first E2PROM pass (0x64 replies), at the attribute read (0x61) that follows.
+            var drive = InverterRegistry.Default;
+            var peripheral = InverterRegistry.Devices[0];
+            bool read = false, changed = false;
+            void ChangeBetweenReads(byte[] chunk)
+            {
+                if (changed || chunk.Length < 6 || chunk[3] != 0x67 || chunk[4] != 0) return;
+                read |= chunk[5] == 0x64;
+                if (read && chunk[5] == 0x61)
+                {
+                    changed = true;
+                    SetOnDrive(drive, 0x0280, 2500);
+                }
+            }
+            peripheral.Notify += ChangeBetweenReads;
+            try
+            {
+                ystick.BackupCommand.Execute();
+                LogIn(app, "D0101");
+                Connect(app);
+                app.WaitFor("D012501");
+                app.Dialog<BackupInformationDialogViewModel>().PositiveCommand.Execute();
+                Accept(app, "backup failed");
+            }
+            finally
+            {
+                peripheral.Notify -= ChangeBetweenReads;
+            }
+            Assert.True(changed);
+            Assert.Equal(ResourceUtil.GetString(Strings.dialog_error_backup_parameter_failed), FormsPlatform.DialogHistory.Last().Message);
+            Assert.Single(DbBackupParameterInfo.GetBackupParameterListInfo());
+
+            Choose(app, ystick.RestoreCommand);
+            app.WaitFor("D012502");
+            app.Dialog<BackupRestoreInformationDialogViewModel>().PositiveCommand.Execute();
+            Accept(app, "restore refused");
+            Assert.Equal(ResourceUtil.GetString(Strings.dialog_error_restore_inverter_id_wrong), FormsPlatform.DialogHistory.Last().Message);
+            Assert.Equal(2500, drive.GetParameter("d1-01"));
+            SetOnDrive(drive, 0x0280, 3000);    // the drive as it was
+            GoHome(app);
         }
 
         /// <summary>Verify or restore: the backup list G5102 opens, the (only) backup is checked and chosen.</summary>
@@ -199,17 +260,17 @@ namespace DriveWizard.Tests
             detail.NextButtonCommand.Execute();
             detail.AttachedDocumentOperationComamnd.Execute();
             DialogRequest sheet = null;
-            app.WaitUntil(() => (sheet = FormsPlatform.OpenDialogs.FirstOrDefault()) != null, "attach choices");
+            app.WaitUntil(() => (sheet = FormsPlatform.OpenDialogs.FirstOrDefault(x => x.Page == app.App.MainPage)) != null, "attach choices");
             sheet.Answer(ResourceUtil.GetString(Strings.dialog_item_camera));
             app.WaitUntil(() => !detail.AttachedDocuments[1].IsEmpty, "photo attached");
             var attached = DbBackupParameterInfo.GetBackupUpLoadData(local.BackupParameters.Single(x => x.BackupComment == "before retrofit").BackupNo).attachedDocuments.Split(':');
             Assert.Equal(2, attached.Length);
             Assert.All(attached, path => Assert.True(File.Exists(Path.Combine(app.DataFolder, "files", path)), path));
 
+            int started = AndroidHost.StartedActivities.Count;
             Menu(detail, "M0025");
-            string exported = null;
-            app.WaitUntil(() => Directory.Exists(FileControlUtil.GetZipDir()) && (exported = Directory.GetFiles(FileControlUtil.GetZipDir(), "*.dwbkp").FirstOrDefault()) != null, "exported file");
-            using (var zip = ZipFile.OpenRead(exported))
+            app.WaitUntil(() => AndroidHost.StartedActivities.Count > started, "exported file handed to the share sheet");
+            using (var zip = ZipFile.OpenRead(Directory.GetFiles(FileControlUtil.GetZipDir(), "*.dwbkp").Single()))
             {
                 Assert.Equal(2, zip.Entries.Count(x => x.FullName.StartsWith("backup/attached/")));
                 using (var xml = new StreamReader(zip.Entries.Single(x => x.FullName.EndsWith(".xml")).Open()))
@@ -240,8 +301,7 @@ namespace DriveWizard.Tests
             app.WaitUntil(() => local.BackupParameters.Any(x => x.BackupComment == "cloud copy"), "imported backup listed");
 
             Menu(local, "M0021");
-            LogIn(app);
-            app.WaitFor("G5102");
+            LogIn(app, "G5102");
             var select = app.Content<BackupParameterSelectViewModel>();
             select.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, select.BackupParameters.First()));
             ((OperationFooterStyle)select.FooterStyle).Function1Action();
@@ -277,14 +337,61 @@ namespace DriveWizard.Tests
             Assert.DoesNotContain(AppHarness.Cloud.Service.Backups, x => x.CloudBackupId == record.CloudBackupId);
         }
 
-        /// <summary>The login dialog D0112 that a cloud call opens for a user who never signed in: the test account signs in.</summary>
-        private static void LogIn(AppHarness app)
+        /// <summary>A cloud screen opened with a session the service no longer knows: the app signs in again with the saved account, without asking.</summary>
+        [Fact]
+        public void CloudListWithAStaleSessionSignsInAgainSilently()
+        {
+            var app = AppHarness.StartAtHome(useCloud: true);
+            var home = app.Content<AppHomeViewModel>();
+            home.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, home.Menus.Single(x => x.Id == "G5101")));
+            app.WaitFor("G5101");
+            var menu = (FlickMenuViewModelBase)app.Main.FlickMenu.GetViewModel();
+            menu.MenuTapCommand.Execute(menu.FlickMenus.Single(x => x.Id == "FM013"));
+            LogIn(app, "G5301");
+            menu = (FlickMenuViewModelBase)app.Main.FlickMenu.GetViewModel();
+            menu.MenuTapCommand.Execute(menu.FlickMenus.Single(x => x.Id == "FM012"));
+            app.WaitFor("G5201");
+
+            var preference = DependencyService.Get<IPreference>();
+            preference.PutTicket("expired-session");
+            menu = (FlickMenuViewModelBase)app.Main.FlickMenu.GetViewModel();
+            menu.MenuTapCommand.Execute(menu.FlickMenus.Single(x => x.Id == "FM013"));
+            app.WaitFor("G5301");
+            NotNowToUpdatedProducts(app);
+            app.WaitUntil(() => !app.Main.IsShowProgressDialog, "cloud list loaded");
+            Assert.Single(app.Shown, "D0112");
+            Assert.NotEqual("expired-session", preference.GetTicket());
+        }
+
+        /// <summary>
+        /// The login dialog D0112 that a cloud call opens for a user who never signed in: the test account signs in,
+        /// and the call goes on to <paramref name="next"/>. A first sign-in may ask to open the updated products' documents: not now.
+        /// </summary>
+        private static void LogIn(AppHarness app, string next)
         {
             app.WaitFor("D0112");
             var login = app.Dialog<LoginDialogViewModel>();
             login.Account = "tester@example.com";
             login.Password = "drive-test-1";
             login.PositiveCommand.Execute();
+            app.WaitFor(next);
+            NotNowToUpdatedProducts(app);
+        }
+
+        /// <summary>A sign-in that finds the product list updated asks to open the documents: not now.</summary>
+        private static void NotNowToUpdatedProducts(AppHarness app)
+        {
+            var update = ResourceUtil.GetString(Strings.notification_item_update);
+            foreach (var alert in FormsPlatform.OpenDialogs.Where(x => x.Page == app.App.MainPage && x.Message == update))
+                alert.Answer(alert.Cancel);
+        }
+
+        /// <summary>Home from the flick menu: the drive is disconnected on the way.</summary>
+        private static void GoHome(AppHarness app)
+        {
+            ((FlickMenuViewModelBase)app.Main.FlickMenu.GetViewModel()).HomeTapCommand.Execute();
+            app.WaitFor("G0401");
+            app.WaitUntil(() => !ApplicationInformation.GetInstance().IsInverterConnected(), "drive disconnected");
         }
     }
 }

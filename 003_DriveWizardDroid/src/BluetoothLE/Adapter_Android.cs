@@ -157,11 +157,11 @@ namespace DriveWizard.Droid.BluetoothLE
                 else if (newStatus == ProfileState.Disconnected)
                 {
                     // 如果设备断开，已经连接的BluetoothGatt需要继续关闭
-                    if (mBtGatt != null)
+                    gatt.Close();
+                    // The static connection is cleared only when it is the one that dropped: a
+                    // connection started since (the drive tapped again) has replaced it.
+                    if (mBtGatt == gatt)
                     {
-                        // The static connection is closed and cleared on every disconnect,
-                        // whichever side ended it.
-                        mBtGatt.Close();
                         mBtGatt = null;
                     }
                 }
