@@ -21,8 +21,10 @@ namespace DriveWizard.Example
         /// between starts). Each screen the app shows is then passed to <paramref name="screenShown"/>: the
         /// fragment id of the content (e.g. "G0201") or the id of a dialog (e.g. "D0501").
         /// The caller pumps the main loop afterwards (FormsPlatform.Run / RunUntil).
+        /// <paramref name="newIntent"/> does what MainActivity.NewIntentProcess does for a file opened with the app
+        /// (copies it into the app's temp folders); without it the app is started from its launcher icon.
         /// </summary>
-        public static App Run(string appDataFolder, Action<string> screenShown)
+        public static App Run(string appDataFolder, Action<string> screenShown, Action newIntent = null)
         {
             // MyApplication.OnCreate (OxyPlot's Android renderer has no part here)
             AndroidHost.Setup(appDataFolder);
@@ -36,6 +38,7 @@ namespace DriveWizard.Example
             FileControlUtil.DeleteTmpDwbkp();
             FileControlUtil.DeleteCommonTmp();
             new DriveWizard.Droid.Utils.FileUtil().DeleteFilePickTempDir();
+            newIntent?.Invoke();
 
             // MainActivity.OnStart
             app.SendStart();

@@ -184,7 +184,8 @@ namespace Xamarin.Forms.Platform.Headless
             if (page == null) return;
             Enable(page);
             var screen = Device.Info.ScaledScreenSize;
-            page.Layout(new Rectangle(0, 0, screen.Width, screen.Height));
+            // As on Android, the first layout pass comes from the main loop, after the activity's OnCreate.
+            Device.BeginInvokeOnMainThread(() => page.Layout(new Rectangle(0, 0, screen.Width, screen.Height)));
             page.SendAppearing();
         }
 

@@ -46,15 +46,18 @@ namespace DriveWizard.Tests
             }
         }
 
-        /// <summary>A first start: the terms dialog D0501 is showing.</summary>
-        public static AppHarness Start(bool useCloud = false)
+        /// <summary>
+        /// A first start: the terms dialog D0501 is showing (or a later start on the data folder given;
+        /// newIntent: see Start.Run).
+        /// </summary>
+        public static AppHarness Start(bool useCloud = false, string dataFolder = null, Action newIntent = null)
         {
-            var harness = new AppHarness { DataFolder = Path.Combine(Path.GetTempPath(), "dw-test-" + Guid.NewGuid().ToString("N")) };
+            var harness = new AppHarness { DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "dw-test-" + Guid.NewGuid().ToString("N")) };
             if (useCloud)
             {
                 _ = Cloud;
             }
-            harness.App = DriveWizard.Example.Start.Run(harness.DataFolder, harness.Shown.Add);
+            harness.App = DriveWizard.Example.Start.Run(harness.DataFolder, harness.Shown.Add, newIntent);
             harness.Main = DriveWizard.Example.Start.MainPageViewModel(harness.App);
             if (useCloud)
             {

@@ -1,5 +1,9 @@
 using System.Collections.Generic;
+using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Xml.Linq;
+using DriveWizard.Component.Database;
 using System.Reflection;
 using DriveWizard.Utils;
 using Strings = DriveWizard.Application.ResourceDefine.Strings;
@@ -79,7 +83,7 @@ namespace DriveWizard.Tests
 
         /// <summary>
         /// Job 2: log in on the login screen (the stand-in's service URL and model list come with it),
-        /// log out on the home hub, log in again there.
+        /// log out on the home hub, log in again there; the next start goes straight to the home hub.
         /// </summary>
         [Fact]
         public void LogInOnTheLoginScreenThenLogOutAndInOnTheHomeHub()
@@ -105,6 +109,11 @@ namespace DriveWizard.Tests
             TapHome(app, "D0112");
             EnterLogin(app, Account, Password);
             app.WaitUntil(() => !string.IsNullOrEmpty(Ticket) && MenuIds(app).Contains("D0113"), "logged in again");
+
+            // Job 1's later start: terms agreed, tutorial seen, logged in once: straight to the home hub.
+            var again = AppHarness.Start(useCloud: true, dataFolder: app.DataFolder);
+            again.WaitFor("G0401");
+            Assert.Equal(new[] { "G0401" }, again.Shown);
         }
 
         /// <summary>
@@ -133,6 +142,129 @@ namespace DriveWizard.Tests
             app.Content<ProductInfoViewModel>().CheckCommand.Execute();
             app.WaitUntil(() => Ticket != "ticket-the-service-forgot" && !string.IsNullOrEmpty(Ticket), "a new ticket");
             Assert.Equal(2, app.Shown.Count(id => id == "D0112"));
+        }
+
+        /// <summary>
+        /// Job 15: the settings screen shows the policy, version and licence dialogs (local pages of the
+        /// app's assets) and the product information screen, whose update check logs in first and then
+        /// takes the model list from the cloud stand-in.
+        /// </summary>
+        [Fact]
+        public void SettingsShowPolicyVersionLicenceAndCheckTheProductInformation()
+        {
+            var app = AppHarness.StartAtHome(useCloud: true);
+            TapHome(app, "G0501");
+            app.WaitFor("G0501");
+            TapSetting(app, 1);
+            app.WaitFor("D0502");
+            Assert.Contains("<html", Asset(app.Dialog<PolicySettingsDialogViewModel>().Url.Url));
+            app.Dialog<PolicySettingsDialogViewModel>().PositiveCommand.Execute();
+            TapSetting(app, 2);
+            app.WaitFor("D0120");
+            Assert.Contains(DependencyService.Get<IPreference>().GetVersionName(), app.Dialog<VersionInformationDialogViewModel>().VersionText);
+            app.Dialog<VersionInformationDialogViewModel>().NegativeCommand.Execute();
+            TapSetting(app, 16);
+            app.WaitFor("D0136");
+            Assert.Contains("<html", Asset(app.Dialog<LicenseDialogViewModel>().Url.Url));
+            app.Dialog<LicenseDialogViewModel>().PositiveCommand.Execute();
+            app.WaitUntil(() => !app.Main.IsShowDialog, "dialogs closed");
+
+            TapSetting(app, 3);
+            app.WaitFor("G0502");
+            var productInfo = app.Content<ProductInfoViewModel>();
+            int alerts = FormsPlatform.DialogHistory.Count;
+            productInfo.CheckCommand.Execute();
+            EnterLogin(app, Account, Password);
+            app.WaitUntil(() => productInfo.Update.UpdateText.StartsWith(System.DateTime.Now.ToString("yyyy-MM-dd")), "the update check");
+            Answer(app, Strings.notification_item_update, Strings.dialog_button_cancel);
+            Assert.DoesNotContain(FormsPlatform.DialogHistory.Skip(alerts), alert => alert.Title == ResourceUtil.GetString(Strings.dialog_error));
+            Assert.Equal(ResourceUtil.GetString(Strings.prover_status_older), productInfo.Update.StatusText);
+            Assert.Equal("5S70", Assert.Single(DbInverterList.GetProductList().InverterList).InverterId);
+        }
+
+        /// <summary>The local page a web view of the app opens (file:///android_asset/...), read from the app's assets.</summary>
+        private static string Asset(string url)
+        {
+            const string assets = "file:///android_asset/";
+            Assert.StartsWith(assets, url);
+            using (var reader = new StreamReader(Android.App.Application.Context.Assets.Open(url.Substring(assets.Length))))
+                return reader.ReadToEnd();
+        }
+
+        /// <summary>
+        /// Job 15's imports: a .dwdoc and then a .dwsw handed to the app (copied into its common temp
+        /// folder, as MainActivity.NewIntentProcess copies a file opened from another app) are taken
+        /// up when the home hub shows: the settings screen imports the model list and the documents,
+        /// then the setup wizard files.
+        /// </summary>
+        [Fact]
+        public void DocumentAndSetupArchivesHandedToTheAppAreImported()
+        {
+            var app = StartAtLogin(useCloud: false);
+            HandOver("SIMDRV.dwdoc", Dwdoc());
+            app.Content<LoginViewModel>().NonLoginCommand.Execute();
+            app.WaitFor("G0501");
+            Answer(app, Strings.dialog_import_troubleshoot_message, Strings.dialog_button_ok);
+            app.WaitUntil(() => !ApplicationInformation.GetInstance().IsRunningImportData(), "the document import");
+            var inverter = Assert.Single(DbInverterList.GetProductList().InverterList);
+            Assert.Equal("5S70", inverter.InverterId);
+            Assert.Equal(DbConstantInfo.UpdateStatusInfo.DOWNLOADED, inverter.UpdateTroubleshoot);
+            Assert.True(File.Exists(Path.Combine(FileControlUtil.GetTroubleshootImgPath(), "5S70", "fault_reset.png")));
+
+            // The next start, with a .dwsw opened with the app: a returning user goes to the home hub.
+            app = AppHarness.Start(dataFolder: app.DataFolder, newIntent: () => HandOver("SIMDRV.dwsw", Dwsw()));
+            app.WaitFor("G0501");
+            Answer(app, Strings.dialog_import_setupfile_message, Strings.dialog_button_ok);
+            string setup = Path.Combine(FileControlUtil.GetSetupFilePath(), "5S70", "0000");
+            app.WaitUntil(() => File.Exists(Path.Combine(setup, "setupfiles", "eng", "setup_wizard.html")), "the setup wizard files");
+            Assert.Equal(new[] { setup }, FileControlUtil.GetTargetInverterSetupDirPathList("5S70"));
+        }
+
+        /// <summary>What MainActivity.NewIntentProcess does with a .dwdoc/.dwsw opened with the app.</summary>
+        private static void HandOver(string fileName, byte[] content) =>
+            File.WriteAllBytes(Path.Combine(FileControlUtil.GetCommonTmpDir(), fileName), content);
+
+        /// <summary>
+        /// A .dwsw as the settings screen and the setup wizard read it: setup.xml (model, setup id,
+        /// software versions, a summary per language) and the wizard pages in a folder per language.
+        /// </summary>
+        private static byte[] Dwsw()
+        {
+            var archive = new MemoryStream();
+            using (var zip = new ZipArchive(archive, ZipArchiveMode.Create, true))
+            {
+                using (var writer = new StreamWriter(zip.CreateEntry("setup.xml").Open()))
+                    writer.Write("<setup><version>1</version><setupinfo><setupid>SW0001</setupid><ptype>5S70</ptype>"
+                        + "<softversionptn>*</softversionptn><summary lang=\"eng\"><name>Pump</name><desc>Pump set-up</desc></summary>"
+                        + "</setupinfo></setup>");
+                using (var writer = new StreamWriter(zip.CreateEntry("setupfiles/eng/setup_wizard.html").Open()))
+                    writer.Write("<html><body>Pump set-up</body></html>");
+            }
+            return archive.ToArray();
+        }
+
+        /// <summary>
+        /// A .dwdoc as the import reads it (LocalTroubleshoot, FileControlUtil.LoadLocal*): under one
+        /// top folder, modelList.xml and {userregion}/troubleshootings/{name}/{type}/{language}/list.xml,
+        /// with the images a document lists in img/ beside it. Made from the cloud stand-in's documents.
+        /// </summary>
+        private static byte[] Dwdoc()
+        {
+            string data = Cloud.CloudServer.DefaultDataFolder;
+            string contents = Path.Combine(data, "contents", "SIMDRV-2A0015");
+            var list = XDocument.Load(Path.Combine(data, "modelList.xml"));
+            list.Root.Element("userregion").Value = "eu";
+            var archive = new MemoryStream();
+            using (var zip = new ZipArchive(archive, ZipArchiveMode.Create, true))
+            {
+                using (var writer = new StreamWriter(zip.CreateEntry("dwdoc/modelList.xml").Open())) list.Save(writer);
+                string folder = "dwdoc/eu/troubleshootings/SIMDRV/{0}/eng/";
+                foreach (var type in new[] { "alarm", "param", "monitor", "state" })
+                    zip.CreateEntryFromFile(Path.Combine(contents, "eng", type + ".xml"), string.Format(folder, type) + "list.xml");
+                foreach (var image in Directory.GetFiles(Path.Combine(contents, "img")))
+                    zip.CreateEntryFromFile(image, string.Format(folder, "alarm") + "img/" + Path.GetFileName(image));
+            }
+            return archive.ToArray();
         }
     }
 }
