@@ -11,6 +11,8 @@ using DriveWizard.DependencyServices;
 using DriveWizard.UI.Dialog;
 using DriveWizard.UI.Fragment.Basic;
 using DriveWizard.UI.Fragment.Settings;
+using DriveWizard.UI.Fragment.Header;
+using DriveWizard.UI;
 using DriveWizard.Application;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Headless;
@@ -146,8 +148,8 @@ namespace DriveWizard.Tests
 
         /// <summary>
         /// Job 15: the settings screen shows the policy, version and licence dialogs (local pages of the
-        /// app's assets) and the product information screen, whose update check logs in first and then
-        /// takes the model list from the cloud stand-in.
+        /// app's assets), the product information screen, whose update check logs in first and then
+        /// takes the model list from the cloud stand-in, the tutorial, and (debug mode) wipes the app's data.
         /// </summary>
         [Fact]
         public void SettingsShowPolicyVersionLicenceAndCheckTheProductInformation()
@@ -180,6 +182,50 @@ namespace DriveWizard.Tests
             Assert.DoesNotContain(FormsPlatform.DialogHistory.Skip(alerts), alert => alert.Title == ResourceUtil.GetString(Strings.dialog_error));
             Assert.Equal(ResourceUtil.GetString(Strings.prover_status_older), productInfo.Update.StatusText);
             Assert.Equal("5S70", Assert.Single(DbInverterList.GetProductList().InverterList).InverterId);
+
+            // The tutorial again, from the settings screen: it returns there.
+            app.Main.OnBackKey();
+            app.WaitFor("G0501");
+            TapSetting(app, 4);
+            app.WaitFor("G0201");
+            var tutorial = app.Content<TutorialViewModel>();
+            for (int page = 0; page < tutorial.ItemsSource.Count; page++) tutorial.NextPageCommand.Execute();
+            app.WaitFor("G0501");
+
+            // Debug mode's "InitAppData": database, preferences and files are wiped, the home hub shows.
+            TapSetting(app, 19);
+            Answer(app, Strings.dialog_confirm_init_app_data, Strings.dialog_button_ok);
+            Answer(app, Strings.dialog_information_init_app_data, Strings.dialog_button_ok);
+            app.WaitFor("G0401");
+            Assert.Empty(DbInverterList.GetProductList().InverterList);
+            Assert.Equal(1, DbApi.OpenDatabase().ExecuteScalar<int>("SELECT count(*) FROM etc_manager"));
+            Assert.True(string.IsNullOrEmpty(Ticket));
+        }
+
+        /// <summary>
+        /// Job 16: the home hub's help (D0142, a local page of the app's assets) and the web access page
+        /// G0601 that the login dialog's member registration link opens on the sign-in service's page.
+        /// </summary>
+        [Fact]
+        public void HelpShowsTheLocalPageAndRegistrationOpensTheWebAccessPage()
+        {
+            var app = AppHarness.StartAtHome(useCloud: true);
+            ((ActionBarStyle)app.Content<AppHomeViewModel>().HeaderStyle).Function1Action();
+            var main = (MainPageViewModel)app.Main;
+            main.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, main.ContextMenus.Single(m => m.Id == "M0004")));
+            app.WaitFor("D0142");
+            var help = app.Dialog<HelpDialogViewModel>();
+            Assert.EndsWith("/help_d01_apphome.html", help.Url.Url);
+            Assert.Contains("<html", Asset(help.Url.Url));
+            help.NegativeCommand.Execute();
+
+            TapHome(app, "D0112");
+            app.WaitFor("D0112");
+            app.Dialog<LoginDialogViewModel>().TappedRegistration();
+            app.WaitFor("G0601");
+            Assert.Equal("http://" + Cloud.CloudService.SignInHost + "/common/newRegister/", app.Content<WebAccessViewModel>().Url);
+            app.Main.OnBackKey();
+            app.WaitFor("G0401");
         }
 
         /// <summary>The local page a web view of the app opens (file:///android_asset/...), read from the app's assets.</summary>

@@ -251,7 +251,7 @@ CREATE TABLE inverter_connection_history_manager (
     password text,
     time_stamp text
 );
-CREATE TABLE admin_mode_manager (
+CREATE TABLE IF NOT EXISTS admin_mode_manager (
     _id integer PRIMARY KEY,
     password text NOT NULL
 )
