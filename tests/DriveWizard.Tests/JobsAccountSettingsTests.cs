@@ -111,6 +111,7 @@ namespace DriveWizard.Tests
             TapHome(app, "D0112");
             EnterLogin(app, Account, Password);
             app.WaitUntil(() => !string.IsNullOrEmpty(Ticket) && MenuIds(app).Contains("D0113"), "logged in again");
+            Answer(app, Strings.notification_item_update, Strings.dialog_button_cancel);
 
             // Job 1's later start: terms agreed, tutorial seen, logged in once: straight to the home hub.
             var again = AppHarness.Start(useCloud: true, dataFolder: app.DataFolder);
@@ -143,6 +144,7 @@ namespace DriveWizard.Tests
             app.WaitFor("G0502");
             app.Content<ProductInfoViewModel>().CheckCommand.Execute();
             app.WaitUntil(() => Ticket != "ticket-the-service-forgot" && !string.IsNullOrEmpty(Ticket), "a new ticket");
+            Answer(app, Strings.notification_item_update, Strings.dialog_button_cancel);
             Assert.Equal(2, app.Shown.Count(id => id == "D0112"));
         }
 
