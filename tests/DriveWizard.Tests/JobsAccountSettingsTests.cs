@@ -1,22 +1,21 @@
-using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Xml.Linq;
-using DriveWizard.Component.Database;
 using System.Reflection;
-using DriveWizard.Utils;
-using Strings = DriveWizard.Application.ResourceDefine.Strings;
+using System.Xml.Linq;
+using DriveWizard.Application;
+using DriveWizard.Component.Database;
 using DriveWizard.DependencyServices;
+using DriveWizard.UI;
 using DriveWizard.UI.Dialog;
 using DriveWizard.UI.Fragment.Basic;
-using DriveWizard.UI.Fragment.Settings;
 using DriveWizard.UI.Fragment.Header;
-using DriveWizard.UI;
-using DriveWizard.Application;
+using DriveWizard.UI.Fragment.Settings;
+using DriveWizard.Utils;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Headless;
 using Xunit;
+using Strings = DriveWizard.Application.ResourceDefine.Strings;
 
 namespace DriveWizard.Tests
 {
@@ -114,7 +113,7 @@ namespace DriveWizard.Tests
             Answer(app, Strings.notification_item_update, Strings.dialog_button_cancel);
 
             // Job 1's later start: terms agreed, tutorial seen, logged in once: straight to the home hub.
-            var again = AppHarness.Start(useCloud: true, dataFolder: app.DataFolder);
+            var again = AppHarness.Start(dataFolder: app.DataFolder);
             again.WaitFor("G0401");
             Assert.Equal(new[] { "G0401" }, again.Shown);
         }
