@@ -91,6 +91,8 @@ namespace DriveWizard.Tests
         {
             var app = StartAtLogin(useCloud: true);
             // The debug account turns on debug mode: the app then uses its test hosts (the stand-in).
+            // (Off first, as the start left it, so that the switch can be waited for.)
+            DependencyService.Get<IPreference>().PutDebugModeKey(false);
             app.Content<LoginViewModel>().LoginCommand.Execute();
             EnterLogin(app, DebugAccount, "");
             app.WaitUntil(() => DebugUtil.IsDebugMode(), "debug mode");
