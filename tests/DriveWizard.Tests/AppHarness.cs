@@ -71,13 +71,11 @@ namespace DriveWizard.Tests
 
         /// <summary>
         /// Terms agreed, tutorial paged through, going on without signing in: the home hub G0401 (or the screen
-        /// <paramref name="endsAt"/> it moves on to). <paramref name="started"/> runs right after the start, e.g. to
-        /// hand the app a file as MainActivity.NewIntentProcess does.
+        /// <paramref name="endsAt"/> it moves on to, e.g. for a file handed to the app: newIntent, see Start.Run).
         /// </summary>
-        public static AppHarness StartAtHome(bool useCloud = false, Action<AppHarness> started = null, string endsAt = "G0401")
+        public static AppHarness StartAtHome(bool useCloud = false, Action newIntent = null, string endsAt = "G0401")
         {
-            var harness = Start(useCloud);
-            started?.Invoke(harness);
+            var harness = Start(useCloud, newIntent: newIntent);
             harness.WaitFor("D0501");
             harness.Main.Dialog.GetViewModel().PositiveCommand.Execute();    // closes with "1": agreed
             harness.WaitFor("G0201");

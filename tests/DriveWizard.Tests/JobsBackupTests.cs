@@ -119,7 +119,7 @@ namespace DriveWizard.Tests
         [Fact]
         public void YstickRefusesAChangingBackupAndARestoreOfAnotherModel()
         {
-            var app = AppHarness.StartAtHome(useCloud: true, started: h => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "other.dwbkp"), Dwbkp("other model", "10.0", null, "OTHDRV-4A0002")), endsAt: "G5201");
+            var app = AppHarness.StartAtHome(useCloud: true, newIntent: () => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "other.dwbkp"), Dwbkp("other model", "10.0", null, "OTHDRV-4A0002")), endsAt: "G5201");
             Accept(app, "import confirmation");
             app.WaitUntil(() => DbBackupParameterInfo.GetBackupParameterListInfo().Count == 1, "imported");
             GoHome(app);
@@ -224,7 +224,7 @@ namespace DriveWizard.Tests
         [Fact]
         public void LocalBackupsAreImportedExportedComparedAttachedAndDeleted()
         {
-            var app = AppHarness.StartAtHome(started: h => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "site-a.dwbkp"), Dwbkp("before retrofit", "10.0", "panel.bmp")), endsAt: "G5201");
+            var app = AppHarness.StartAtHome(newIntent: () => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "site-a.dwbkp"), Dwbkp("before retrofit", "10.0", "panel.bmp")), endsAt: "G5201");
             Accept(app, "import confirmation");
             var local = app.Content<LocalBackupParameterViewModel>();
             app.WaitUntil(() => local.BackupParameters.Any(x => x.BackupComment == "before retrofit"), "imported backup listed");
@@ -295,7 +295,7 @@ namespace DriveWizard.Tests
         [Fact]
         public void CloudBackupsAreUploadedListedEditedDownloadedAndDeleted()
         {
-            var app = AppHarness.StartAtHome(useCloud: true, started: h => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "site-a.dwbkp"), Dwbkp("cloud copy", "10.0", null)), endsAt: "G5201");
+            var app = AppHarness.StartAtHome(useCloud: true, newIntent: () => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "site-a.dwbkp"), Dwbkp("cloud copy", "10.0", null)), endsAt: "G5201");
             Accept(app, "import confirmation");
             var local = app.Content<LocalBackupParameterViewModel>();
             app.WaitUntil(() => local.BackupParameters.Any(x => x.BackupComment == "cloud copy"), "imported backup listed");
