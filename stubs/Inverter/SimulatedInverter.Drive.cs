@@ -204,7 +204,7 @@ namespace Inverter
                 case "fault": return faultCode;
                 case "faultPrev": return previousFault;
                 case "runHours": return (int)(runSeconds / 3600);
-                default: return 0;
+                default: return p.Ram;    // a monitor with no source shows the value of its data
             }
         }
 

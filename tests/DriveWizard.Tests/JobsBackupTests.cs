@@ -76,8 +76,14 @@ namespace DriveWizard.Tests
             ystick.BackupCommand.Execute();
             LogIn(app, "D0101");
             Connect(app);
-            app.WaitFor("D012501");    // backup information: parameters only
-            app.Dialog<BackupInformationDialogViewModel>().PositiveCommand.Execute();
+            app.WaitFor("D012501");    // backup information: the drive runs DriveWorksEZ (A1-07), its area is backed up too
+            var information = app.Dialog<BackupInformationDialogViewModel>();
+            information.SwitchButtonCommand2.Execute();
+            information.PositiveCommand.Execute();
+            app.WaitFor("D0160");    // the EZ password, from the drive's check codes U8-11/U8-12 ("01234" "56789")
+            var password = app.Dialog<BackupEzPasswordInputDialogViewModel>();
+            foreach (var key in "695509436") password.NumButtonCommand.Execute(key.ToString());
+            password.PositiveCommand.Execute();
             app.WaitFor("D0124");
             var note = app.Dialog<NoteDialogViewModel>();
             note.Comment = "as delivered";
