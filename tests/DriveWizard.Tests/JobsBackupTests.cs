@@ -16,6 +16,7 @@ using DriveWizard.UI.Dialog;
 using DriveWizard.UI.FlickMenu.Base;
 using DriveWizard.UI.Fragment.Basic;
 using DriveWizard.UI.Fragment.Footer;
+using DriveWizard.UI.Fragment.Header;
 using Ixbeza.Xamarin.Framework.Base;
 using DriveWizard.UI.Fragment.ParameterManager;
 using DriveWizard.Utils;
@@ -48,7 +49,7 @@ namespace DriveWizard.Tests
                 using (var zip = new ZipArchive(stream, ZipArchiveMode.Create))
                 {
                     using (var writer = new StreamWriter(zip.CreateEntry("backup/20240102_03_04_05_00.xml").Open(), Encoding.UTF8)) writer.Write(xml);
-                    if (attached != null) using (var image = zip.CreateEntry("backup/attached/" + attached).Open()) image.Write(new byte[] { 0x42, 0x4D, 0, 0 });
+                    if (attached != null) using (var image = zip.CreateEntry("backup/attached/" + attached).Open()) image.Write(new byte[] { 0x89, 0x50, 0x4E, 0x47, 0x0D, 0x0A, 0x1A, 0x0A });
                 }
                 return stream.ToArray();
             }
@@ -230,7 +231,7 @@ namespace DriveWizard.Tests
         [Fact]
         public void LocalBackupsAreImportedExportedComparedAttachedAndDeleted()
         {
-            var app = AppHarness.StartAtHome(newIntent: () => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "site-a.dwbkp"), Dwbkp("before retrofit", "10.0", "panel.bmp")), endsAt: "G5201");
+            var app = AppHarness.StartAtHome(newIntent: () => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "site-a.dwbkp"), Dwbkp("before retrofit", "10.0", "panel.png")), endsAt: "G5201");
             Accept(app, "import confirmation");
             var local = app.Content<LocalBackupParameterViewModel>();
             app.WaitUntil(() => local.BackupParameters.Any(x => x.BackupComment == "before retrofit"), "imported backup listed");
@@ -243,6 +244,14 @@ namespace DriveWizard.Tests
             Accept(app, "import confirmation");
             app.WaitUntil(() => local.BackupParameters.Count(x => x.DataType == BackupParameterData.RowDataType.BackupRarameterRow) == 2, "two backups listed");
             AndroidHost.ActivityResponder = null;
+
+            // The filter bar G5501: a keyword narrows the list, closing the bar shows every backup again.
+            ((ActionBarStyle)local.HeaderStyle).Function2Action();
+            var filter = (BackupFilterBarViewModel)app.Main.Header.GetViewModel();
+            filter.FilterCommand.Execute("after");
+            Assert.Equal(new[] { "after retrofit" }, local.BackupParameters.Where(x => x.DataType == BackupParameterData.RowDataType.BackupRarameterRow).Select(x => x.BackupComment));
+            filter.NavigationCommand.Execute();
+            Assert.Equal(2, local.BackupParameters.Count(x => x.DataType == BackupParameterData.RowDataType.BackupRarameterRow));
 
             // Compare the two: G5102, check both, execute -> G5204 flags C1-01.
             Menu(local, "M0023");
@@ -262,7 +271,11 @@ namespace DriveWizard.Tests
             local.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, local.BackupParameters.Single(x => x.BackupComment == "before retrofit")));
             app.WaitFor("G540101");
             var detail = app.Content<LocalBackupParameterDetailViewModel>();
-            Assert.EndsWith(".bmp", detail.AttachedDocuments[0].FileName);    // the file from the .dwbkp, copied under a new name
+            Assert.EndsWith(".png", detail.AttachedDocuments[0].FileName);    // the file from the .dwbkp, copied under a new name
+            detail.AttachedDocuments[0].ItemTappedCommand.Execute(detail.AttachedDocuments[0].SavePath);
+            app.WaitFor("D0141");    // its preview
+            Assert.True(File.Exists(app.Dialog<PreviewImageDialogViewModel>().ImagePath));
+            app.Main.OnBackKey();
             detail.NextButtonCommand.Execute();
             detail.AttachedDocumentOperationComamnd.Execute();
             DialogRequest sheet = null;
