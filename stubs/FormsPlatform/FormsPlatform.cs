@@ -71,11 +71,12 @@ namespace Xamarin.Forms.Platform.Headless
         /// What Forms.Init does on Android: the calling thread becomes the main thread, Device gets the platform
         /// services and device info, attribute registrations ([assembly: Dependency], effects, fonts) of the
         /// given assemblies are read, the system resources provider is registered, and dialogs are handled.
-        /// Calling it again rebinds the main thread to the caller.
+        /// Calling it again (a new start) rebinds the main thread to the caller, with an empty queue.
         /// </summary>
         public static void Init(params Assembly[] appAssemblies)
         {
             MainLoop.BindToCurrentThread();
+            MainLoop.Clear();
             if (IsInitialized) return;
 
             Device.PlatformServices = new PlatformServices(MainLoop, appAssemblies ?? new Assembly[0]);
@@ -191,9 +192,33 @@ namespace Xamarin.Forms.Platform.Headless
         /// <summary>What creating renderers does: the element and everything under it become platform-enabled.</summary>
         private static void Enable(Element element)
         {
-            if (element is VisualElement visual) visual.IsPlatformEnabled = true;
+            if (element is VisualElement visual) EnableOne(visual);
             foreach (var descendant in element.Descendants())
-                if (descendant is VisualElement v) v.IsPlatformEnabled = true;
+                if (descendant is VisualElement v) EnableOne(v);
+        }
+
+        private static void EnableOne(VisualElement visual)
+        {
+            visual.IsPlatformEnabled = true;
+            // A flyout (master-detail) page leaves the layout of its two pages to its renderer.
+            if (visual is FlyoutPage flyout)
+            {
+                flyout.SizeChanged -= OnFlyoutChanged;
+                flyout.SizeChanged += OnFlyoutChanged;
+                flyout.PropertyChanged -= OnFlyoutChanged;
+                flyout.PropertyChanged += OnFlyoutChanged;
+            }
+        }
+
+        /// <summary>What the flyout renderer does on layout: the flyout and the detail page get the page's size.</summary>
+        private static void OnFlyoutChanged(object sender, EventArgs e)
+        {
+            var flyout = (FlyoutPage)sender;
+            if (flyout.Flyout == null || flyout.Detail == null || flyout.Width < 0) return;
+            if (e is PropertyChangedEventArgs property && property.PropertyName != nameof(flyout.Detail)) return;
+            var bounds = new Rectangle(0, 0, flyout.Width, flyout.Height);
+            ((IFlyoutPageController)flyout).FlyoutBounds = bounds;
+            ((IFlyoutPageController)flyout).DetailBounds = bounds;
         }
     }
 }

@@ -62,6 +62,16 @@ namespace Xamarin.Forms.Platform.Headless
             }
         }
 
+        /// <summary>Drops the work not run yet (a new process's main thread starts with an empty queue).</summary>
+        public void Clear()
+        {
+            lock (mLock)
+            {
+                mQueue.Clear();
+                mDelayed.Clear();
+            }
+        }
+
         /// <summary>Runs <paramref name="action"/> on the main thread once <paramref name="delay"/> has passed.</summary>
         public void PostDelayed(TimeSpan delay, Action action)
         {

@@ -204,6 +204,8 @@ namespace DriveWizard.Droid.BluetoothLE
                                 Target.Characteristics.Add(notifyCharacteristic);
                                 Target.Characteristics.Add(writeCharacteristic);
 
+                                // A device connected again keeps only this connection's service.
+                                mDevice.Services.Clear();
                                 mDevice.Services.Add(Target);
 
                                 // DeviceConnected is raised here, after services and
