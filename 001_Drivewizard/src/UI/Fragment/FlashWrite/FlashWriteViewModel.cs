@@ -199,6 +199,10 @@ namespace DriveWizard.UI.Fragment.FlashWrite
             }
             FlashTarget = (int)result;
 
+            // 書き込み先が決まったので実行ボタンを有効化
+            ((OperationFooterStyle)FooterStyle).IsEnabledFunction1 = true;
+            RefreshFooterStyle();
+
             // インバータ全領域に書き込む選択時
             if (FlashTarget == 0)
             {
