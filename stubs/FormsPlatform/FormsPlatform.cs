@@ -185,40 +185,34 @@ namespace Xamarin.Forms.Platform.Headless
             if (page == null) return;
             Enable(page);
             var screen = Device.Info.ScaledScreenSize;
-            page.Layout(new Rectangle(0, 0, screen.Width, screen.Height));
+            // As on Android, the first layout pass comes from the main loop, after the activity's OnCreate.
+            Device.BeginInvokeOnMainThread(() => page.Layout(new Rectangle(0, 0, screen.Width, screen.Height)));
             page.SendAppearing();
         }
 
         /// <summary>What creating renderers does: the element and everything under it become platform-enabled.</summary>
         private static void Enable(Element element)
         {
-            if (element is VisualElement visual) EnableOne(visual);
+            if (element is VisualElement visual) visual.IsPlatformEnabled = true;
             foreach (var descendant in element.Descendants())
-                if (descendant is VisualElement v) EnableOne(v);
-        }
-
-        private static void EnableOne(VisualElement visual)
-        {
-            visual.IsPlatformEnabled = true;
-            // A flyout (master-detail) page leaves the layout of its two pages to its renderer.
-            if (visual is FlyoutPage flyout)
             {
-                flyout.SizeChanged -= OnFlyoutChanged;
-                flyout.SizeChanged += OnFlyoutChanged;
-                flyout.PropertyChanged -= OnFlyoutChanged;
-                flyout.PropertyChanged += OnFlyoutChanged;
+                if (descendant is VisualElement v) v.IsPlatformEnabled = true;
+                if (descendant is FlyoutPage flyout)
+                {
+                    flyout.SizeChanged -= OnFlyoutSizeChanged;
+                    flyout.SizeChanged += OnFlyoutSizeChanged;
+                }
             }
         }
 
-        /// <summary>What the flyout renderer does on layout: the flyout and the detail page get the page's size.</summary>
-        private static void OnFlyoutChanged(object sender, EventArgs e)
+        /// <summary>What the flyout (master-detail) renderer does on layout: the flyout and the detail get the page's area.</summary>
+        private static void OnFlyoutSizeChanged(object sender, EventArgs e)
         {
             var flyout = (FlyoutPage)sender;
-            if (flyout.Flyout == null || flyout.Detail == null || flyout.Width < 0) return;
-            if (e is PropertyChangedEventArgs property && property.PropertyName != nameof(flyout.Detail)) return;
-            var bounds = new Rectangle(0, 0, flyout.Width, flyout.Height);
-            ((IFlyoutPageController)flyout).FlyoutBounds = bounds;
-            ((IFlyoutPageController)flyout).DetailBounds = bounds;
+            var controller = (IFlyoutPageController)flyout;
+            if (flyout.Flyout == null || flyout.Detail == null || flyout.Width <= 0) return;
+            controller.FlyoutBounds = new Rectangle(0, 0, flyout.Width, flyout.Height);
+            controller.DetailBounds = new Rectangle(0, 0, flyout.Width, flyout.Height);
         }
     }
 }
