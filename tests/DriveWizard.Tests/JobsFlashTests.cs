@@ -20,7 +20,10 @@ using Xunit;
 
 namespace DriveWizard.Tests
 {
-    /// <summary>Job 14: a firmware file (.dwfw) written to the drive's flash, from the app's start.</summary>
+    /// <summary>
+    /// Job 14: a firmware file (.dwfw) written to the drive's flash, from the app's start. The keypad targets
+    /// (D0159 choices 2 and 3) need the USB keypad, which has no device here.
+    /// </summary>
     public class JobsFlashTests
     {
         private const long FlagAddress = 0xFFFF37F0;    // where a drive whose product id ends in "70" finds the file's product id
@@ -136,7 +139,10 @@ namespace DriveWizard.Tests
 
         private static SimulatedInverter Drive => InverterRegistry.Devices.Single(x => x.Name == "SIMDRV_0042").Inverter;
 
-        /// <summary>Job 14: the file's records land in the drive's flash (0x73/0 flash mode, 0x73/1 clear, 0x73/2 writes to slave 0xE0).</summary>
+        /// <summary>
+        /// Job 14: the file's records land in the drive's flash (0x73/0 flash mode, 0x73/1 clear, 0x73/2 writes to slave
+        /// 0xE0); over Bluetooth LE the link stays up after the mode change, so the app goes on without reconnecting.
+        /// </summary>
         [Fact]
         public void FirmwareFileIsWrittenToTheDrivesFlash()
         {
