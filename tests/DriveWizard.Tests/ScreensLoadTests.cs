@@ -68,6 +68,7 @@ namespace DriveWizard.Tests
                         : info.IsHeader ? Call(navigation, "CreateHeader", styles[info.Id], null)
                         : Call(info.IsFooter ? creator : navigation, info.IsFooter ? "CreateFooter" : info.IsPanel ? "CreatePanel" : "CreateFlickMenu", styles[info.Id]));
                     if (view?.BindingContext?.GetType() != info.ViewModel) failed.Add(info.Id);
+                    (view?.BindingContext as IDisposable)?.Dispose();    // as the framework does when a screen goes (not left to the finalizer)
                 }
                 catch (Exception e) { failed.Add(info.Id + ": " + (e.InnerException ?? e)); }
             }
@@ -75,6 +76,7 @@ namespace DriveWizard.Tests
             {
                 var view = (View)Call(dialogs, "CreateDialog", info.Id, Parameters(info.Id), null);
                 if (view?.BindingContext?.GetType() != info.DialogViewModel) failed.Add(info.Id);
+                (view?.BindingContext as IDisposable)?.Dispose();
             }
             InverterInformation.GetInstance().SetInverterDbData(null);
             Assert.Empty(failed);
