@@ -204,8 +204,7 @@ namespace DriveWizard.Droid.BluetoothLE
                                 Target.Characteristics.Add(notifyCharacteristic);
                                 Target.Characteristics.Add(writeCharacteristic);
 
-                                // A device tapped again after a new scan still holds the services of its
-                                // last (closed) connection: only this connection's service is kept.
+                                // A device connected again keeps only this connection's service.
                                 mDevice.Services.Clear();
                                 mDevice.Services.Add(Target);
 
