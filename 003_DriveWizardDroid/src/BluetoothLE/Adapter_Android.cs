@@ -204,6 +204,9 @@ namespace DriveWizard.Droid.BluetoothLE
                                 Target.Characteristics.Add(notifyCharacteristic);
                                 Target.Characteristics.Add(writeCharacteristic);
 
+                                // A device tapped again after a new scan still holds the services of its
+                                // last (closed) connection: only this connection's service is kept.
+                                mDevice.Services.Clear();
                                 mDevice.Services.Add(Target);
 
                                 // DeviceConnected is raised here, after services and

@@ -63,10 +63,11 @@ namespace Android.Bluetooth
         {
             lock (known)
             {
-                if (!known.TryGetValue(device.Address, out var result))
+                // A device at a known address that is another one now (the registry was reset) replaces it.
+                if (!known.TryGetValue(device.Address, out var result) || result.Device != device)
                 {
                     result = new BluetoothDevice(device);
-                    known.Add(device.Address, result);
+                    known[device.Address] = result;
                 }
                 return result;
             }

@@ -40,21 +40,18 @@ namespace Android.Bluetooth
     public static class Radio
     {
         private static readonly List<RadioDevice> devices = new List<RadioDevice>();
-        private static bool loaded;
 
-        /// <summary>Devices in range; the simulated inverters are brought in on first use.</summary>
+        /// <summary>Devices in range: those added here and the simulated inverters in reach now.</summary>
         public static IList<RadioDevice> Devices
         {
             get
             {
                 lock (devices)
                 {
-                    if (!loaded)
-                    {
-                        loaded = true;
-                        InverterDevices.AddTo(devices);
-                    }
-                    return devices.ToArray();
+                    var inRange = new List<RadioDevice>();
+                    InverterDevices.AddTo(inRange);
+                    inRange.AddRange(devices);
+                    return inRange;
                 }
             }
         }
