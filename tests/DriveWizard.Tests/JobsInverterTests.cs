@@ -5,6 +5,11 @@ using Drivewizard.Application;
 using DriveWizard.UI.Dialog;
 using DriveWizard.UI.FlickMenu.Base;
 using DriveWizard.UI.Fragment.Basic;
+using DriveWizard.UI.Fragment.Panel;
+using DriveWizard.UI.Fragment.SmartOperator;
+using DriveWizard.Component.Memobus.Utils;
+using DriveWizard.UI.Fragment.Header;
+using Prism.Commands;
 using Inverter;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Headless;
@@ -143,6 +148,80 @@ namespace DriveWizard.Tests
             {
                 FormsPlatform.Answerer = null;
             }
+        }
+    
+        private static object Bound(object viewModel, string property) => viewModel.GetType().GetProperty(property).GetValue(viewModel);
+
+        /// <summary>
+        /// Job 6: the monitor G4101 reads the drive; the panel P0001 takes the run and frequency sources, sets
+        /// 40 Hz, runs forward (U1-02 shown in G4101, D0126 and the filter G4601/G4602), stops; an external fault
+        /// is shown, its detail G4901/G4902 read, and reset.
+        /// </summary>
+        [Fact]
+        public void MonitorAndDrive()
+        {
+            var app = ConnectOverBluetoothLe();
+            var drive = InverterRegistry.Default;
+            var monitor = app.Content<OperationMonitorViewModel>();
+            string Shown(string parameterNo) => monitor.SwipItemSource[monitor.SwipPosition].ParameterDatas.FirstOrDefault(x => x.ParameterNo == parameterNo)?.ParameterValue;
+            app.WaitUntil(() => monitor.SwipItemSource.Count > 0 && Shown("U1-02") != null, "monitor rows");
+            var panel = (OperationPanelViewModel)app.Main.Panel.GetViewModel();
+            FormsPlatform.Answerer = dialog => dialog.Accept ?? dialog.Cancel;
+            try
+            {
+                panel.Function5Command.Execute();    // take the run and frequency sources (b1-01/b1-02 = MEMOBUS)
+                app.WaitFor("D0130");
+                app.Dialog<WarningDriveDialogViewModel>().PositiveCommand.Execute();
+                app.WaitUntil(() => monitor.StatusMonitorRunOperation == InverterEnum.SelectOperation.MemobusComm, "sources taken");
+                Assert.Equal(2, drive.GetParameter("b1-01"));
+                panel.Function4Command.Execute();    // frequency reference 40.00 Hz
+                app.WaitFor("D01062");
+                var editor = app.Dialog<ParameterDecimalEditorDialogViewModel>();
+                foreach (string key in new[] { "4", "0", ".", "0", "0" }) editor.InputButtonCommand.Execute(key);
+                editor.PositiveCommand.Execute();
+                app.WaitUntil(() => drive.GetRegister(drive.GetFixedIdRegister(1202)) == 4000, "reference written");
+                panel.Function2Command.Execute();    // forward
+                app.WaitUntil(() => drive.Running && Shown("U1-02") == "40.00 Hz", "running at 40 Hz, shown");
+                // The monitor detail D0126 of U1-02, and the filter (G4601 bar, G4602 results) for "Output Frequency".
+                monitor.ItemTappedCommand.Execute(monitor.SwipItemSource[monitor.SwipPosition].ParameterDatas.First(x => x.ParameterNo == "U1-02"));
+                app.WaitFor("D0126");
+                Assert.Equal("40.00 Hz", app.Dialog<MonitorDetailDialogViewModel>().ParameterValue);
+                app.Dialog<MonitorDetailDialogViewModel>().NegativeCommand.Execute();
+                ((ActionBarStyle)monitor.HeaderStyle).Function2Action();
+                app.WaitUntil(() => app.Main.Header.GetViewModel() is FilterBarViewModel, "filter bar");
+                ((FilterBarViewModel)app.Main.Header.GetViewModel()).FilterCommand.Execute("Output Frequency");
+                app.WaitFor("G4602");
+                app.WaitUntil(() => app.Content<FilterResultViewModel>().ParameterDatas.Any(x => x.ParameterNo == "U1-02" && x.ParameterValue == "40.00 Hz"), "U1-02 filtered");
+                ((FilterBarViewModel)app.Main.Header.GetViewModel()).NavigationCommand.Execute();
+                app.WaitFor("G4101");
+                panel.Function1Command.Execute();    // stop
+                app.WaitUntil(() => !drive.Running, "stopped");
+
+                // An external fault (terminal input) trips the drive: the alarm bar shows it, its detail, reset.
+                var frame = new byte[] { 1, 6, 0, (byte)drive.GetFixedIdRegister(1201), 0, 4 };
+                drive.Handle(frame.Concat(CRC16Calculator.Calculate(frame)).ToArray());
+                app.WaitUntil(() => monitor.IsVisibleAlarmReset, "fault shown");
+                Assert.StartsWith("EF0", monitor.AlarmInfo);
+                FormsPlatform.PreparedAnswers.Enqueue("dialog_show_alarm_detail");
+                monitor.AlarmTappedCommand.Execute();
+                app.WaitFor("G4901");
+                var causes = app.Main.Content.GetViewModel();    // its view models are internal: read as the bindings do
+                Assert.Contains("EF0", (string)Bound(causes, "ParameterName"));
+                ((DelegateCommand<object>)Bound(causes, "ItemTappedCommand")).Execute(new ItemTappedEventArgs(null, ((System.Collections.IList)Bound(causes, "AlarmDetails"))[1]));
+                app.WaitFor("G4902");
+                Assert.Contains("external fault signal", (string)Bound(app.Main.Content.GetViewModel(), "CauseText"));
+                ((ActionBarStyle)app.Main.Content.GetViewModel().HeaderStyle).NavigationAction();
+                app.WaitFor("G4901");
+                ((ActionBarStyle)app.Main.Content.GetViewModel().HeaderStyle).NavigationAction();
+                app.WaitFor("G4101");
+                app.Content<OperationMonitorViewModel>().AlarmResetCommand.Execute();
+                app.WaitUntil(() => drive.FaultCode == 0 && !app.Content<OperationMonitorViewModel>().IsVisibleAlarmReset, "fault reset");
+            }
+            finally
+            {
+                FormsPlatform.Answerer = null;
+            }
+            GoHome(app);
         }
     }
 }
