@@ -112,6 +112,12 @@ namespace Inverter
             }
         }
 
+        /// <summary>Value of a parameter as kept in E2PROM: what the last ENTER (or initialize) stored.</summary>
+        public int GetStoredParameter(string parameterNo)
+        {
+            lock (sync) return byNew[InverterData.NewRegisterNo(parameterNo)].Stored;
+        }
+
         /// <summary>Bytes of the drive's (or the keypad's) flash memory; 0xFF where nothing is written.</summary>
         public byte[] ReadFlash(bool keypad, long address, int count)
         {

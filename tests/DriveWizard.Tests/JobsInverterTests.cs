@@ -1,4 +1,5 @@
 using System;
+using System.Collections.ObjectModel;
 using System.Linq;
 using DriveWizard.Application;
 using Drivewizard.Application;
@@ -8,8 +9,10 @@ using DriveWizard.UI.Fragment.Basic;
 using DriveWizard.UI.Fragment.Panel;
 using DriveWizard.UI.Fragment.SmartOperator;
 using DriveWizard.Component.Memobus.Utils;
+using DriveWizard.Utils;
 using DriveWizard.UI.Fragment.Header;
 using Prism.Commands;
+using Ixbeza.Xamarin.Framework.Base;
 using Inverter;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Headless;
@@ -24,6 +27,7 @@ namespace DriveWizard.Tests
     public class JobsInverterTests
     {
         private const string DownloadDocuments = "dialog_download_troubleshoot_positive";
+        private static string Colon => ResourceUtil.GetString(ResourceDefine.Strings.colon);
 
         /// <summary>Signed in at the home hub, the smart operator's connection-type dialog D0101 open.</summary>
         private static AppHarness OpenConnectionDialog()
@@ -84,6 +88,13 @@ namespace DriveWizard.Tests
             ((DwFlickMenuStyleBase)app.Main.Content.GetViewModel().FlickMenuStyle).HomeBackAction();
             app.WaitFor("G0401");
             app.WaitUntil(() => !ApplicationInformation.GetInstance().IsInverterConnected(), "disconnected");
+            DismissAlerts();
+        }
+
+        /// <summary>Alerts left open (the product-update question of the home hub) are dismissed, as a user would.</summary>
+        private static void DismissAlerts()
+        {
+            foreach (var alert in FormsPlatform.OpenDialogs) alert.Answer(alert.Cancel ?? alert.Accept);
         }
 
         /// <summary>Job 5: connected over Bluetooth LE, the drive's data read, LED on, status poll running.</summary>
@@ -124,7 +135,7 @@ namespace DriveWizard.Tests
     
         /// <summary>
         /// Job 5's dead ends: USB with no device attached can't be chosen in D0101; a Bluetooth LE device that
-        /// never answers ends, after the app's retries, in its own disconnect (error dialog, not connected).
+        /// never answers ends, after the app's retries, in its own disconnect (error dialog, not connected, home hub).
         /// </summary>
         [Fact]
         public void NoUsbDeviceCannotBeChosenAndASilentDeviceEndsInTheDisconnect()
@@ -143,10 +154,13 @@ namespace DriveWizard.Tests
                 TapDevice(app, app.Content<BluetoothLeSelectionViewModel>(), "SIMDRV_0043");
                 Assert.True(FormsPlatform.RunUntil(() => FormsPlatform.DialogHistory.Any(x => x.Message.Contains("dialog_message_time_out_command")), TimeSpan.FromSeconds(60)));
                 Assert.False(ApplicationInformation.GetInstance().IsInverterConnected());
+                app.WaitFor("G0401");
             }
             finally
             {
                 FormsPlatform.Answerer = null;
+                DismissAlerts();
+                InverterRegistry.Reset();
             }
         }
     
@@ -200,7 +214,7 @@ namespace DriveWizard.Tests
                 // An external fault (terminal input) trips the drive: the alarm bar shows it, its detail, reset.
                 var frame = new byte[] { 1, 6, 0, (byte)drive.GetFixedIdRegister(1201), 0, 4 };
                 drive.Handle(frame.Concat(CRC16Calculator.Calculate(frame)).ToArray());
-                app.WaitUntil(() => monitor.IsVisibleAlarmReset, "fault shown");
+                app.WaitUntil(() => monitor.IsVisibleAlarmReset && !string.IsNullOrEmpty(monitor.AlarmInfo), "fault shown");
                 Assert.StartsWith("EF0", monitor.AlarmInfo);
                 FormsPlatform.PreparedAnswers.Enqueue("dialog_show_alarm_detail");
                 monitor.AlarmTappedCommand.Execute();
@@ -216,6 +230,106 @@ namespace DriveWizard.Tests
                 app.WaitFor("G4101");
                 app.Content<OperationMonitorViewModel>().AlarmResetCommand.Execute();
                 app.WaitUntil(() => drive.FaultCode == 0 && !app.Content<OperationMonitorViewModel>().IsVisibleAlarmReset, "fault reset");
+            }
+            finally
+            {
+                FormsPlatform.Answerer = null;
+            }
+            GoHome(app);
+        }
+    
+        /// <summary>A tap on an entry of the smart operator's flick menu (M0001).</summary>
+        private static void TapMenu(AppHarness app, string id)
+        {
+            var page = (MasterDetailPage)((NavigationPage)app.App.MainPage).CurrentPage;
+            var menu = (FlickMenuViewModelBase)((FlickMenuPageViewModelBase)page.Master.BindingContext).FlickMenu.GetViewModel();
+            menu.MenuTapCommand.Execute(menu.FlickMenus.Single(x => x.Id == id));
+        }
+
+        /// <summary>The rows of a parameter page swiped to, with the sub-category holding the parameter opened.</summary>
+        private static ObservableCollection<ParameterMonitorData> ShowParameter(AppHarness app, ParameterSettingViewModel settings, string parameterNo)
+        {
+            settings.SwipPosition = settings.SwipItemSource.IndexOf(settings.SwipItemSource.Single(x => x.CategoryId == parameterNo.Substring(0, 1)));
+            var rows = settings.SwipItemSource[settings.SwipPosition].ParameterDatas;
+            string subCategory = parameterNo.Substring(0, 2);
+            app.WaitUntil(() => rows.Any(x => x.ParameterNo == parameterNo || x.ParameterNo == subCategory && !x.IsExpand), subCategory + " listed");
+            if (!rows.Any(x => x.ParameterNo == parameterNo)) settings.ItemTappedCommand.Execute(rows.First(x => x.ParameterNo == subCategory));
+            app.WaitUntil(() => rows.Any(x => x.ParameterNo == parameterNo && x.ParameterValue != null), parameterNo + " read");
+            return rows;
+        }
+
+        /// <summary>
+        /// Job 7: G4102 writes C1-01 (D01062), C6-02 (D0107) and o2-04 (D01063) to the drive with ENTER; the starred
+        /// C1-01 in G4103 and its filter bar G46011; G4301 lists what differs from the defaults; G4401 lists the
+        /// writes, and C1-01's old value goes back through D0108.
+        /// </summary>
+        [Fact]
+        public void EditParameters()
+        {
+            var app = ConnectOverBluetoothLe();
+            var drive = InverterRegistry.Default;
+            TapMenu(app, "FM002");
+            app.WaitFor("G4102");
+            var settings = app.Content<ParameterSettingViewModel>();
+            app.WaitUntil(() => settings.SwipItemSource.Count > 0, "parameter pages");
+            FormsPlatform.Answerer = dialog => dialog.Accept ?? dialog.Cancel;
+            try
+            {
+                var rows = ShowParameter(app, settings, "C1-01");
+                settings.ItemTappedCommand.Execute(rows.First(x => x.ParameterNo == "C1-01"));
+                app.WaitFor("D01062");
+                var editor = app.Dialog<ParameterDecimalEditorDialogViewModel>();
+                foreach (string key in new[] { "5", ".", "5" }) editor.InputButtonCommand.Execute(key);
+                editor.PositiveCommand.Execute();
+                app.WaitUntil(() => drive.GetParameter("C1-01") == 55 && app.Main.ProgressDialog == null, "C1-01 written");
+                Assert.Equal(55, drive.GetStoredParameter("C1-01"));    // ENTER sent
+                settings.FavoriteClickCommand.Execute(rows.First(x => x.ParameterNo == "C1-01"));
+
+                rows = ShowParameter(app, settings, "C6-02");
+                settings.ItemTappedCommand.Execute(rows.First(x => x.ParameterNo == "C6-02"));
+                app.WaitFor("D0107");
+                var select = app.Dialog<ParameterSelectEditorDialogViewModel>();
+                select.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, select.ParameterSelectDatas.Single(x => x.ParameterData.GetValue() == 3)));
+                select.PositiveCommand.Execute();
+                app.WaitUntil(() => drive.GetParameter("C6-02") == 3 && app.Main.ProgressDialog == null, "C6-02 written");
+
+                rows = ShowParameter(app, settings, "o2-04");
+                settings.ItemTappedCommand.Execute(rows.First(x => x.ParameterNo == "o2-04"));
+                app.WaitFor("D01063");
+                var hex = app.Dialog<ParameterHexadecimalEditorDialogViewModel>();
+                foreach (string key in new[] { "6", "5" }) hex.InputButtonCommand.Execute(key);
+                hex.PositiveCommand.Execute();
+                app.WaitUntil(() => drive.GetParameter("o2-04") == 0x65 && app.Main.ProgressDialog == null, "o2-04 written");
+
+                // Favourites G4103: the starred C1-01 with its value; its filter bar G46011.
+                TapMenu(app, "FM003");
+                app.WaitFor("G4103");
+                var favourites = app.Content<FavoriteMonitorParameterViewModel>();
+                app.WaitUntil(() => favourites.ParameterDatas1.Any(x => x.ParameterNo == "C1-01" && x.ParameterValue == "5.5 s"), "C1-01 in the favourites");
+                ((ActionBarStyle)favourites.HeaderStyle).Function2Action();
+                app.WaitUntil(() => app.Main.Header.GetViewModel() is FavoriteFilterBarViewModel, "favourite filter bar");
+                ((FavoriteFilterBarViewModel)app.Main.Header.GetViewModel()).FilterCommand.Execute("Deceleration");
+                app.WaitUntil(() => !favourites.ParameterDatas1.Any(x => x.ParameterNo == "C1-01"), "C1-01 filtered out");
+
+                // Verify G4301: the parameters that differ from their defaults.
+                TapMenu(app, "FM004");
+                app.WaitFor("G4301");
+                var verify = app.Content<VerifyParameterListViewModel>();
+                app.WaitUntil(() => verify.VerifyDatas.Any(x => x.ParameterNo == "C1-01"), "verify list");
+                Assert.Equal(new[] { "C1-01=5.5 s", "C6-02=3" + Colon + "8.0 kHz", "d1-01=30.00 Hz", "Q1-02=5" },
+                    verify.VerifyDatas.Where(x => x.ParameterNo != null).Select(x => x.ParameterNo + "=" + x.ParameterValue));
+
+                // Operation history G4401: the writes; C1-01's old value written back (D0108).
+                TapMenu(app, "FM005");
+                app.WaitFor("G4401");
+                var history = app.Content<OperationHistoryViewModel>();
+                app.WaitUntil(() => history.HistoryDatas.Any(x => x.ParameterNo == "C1-01"), "history rows");
+                Assert.Equal(new[] { "o2-04=64->65", "C6-02=2" + Colon + "5.0 kHz->3" + Colon + "8.0 kHz", "C1-01=2.0 s->5.5 s" },
+                    history.HistoryDatas.Where(x => x.DataType == ParameterMonitorData.MonitorDataType.HistoryData).Select(x => x.ParameterNo + "=" + x.ParameterOldValue + "->" + x.ParameterValue));
+                history.ItemTappedCommand.Execute(history.HistoryDatas.First(x => x.ParameterNo == "C1-01"));
+                app.WaitFor("D0108");
+                app.Dialog<ParameterWriteBackDialogViewModel>().PositiveCommand.Execute();
+                app.WaitUntil(() => drive.GetParameter("C1-01") == 20, "C1-01 written back");
             }
             finally
             {

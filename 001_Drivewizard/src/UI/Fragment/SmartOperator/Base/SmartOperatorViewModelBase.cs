@@ -659,17 +659,18 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                     ParameterLineData lineData = data.LineData;
                     int NumberDisplayFormat = lineData.GetNumberDisplayFormat();
                     int sendParam = 0;
-                    // Only the three known display formats are parsed. For any other format,
-                    // sendParam stays 0, and 0 is what gets written.
+                    // A history row carries the radix its history was stored with (2, 10 or 16:
+                    // number_format), not a display format. Only these three are parsed. For any
+                    // other value, sendParam stays 0, and 0 is what gets written.
                     switch (NumberDisplayFormat)
                     {
-                        case ParameterLineData.NumberDisplayFormatV2:
+                        case 2:
                             sendParam = Convert.ToInt32(data.historyValueOld, 2);
                             break;
-                        case ParameterLineData.NumberDisplayFormatV10:
+                        case 10:
                             sendParam = int.Parse(data.historyValueOld);                           
                             break;
-                        case ParameterLineData.NumberDisplayFormatV16:
+                        case 16:
                             // The history stores the old value as text in the parameter's display
                             // base, so it is parsed back with the same base. For example, "1010"
                             // in base 2 gives 10 and "1F" in base 16 gives 31. The result is
