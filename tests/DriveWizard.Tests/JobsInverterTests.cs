@@ -66,7 +66,8 @@ namespace DriveWizard.Tests
             TapDevice(app, selection, "SIMDRV_0042");
             app.WaitFor("D0128");
             var info = app.Dialog<InverterInformationDialogViewModel>();
-            Assert.Equal(InverterRegistry.Default.SerialNumber, info.SerialNo);
+            Assert.Equal(new[] { "SIMDRV", "SD2A0015AAA", InverterRegistry.Default.SerialNumber, "01010" },
+                new[] { info.ProductSeries, info.InverterType, info.SerialNo, info.SoftwareVersion });
             info.PositiveCommand.Execute();
             app.WaitFor("D0129");    // the drive's Bluetooth id (H9-01), asked once
             var id = app.Dialog<BluetoothIdInputDialogViewModel>();
@@ -330,6 +331,55 @@ namespace DriveWizard.Tests
                 app.WaitFor("D0108");
                 app.Dialog<ParameterWriteBackDialogViewModel>().PositiveCommand.Execute();
                 app.WaitUntil(() => drive.GetParameter("C1-01") == 20, "C1-01 written back");
+            }
+            finally
+            {
+                FormsPlatform.Answerer = null;
+            }
+            GoHome(app);
+        }
+    
+        /// <summary>
+        /// The drive panel's rules: without the run and frequency sources (b1-01/b1-02 = MEMOBUS) the drive is not
+        /// run; while it runs, a parameter the drive takes only when stopped (E1-04) opens no editor, one it takes
+        /// while running (C1-01) does.
+        /// </summary>
+        [Fact]
+        public void RunNeedsTheSourcesAndRunningKeepsStoppedOnlyParametersClosed()
+        {
+            var app = ConnectOverBluetoothLe();
+            var drive = InverterRegistry.Default;
+            var monitor = app.Content<OperationMonitorViewModel>();
+            var panel = (OperationPanelViewModel)app.Main.Panel.GetViewModel();
+            FormsPlatform.Answerer = dialog => dialog.Accept ?? dialog.Cancel;
+            try
+            {
+                app.WaitUntil(() => monitor.StatusMonitorRunReady, "ready");
+                panel.Function2Command.Execute();    // forward
+                app.WaitFor("D0130");
+                app.Dialog<WarningDriveDialogViewModel>().PositiveCommand.Execute();
+                app.WaitUntil(() => FormsPlatform.DialogHistory.Any(x => x.Message == ResourceUtil.GetString(ResourceDefine.Strings.dialog_error_no_right_operation)), "refused");
+                Assert.False(drive.Running);
+
+                panel.Function5Command.Execute();    // take the sources, then run
+                app.WaitUntil(() => monitor.StatusMonitorRunOperation == InverterEnum.SelectOperation.MemobusComm, "sources taken");
+                panel.Function2Command.Execute();
+                app.WaitUntil(() => drive.Running, "running");
+
+                TapMenu(app, "FM002");
+                app.WaitFor("G4102");
+                var settings = app.Content<ParameterSettingViewModel>();
+                app.WaitUntil(() => settings.SwipItemSource.Count > 0, "parameter pages");
+                var rows = ShowParameter(app, settings, "E1-04");
+                app.WaitUntil(() => !rows.First(x => x.ParameterNo == "E1-04").LineData.IsEdit(), "E1-04 locked while running");
+                settings.ItemTappedCommand.Execute(rows.First(x => x.ParameterNo == "E1-04"));
+                Assert.NotEqual("D01062", app.Shown.Last());
+                rows = ShowParameter(app, settings, "C1-01");
+                settings.ItemTappedCommand.Execute(rows.First(x => x.ParameterNo == "C1-01"));
+                app.WaitFor("D01062");
+                app.Dialog<ParameterDecimalEditorDialogViewModel>().NegativeCommand.Execute();
+                panel.Function1Command.Execute();    // stop
+                app.WaitUntil(() => !drive.Running, "stopped");
             }
             finally
             {
