@@ -174,8 +174,7 @@ namespace Xamarin.Forms.Platform.Headless
             if (e.PropertyName == nameof(Application.MainPage)) ShowPage(((Application)sender).MainPage);
         }
 
-        /// <summary>A renderer is made for an added element, and laid out, in the next pass of the main loop (not inside the change).</summary>
-        private static void OnDescendantAdded(object sender, ElementEventArgs e) => MainLoop.Post(_ => Enable(e.Element), null);
+        private static void OnDescendantAdded(object sender, ElementEventArgs e) => Enable(e.Element);
 
         private static void ShowPage(Page page)
         {
