@@ -103,7 +103,10 @@ namespace DriveWizard.Tests
         public void ConnectingOverBluetoothLeReadsTheDriveAndShowsTheSmartOperator()
         {
             var app = ConnectOverBluetoothLe();
+            var drive = InverterRegistry.Default;
             Assert.Equal("SIM0000042", InverterInformation.GetInstance().GetInverterInfo().GetSerialNo());
+            Assert.NotEqual(0, drive.GetRegister(drive.GetFixedIdRegister(1400)));
+            app.WaitUntil(() => app.Content<OperationMonitorViewModel>().StatusMonitorRunReady, "status polled");
             GoHome(app);
         }
 
@@ -133,7 +136,7 @@ namespace DriveWizard.Tests
             app.WaitFor("G4101");
             GoHome(app);
         }
-    
+
         /// <summary>
         /// Job 5's dead ends: USB with no device attached can't be chosen in D0101; a Bluetooth LE device that
         /// never answers ends, after the app's retries, in its own disconnect (error dialog, not connected, home hub).
@@ -164,7 +167,7 @@ namespace DriveWizard.Tests
                 InverterRegistry.Reset();
             }
         }
-    
+
         private static object Bound(object viewModel, string property) => viewModel.GetType().GetProperty(property).GetValue(viewModel);
 
         /// <summary>
@@ -178,8 +181,8 @@ namespace DriveWizard.Tests
             var app = ConnectOverBluetoothLe();
             var drive = InverterRegistry.Default;
             var monitor = app.Content<OperationMonitorViewModel>();
-            string Shown(string parameterNo) => monitor.SwipItemSource[monitor.SwipPosition].ParameterDatas.FirstOrDefault(x => x.ParameterNo == parameterNo)?.ParameterValue;
-            app.WaitUntil(() => monitor.SwipItemSource.Count > 0 && Shown("U1-02") != null, "monitor rows");
+            string Value(string parameterNo) => monitor.SwipItemSource[monitor.SwipPosition].ParameterDatas.FirstOrDefault(x => x.ParameterNo == parameterNo)?.ParameterValue;
+            app.WaitUntil(() => monitor.SwipItemSource.Count > 0 && Value("U1-02") != null, "monitor rows");
             var panel = (OperationPanelViewModel)app.Main.Panel.GetViewModel();
             FormsPlatform.Answerer = dialog => dialog.Accept ?? dialog.Cancel;
             try
@@ -196,7 +199,7 @@ namespace DriveWizard.Tests
                 editor.PositiveCommand.Execute();
                 app.WaitUntil(() => drive.GetRegister(drive.GetFixedIdRegister(1202)) == 4000, "reference written");
                 panel.Function2Command.Execute();    // forward
-                app.WaitUntil(() => drive.Running && Shown("U1-02") == "40.00 Hz", "running at 40 Hz, shown");
+                app.WaitUntil(() => drive.Running && Value("U1-02") == "40.00 Hz", "running at 40 Hz, shown");
                 // The monitor detail D0126 of U1-02, and the filter (G4601 bar, G4602 results) for "Output Frequency".
                 monitor.ItemTappedCommand.Execute(monitor.SwipItemSource[monitor.SwipPosition].ParameterDatas.First(x => x.ParameterNo == "U1-02"));
                 app.WaitFor("D0126");
@@ -238,7 +241,7 @@ namespace DriveWizard.Tests
             }
             GoHome(app);
         }
-    
+
         /// <summary>A tap on an entry of the smart operator's flick menu (M0001).</summary>
         private static void TapMenu(AppHarness app, string id)
         {
@@ -338,7 +341,7 @@ namespace DriveWizard.Tests
             }
             GoHome(app);
         }
-    
+
         /// <summary>
         /// The drive panel's rules: without the run and frequency sources (b1-01/b1-02 = MEMOBUS) the drive is not
         /// run; while it runs, a parameter the drive takes only when stopped (E1-04) opens no editor, one it takes
