@@ -69,6 +69,7 @@ namespace DriveWizard.Tests
         [Fact]
         public void InverterParametersAreBackedUpVerifiedAndRestored()
         {
+            InverterRegistry.Reset();    // the drive as delivered
             var app = AppHarness.StartAtHome(useCloud: true);
             var home = app.Content<AppHomeViewModel>();
             home.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, home.Menus.Single(x => x.Id == "G5101")));
@@ -126,6 +127,7 @@ namespace DriveWizard.Tests
         [Fact]
         public void YstickRefusesAChangingBackupAndARestoreOfAnotherModel()
         {
+            InverterRegistry.Reset();
             var app = AppHarness.StartAtHome(useCloud: true, newIntent: () => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "other.dwbkp"), Dwbkp("other model", "10.0", null, "OTHDRV-4A0002")), endsAt: "G5201");
             Accept(app, "import confirmation");
             app.WaitUntil(() => DbBackupParameterInfo.GetBackupParameterListInfo().Count == 1, "imported");
@@ -173,7 +175,6 @@ namespace DriveWizard.Tests
             Accept(app, "restore refused");
             Assert.Equal(ResourceUtil.GetString(Strings.dialog_error_restore_inverter_id_wrong), FormsPlatform.DialogHistory.Last().Message);
             Assert.Equal(2500, drive.GetParameter("d1-01"));
-            SetOnDrive(drive, 0x0280, 3000);    // the drive as it was
             GoHome(app);
         }
 
