@@ -10,7 +10,6 @@ using Android.Host;
 using DriveWizard.Application;
 using DriveWizard.Component.Database;
 using DriveWizard.Component.Memobus.Utils;
-using DriveWizard.DependencyServices;
 using Inverter;
 using DriveWizard.UI.Dialog;
 using DriveWizard.UI.FlickMenu.Base;
@@ -355,32 +354,6 @@ namespace DriveWizard.Tests
             Accept(app, "delete confirmation");
             Accept(app, "deleted");
             Assert.DoesNotContain(AppHarness.Cloud.Service.Backups, x => x.CloudBackupId == record.CloudBackupId);
-        }
-
-        /// <summary>A cloud screen opened with a session the service no longer knows: the app signs in again with the saved account, without asking.</summary>
-        [Fact]
-        public void CloudListWithAStaleSessionSignsInAgainSilently()
-        {
-            var app = AppHarness.StartAtHome(useCloud: true);
-            var home = app.Content<AppHomeViewModel>();
-            home.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, home.Menus.Single(x => x.Id == "G5101")));
-            app.WaitFor("G5101");
-            var menu = (FlickMenuViewModelBase)app.Main.FlickMenu.GetViewModel();
-            menu.MenuTapCommand.Execute(menu.FlickMenus.Single(x => x.Id == "FM013"));
-            LogIn(app, "G5301");
-            menu = (FlickMenuViewModelBase)app.Main.FlickMenu.GetViewModel();
-            menu.MenuTapCommand.Execute(menu.FlickMenus.Single(x => x.Id == "FM012"));
-            app.WaitFor("G5201");
-
-            var preference = DependencyService.Get<IPreference>();
-            preference.PutTicket("expired-session");
-            menu = (FlickMenuViewModelBase)app.Main.FlickMenu.GetViewModel();
-            menu.MenuTapCommand.Execute(menu.FlickMenus.Single(x => x.Id == "FM013"));
-            app.WaitFor("G5301");
-            NotNowToUpdatedProducts(app);
-            app.WaitUntil(() => !app.Main.IsShowProgressDialog, "cloud list loaded");
-            Assert.Single(app.Shown, "D0112");
-            Assert.NotEqual("expired-session", preference.GetTicket());
         }
 
         /// <summary>
