@@ -193,7 +193,24 @@ namespace Xamarin.Forms.Platform.Headless
         {
             if (element is VisualElement visual) visual.IsPlatformEnabled = true;
             foreach (var descendant in element.Descendants())
+            {
                 if (descendant is VisualElement v) v.IsPlatformEnabled = true;
+                if (descendant is FlyoutPage flyout)
+                {
+                    flyout.SizeChanged -= OnFlyoutSizeChanged;
+                    flyout.SizeChanged += OnFlyoutSizeChanged;
+                }
+            }
+        }
+
+        /// <summary>What the flyout (master-detail) renderer does on layout: the flyout and the detail get the page's area.</summary>
+        private static void OnFlyoutSizeChanged(object sender, EventArgs e)
+        {
+            var flyout = (FlyoutPage)sender;
+            var controller = (IFlyoutPageController)flyout;
+            if (flyout.Flyout == null || flyout.Detail == null || flyout.Width <= 0) return;
+            controller.FlyoutBounds = new Rectangle(0, 0, flyout.Width, flyout.Height);
+            controller.DetailBounds = new Rectangle(0, 0, flyout.Width, flyout.Height);
         }
     }
 }

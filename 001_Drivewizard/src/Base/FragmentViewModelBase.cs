@@ -821,7 +821,7 @@ namespace DriveWizard.Base
         /// <param name="title">タイトル</param>
         /// <param name="message">本文</param>
         /// <param name="completedAction">結果通知</param>
-        protected void ShowProgressDialogNoneCancel(string title, string message = null, Action<object> completedAction = null)
+        protected void ShowProgressDialogNoneCancel(string title, string message = "", Action<object> completedAction = null)
         {
             Dictionary<string, object> dialogParam = new Dictionary<string, object>
             {

@@ -204,6 +204,8 @@ namespace DriveWizard.Droid.BluetoothLE
                                 Target.Characteristics.Add(notifyCharacteristic);
                                 Target.Characteristics.Add(writeCharacteristic);
 
+                                // A reconnect discovers the services anew: the ones of the closed connection go.
+                                mDevice.Services.Clear();
                                 mDevice.Services.Add(Target);
 
                                 // DeviceConnected is raised here, after services and
