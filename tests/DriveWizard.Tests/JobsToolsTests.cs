@@ -1,7 +1,13 @@
 using System;
 using System.Linq;
+using DriveWizard.Application;
 using DriveWizard.UI.Dialog;
+using DriveWizard.UI.FlickMenu.Base;
 using DriveWizard.UI.Fragment.Basic;
+using DriveWizard.UI.Fragment.SmartOperator;
+using DriveWizard.UI.Fragment.Footer;
+using DriveWizard.UI.Fragment.Header;
+using Inverter;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Headless;
 using Xunit;
@@ -9,15 +15,35 @@ using Xunit;
 namespace DriveWizard.Tests
 {
     /// <summary>Jobs 8-10 (auto-tuning, traceback, setup wizard) on the simulated inverter.</summary>
-    public class JobsToolsTests
+    public class JobsToolsTests : IDisposable
     {
+        private AppHarness app;
+
+        /// <summary>The user leaves through the flick menu's home entry, which disconnects (the app's statics outlive the test).</summary>
+        public void Dispose()
+        {
+            if (app == null || !ApplicationInformation.GetInstance().IsInverterConnected()) return;
+            app.Main.CloseDialog();
+            if (app.Main.FlickMenu == null)
+            {
+                var shown = app.Shown.Count;
+                ((ActionBarStyle)app.Main.Content.GetViewModel().HeaderStyle).NavigationAction();    // back
+                app.WaitUntil(() => app.Shown.Count > shown && app.Main.FlickMenu != null, "a screen with the flick menu");
+            }
+            ((FlickMenuViewModelBase)app.Main.FlickMenu.GetViewModel()).HomeTapCommand.Execute();
+            app.WaitUntil(() => !ApplicationInformation.GetInstance().IsInverterConnected(), "disconnected");
+        }
+
         /// <summary>Home hub -> D0101 Bluetooth LE -> G4701 tap SIMDRV_0042 -> G4101.</summary>
-        internal static AppHarness Connect()
+        private AppHarness Connect() => app = ConnectAtHome();
+
+        internal static AppHarness ConnectAtHome()
         {
             // The model list update offer is declined (it would open the documents); the drive's documents are downloaded when asked.
             FormsPlatform.Answerer = request =>
                 request.Message == "notification_item_update" ? "dialog_button_cancel"
                 : request.Title == "dialog_download_troubleshoot_title" ? "dialog_download_troubleshoot_positive" : null;
+            InverterRegistry.Reset();    // a drive fresh from its data file
             var app = AppHarness.StartAtHome(useCloud: true);
             var home = app.Content<AppHomeViewModel>();
             home.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, home.Menus.First(m => m.Id == "D0101")));
@@ -49,10 +75,73 @@ namespace DriveWizard.Tests
             return app;
         }
 
+        /// <summary>Opens a screen of the smart-operator flick menu M0001 as a tap on its entry does.</summary>
+        internal static void OpenFromMenu(AppHarness app, string fragmentId)
+        {
+            var menu = (FlickMenuViewModelBase)app.Main.FlickMenu.GetViewModel();
+            menu.MenuTapCommand.Execute(menu.FlickMenus.First(item => item.FragmentId == fragmentId));
+            app.WaitFor(fragmentId);
+        }
+
+        /// <summary>Waits for the alert with this message and presses the button.</summary>
+        private static void Answer(AppHarness app, string message, string button)
+        {
+            app.WaitUntil(() => FormsPlatform.OpenDialogs.Any(d => d.Message == message), message);
+            FormsPlatform.OpenDialogs.First(d => d.Message == message).Answer(button);
+        }
+
+        /// <summary>G450101 mode 0 (motor parameter tuning) -> G450102 mode 1 (stationary 1) -> D0149 confirmed -> G4502: taps "auto-tuning" and agrees.</summary>
+        private static void StartTuning(AppHarness app)
+        {
+            OpenFromMenu(app, "G450101");
+            var modes = app.Content<AutoTuningSelectTuningMode1ViewModel>();
+            app.WaitUntil(() => modes.ParameterDatas.Any(d => d.ParameterNo == "0"), "tuning modes of T0-00");
+            modes.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, modes.ParameterDatas.First(d => d.ParameterNo == "0")));
+            app.WaitFor("G450102");
+            var motorModes = app.Content<AutoTuningSelectTuningMode2ViewModel>();
+            app.WaitUntil(() => motorModes.ParameterDatas.Any(d => d.ParameterNo == "1"), "tuning modes of T1-01");
+            motorModes.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, motorModes.ParameterDatas.First(d => d.ParameterNo == "1")));
+            app.WaitFor("D0149");
+            app.Dialog<WarningAutoTuningDialogViewModel>().PositiveCommand.Execute();
+            app.WaitFor("G4502");
+            var footer = (OperationFooterViewModel)app.Main.Footer.GetViewModel();
+            app.WaitUntil(() => footer.IsEnabledFunction1, "auto-tuning button enabled");
+            FormsPlatform.PreparedAnswers.Enqueue("dialog_button_ok");    // dialog_confirm_auto_tuning
+            footer.Function1Command.Execute();
+            app.WaitFor("D0150");
+        }
+
+        /// <summary>Job 8: the drive tunes (1018 start, status and progress polled, 1018 end) and stores E2-02/03/05; G4503 lists their differences.</summary>
         [Fact]
-        public void Explore()
+        public void AutoTuningStoresTheMotorConstantsAndShowsTheirDifferences()
         {
             var app = Connect();
+            StartTuning(app);
+            Answer(app, "dialog_success_auto_tuning", "dialog_button_ok");
+            app.WaitFor("G4503");
+
+            var drive = InverterRegistry.Default;
+            Assert.Equal(1, drive.GetParameter("T1-01"));
+            Assert.Equal(new[] { "E2-02 2.90 Hz -> 2.75 Hz", "E2-03 6.00 A -> 5.47 A", "E2-05 0.771 Ohm -> 0.742 Ohm" },
+                app.Content<AutoTuningResultParamDiffrenceViewModel>().DifferenceDatas.Where(d => d.IsDifference)
+                    .Select(d => d.ParameterNo + " " + d.SourceValue + " -> " + d.DestinationValue));
+            Assert.Equal(new[] { 275, 547, 742 }, new[] { "E2-02", "E2-03", "E2-05" }.Select(drive.GetParameter));
+        }
+
+        /// <summary>Cancel in the step dialog D0150: 1018 = 2 is sent, the drive keeps its motor constants and no result shows.</summary>
+        [Fact]
+        public void AutoTuningCancelledInTheStepDialogKeepsTheMotorConstants()
+        {
+            var app = Connect();
+            StartTuning(app);
+            var step = app.Dialog<AutoTuningStepDialogViewModel>();
+            app.WaitUntil(() => step.ProgressValue > 0, "tuning in progress");
+            step.NegativeCommand.Execute();
+            Answer(app, "dialog_cancel_auto_tuning", "dialog_button_ok");
+
+            var drive = InverterRegistry.Default;
+            Assert.Equal(new[] { 290, 600, 771 }, new[] { "E2-02", "E2-03", "E2-05" }.Select(drive.GetParameter));
+            Assert.DoesNotContain("G4503", app.Shown);
         }
     }
 }

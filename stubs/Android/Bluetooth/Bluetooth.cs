@@ -63,10 +63,10 @@ namespace Android.Bluetooth
         {
             lock (known)
             {
-                if (!known.TryGetValue(device.Address, out var result))
+                if (!known.TryGetValue(device.Address, out var result) || result.Device != device)
                 {
                     result = new BluetoothDevice(device);
-                    known.Add(device.Address, result);
+                    known[device.Address] = result;
                 }
                 return result;
             }

@@ -40,22 +40,19 @@ namespace Android.Bluetooth
     public static class Radio
     {
         private static readonly List<RadioDevice> devices = new List<RadioDevice>();
-        private static bool loaded;
 
-        /// <summary>Devices in range; the simulated inverters are brought in on first use.</summary>
+        /// <summary>Devices in range: the simulated inverters the registry holds now, then the added ones.</summary>
         public static IList<RadioDevice> Devices
         {
             get
             {
+                var inRange = new List<RadioDevice>();
+                InverterDevices.AddTo(inRange);
                 lock (devices)
                 {
-                    if (!loaded)
-                    {
-                        loaded = true;
-                        InverterDevices.AddTo(devices);
-                    }
-                    return devices.ToArray();
+                    inRange.AddRange(devices);
                 }
+                return inRange.ToArray();
             }
         }
 
