@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using DriveWizard.Application;
 using DriveWizard.UI.Dialog;
@@ -7,7 +8,9 @@ using DriveWizard.UI.Fragment.Basic;
 using DriveWizard.UI.Fragment.SmartOperator;
 using DriveWizard.UI.Fragment.Footer;
 using DriveWizard.UI.Fragment.Header;
+using DriveWizard.Model.SmartOperator;
 using Inverter;
+using OxyPlot.Series;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Headless;
 using Xunit;
@@ -142,6 +145,76 @@ namespace DriveWizard.Tests
             var drive = InverterRegistry.Default;
             Assert.Equal(new[] { 290, 600, 771 }, new[] { "E2-02", "E2-03", "E2-05" }.Select(drive.GetParameter));
             Assert.DoesNotContain("G4503", app.Shown);
+        }
+
+        /// <summary>G4801 (from the flick menu) -> "add trace target" -> G4802 taps U1-03 -> back on G4801: the traceback screen with one target.</summary>
+        private static TracebackViewModel TraceOutputCurrent(AppHarness app)
+        {
+            OpenFromMenu(app, "G4801");
+            var trace = app.Content<TracebackViewModel>();
+            app.WaitUntil(() => trace.ContextMenuStyle.First(m => m.Id == "M0041").IsEnabledMenu, "traceback ready");
+            FormsPlatform.PreparedAnswers.Enqueue("dialog_item_add_trace_target");
+            trace.TraceSettingCommand.Execute();
+            app.WaitFor("G4802");
+            var targets = app.Content<TracebackSelectTargetViewModel>();
+            app.WaitUntil(() => targets.SwipItemSource.Any(page => page.ParameterDatas.Any(d => d.ParameterNo == "U1-03")), "monitors");
+            targets.ItemTappedCommand.Execute(targets.SwipItemSource.SelectMany(page => page.ParameterDatas).First(d => d.ParameterNo == "U1-03"));
+            app.WaitFor("G4801");
+            return trace;
+        }
+
+        /// <summary>Start (D0146 accepted) until the trace runs, then stop: the stop button's path.</summary>
+        private static void RunTrace(AppHarness app, TracebackViewModel trace, Func<bool> whileRunning, string what)
+        {
+            trace.TraceStartCommand.Execute();
+            app.WaitFor("D0146");
+            app.Dialog<TracebackSettingDialogViewModel>().PositiveCommand.Execute();
+            app.WaitUntil(() => trace.TraceOperationStatus == TracebackEnum.TraceOperationStatus.Start && whileRunning(), what);
+            trace.TraceStopCommand.Execute();
+            app.WaitUntil(() => trace.ContextMenuStyle.First(m => m.Id == "M0044").IsEnabledMenu, "stopped, export offered");
+        }
+
+        /// <summary>Job 9: U1-03 is traced and plotted (the PlotView lays the model out), stopped, and exported as CSV to TraceExport.</summary>
+        [Fact]
+        public void TracebackPlotsTheOutputCurrentAndExportsItAsCsv()
+        {
+            var app = Connect();
+            var trace = TraceOutputCurrent(app);
+            var channel = trace.TraceCollection.First(t => t.IsTargetTrace());
+            Func<int> points = () => ((LineSeries)channel.PlotModel.Series[0]).Points.Count;
+            RunTrace(app, trace, () => points() >= 50, "50 points plotted");
+            Assert.Equal(0, InverterRegistry.Default.GetRegister(InverterRegistry.Default.GetFixedIdRegister(573)));    // 502 = 1 sent: idle
+            Assert.True(channel.PlotModel.PlotArea.Width > 0);
+
+            trace.ContextMenuStyle.First(m => m.Id == "M0044").Action();
+            var folder = Path.Combine(app.DataFolder, "files", "TraceExport");
+            app.WaitUntil(() => Directory.Exists(folder) && Directory.GetFiles(folder, "*.csv").Length == 1, "CSV in TraceExport");
+            var lines = File.ReadAllLines(Directory.GetFiles(folder, "*.csv")[0]);
+            var data = lines.SkipWhile(line => !line.StartsWith("csv_param_tag_time,")).ToList();
+            Assert.Equal("csv_param_tag_time,1Ch : U1-03 Output Current (A)", data[0]);
+            Assert.Equal(points(), data.Count - 1);
+        }
+
+        /// <summary>A rising edge of U1-03 at level 0 never comes while the motor stands: the trace waits for its trigger and plots nothing.</summary>
+        [Fact]
+        public void TracebackWaitsWhileItsTriggerIsNotMet()
+        {
+            var app = Connect();
+            var trace = TraceOutputCurrent(app);
+            var channel = trace.TraceCollection.First(t => t.IsTargetTrace());
+            FormsPlatform.PreparedAnswers.Enqueue("setting_trace_trigger");
+            channel.TraceSettingCommand.Execute();
+            app.WaitFor("D0144");
+            var trigger = app.Dialog<TracebackTriggerSettingDialogViewModel>();
+            Assert.Equal("trace_trigger_type_starting_edge", trigger.TriggerType);
+            trigger.PositiveCommand.Execute();
+            app.WaitUntil(() => channel.IsTrigger, "trigger set");
+
+            var waited = DateTime.Now;
+            var drive = InverterRegistry.Default;
+            RunTrace(app, trace, () => trace.TraceStatus == TracebackEnum.TraceStatus.WaitTrigger && drive.GetRegister(drive.GetFixedIdRegister(573)) == 3
+                && DateTime.Now - waited > TimeSpan.FromSeconds(2), "waiting for the trigger");
+            Assert.Empty(((LineSeries)channel.PlotModel.Series[0]).Points);
         }
     }
 }
