@@ -1,14 +1,17 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
 using DriveWizard.Application;
+using DriveWizard.UI.Control;
 using DriveWizard.UI.Dialog;
 using DriveWizard.UI.FlickMenu.Base;
 using DriveWizard.UI.Fragment.Basic;
 using DriveWizard.UI.Fragment.SmartOperator;
 using DriveWizard.UI.Fragment.Footer;
 using DriveWizard.UI.Fragment.Header;
-using DriveWizard.Model.SmartOperator;
 using Inverter;
 using OxyPlot.Series;
 using Xamarin.Forms;
@@ -25,6 +28,8 @@ namespace DriveWizard.Tests
         /// <summary>The user leaves through the flick menu's home entry, which disconnects (the app's statics outlive the test).</summary>
         public void Dispose()
         {
+            FormsPlatform.Answerer = null;
+            MessagingCenter.Unsubscribe<DwLocalWkWebView, string>(this, "RendererResult");
             if (app == null || !ApplicationInformation.GetInstance().IsInverterConnected()) return;
             app.Main.CloseDialog();
             if (app.Main.FlickMenu == null)
@@ -37,10 +42,10 @@ namespace DriveWizard.Tests
             app.WaitUntil(() => !ApplicationInformation.GetInstance().IsInverterConnected(), "disconnected");
         }
 
-        /// <summary>Home hub -> D0101 Bluetooth LE -> G4701 tap SIMDRV_0042 -> G4101.</summary>
         private AppHarness Connect() => app = ConnectAtHome();
 
-        internal static AppHarness ConnectAtHome()
+        /// <summary>As a user connects: home hub -> D0101 (sign in first) -> Bluetooth LE -> G4701 tap SIMDRV_0042 -> G4101.</summary>
+        private static AppHarness ConnectAtHome()
         {
             // The model list update offer is declined (it would open the documents); the drive's documents are downloaded when asked.
             FormsPlatform.Answerer = request =>
@@ -66,6 +71,7 @@ namespace DriveWizard.Tests
             {
                 var select = app.Content<BluetoothLeSelectionViewModel>();
                 app.WaitUntil(() => select.Devices.Any(d => d.DeviceName == "SIMDRV_0042"), "SIMDRV_0042 listed");
+                FormsPlatform.RunUntil(() => false, TimeSpan.FromMilliseconds(500));    // a user's reaction: the scan has recorded the device
                 select.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, select.Devices.First(d => d.DeviceName == "SIMDRV_0042")));
                 app.WaitUntil(() => app.Shown.Last() is "G4101" or "D0128" || select.IsScanning && !app.Main.IsShowProgressDialog, "connected or scanning again");
             }
@@ -75,11 +81,12 @@ namespace DriveWizard.Tests
             foreach (var digit in "1234") id.NumButtonCommand.Execute(digit.ToString());
             id.PositiveCommand.Execute();
             app.WaitFor("G4101");
+            FormsPlatform.Answerer = null;
             return app;
         }
 
         /// <summary>Opens a screen of the smart-operator flick menu M0001 as a tap on its entry does.</summary>
-        internal static void OpenFromMenu(AppHarness app, string fragmentId)
+        private static void OpenFromMenu(AppHarness app, string fragmentId)
         {
             var menu = (FlickMenuViewModelBase)app.Main.FlickMenu.GetViewModel();
             menu.MenuTapCommand.Execute(menu.FlickMenus.First(item => item.FragmentId == fragmentId));
@@ -215,6 +222,80 @@ namespace DriveWizard.Tests
             RunTrace(app, trace, () => trace.TraceStatus == TracebackEnum.TraceStatus.WaitTrigger && drive.GetRegister(drive.GetFixedIdRegister(573)) == 3
                 && DateTime.Now - waited > TimeSpan.FromSeconds(2), "waiting for the trigger");
             Assert.Empty(((LineSeries)channel.PlotModel.Series[0]).Points);
+        }
+
+        /// <summary>G4001 (from the flick menu) lists the drive's built-in setup (003 Assets, setup.xml); a tap opens its page on G4000.</summary>
+        private SetupWizardViewModel OpenSetupWizard(AppHarness app)
+        {
+            OpenFromMenu(app, "G4001");
+            var select = app.Content<SetupWizardHtmlSelectViewModel>();
+            app.WaitUntil(() => select.HtmlDataList.Any(), "setup list");
+            var setup = Assert.Single(select.HtmlDataList);
+            Assert.Equal("Basic Setup", setup.HtmlName);
+            select.HtmlItemTappedCommand.Execute(new ItemTappedEventArgs(null, setup));
+            app.WaitFor("G4000");
+            // What the page gets back: the scripts the web view's renderer would run in it.
+            MessagingCenter.Subscribe<DwLocalWkWebView, string>(this, "RendererResult", (sender, script) => pageResults.Add(script));
+            return app.Content<SetupWizardViewModel>();
+        }
+
+        private readonly List<string> pageResults = new List<string>();
+
+        /// <summary>What the web view does when the page navigates to a request (a link, relative to the page): the renderer hands it to UrlAction.</summary>
+        private void Navigate(AppHarness app, SetupWizardViewModel wizard, string request, bool answered = true)
+        {
+            string page = ((UrlWebViewSource)wizard.DwLocalWkWebView.Source).Url;
+            int answers = pageResults.Count;
+            wizard.DwLocalWkWebView.UrlAction(page.Substring(0, page.LastIndexOf('/') + 1) + request);
+            if (answered) app.WaitUntil(() => pageResults.Count > answers, request);
+        }
+
+        /// <summary>
+        /// Job 10: the built-in setup page for the drive, followed link by link as the user taps them: its requests read and write
+        /// b1-01 (new register) and b1-02 (old register 0x0181), C1-01 through the edit dialog D01062, and "finish" returns to G4001.
+        /// </summary>
+        [Fact]
+        public void SetupWizardPageReadsAndWritesTheDriveThroughItsRequests()
+        {
+            var app = Connect();
+            var wizard = OpenSetupWizard(app);
+            string html;
+            using (var reader = new StreamReader(Android.App.Application.Context.Assets.Open(
+                ((UrlWebViewSource)wizard.DwLocalWkWebView.Source).Url.Substring("file:///android_asset/".Length))))
+                html = reader.ReadToEnd();
+            var links = Regex.Matches(html, "href=\"([^\"]+)\"").Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToList();
+            foreach (var link in links.Take(4)) Navigate(app, wizard, link);
+            Navigate(app, wizard, links[4], answered: false);    // C1-01 without a value: the edit dialog
+            app.WaitFor("D01062");
+            var editor = app.Dialog<ParameterDecimalEditorDialogViewModel>();
+            editor.InputButtonCommand.Execute("5");
+            editor.PositiveCommand.Execute();
+            app.WaitUntil(() => pageResults.Count == 5, "C1-01 written");
+            Assert.Equal(new[]
+            {
+                "javascript:result_new_get_value(\"SUCCESS\",\"b1-01\",\"1\",\"1colonAnalog Input\",\"\");",
+                "javascript:result_new_set_value(\"SUCCESS\",\"b1-01\",\"2\",\"2colonMemobus/Modbus Communications\",\"\");",
+                "javascript:result_old_get_value(\"SUCCESS\",\"0x0181\",\"1\");",
+                "javascript:result_old_set_value(\"SUCCESS\",\"0x0181\",\"2\");",
+                "javascript:result_new_set_value(\"SUCCESS\",\"C1-01\",\"50\",\"5.0\",\"s\");",
+            }, pageResults);
+            var drive = InverterRegistry.Default;
+            Assert.Equal(new[] { 2, 2, 50 }, new[] { "b1-01", "b1-02", "C1-01" }.Select(drive.GetParameter));
+
+            Assert.Equal("end_setupwizard", links.Last());
+            Navigate(app, wizard, links.Last(), answered: false);
+            app.WaitFor("G4001");
+        }
+
+        /// <summary>A page request that writes C1-01 beyond its maximum: the drive refuses it, keeps its value, and the page gets no value back.</summary>
+        [Fact]
+        public void SetupWizardWriteOutOfRangeLeavesTheDriveValue()
+        {
+            var app = Connect();
+            var wizard = OpenSetupWizard(app);
+            Navigate(app, wizard, "new_set_value?paramno=C1-01&value=6001");
+            Assert.Equal("javascript:result_new_set_value(\"SUCCESS\",\"C1-01\",\"\",\"\",\"s\");", pageResults.Single());
+            Assert.Equal(20, InverterRegistry.Default.GetParameter("C1-01"));
         }
     }
 }

@@ -40,6 +40,7 @@ namespace DriveWizard.Model.Basic
             int status = Component.Memobus.Constants.Result.Failure;
             // 書き込み結果格納領域設定
             Dictionary<int, int> resultWriteData = new Dictionary<int, int>();
+            bool isWriteError = false;
 
             try
             {
@@ -51,8 +52,8 @@ namespace DriveWizard.Model.Basic
                     // 対象パラメータ値取得
                     targetData = item.Value;
 
-                    // A write that returns a non-success status is only logged; the ENTER step and
-                    // the following parameters still run.
+                    // A write that returns a non-success status makes the result an error; the ENTER
+                    // step and the following parameters still run.
                     LogUtil.d(logTag, "WriteNewRegAddress Write start");
 
                     // 送信コマンド作成
@@ -71,7 +72,8 @@ namespace DriveWizard.Model.Basic
                     // ステータスチェック
                     if (receiveStatus != Component.Memobus.Constants.Result.Success)
                     {
-                        LogUtil.e(logTag, "WriteNewRegAddress() Error:" + status);
+                        LogUtil.e(logTag, "WriteNewRegAddress() Error:" + receiveStatus);
+                        isWriteError = true;
                     }
 
                     // ENTERコマンド送信指示有りの場合のみ処理実行
@@ -120,7 +122,7 @@ namespace DriveWizard.Model.Basic
                     }
 
                     // 代入するだけなので、ログは出さない
-                    status = Component.Memobus.Constants.Result.Success;
+                    status = isWriteError ? Component.Memobus.Constants.Result.Failure : Component.Memobus.Constants.Result.Success;
                 }
 
                 // キャンセル確認
