@@ -71,11 +71,12 @@ namespace Xamarin.Forms.Platform.Headless
         /// What Forms.Init does on Android: the calling thread becomes the main thread, Device gets the platform
         /// services and device info, attribute registrations ([assembly: Dependency], effects, fonts) of the
         /// given assemblies are read, the system resources provider is registered, and dialogs are handled.
-        /// Calling it again rebinds the main thread to the caller.
+        /// Calling it again (a new start) rebinds the main thread to the caller, with an empty queue.
         /// </summary>
         public static void Init(params Assembly[] appAssemblies)
         {
             MainLoop.BindToCurrentThread();
+            MainLoop.Clear();
             if (IsInitialized) return;
 
             Device.PlatformServices = new PlatformServices(MainLoop, appAssemblies ?? new Assembly[0]);

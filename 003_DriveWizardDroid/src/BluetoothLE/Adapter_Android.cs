@@ -204,7 +204,7 @@ namespace DriveWizard.Droid.BluetoothLE
                                 Target.Characteristics.Add(notifyCharacteristic);
                                 Target.Characteristics.Add(writeCharacteristic);
 
-                                // A reconnect discovers the services anew: the ones of the closed connection go.
+                                // A device connected again keeps only this connection's service.
                                 mDevice.Services.Clear();
                                 mDevice.Services.Add(Target);
 
