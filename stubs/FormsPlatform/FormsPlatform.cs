@@ -77,6 +77,9 @@ namespace Xamarin.Forms.Platform.Headless
         {
             MainLoop.BindToCurrentThread();
             MainLoop.Clear();
+            // Forms flags its pending relayout in statics until the queued (now dropped) pass runs: a new process has none.
+            typeof(Layout).GetField("s_relayoutInProgress", BindingFlags.Static | BindingFlags.NonPublic)?.SetValue(null, false);
+            (typeof(Layout).GetField("s_resolutionList", BindingFlags.Static | BindingFlags.NonPublic)?.GetValue(null) as System.Collections.IList)?.Clear();
             if (IsInitialized) return;
 
             Device.PlatformServices = new PlatformServices(MainLoop, appAssemblies ?? new Assembly[0]);
