@@ -63,6 +63,7 @@ namespace Android.Bluetooth
         {
             lock (known)
             {
+                // A device at a known address that is another one now (the registry was reset) replaces it.
                 if (!known.TryGetValue(device.Address, out var result) || result.Device != device)
                 {
                     result = new BluetoothDevice(device);

@@ -41,18 +41,18 @@ namespace Android.Bluetooth
     {
         private static readonly List<RadioDevice> devices = new List<RadioDevice>();
 
-        /// <summary>Devices in range: the simulated inverters the registry holds now, then the added ones.</summary>
+        /// <summary>Devices in range: those added here and the simulated inverters in reach now.</summary>
         public static IList<RadioDevice> Devices
         {
             get
             {
-                var inRange = new List<RadioDevice>();
-                InverterDevices.AddTo(inRange);
                 lock (devices)
                 {
+                    var inRange = new List<RadioDevice>();
+                    InverterDevices.AddTo(inRange);
                     inRange.AddRange(devices);
+                    return inRange;
                 }
-                return inRange.ToArray();
             }
         }
 
