@@ -156,7 +156,7 @@ namespace DriveWizard.Tests
             try
             {
                 TapDevice(app, app.Content<BluetoothLeSelectionViewModel>(), "SIMDRV_0043");
-                Assert.True(FormsPlatform.RunUntil(() => FormsPlatform.DialogHistory.Any(x => x.Message.Contains("dialog_message_time_out_command")), TimeSpan.FromSeconds(60)));
+                Assert.True(FormsPlatform.RunUntil(() => FormsPlatform.DialogHistory.Any(x => x.Message?.Contains("dialog_message_time_out_command") == true), TimeSpan.FromSeconds(60)));
                 Assert.False(ApplicationInformation.GetInstance().IsInverterConnected());
                 app.WaitFor("G0401");
             }

@@ -25,12 +25,26 @@ namespace DriveWizard.Tests
     {
         private AppHarness app;
 
-        /// <summary>The user leaves through the flick menu's home entry, which disconnects (the app's statics outlive the test).</summary>
+        /// <summary>
+        /// The user leaves through the flick menu's home entry, which disconnects (the app's statics outlive the test);
+        /// the next test finds a drive fresh from its data file.
+        /// </summary>
         public void Dispose()
         {
             FormsPlatform.Answerer = null;
             MessagingCenter.Unsubscribe<DwLocalWkWebView, string>(this, "RendererResult");
-            if (app == null || !ApplicationInformation.GetInstance().IsInverterConnected()) return;
+            try
+            {
+                if (app != null && ApplicationInformation.GetInstance().IsInverterConnected()) GoHome();
+            }
+            finally
+            {
+                InverterRegistry.Reset();
+            }
+        }
+
+        private void GoHome()
+        {
             app.Main.CloseDialog();
             if (app.Main.FlickMenu == null)
             {
@@ -274,13 +288,13 @@ namespace DriveWizard.Tests
             Assert.Equal(new[]
             {
                 "javascript:result_new_get_value(\"SUCCESS\",\"b1-01\",\"1\",\"1colonAnalog Input\",\"\");",
-                "javascript:result_new_set_value(\"SUCCESS\",\"b1-01\",\"2\",\"2colonMemobus/Modbus Communications\",\"\");",
+                "javascript:result_new_set_value(\"SUCCESS\",\"b1-01\",\"0\",\"0colonKeypad\",\"\");",
                 "javascript:result_old_get_value(\"SUCCESS\",\"0x0181\",\"1\");",
-                "javascript:result_old_set_value(\"SUCCESS\",\"0x0181\",\"2\");",
+                "javascript:result_old_set_value(\"SUCCESS\",\"0x0181\",\"0\");",
                 "javascript:result_new_set_value(\"SUCCESS\",\"C1-01\",\"50\",\"5.0\",\"s\");",
             }, pageResults);
             var drive = InverterRegistry.Default;
-            Assert.Equal(new[] { 2, 2, 50 }, new[] { "b1-01", "b1-02", "C1-01" }.Select(drive.GetParameter));
+            Assert.Equal(new[] { 0, 0, 50 }, new[] { "b1-01", "b1-02", "C1-01" }.Select(drive.GetParameter));
 
             Assert.Equal("end_setupwizard", links.Last());
             Navigate(app, wizard, links.Last(), answered: false);
