@@ -1,0 +1,315 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Text.RegularExpressions;
+using DriveWizard.Application;
+using DriveWizard.UI.Control;
+using DriveWizard.UI.Dialog;
+using DriveWizard.UI.FlickMenu.Base;
+using DriveWizard.UI.Fragment.Basic;
+using DriveWizard.UI.Fragment.SmartOperator;
+using DriveWizard.UI.Fragment.Footer;
+using DriveWizard.UI.Fragment.Header;
+using Inverter;
+using OxyPlot.Series;
+using Xamarin.Forms;
+using Xamarin.Forms.Platform.Headless;
+using Xunit;
+
+namespace DriveWizard.Tests
+{
+    /// <summary>Jobs 8-10 (auto-tuning, traceback, setup wizard) on the simulated inverter.</summary>
+    public class JobsToolsTests : IDisposable
+    {
+        private AppHarness app;
+
+        /// <summary>
+        /// The user leaves through the flick menu's home entry, which disconnects (the app's statics outlive the test);
+        /// the next test finds a drive fresh from its data file.
+        /// </summary>
+        public void Dispose()
+        {
+            FormsPlatform.Answerer = null;
+            MessagingCenter.Unsubscribe<DwLocalWkWebView, string>(this, "RendererResult");
+            try
+            {
+                if (app != null && ApplicationInformation.GetInstance().IsInverterConnected()) GoHome();
+            }
+            finally
+            {
+                InverterRegistry.Reset();
+            }
+        }
+
+        private void GoHome()
+        {
+            app.Main.CloseDialog();
+            if (app.Main.FlickMenu == null)
+            {
+                var shown = app.Shown.Count;
+                ((ActionBarStyle)app.Main.Content.GetViewModel().HeaderStyle).NavigationAction();    // back
+                app.WaitUntil(() => app.Shown.Count > shown && app.Main.FlickMenu != null, "a screen with the flick menu");
+            }
+            ((FlickMenuViewModelBase)app.Main.FlickMenu.GetViewModel()).HomeTapCommand.Execute();
+            app.WaitUntil(() => !ApplicationInformation.GetInstance().IsInverterConnected(), "disconnected");
+        }
+
+        private AppHarness Connect() => app = ConnectAtHome();
+
+        /// <summary>As a user connects: home hub -> D0101 (sign in first) -> Bluetooth LE -> G4701 tap SIMDRV_0042 -> G4101.</summary>
+        private static AppHarness ConnectAtHome()
+        {
+            // The model list update offer is declined (it would open the documents); the drive's documents are downloaded when asked.
+            FormsPlatform.Answerer = request =>
+                request.Message == "notification_item_update" ? "dialog_button_cancel"
+                : request.Title == "dialog_download_troubleshoot_title" ? "dialog_download_troubleshoot_positive" : null;
+            InverterRegistry.Reset();    // a drive fresh from its data file
+            var app = AppHarness.StartAtHome(useCloud: true);
+            var home = app.Content<AppHomeViewModel>();
+            home.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, home.Menus.First(m => m.Id == "D0101")));
+            app.WaitFor("D0112");
+            var login = app.Dialog<LoginDialogViewModel>();
+            login.Account = "tester@example.com";
+            login.Password = "drive-test-1";
+            login.PositiveCommand.Execute();
+            app.WaitFor("D0101");
+            var dialog = app.Dialog<InverterConnectionDialogViewModel>();
+            dialog.RadioButtonGroup.ClickCommand.Execute(2);
+            dialog.ConnectionCommand.Execute();
+            app.WaitFor("G4701");
+            // The first connect finds the drive's documents missing: they are downloaded, the scan restarts, the drive is tapped again.
+            // Then the drive's information D0128 is confirmed and its Bluetooth ID (H9-01) typed into D0129.
+            for (int tap = 0; tap < 2 && app.Shown.Last() != "G4101"; tap++)
+            {
+                var select = app.Content<BluetoothLeSelectionViewModel>();
+                app.WaitUntil(() => select.Devices.Any(d => d.DeviceName == "SIMDRV_0042"), "SIMDRV_0042 listed");
+                FormsPlatform.RunUntil(() => false, TimeSpan.FromMilliseconds(500));    // a user's reaction: the scan has recorded the device
+                select.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, select.Devices.First(d => d.DeviceName == "SIMDRV_0042")));
+                app.WaitUntil(() => app.Shown.Last() is "G4101" or "D0128" || select.IsScanning && !app.Main.IsShowProgressDialog, "connected or scanning again");
+            }
+            app.Dialog<InverterInformationDialogViewModel>().PositiveCommand.Execute();
+            app.WaitFor("D0129");
+            var id = app.Dialog<BluetoothIdInputDialogViewModel>();
+            foreach (var digit in "1234") id.NumButtonCommand.Execute(digit.ToString());
+            id.PositiveCommand.Execute();
+            app.WaitFor("G4101");
+            FormsPlatform.Answerer = null;
+            return app;
+        }
+
+        /// <summary>Opens a screen of the smart-operator flick menu M0001 as a tap on its entry does.</summary>
+        private static void OpenFromMenu(AppHarness app, string fragmentId)
+        {
+            var menu = (FlickMenuViewModelBase)app.Main.FlickMenu.GetViewModel();
+            menu.MenuTapCommand.Execute(menu.FlickMenus.First(item => item.FragmentId == fragmentId));
+            app.WaitFor(fragmentId);
+        }
+
+        /// <summary>Waits for the alert with this message and presses the button.</summary>
+        private static void Answer(AppHarness app, string message, string button)
+        {
+            app.WaitUntil(() => FormsPlatform.OpenDialogs.Any(d => d.Message == message), message);
+            FormsPlatform.OpenDialogs.First(d => d.Message == message).Answer(button);
+        }
+
+        /// <summary>G450101 mode 0 (motor parameter tuning) -> G450102 mode 1 (stationary 1) -> D0149 confirmed -> G4502: taps "auto-tuning" and agrees.</summary>
+        private static void StartTuning(AppHarness app)
+        {
+            OpenFromMenu(app, "G450101");
+            var modes = app.Content<AutoTuningSelectTuningMode1ViewModel>();
+            app.WaitUntil(() => modes.ParameterDatas.Any(d => d.ParameterNo == "0"), "tuning modes of T0-00");
+            modes.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, modes.ParameterDatas.First(d => d.ParameterNo == "0")));
+            app.WaitFor("G450102");
+            var motorModes = app.Content<AutoTuningSelectTuningMode2ViewModel>();
+            app.WaitUntil(() => motorModes.ParameterDatas.Any(d => d.ParameterNo == "1"), "tuning modes of T1-01");
+            motorModes.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, motorModes.ParameterDatas.First(d => d.ParameterNo == "1")));
+            app.WaitFor("D0149");
+            app.Dialog<WarningAutoTuningDialogViewModel>().PositiveCommand.Execute();
+            app.WaitFor("G4502");
+            var footer = (OperationFooterViewModel)app.Main.Footer.GetViewModel();
+            app.WaitUntil(() => footer.IsEnabledFunction1, "auto-tuning button enabled");
+            FormsPlatform.PreparedAnswers.Enqueue("dialog_button_ok");    // dialog_confirm_auto_tuning
+            footer.Function1Command.Execute();
+            app.WaitFor("D0150");
+        }
+
+        /// <summary>Job 8: the drive tunes (1018 start, status and progress polled, 1018 end) and stores E2-02/03/05; G4503 lists their differences.</summary>
+        [Fact]
+        public void AutoTuningStoresTheMotorConstantsAndShowsTheirDifferences()
+        {
+            var app = Connect();
+            StartTuning(app);
+            Answer(app, "dialog_success_auto_tuning", "dialog_button_ok");
+            app.WaitFor("G4503");
+
+            var drive = InverterRegistry.Default;
+            Assert.Equal(1, drive.GetParameter("T1-01"));
+            Assert.Equal(new[] { "E2-02 2.90 Hz -> 2.75 Hz", "E2-03 6.00 A -> 5.47 A", "E2-05 0.771 Ohm -> 0.742 Ohm" },
+                app.Content<AutoTuningResultParamDiffrenceViewModel>().DifferenceDatas.Where(d => d.IsDifference)
+                    .Select(d => d.ParameterNo + " " + d.SourceValue + " -> " + d.DestinationValue));
+            Assert.Equal(new[] { 275, 547, 742 }, new[] { "E2-02", "E2-03", "E2-05" }.Select(drive.GetParameter));
+        }
+
+        /// <summary>Cancel in the step dialog D0150: 1018 = 2 is sent, the drive keeps its motor constants and no result shows.</summary>
+        [Fact]
+        public void AutoTuningCancelledInTheStepDialogKeepsTheMotorConstants()
+        {
+            var app = Connect();
+            StartTuning(app);
+            var step = app.Dialog<AutoTuningStepDialogViewModel>();
+            app.WaitUntil(() => step.ProgressValue > 0, "tuning in progress");
+            step.NegativeCommand.Execute();
+            Answer(app, "dialog_cancel_auto_tuning", "dialog_button_ok");
+
+            var drive = InverterRegistry.Default;
+            Assert.Equal(new[] { 290, 600, 771 }, new[] { "E2-02", "E2-03", "E2-05" }.Select(drive.GetParameter));
+            Assert.DoesNotContain("G4503", app.Shown);
+        }
+
+        /// <summary>G4801 (from the flick menu) -> "add trace target" -> G4802 taps U1-03 -> back on G4801: the traceback screen with one target.</summary>
+        private static TracebackViewModel TraceOutputCurrent(AppHarness app)
+        {
+            OpenFromMenu(app, "G4801");
+            var trace = app.Content<TracebackViewModel>();
+            app.WaitUntil(() => trace.ContextMenuStyle.First(m => m.Id == "M0041").IsEnabledMenu, "traceback ready");
+            FormsPlatform.PreparedAnswers.Enqueue("dialog_item_add_trace_target");
+            trace.TraceSettingCommand.Execute();
+            app.WaitFor("G4802");
+            var targets = app.Content<TracebackSelectTargetViewModel>();
+            app.WaitUntil(() => targets.SwipItemSource.Any(page => page.ParameterDatas.Any(d => d.ParameterNo == "U1-03")), "monitors");
+            targets.ItemTappedCommand.Execute(targets.SwipItemSource.SelectMany(page => page.ParameterDatas).First(d => d.ParameterNo == "U1-03"));
+            app.WaitFor("G4801");
+            return trace;
+        }
+
+        /// <summary>Start (D0146 accepted) until the trace runs, then stop: the stop button's path.</summary>
+        private static void RunTrace(AppHarness app, TracebackViewModel trace, Func<bool> whileRunning, string what)
+        {
+            trace.TraceStartCommand.Execute();
+            app.WaitFor("D0146");
+            app.Dialog<TracebackSettingDialogViewModel>().PositiveCommand.Execute();
+            app.WaitUntil(() => trace.TraceOperationStatus == TracebackEnum.TraceOperationStatus.Start && whileRunning(), what);
+            trace.TraceStopCommand.Execute();
+            app.WaitUntil(() => trace.ContextMenuStyle.First(m => m.Id == "M0044").IsEnabledMenu, "stopped, export offered");
+        }
+
+        /// <summary>Job 9: U1-03 is traced and plotted (the PlotView lays the model out), stopped, and exported as CSV to TraceExport.</summary>
+        [Fact]
+        public void TracebackPlotsTheOutputCurrentAndExportsItAsCsv()
+        {
+            var app = Connect();
+            var trace = TraceOutputCurrent(app);
+            var channel = trace.TraceCollection.First(t => t.IsTargetTrace());
+            Func<int> points = () => ((LineSeries)channel.PlotModel.Series[0]).Points.Count;
+            RunTrace(app, trace, () => points() >= 50, "50 points plotted");
+            Assert.Equal(0, InverterRegistry.Default.GetRegister(InverterRegistry.Default.GetFixedIdRegister(573)));    // 502 = 1 sent: idle
+            Assert.True(channel.PlotModel.PlotArea.Width > 0);
+
+            trace.ContextMenuStyle.First(m => m.Id == "M0044").Action();
+            var folder = Path.Combine(app.DataFolder, "files", "TraceExport");
+            app.WaitUntil(() => Directory.Exists(folder) && Directory.GetFiles(folder, "*.csv").Length == 1, "CSV in TraceExport");
+            var lines = File.ReadAllLines(Directory.GetFiles(folder, "*.csv")[0]);
+            var data = lines.SkipWhile(line => !line.StartsWith("csv_param_tag_time,")).ToList();
+            Assert.Equal("csv_param_tag_time,1Ch : U1-03 Output Current (A)", data[0]);
+            Assert.Equal(points(), data.Count - 1);
+        }
+
+        /// <summary>A rising edge of U1-03 at level 0 never comes while the motor stands: the trace waits for its trigger and plots nothing.</summary>
+        [Fact]
+        public void TracebackWaitsWhileItsTriggerIsNotMet()
+        {
+            var app = Connect();
+            var trace = TraceOutputCurrent(app);
+            var channel = trace.TraceCollection.First(t => t.IsTargetTrace());
+            FormsPlatform.PreparedAnswers.Enqueue("setting_trace_trigger");
+            channel.TraceSettingCommand.Execute();
+            app.WaitFor("D0144");
+            var trigger = app.Dialog<TracebackTriggerSettingDialogViewModel>();
+            Assert.Equal("trace_trigger_type_starting_edge", trigger.TriggerType);
+            trigger.PositiveCommand.Execute();
+            app.WaitUntil(() => channel.IsTrigger, "trigger set");
+
+            var waited = DateTime.Now;
+            var drive = InverterRegistry.Default;
+            RunTrace(app, trace, () => trace.TraceStatus == TracebackEnum.TraceStatus.WaitTrigger && drive.GetRegister(drive.GetFixedIdRegister(573)) == 3
+                && DateTime.Now - waited > TimeSpan.FromSeconds(2), "waiting for the trigger");
+            Assert.Empty(((LineSeries)channel.PlotModel.Series[0]).Points);
+        }
+
+        /// <summary>G4001 (from the flick menu) lists the drive's built-in setup (003 Assets, setup.xml); a tap opens its page on G4000.</summary>
+        private SetupWizardViewModel OpenSetupWizard(AppHarness app)
+        {
+            OpenFromMenu(app, "G4001");
+            var select = app.Content<SetupWizardHtmlSelectViewModel>();
+            app.WaitUntil(() => select.HtmlDataList.Any(), "setup list");
+            var setup = Assert.Single(select.HtmlDataList);
+            Assert.Equal("Basic Setup", setup.HtmlName);
+            select.HtmlItemTappedCommand.Execute(new ItemTappedEventArgs(null, setup));
+            app.WaitFor("G4000");
+            // What the page gets back: the scripts the web view's renderer would run in it.
+            MessagingCenter.Subscribe<DwLocalWkWebView, string>(this, "RendererResult", (sender, script) => pageResults.Add(script));
+            return app.Content<SetupWizardViewModel>();
+        }
+
+        private readonly List<string> pageResults = new List<string>();
+
+        /// <summary>What the web view does when the page navigates to a request (a link, relative to the page): the renderer hands it to UrlAction.</summary>
+        private void Navigate(AppHarness app, SetupWizardViewModel wizard, string request, bool answered = true)
+        {
+            string page = ((UrlWebViewSource)wizard.DwLocalWkWebView.Source).Url;
+            int answers = pageResults.Count;
+            wizard.DwLocalWkWebView.UrlAction(page.Substring(0, page.LastIndexOf('/') + 1) + request);
+            if (answered) app.WaitUntil(() => pageResults.Count > answers, request);
+        }
+
+        /// <summary>
+        /// Job 10: the built-in setup page for the drive, followed link by link as the user taps them: its requests read and write
+        /// b1-01 (new register) and b1-02 (old register 0x0181), C1-01 through the edit dialog D01062, and "finish" returns to G4001.
+        /// </summary>
+        [Fact]
+        public void SetupWizardPageReadsAndWritesTheDriveThroughItsRequests()
+        {
+            var app = Connect();
+            var wizard = OpenSetupWizard(app);
+            string html;
+            using (var reader = new StreamReader(Android.App.Application.Context.Assets.Open(
+                ((UrlWebViewSource)wizard.DwLocalWkWebView.Source).Url.Substring("file:///android_asset/".Length))))
+                html = reader.ReadToEnd();
+            var links = Regex.Matches(html, "href=\"([^\"]+)\"").Select(m => WebUtility.HtmlDecode(m.Groups[1].Value)).ToList();
+            foreach (var link in links.Take(4)) Navigate(app, wizard, link);
+            Navigate(app, wizard, links[4], answered: false);    // C1-01 without a value: the edit dialog
+            app.WaitFor("D01062");
+            var editor = app.Dialog<ParameterDecimalEditorDialogViewModel>();
+            editor.InputButtonCommand.Execute("5");
+            editor.PositiveCommand.Execute();
+            app.WaitUntil(() => pageResults.Count == 5, "C1-01 written");
+            Assert.Equal(new[]
+            {
+                "javascript:result_new_get_value(\"SUCCESS\",\"b1-01\",\"1\",\"1colonAnalog Input\",\"\");",
+                "javascript:result_new_set_value(\"SUCCESS\",\"b1-01\",\"0\",\"0colonKeypad\",\"\");",
+                "javascript:result_old_get_value(\"SUCCESS\",\"0x0181\",\"1\");",
+                "javascript:result_old_set_value(\"SUCCESS\",\"0x0181\",\"0\");",
+                "javascript:result_new_set_value(\"SUCCESS\",\"C1-01\",\"50\",\"5.0\",\"s\");",
+            }, pageResults);
+            var drive = InverterRegistry.Default;
+            Assert.Equal(new[] { 0, 0, 50 }, new[] { "b1-01", "b1-02", "C1-01" }.Select(drive.GetParameter));
+
+            Assert.Equal("end_setupwizard", links.Last());
+            Navigate(app, wizard, links.Last(), answered: false);
+            app.WaitFor("G4001");
+        }
+
+        /// <summary>A page request that writes C1-01 beyond its maximum: the drive refuses it, keeps its value, and the page gets no value back.</summary>
+        [Fact]
+        public void SetupWizardWriteOutOfRangeLeavesTheDriveValue()
+        {
+            var app = Connect();
+            var wizard = OpenSetupWizard(app);
+            Navigate(app, wizard, "new_set_value?paramno=C1-01&value=6001");
+            Assert.Equal("javascript:result_new_set_value(\"SUCCESS\",\"C1-01\",\"\",\"\",\"s\");", pageResults.Single());
+            Assert.Equal(20, InverterRegistry.Default.GetParameter("C1-01"));
+        }
+    }
+}
