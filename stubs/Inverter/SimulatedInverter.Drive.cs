@@ -23,6 +23,7 @@ namespace Inverter
 
         private bool tuning;
         private int tuningStatus, tuningProgress, tuningError, tuningEnd;
+        private DateTime tuningStarted;
 
         private bool flashMode;
         private readonly Dictionary<long, byte> flash = new Dictionary<long, byte>();
@@ -238,6 +239,7 @@ namespace Inverter
                 case 1:
                     tuning = true;
                     tuningProgress = tuningError = tuningEnd = 0;
+                    tuningStarted = DateTime.UtcNow;
                     bool canTune = !RunningNow() && faultCode == 0 && opeCode == 0;
                     tuningStatus = canTune ? 0x03 : 0x11;      // tuning mode + during tuning, or setting error
                     tuningError = canTune ? 0 : 1;
@@ -250,10 +252,12 @@ namespace Inverter
             }
         }
 
-        /// <summary>Each poll of the progress register moves tuning one step; step 8 completes it.</summary>
+        /// <summary>Tuning moves one step each half second; step 8 (after 4 s) completes it.</summary>
         private int ReadTuningProgress()
         {
-            if (tuning && tuningStatus == 0x03 && ++tuningProgress >= 8)
+            if (tuning && tuningStatus == 0x03)
+                tuningProgress = Math.Min(8, (int)((DateTime.UtcNow - tuningStarted).TotalMilliseconds / 500));
+            if (tuning && tuningStatus == 0x03 && tuningProgress >= 8)
             {
                 // The measured motor: slip, no-load current and resistance are set and stored.
                 int rated = ParamValue(IdRatedCurrent);

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using Cloud;
+using DriveWizard.Application;
 using DriveWizard.DependencyServices;
 using DriveWizard.Example;
 using DriveWizard.UI.Fragment.Basic;
@@ -52,6 +53,10 @@ namespace DriveWizard.Tests
         /// </summary>
         public static AppHarness Start(bool useCloud = false, string dataFolder = null, Action newIntent = null)
         {
+            // A new start is a new process: nothing left by a test before.
+            while (FormsPlatform.PreparedAnswers.TryDequeue(out _)) { }
+            ApplicationInformation.GetInstance().SetRunningImportData(false);
+            ApplicationInformation.GetInstance().SetRunningDwfwProcess(false);
             var harness = new AppHarness { DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "dw-test-" + Guid.NewGuid().ToString("N")) };
             if (useCloud)
             {
@@ -94,6 +99,9 @@ namespace DriveWizard.Tests
         /// <summary>Pumps the main loop until the condition holds.</summary>
         public void WaitUntil(Func<bool> condition, string what) =>
             Assert.True(FormsPlatform.RunUntil(condition, Timeout), "waited for " + what + ", shown: " + string.Join(" ", Shown));
+
+        /// <summary>A device just listed by the scan is recorded for connecting a moment later (Adapter_Android's scan callback): a user's tap comes after that.</summary>
+        public void SettleScan() => FormsPlatform.RunUntil(() => false, TimeSpan.FromMilliseconds(500));
 
         /// <summary>The view model of the content screen showing now.</summary>
         public T Content<T>() where T : class => (T)(object)Main.Content.GetViewModel();

@@ -210,6 +210,7 @@ namespace DriveWizard.Tests
             void Tap()
             {
                 app.WaitUntil(() => selection.Devices.Any(x => x.DeviceName == "SIMDRV_0042"), "SIMDRV_0042 listed");
+                app.SettleScan();
                 selection.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, selection.Devices.First(x => x.DeviceName == "SIMDRV_0042")));
             }
             // A first connection asks to download the drive's documents, then scans again: the drive is tapped again.

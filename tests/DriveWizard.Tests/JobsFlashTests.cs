@@ -114,6 +114,7 @@ namespace DriveWizard.Tests
             for (int pick = 0; pick < 2; pick++)
             {
                 app.WaitUntil(() => scans == pick && selection.Devices.Any(x => x.DeviceName == "SIMDRV_0042"), "SIMDRV_0042 listed");
+                app.SettleScan();
                 ((dynamic)selection).ItemTappedCommand.Execute(new ItemTappedEventArgs(null, selection.Devices.First(x => x.DeviceName == "SIMDRV_0042")));
             }
             Dialog<InverterInformationDialogViewModel>(app).PositiveCommand.Execute();
@@ -152,7 +153,7 @@ namespace DriveWizard.Tests
                 Execute(app);
                 string written = ResourceUtil.GetString(ResourceDefine.Strings.dialog_message_firmware_write_success);
                 app.WaitUntil(() => FormsPlatform.OpenDialogs.Any(x => x.Message == written), "written");    // D0157 showed the progress
-                FormsPlatform.OpenDialogs.Single().Answer(ResourceUtil.GetString(ResourceDefine.Strings.dialog_button_ok));
+                FormsPlatform.OpenDialogs.Last(x => x.Message == written).Answer(ResourceUtil.GetString(ResourceDefine.Strings.dialog_button_ok));
                 app.WaitFor("G0401");
 
                 Assert.Equal("5S70-firmware-image-0123456789ab", Encoding.ASCII.GetString(Drive.ReadFlash(false, FlagAddress, 32)));
@@ -172,7 +173,7 @@ namespace DriveWizard.Tests
             Execute(app);
             string mismatch = ResourceUtil.GetString(ResourceDefine.Strings.dialog_confirm_inverter_id_mismatch);
             app.WaitUntil(() => FormsPlatform.OpenDialogs.Any(x => x.Message == mismatch), "the mismatch asked");
-            FormsPlatform.OpenDialogs.Single().Answer(ResourceUtil.GetString(ResourceDefine.Strings.dialog_button_cancel));
+            FormsPlatform.OpenDialogs.Last(x => x.Message == mismatch).Answer(ResourceUtil.GetString(ResourceDefine.Strings.dialog_button_cancel));
             app.WaitFor("G0401");
             Assert.False(Drive.FlashMode);
         }

@@ -61,8 +61,9 @@ namespace DriveWizard.Tests
             var selection = app.Content<BluetoothLeSelectionViewModel>();
             // The first connection of a model offers its documents: downloading them ends in a new scan.
             FormsPlatform.PreparedAnswers.Enqueue(DownloadDocuments);
+            int alerts = FormsPlatform.DialogHistory.Count;    // those of tests before
             TapDevice(app, selection, "SIMDRV_0042");
-            app.WaitUntil(() => FormsPlatform.DialogHistory.Any(x => x.Answered == DownloadDocuments) && selection.IsScanning, "documents downloaded, a new scan");
+            app.WaitUntil(() => FormsPlatform.DialogHistory.Skip(alerts).Any(x => x.Answered == DownloadDocuments) && selection.IsScanning, "documents downloaded, a new scan");
             TapDevice(app, selection, "SIMDRV_0042");
             app.WaitFor("D0128");
             var info = app.Dialog<InverterInformationDialogViewModel>();
@@ -80,6 +81,7 @@ namespace DriveWizard.Tests
         private static void TapDevice(AppHarness app, BluetoothLeSelectionViewModel selection, string name)
         {
             app.WaitUntil(() => selection.Devices.Any(x => x.DeviceName == name), name + " listed");
+            app.SettleScan();
             selection.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, selection.Devices.First(x => x.DeviceName == name)));
         }
 
@@ -155,8 +157,9 @@ namespace DriveWizard.Tests
             FormsPlatform.Answerer = dialog => dialog.Accept ?? dialog.Cancel;
             try
             {
+                int alerts = FormsPlatform.DialogHistory.Count;
                 TapDevice(app, app.Content<BluetoothLeSelectionViewModel>(), "SIMDRV_0043");
-                Assert.True(FormsPlatform.RunUntil(() => FormsPlatform.DialogHistory.Any(x => x.Message?.Contains("dialog_message_time_out_command") == true), TimeSpan.FromSeconds(60)));
+                Assert.True(FormsPlatform.RunUntil(() => FormsPlatform.DialogHistory.Skip(alerts).Any(x => x.Message?.Contains("dialog_message_time_out_command") == true), TimeSpan.FromSeconds(60)));
                 Assert.False(ApplicationInformation.GetInstance().IsInverterConnected());
                 app.WaitFor("G0401");
             }
@@ -360,8 +363,9 @@ namespace DriveWizard.Tests
                 app.WaitUntil(() => monitor.StatusMonitorRunReady, "ready");
                 panel.Function2Command.Execute();    // forward
                 app.WaitFor("D0130");
+                int alerts = FormsPlatform.DialogHistory.Count;
                 app.Dialog<WarningDriveDialogViewModel>().PositiveCommand.Execute();
-                app.WaitUntil(() => FormsPlatform.DialogHistory.Any(x => x.Message == ResourceUtil.GetString(ResourceDefine.Strings.dialog_error_no_right_operation)), "refused");
+                app.WaitUntil(() => FormsPlatform.DialogHistory.Skip(alerts).Any(x => x.Message == ResourceUtil.GetString(ResourceDefine.Strings.dialog_error_no_right_operation)), "refused");
                 Assert.False(drive.Running);
 
                 panel.Function5Command.Execute();    // take the sources, then run

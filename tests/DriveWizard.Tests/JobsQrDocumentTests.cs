@@ -128,7 +128,7 @@ namespace DriveWizard.Tests
             var app = AppHarness.StartAtHome();
             ReadQrCode(app, "https://example.com/manual,SIMDRV,SIM0000042",
                 () => FormsPlatform.OpenDialogs.Any(x => x.Message.EndsWith("\n\nhttps://example.com/manual,SIMDRV,SIM0000042")), "the read text");
-            FormsPlatform.OpenDialogs.Single().Answer(ResourceUtil.GetString(ResourceDefine.Strings.dialog_button_ok));
+            FormsPlatform.OpenDialogs.Last(x => x.Message.EndsWith("\n\nhttps://example.com/manual,SIMDRV,SIM0000042")).Answer(ResourceUtil.GetString(ResourceDefine.Strings.dialog_button_ok));
             Assert.Equal("G0401", app.Shown.Last());
             Assert.Equal(0, DbApi.OpenDatabase().ExecuteScalar<int>("SELECT count(*) FROM qr_history_manager"));
         }

@@ -85,7 +85,7 @@ namespace DriveWizard.Tests
             {
                 var select = app.Content<BluetoothLeSelectionViewModel>();
                 app.WaitUntil(() => select.Devices.Any(d => d.DeviceName == "SIMDRV_0042"), "SIMDRV_0042 listed");
-                FormsPlatform.RunUntil(() => false, TimeSpan.FromMilliseconds(500));    // a user's reaction: the scan has recorded the device
+                app.SettleScan();
                 select.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, select.Devices.First(d => d.DeviceName == "SIMDRV_0042")));
                 app.WaitUntil(() => app.Shown.Last() is "G4101" or "D0128" || select.IsScanning && !app.Main.IsShowProgressDialog, "connected or scanning again");
             }
