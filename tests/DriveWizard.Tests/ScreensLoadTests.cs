@@ -59,6 +59,7 @@ namespace DriveWizard.Tests
             foreach (var header in styles.Values.OfType<HeaderStyleBase>()) header.Title = "";    // every screen names its header
             var creator = Field(navigation, "fragmentCreator");
             var failed = new List<string>();
+            var created = new List<object>();
             foreach (var info in (List<FragmentInfo>)Field(creator, "fragmentInfoList"))
             {
                 try
@@ -68,7 +69,7 @@ namespace DriveWizard.Tests
                         : info.IsHeader ? Call(navigation, "CreateHeader", styles[info.Id], null)
                         : Call(info.IsFooter ? creator : navigation, info.IsFooter ? "CreateFooter" : info.IsPanel ? "CreatePanel" : "CreateFlickMenu", styles[info.Id]));
                     if (view?.BindingContext?.GetType() != info.ViewModel) failed.Add(info.Id);
-                    (view?.BindingContext as IDisposable)?.Dispose();    // as the framework does when a screen goes (not left to the finalizer)
+                    created.Add(view?.BindingContext);
                 }
                 catch (Exception e) { failed.Add(info.Id + ": " + (e.InnerException ?? e)); }
             }
@@ -76,8 +77,16 @@ namespace DriveWizard.Tests
             {
                 var view = (View)Call(dialogs, "CreateDialog", info.Id, Parameters(info.Id), null);
                 if (view?.BindingContext?.GetType() != info.DialogViewModel) failed.Add(info.Id);
-                (view?.BindingContext as IDisposable)?.Dispose();
+                created.Add(view?.BindingContext);
             }
+            // What the screens start after showing (G2104 sets its footer 200 ms later) runs here, not in a later test; without
+            // a drive or the data their callers hand on it may fail, which is not what this test checks. Then they go.
+            for (var until = DateTime.Now.AddSeconds(1); DateTime.Now < until;)
+            {
+                try { Xamarin.Forms.Platform.Headless.FormsPlatform.RunUntil(() => DateTime.Now >= until, TimeSpan.FromSeconds(1)); }
+                catch (Exception) { }
+            }
+            foreach (var viewModel in created) (viewModel as IDisposable)?.Dispose();
             InverterInformation.GetInstance().SetInverterDbData(null);
             Assert.Empty(failed);
         }
