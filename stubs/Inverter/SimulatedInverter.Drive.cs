@@ -256,16 +256,18 @@ namespace Inverter
         private int ReadTuningProgress()
         {
             if (tuning && tuningStatus == 0x03)
-                tuningProgress = Math.Min(8, (int)((DateTime.UtcNow - tuningStarted).TotalMilliseconds / 500));
-            if (tuning && tuningStatus == 0x03 && tuningProgress >= 8)
             {
-                // The measured motor: slip, no-load current and resistance are set and stored.
-                int rated = ParamValue(IdRatedCurrent);
-                SetTuned("E2-02", 275);
-                SetTuned("E2-03", rated * 36 / 100);
-                SetTuned("E2-05", 742);
-                Enter();
-                tuningStatus = 0x05;                           // tuning mode + success
+                tuningProgress = Math.Min(8, (int)((DateTime.UtcNow - tuningStarted).TotalMilliseconds / 500));
+                if (tuningProgress == 8)
+                {
+                    // The measured motor: slip, no-load current and resistance are set and stored.
+                    int rated = ParamValue(IdRatedCurrent);
+                    SetTuned("E2-02", 275);
+                    SetTuned("E2-03", rated * 36 / 100);
+                    SetTuned("E2-05", 742);
+                    Enter();
+                    tuningStatus = 0x05;                           // tuning mode + success
+                }
             }
             return tuningProgress;
         }

@@ -100,8 +100,16 @@ namespace DriveWizard.Tests
         public void WaitUntil(Func<bool> condition, string what) =>
             Assert.True(FormsPlatform.RunUntil(condition, Timeout), "waited for " + what + ", shown: " + string.Join(" ", Shown));
 
-        /// <summary>A device just listed by the scan is recorded for connecting a moment later (Adapter_Android's scan callback): a user's tap comes after that.</summary>
-        public void SettleScan() => FormsPlatform.RunUntil(() => false, TimeSpan.FromMilliseconds(500));
+        /// <summary>
+        /// Taps the device on the Bluetooth LE selection G4701 once it is listed. The scan records a device for connecting a moment
+        /// after it lists it (Adapter_Android's scan callback): the tap comes after that, as a user's does.
+        /// </summary>
+        public void TapDevice(BluetoothLeSelectionViewModel selection, string name)
+        {
+            WaitUntil(() => selection.Devices.Any(x => x.DeviceName == name), name + " listed");
+            FormsPlatform.RunUntil(() => false, TimeSpan.FromMilliseconds(500));
+            selection.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, selection.Devices.First(x => x.DeviceName == name)));
+        }
 
         /// <summary>The view model of the content screen showing now.</summary>
         public T Content<T>() where T : class => (T)(object)Main.Content.GetViewModel();

@@ -207,19 +207,13 @@ namespace DriveWizard.Tests
             connection.ConnectionCommand.Execute();
             app.WaitFor("G4701");
             var selection = app.Content<BluetoothLeSelectionViewModel>();
-            void Tap()
-            {
-                app.WaitUntil(() => selection.Devices.Any(x => x.DeviceName == "SIMDRV_0042"), "SIMDRV_0042 listed");
-                app.SettleScan();
-                selection.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, selection.Devices.First(x => x.DeviceName == "SIMDRV_0042")));
-            }
             // A first connection asks to download the drive's documents, then scans again: the drive is tapped again.
             var rescanned = false;
             selection.Devices.CollectionChanged += (sender, e) => rescanned |= e.Action == NotifyCollectionChangedAction.Reset;
             FormsPlatform.PreparedAnswers.Enqueue(ResourceUtil.GetString(Strings.dialog_download_troubleshoot_positive));
-            Tap();
+            app.TapDevice(selection, "SIMDRV_0042");
             app.WaitUntil(() => rescanned, "documents downloaded");
-            Tap();
+            app.TapDevice(selection, "SIMDRV_0042");
             app.WaitFor("D0128");    // the drive's information: go on
             app.Dialog<InverterInformationDialogViewModel>().PositiveCommand.Execute();
             app.WaitFor("D0129");    // the drive's Bluetooth ID (H9-01), typed on the dialog's keys

@@ -114,8 +114,7 @@ namespace DriveWizard.Tests
             for (int pick = 0; pick < 2; pick++)
             {
                 app.WaitUntil(() => scans == pick && selection.Devices.Any(x => x.DeviceName == "SIMDRV_0042"), "SIMDRV_0042 listed");
-                app.SettleScan();
-                ((dynamic)selection).ItemTappedCommand.Execute(new ItemTappedEventArgs(null, selection.Devices.First(x => x.DeviceName == "SIMDRV_0042")));
+                app.TapDevice(selection, "SIMDRV_0042");
             }
             Dialog<InverterInformationDialogViewModel>(app).PositiveCommand.Execute();
             var id = Dialog<BluetoothIdInputDialogViewModel>(app);

@@ -62,9 +62,9 @@ namespace DriveWizard.Tests
             // The first connection of a model offers its documents: downloading them ends in a new scan.
             FormsPlatform.PreparedAnswers.Enqueue(DownloadDocuments);
             int alerts = FormsPlatform.DialogHistory.Count;    // those of tests before
-            TapDevice(app, selection, "SIMDRV_0042");
+            app.TapDevice(selection, "SIMDRV_0042");
             app.WaitUntil(() => FormsPlatform.DialogHistory.Skip(alerts).Any(x => x.Answered == DownloadDocuments) && selection.IsScanning, "documents downloaded, a new scan");
-            TapDevice(app, selection, "SIMDRV_0042");
+            app.TapDevice(selection, "SIMDRV_0042");
             app.WaitFor("D0128");
             var info = app.Dialog<InverterInformationDialogViewModel>();
             Assert.Equal(new[] { "SIMDRV", "SD2A0015AAA", InverterRegistry.Default.SerialNumber, "01010" },
@@ -76,13 +76,6 @@ namespace DriveWizard.Tests
             id.PositiveCommand.Execute();
             app.WaitFor("G4101");
             return app;
-        }
-
-        private static void TapDevice(AppHarness app, BluetoothLeSelectionViewModel selection, string name)
-        {
-            app.WaitUntil(() => selection.Devices.Any(x => x.DeviceName == name), name + " listed");
-            app.SettleScan();
-            selection.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, selection.Devices.First(x => x.DeviceName == name)));
         }
 
         /// <summary>The smart operator menu's home entry: disconnects and goes back to the home hub.</summary>
@@ -158,7 +151,7 @@ namespace DriveWizard.Tests
             try
             {
                 int alerts = FormsPlatform.DialogHistory.Count;
-                TapDevice(app, app.Content<BluetoothLeSelectionViewModel>(), "SIMDRV_0043");
+                app.TapDevice(app.Content<BluetoothLeSelectionViewModel>(), "SIMDRV_0043");
                 Assert.True(FormsPlatform.RunUntil(() => FormsPlatform.DialogHistory.Skip(alerts).Any(x => x.Message?.Contains("dialog_message_time_out_command") == true), TimeSpan.FromSeconds(60)));
                 Assert.False(ApplicationInformation.GetInstance().IsInverterConnected());
                 app.WaitFor("G0401");

@@ -84,9 +84,7 @@ namespace DriveWizard.Tests
             for (int tap = 0; tap < 2 && app.Shown.Last() != "G4101"; tap++)
             {
                 var select = app.Content<BluetoothLeSelectionViewModel>();
-                app.WaitUntil(() => select.Devices.Any(d => d.DeviceName == "SIMDRV_0042"), "SIMDRV_0042 listed");
-                app.SettleScan();
-                select.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, select.Devices.First(d => d.DeviceName == "SIMDRV_0042")));
+                app.TapDevice(select, "SIMDRV_0042");
                 app.WaitUntil(() => app.Shown.Last() is "G4101" or "D0128" || select.IsScanning && !app.Main.IsShowProgressDialog, "connected or scanning again");
             }
             app.Dialog<InverterInformationDialogViewModel>().PositiveCommand.Execute();
