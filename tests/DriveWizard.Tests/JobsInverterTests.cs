@@ -26,8 +26,7 @@ namespace DriveWizard.Tests
     [Collection(AppStartCollection.Name)]
     public class JobsInverterTests
     {
-        private const string DownloadDocuments = "dialog_download_troubleshoot_positive";
-        private static string Colon => ResourceUtil.GetString(ResourceDefine.Strings.colon);
+        private const string DownloadDocuments = "Download";
 
         /// <summary>Signed in at the home hub, the smart operator's connection-type dialog D0101 open.</summary>
         private static AppHarness OpenConnectionDialog()
@@ -152,7 +151,7 @@ namespace DriveWizard.Tests
             {
                 int alerts = FormsPlatform.DialogHistory.Count;
                 app.TapDevice(app.Content<BluetoothLeSelectionViewModel>(), "SIMDRV_0043");
-                Assert.True(FormsPlatform.RunUntil(() => FormsPlatform.DialogHistory.Skip(alerts).Any(x => x.Message?.Contains("dialog_message_time_out_command") == true), TimeSpan.FromSeconds(60)));
+                Assert.True(FormsPlatform.RunUntil(() => FormsPlatform.DialogHistory.Skip(alerts).Any(x => x.Message?.Contains("The drive did not answer a command in time.") == true), TimeSpan.FromSeconds(60)));
                 Assert.False(ApplicationInformation.GetInstance().IsInverterConnected());
                 app.WaitFor("G0401");
             }
@@ -216,7 +215,7 @@ namespace DriveWizard.Tests
                 drive.Handle(frame.Concat(CRC16Calculator.Calculate(frame)).ToArray());
                 app.WaitUntil(() => monitor.IsVisibleAlarmReset && !string.IsNullOrEmpty(monitor.AlarmInfo), "fault shown");
                 Assert.StartsWith("EF0", monitor.AlarmInfo);
-                FormsPlatform.PreparedAnswers.Enqueue("dialog_show_alarm_detail");
+                FormsPlatform.PreparedAnswers.Enqueue("Show alarm details");
                 monitor.AlarmTappedCommand.Execute();
                 app.WaitFor("G4901");
                 var causes = app.Main.Content.GetViewModel();    // its view models are internal: read as the bindings do
@@ -316,7 +315,7 @@ namespace DriveWizard.Tests
                 app.WaitFor("G4301");
                 var verify = app.Content<VerifyParameterListViewModel>();
                 app.WaitUntil(() => verify.VerifyDatas.Any(x => x.ParameterNo == "C1-01"), "verify list");
-                Assert.Equal(new[] { "C1-01=5.5 s", "C6-02=3" + Colon + "8.0 kHz", "d1-01=30.00 Hz", "Q1-02=5" },
+                Assert.Equal(new[] { "C1-01=5.5 s", "C6-02=3: 8.0 kHz", "d1-01=30.00 Hz", "Q1-02=5" },
                     verify.VerifyDatas.Where(x => x.ParameterNo != null).Select(x => x.ParameterNo + "=" + x.ParameterValue));
 
                 // Operation history G4401: the writes; C1-01's old value written back (D0108).
@@ -324,7 +323,7 @@ namespace DriveWizard.Tests
                 app.WaitFor("G4401");
                 var history = app.Content<OperationHistoryViewModel>();
                 app.WaitUntil(() => history.HistoryDatas.Any(x => x.ParameterNo == "C1-01"), "history rows");
-                Assert.Equal(new[] { "o2-04=64->65", "C6-02=2" + Colon + "5.0 kHz->3" + Colon + "8.0 kHz", "C1-01=2.0 s->5.5 s" },
+                Assert.Equal(new[] { "o2-04=64->65", "C6-02=2: 5.0 kHz->3: 8.0 kHz", "C1-01=2.0 s->5.5 s" },
                     history.HistoryDatas.Where(x => x.DataType == ParameterMonitorData.MonitorDataType.HistoryData).Select(x => x.ParameterNo + "=" + x.ParameterOldValue + "->" + x.ParameterValue));
                 history.ItemTappedCommand.Execute(history.HistoryDatas.First(x => x.ParameterNo == "C1-01"));
                 app.WaitFor("D0108");

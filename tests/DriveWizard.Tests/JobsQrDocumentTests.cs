@@ -189,7 +189,7 @@ namespace DriveWizard.Tests
             searchBar.SearchCommand.Execute("b1-01");
             app.WaitFor("G3602");
             TapRow<SearchResultData>(app, "SearchResults", x => x.IsCategory && x.DocumentType == 2, "G3602");
-            TapRow<SearchResultData>(app, "SearchResults", x => !x.IsCategory, "G3304");
+            TapRow<SearchResultData>(app, "SearchResults", x => x.ListName == "b1-01: Frequency Reference Selection 1", "G3304");
             Assert.Equal("b1-01", app.Content<ParameterDetailA1ViewModel>().ParameterNo);
         }
 

@@ -63,8 +63,8 @@ namespace DriveWizard.Tests
         {
             // The model list update offer is declined (it would open the documents); the drive's documents are downloaded when asked.
             FormsPlatform.Answerer = request =>
-                request.Message == "notification_item_update" ? "dialog_button_cancel"
-                : request.Title == "dialog_download_troubleshoot_title" ? "dialog_download_troubleshoot_positive" : null;
+                request.Message == "The product information was updated. Open the documents?" ? "Cancel"
+                : request.Title == "Download documents" ? "Download" : null;
             InverterRegistry.Reset();    // a drive fresh from its data file
             var app = AppHarness.StartAtHome(useCloud: true);
             var home = app.Content<AppHomeViewModel>();
@@ -128,7 +128,7 @@ namespace DriveWizard.Tests
             app.WaitFor("G4502");
             var footer = (OperationFooterViewModel)app.Main.Footer.GetViewModel();
             app.WaitUntil(() => footer.IsEnabledFunction1, "auto-tuning button enabled");
-            FormsPlatform.PreparedAnswers.Enqueue("dialog_button_ok");    // dialog_confirm_auto_tuning
+            FormsPlatform.PreparedAnswers.Enqueue("OK");    // "Start auto-tuning?"
             footer.Function1Command.Execute();
             app.WaitFor("D0150");
         }
@@ -139,7 +139,7 @@ namespace DriveWizard.Tests
         {
             var app = Connect();
             StartTuning(app);
-            Answer(app, "dialog_success_auto_tuning", "dialog_button_ok");
+            Answer(app, "Auto-tuning is complete.", "OK");
             app.WaitFor("G4503");
 
             var drive = InverterRegistry.Default;
@@ -159,7 +159,7 @@ namespace DriveWizard.Tests
             var step = app.Dialog<AutoTuningStepDialogViewModel>();
             app.WaitUntil(() => step.ProgressValue > 0, "tuning in progress");
             step.NegativeCommand.Execute();
-            Answer(app, "dialog_cancel_auto_tuning", "dialog_button_ok");
+            Answer(app, "Auto-tuning was cancelled.", "OK");
 
             var drive = InverterRegistry.Default;
             Assert.Equal(new[] { 290, 600, 771 }, new[] { "E2-02", "E2-03", "E2-05" }.Select(drive.GetParameter));
@@ -172,7 +172,7 @@ namespace DriveWizard.Tests
             OpenFromMenu(app, "G4801");
             var trace = app.Content<TracebackViewModel>();
             app.WaitUntil(() => trace.ContextMenuStyle.First(m => m.Id == "M0041").IsEnabledMenu, "traceback ready");
-            FormsPlatform.PreparedAnswers.Enqueue("dialog_item_add_trace_target");
+            FormsPlatform.PreparedAnswers.Enqueue("Add a trace target");
             trace.TraceSettingCommand.Execute();
             app.WaitFor("G4802");
             var targets = app.Content<TracebackSelectTargetViewModel>();
@@ -209,8 +209,8 @@ namespace DriveWizard.Tests
             var folder = Path.Combine(app.DataFolder, "files", "TraceExport");
             app.WaitUntil(() => Directory.Exists(folder) && Directory.GetFiles(folder, "*.csv").Length == 1, "CSV in TraceExport");
             var lines = File.ReadAllLines(Directory.GetFiles(folder, "*.csv")[0]);
-            var data = lines.SkipWhile(line => !line.StartsWith("csv_param_tag_time,")).ToList();
-            Assert.Equal("csv_param_tag_time,1Ch : U1-03 Output Current (A)", data[0]);
+            var data = lines.SkipWhile(line => !line.StartsWith("Time,")).ToList();
+            Assert.Equal("Time,1Ch : U1-03 Output Current (A)", data[0]);
             Assert.Equal(points(), data.Count - 1);
         }
 
@@ -221,11 +221,11 @@ namespace DriveWizard.Tests
             var app = Connect();
             var trace = TraceOutputCurrent(app);
             var channel = trace.TraceCollection.First(t => t.IsTargetTrace());
-            FormsPlatform.PreparedAnswers.Enqueue("setting_trace_trigger");
+            FormsPlatform.PreparedAnswers.Enqueue("Set a trigger");
             channel.TraceSettingCommand.Execute();
             app.WaitFor("D0144");
             var trigger = app.Dialog<TracebackTriggerSettingDialogViewModel>();
-            Assert.Equal("trace_trigger_type_starting_edge", trigger.TriggerType);
+            Assert.Equal("Rising edge", trigger.TriggerType);
             trigger.PositiveCommand.Execute();
             app.WaitUntil(() => channel.IsTrigger, "trigger set");
 
@@ -285,8 +285,8 @@ namespace DriveWizard.Tests
             app.WaitUntil(() => pageResults.Count == 5, "C1-01 written");
             Assert.Equal(new[]
             {
-                "javascript:result_new_get_value(\"SUCCESS\",\"b1-01\",\"1\",\"1colonAnalog Input\",\"\");",
-                "javascript:result_new_set_value(\"SUCCESS\",\"b1-01\",\"0\",\"0colonKeypad\",\"\");",
+                "javascript:result_new_get_value(\"SUCCESS\",\"b1-01\",\"1\",\"1: Analog Input\",\"\");",
+                "javascript:result_new_set_value(\"SUCCESS\",\"b1-01\",\"0\",\"0: Keypad\",\"\");",
                 "javascript:result_old_get_value(\"SUCCESS\",\"0x0181\",\"1\");",
                 "javascript:result_old_set_value(\"SUCCESS\",\"0x0181\",\"0\");",
                 "javascript:result_new_set_value(\"SUCCESS\",\"C1-01\",\"50\",\"5.0\",\"s\");",

@@ -34,7 +34,7 @@ namespace DriveWizard.Tests
                 .Where(key => words.Contains(key))
                 .Where(key => { try { ResourceUtil.GetString(key); return false; } catch (ArgumentException) { return true; } });
             Assert.Empty(missing);
-            Assert.Equal("dialog_show P1-01", ResourceUtil.GetString(ResourceDefine.Strings.dialog_show, "P1-01"));
+            Assert.Equal("Show P1-01", ResourceUtil.GetString(ResourceDefine.Strings.dialog_show, "P1-01"));
         }
     }
 
