@@ -1,6 +1,6 @@
 // Stands for android.content.Context (Mono.Android): the app's folders under AndroidHost.AppDataFolder
 // (files/, databases/, shared_prefs/, cache/), its assets and resources, its package, the system services
-// 003 asks for, and starting activities.
+// 003 asks for, registering broadcast receivers, and starting activities.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +21,7 @@ namespace Android.Content
         public const string ConnectivityService = "connectivity";
         public const string LocationService = "location";
         public const string CameraService = "camera";
+        public const string UsbService = "usb";
 
         private static readonly Dictionary<string, Java.Lang.Object> services = new Dictionary<string, Java.Lang.Object>();
         private static readonly Dictionary<string, SharedPreferences> preferences = new Dictionary<string, SharedPreferences>();
@@ -75,6 +76,7 @@ namespace Android.Content
                         case ConnectivityService: service = new Net.ConnectivityManager(); break;
                         case LocationService: service = new Locations.LocationManager(); break;
                         case CameraService: service = new Hardware.Camera2.CameraManager(); break;
+                        case UsbService: service = new Hardware.Usb.UsbManager(); break;
                         default: return null;
                     }
                     services.Add(name, service);
@@ -82,6 +84,10 @@ namespace Android.Content
                 return service;
             }
         }
+
+        public void RegisterReceiver(BroadcastReceiver receiver, IntentFilter filter) => Broadcasts.Register(receiver, filter);
+
+        public void UnregisterReceiver(BroadcastReceiver receiver) => Broadcasts.Unregister(receiver);
 
         /// <summary>No other app exists here: what would open is printed and kept in AndroidHost.StartedActivities.</summary>
         public void StartActivity(Intent intent)
