@@ -9,12 +9,17 @@ namespace DriveWizard.Component.IO.DeviceControl
 {
     /// <summary>
     /// USB(インバータ、キーパッド)との通信路。
-    /// 接続はIUsbで対象デバイスの接続を確かめる。デバイスがなければSTATUS_NONE_DEVICEで失敗する。
-    /// IUsbには送受信の手段がないため、デバイスがあっても接続は成立しない(STATUS_CONNECT_FAIL)。
+    /// 接続はIUsbで接続機器の種別(mConnectDeviceType)のUSB機器を開く。デバイスがなければSTATUS_NONE_DEVICEで失敗する。
+    /// 電文(CRC込み)はそのままバルク転送で送り、送るたびに応答(CRC込み、1回のバルク転送)を受けてmReceiveDataCallbackへ渡す。
     /// </summary>
     public class UsbService : ConnectService
     {
         private static readonly string logTag = typeof(UsbService).Name;
+
+        /// <summary>
+        /// バルク転送の待ち時間(ms)。応答待ち(ResponseQueue)と同じ7秒
+        /// </summary>
+        private const int BulkTransferTimeoutMs = 7000;
 
         public override int Init()
         {
@@ -25,33 +30,88 @@ namespace DriveWizard.Component.IO.DeviceControl
         public override async Task<bool> ConnectSync()
         {
             LogUtil.d(logTag, "ConnectSync start type:" + mConnectDeviceType);
-            await Task.Delay(1);
             this.SetStatus(ConnectService.STATUS_CONNECTING);
 
-            bool isConnect = DependencyService.Get<IUsb>(DependencyFetchTarget.GlobalInstance).IsConnectUsbDevices((int)mConnectDeviceType);
-            if (!isConnect)
+            IUsb usb = DependencyService.Get<IUsb>(DependencyFetchTarget.GlobalInstance);
+            if (!usb.IsConnectUsbDevices((int)mConnectDeviceType))
             {
                 this.SetStatus(ConnectService.STATUS_NONE_DEVICE);
             }
-            else
+            else if (!await usb.OpenUsbDevice((int)mConnectDeviceType))
             {
                 this.SetStatus(ConnectService.STATUS_CONNECT_FAIL);
             }
+            else
+            {
+                this.SetStatus(ConnectService.STATUS_CONNECT_SUCCESS);
+                this.SetStatus(ConnectService.STATUS_CONNECTED);
+            }
             LogUtil.d(logTag, "ConnectSync end status:" + this.GetStatus());
-            return false;
+            return this.GetStatus() == ConnectService.STATUS_CONNECTED;
         }
 
         /// <summary>
-        /// Dropped: the service never reaches CONNECTED (see the class summary).
+        /// 送信し、応答の受信を別タスクで待つ。送信に失敗したら切断とする。
         /// </summary>
         public override void Send(int slaveAddress, int mainFuncCode, int subFuncCode, byte[] data)
         {
-            return;
+            if (this.GetStatus() != ConnectService.STATUS_CONNECTED)
+            {
+                return;
+            }
+
+            string strData = ByteToString(data);
+            isLogOutPut = !StrStatusSendCommand.Equals(strData);
+            if (isLogOutPut == true)
+            {
+                LogUtil.d(logTag, "Send:" + strData);
+            }
+
+            int writeSize = DependencyService.Get<IUsb>(DependencyFetchTarget.GlobalInstance).BulkTransferWrite(data, data.Length, BulkTransferTimeoutMs);
+            if (writeSize != data.Length)
+            {
+                LogUtil.d(logTag, "Send() BulkTransfer:" + writeSize);
+                // USB機器が外された
+                ConnectionLost();
+                return;
+            }
+
+            Task.Run(() => ReceivedData());
+        }
+
+        /// <summary>
+        /// USB機器からの応答を1回受信する。時間切れでは何も渡さない(再送は呼び出し側が行う)
+        /// </summary>
+        private void ReceivedData()
+        {
+            IUsbReceiveData receiveData = DependencyService.Get<IUsb>(DependencyFetchTarget.GlobalInstance).BulkTransferRead(Component.Memobus.Constants.InverterReceiveMaxSize, BulkTransferTimeoutMs);
+            if (receiveData.recvSize <= 0 || this.GetStatus() != ConnectService.STATUS_CONNECTED)
+            {
+                LogUtil.d(logTag, "ReceivedData() recvSize:" + receiveData.recvSize);
+                return;
+            }
+
+            byte[] data = new byte[receiveData.recvSize];
+            Array.Copy(receiveData.bulkBuffer, 0, data, 0, data.Length);
+            if (isLogOutPut == true)
+            {
+                LogUtil.d(logTag, "Recv:" + ByteToString(data));
+            }
+            this.mReceiveDataCallback?.Invoke(data);
+        }
+
+        private void ConnectionLost()
+        {
+            if (this.GetStatus() != ConnectService.STATUS_STOP_DISCONNECT)
+            {
+                this.SetStatus(ConnectService.STATUS_STOP_DISCONNECT);
+            }
         }
 
         public override async Task StopAsync()
         {
             await Task.Delay(1);
+            DependencyService.Get<IUsb>(DependencyFetchTarget.GlobalInstance).CloseUsbDevice();
             this.SetStatus(ConnectService.STATUS_NONE);
         }
 
