@@ -14,6 +14,7 @@ using DriveWizard.UI.Fragment.Settings;
 using DriveWizard.Utils;
 using ICSharpCode.SharpZipLib.Zip;
 using Inverter;
+using Android.Hardware.Usb;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Headless;
 using Xunit;
@@ -21,12 +22,12 @@ using Xunit;
 namespace DriveWizard.Tests
 {
     /// <summary>
-    /// Job 14: a firmware file (.dwfw) written to the drive's flash, from the app's start. The keypad targets
-    /// (D0159 choices 2 and 3) need the USB keypad, which has no device here.
+    /// Job 14: a firmware file (.dwfw) written to the drive's flash, or over USB to its keypad's, from the app's start.
     /// </summary>
     public class JobsFlashTests
     {
         private const long FlagAddress = 0xFFFF37F0;    // where a drive whose product id ends in "70" finds the file's product id
+        private const long KeypadAddress = 0x00012000;    // in the keypad's flash sectors
 
         /// <summary>An S3 record (address, data, checksum), as the drive's firmware files hold them.</summary>
         private static string S3(long address, byte[] data)
@@ -36,10 +37,10 @@ namespace DriveWizard.Tests
         }
 
         /// <summary>A .dwfw: a zip holding one S-record file, locked with the password the app derives from what the user types.</summary>
-        private static byte[] Dwfw(string productId, string typedPassword)
+        private static byte[] Dwfw(string productId, string typedPassword, long address)
         {
             var image = Encoding.ASCII.GetBytes(productId + "-firmware-image-0123456789ab");
-            string srec = string.Join("\r\n", S3(FlagAddress, image.Take(16).ToArray()), S3(FlagAddress + 16, image.Skip(16).ToArray()), "S70500000000FA") + "\r\n";
+            string srec = string.Join("\r\n", S3(address, image.Take(16).ToArray()), S3(address + 16, image.Skip(16).ToArray()), "S70500000000FA") + "\r\n";
             var file = new MemoryStream();
             using (var zip = new ZipOutputStream(file) { Password = AesUtil.EncryptString(typedPassword) })
             {
@@ -67,7 +68,7 @@ namespace DriveWizard.Tests
         /// MainActivity.NewIntentProcess copies it before the app resumes; the home hub hands it to settings, which
         /// unzips it (D0161) and opens G0701.
         /// </summary>
-        private static AppHarness OpenFlashWrite(string productId, int target)
+        private static AppHarness OpenFlashWrite(string productId, int target, long address = FlagAddress)
         {
             var app = AppHarness.StartAtHome(useCloud: true);
             Tap(app, app.Content<AppHomeViewModel>().Menus.First(x => x.Id == "D0112"), "D0112");
@@ -85,7 +86,7 @@ namespace DriveWizard.Tests
             app.Dialog<PasswordInputDialogViewModel>().PositiveCommand.Execute();
             app.WaitUntil(() => DependencyService.Get<DriveWizard.DependencyServices.IPreference>().GetAdminMode(), "admin mode");
 
-            File.WriteAllBytes(Path.Combine(FileControlUtil.GetCommonTmpDir(), "firmware.dwfw"), Dwfw(productId, "fw-pass"));
+            File.WriteAllBytes(Path.Combine(FileControlUtil.GetCommonTmpDir(), "firmware.dwfw"), Dwfw(productId, "fw-pass", address));
             app.App.SendSleep();    // the file manager hands the file over, the app comes back
             app.App.SendResume();
             var password = Dialog<PasswordInputDialogViewModel>(app);    // G0401 -> G0501 (import) -> the file's password D0161
@@ -161,6 +162,39 @@ namespace DriveWizard.Tests
             finally
             {
                 Drive.Handle(MemobusCommandCreator.CreateWriteFlashSoftResetCommandInfo(0xE0).GetCommand().Encode());    // the drive restarts
+            }
+        }
+
+        /// <summary>
+        /// Job 14 to the keypad's flash (D0159 choice 2): with no keypad plugged in the app says so; its keypad plugged
+        /// in over USB, the file's records land byte for byte in the keypad's flash (0x7A clears its sectors, 0x79 writes).
+        /// </summary>
+        [Fact]
+        public void FirmwareFileIsWrittenToTheKeypadsFlashOverUsb()
+        {
+            var app = OpenFlashWrite("5S70", 2, KeypadAddress);
+            var keypad = new UsbPort(Drive, UsbPort.KeypadProductId);
+            try
+            {
+                var footer = (OperationFooterViewModel)app.Main.Footer.GetViewModel();
+                app.WaitUntil(() => footer.IsEnabledFunction1, "execute enabled");
+                footer.Function1Command.Execute();
+                string unplugged = ResourceUtil.GetString(ResourceDefine.Strings.dialog_message_strategy_usb_disconnected);
+                app.WaitUntil(() => FormsPlatform.OpenDialogs.Any(x => x.Message == unplugged), "no keypad told");
+                FormsPlatform.OpenDialogs.Last(x => x.Message == unplugged).Answer(ResourceUtil.GetString(ResourceDefine.Strings.dialog_button_ok));
+
+                UsbHost.Attach(keypad);
+                footer.Function1Command.Execute();
+                string written = ResourceUtil.GetString(ResourceDefine.Strings.dialog_message_firmware_write_success);
+                app.WaitUntil(() => FormsPlatform.OpenDialogs.Any(x => x.Message == written), "written");
+                FormsPlatform.OpenDialogs.Last(x => x.Message == written).Answer(ResourceUtil.GetString(ResourceDefine.Strings.dialog_button_ok));
+                app.WaitFor("G0401");
+
+                Assert.Equal("5S70-firmware-image-0123456789ab", Encoding.ASCII.GetString(keypad.Inverter.ReadFlash(true, KeypadAddress, 32)));
+            }
+            finally
+            {
+                UsbHost.Detach(keypad);
             }
         }
 

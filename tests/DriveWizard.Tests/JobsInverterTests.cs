@@ -14,6 +14,7 @@ using DriveWizard.UI.Fragment.Header;
 using Prism.Commands;
 using Ixbeza.Xamarin.Framework.Base;
 using Inverter;
+using Android.Hardware.Usb;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Headless;
 using Xunit;
@@ -105,14 +106,14 @@ namespace DriveWizard.Tests
             GoHome(app);
         }
 
-        /// <summary>Job 5 over Wi-Fi: D0101 with this machine's address, MEMOBUS/TCP to the simulator.</summary>
-        [Fact]
-        public void ConnectingOverWiFiReadsTheDrive()
+        /// <summary>
+        /// Connects with the way chosen in D0101 (choose gets the dialog and the attempt) until the drive's information
+        /// D0128 shows: the first connection downloads the model's documents and goes back home, the second connects.
+        /// </summary>
+        private static void ConnectInD0101(AppHarness app, Action<InverterConnectionDialogViewModel, int> choose)
         {
-            var app = OpenConnectionDialog();
             for (int attempt = 0; attempt < 2; attempt++)
             {
-                // The first connection downloads the model's documents and goes back home.
                 if (attempt == 0) FormsPlatform.PreparedAnswers.Enqueue(DownloadDocuments);
                 else
                 {
@@ -121,11 +122,22 @@ namespace DriveWizard.Tests
                     app.WaitFor("D0101");
                 }
                 var connection = app.Dialog<InverterConnectionDialogViewModel>();
-                connection.RadioButtonGroup.ClickCommand.Execute(3);
-                (connection.IpAddress0, connection.IpAddress1, connection.IpAddress2, connection.IpAddress3) = ("127", "0", "0", "1");
+                choose(connection, attempt);
                 connection.ConnectionCommand.Execute();
             }
             app.WaitFor("D0128");
+        }
+
+        /// <summary>Job 5 over Wi-Fi: D0101 with this machine's address, MEMOBUS/TCP to the simulator.</summary>
+        [Fact]
+        public void ConnectingOverWiFiReadsTheDrive()
+        {
+            var app = OpenConnectionDialog();
+            ConnectInD0101(app, (connection, attempt) =>
+            {
+                connection.RadioButtonGroup.ClickCommand.Execute(3);
+                (connection.IpAddress0, connection.IpAddress1, connection.IpAddress2, connection.IpAddress3) = ("127", "0", "0", "1");
+            });
             Assert.Equal(InverterRegistry.Default.SerialNumber, app.Dialog<InverterInformationDialogViewModel>().SerialNo);
             app.Dialog<InverterInformationDialogViewModel>().PositiveCommand.Execute();
             app.WaitFor("G4101");
@@ -133,17 +145,59 @@ namespace DriveWizard.Tests
         }
 
         /// <summary>
-        /// Job 5's dead ends: USB with no device attached can't be chosen in D0101; a Bluetooth LE device that
-        /// never answers ends, after the app's retries, in its own disconnect (error dialog, not connected, home hub).
+        /// Job 5 over USB: D0101 offers USB once the simulated inverter is plugged in (the attach broadcast), connecting
+        /// reads the drive (D0128) and the monitor G4101 polls it; unplugged, the app's own disconnect (error dialog
+        /// with the USB advice, not connected, home hub).
         /// </summary>
         [Fact]
-        public void NoUsbDeviceCannotBeChosenAndASilentDeviceEndsInTheDisconnect()
+        public void ConnectingOverUsbReadsTheDriveAndUnpluggingDisconnects()
+        {
+            var app = OpenConnectionDialog();
+            var port = new UsbPort(InverterRegistry.Default);
+            try
+            {
+                ConnectInD0101(app, (connection, attempt) =>
+                {
+                    connection.RadioButtonGroup.ClickCommand.Execute(0);
+                    if (attempt == 0)
+                    {
+                        Assert.False(connection.IsConnectionEnable);    // nothing plugged in
+                        UsbHost.Attach(port);
+                        app.WaitUntil(() => connection.IsConnectionEnable, "USB offered");
+                    }
+                });
+                var info = app.Dialog<InverterInformationDialogViewModel>();
+                Assert.Equal(new[] { "SD2A0015AAA", InverterRegistry.Default.SerialNumber }, new[] { info.InverterType, info.SerialNo });
+                info.PositiveCommand.Execute();
+                app.WaitFor("G4101");
+                app.WaitUntil(() => app.Content<OperationMonitorViewModel>().StatusMonitorRunReady, "status polled");
+
+                FormsPlatform.Answerer = dialog => dialog.Accept ?? dialog.Cancel;
+                int alerts = FormsPlatform.DialogHistory.Count;
+                UsbHost.Detach(port);
+                string unplugged = ResourceUtil.GetString(ResourceDefine.Strings.dialog_message_strategy_usb_disconnected);
+                app.WaitUntil(() => FormsPlatform.DialogHistory.Skip(alerts).Any(x => x.Message?.Contains(unplugged) == true), "the disconnect told");
+                Assert.False(ApplicationInformation.GetInstance().IsInverterConnected());
+                app.WaitFor("G0401");
+            }
+            finally
+            {
+                FormsPlatform.Answerer = null;
+                UsbHost.Detach(port);
+                DismissAlerts();
+            }
+        }
+
+        /// <summary>
+        /// Job 5's dead end: a Bluetooth LE device that never answers ends, after the app's retries, in its own
+        /// disconnect (error dialog, not connected, home hub).
+        /// </summary>
+        [Fact]
+        public void ASilentDeviceEndsInTheDisconnect()
         {
             var app = OpenConnectionDialog();
             InverterRegistry.Add(new BlePeripheral(SimulatedInverter.Load(SimulatedInverter.DefaultDataFile), "SIMDRV_0043") { Silent = true });
             var connection = app.Dialog<InverterConnectionDialogViewModel>();
-            connection.RadioButtonGroup.ClickCommand.Execute(0);
-            Assert.False(connection.ConnectionCommand.CanExecute());
             connection.RadioButtonGroup.ClickCommand.Execute(2);
             connection.ConnectionCommand.Execute();
             app.WaitFor("G4701");
