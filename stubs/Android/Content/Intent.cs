@@ -57,6 +57,19 @@ namespace Android.Content
             return this;
         }
 
+        public Intent SetAction(string action)
+        {
+            Action = action;
+            return this;
+        }
+
+        /// <summary>Sets the data with its scheme in lower case, as Uri.normalizeScheme does.</summary>
+        public Intent SetDataAndNormalize(Net.Uri data)
+        {
+            Data = data.Scheme == null ? data : Net.Uri.Parse(data.Scheme.ToLowerInvariant() + data.ToString().Substring(data.Scheme.Length));
+            return this;
+        }
+
         public Intent PutExtra(string name, string value)
         {
             extras[name] = value;

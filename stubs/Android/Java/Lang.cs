@@ -1,10 +1,19 @@
-// Stands for java.lang (Mono.Android binding): Object, Class, StringBuilder as 003 calls them.
+// Stands for java.lang (Mono.Android binding): Object, Class, StringBuilder as 003 calls them. An Object is
+// disposable as in the binding; it holds no Java peer here, so disposing releases nothing.
 using System;
 
 namespace Java.Lang
 {
-    public class Object
+    public class Object : IDisposable
     {
+        public void Dispose()
+        {
+            Dispose(true);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+        }
     }
 
     public sealed class Class : Object

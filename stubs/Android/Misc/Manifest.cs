@@ -1,5 +1,5 @@
 // Stands for Android.Manifest.Permission names and the Android.Resource class (Mono.Android), which 003 names
-// in a `using static` without reading a member.
+// in a `using static`; of its ids 003 reads one theme attribute.
 namespace Android
 {
     public static class Manifest
@@ -16,5 +16,10 @@ namespace Android
 
     public sealed class Resource
     {
+        /// <summary>Ids of the platform's theme attributes that 003 passes as a default style.</summary>
+        public static class Attribute
+        {
+            public const int ProgressBarStyleHorizontal = 0x01010078;
+        }
     }
 }

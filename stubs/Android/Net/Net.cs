@@ -12,6 +12,9 @@ namespace Android.Net
 
         public abstract string Path { get; }
 
+        /// <summary>The host of a hierarchical uri (scheme://host/...); null for others.</summary>
+        public string Host => System.Uri.TryCreate(ToString(), System.UriKind.Absolute, out var uri) && uri.Host.Length > 0 ? uri.Host : null;
+
         public static Uri Parse(string uriString) => new StringUri(uriString);
 
         public static Uri FromFile(Java.IO.File file) => new StringUri("file://" + file.AbsolutePath);

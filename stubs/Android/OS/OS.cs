@@ -10,6 +10,7 @@ namespace Android.OS
         Kitkat = 19,
         Lollipop = 21,
         M = 23,
+        N = 24,
         P = 28,
     }
 

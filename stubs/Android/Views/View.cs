@@ -3,7 +3,7 @@ using Android.Content;
 
 namespace Android.Views
 {
-    public class View : Java.Lang.Object
+    public partial class View : Java.Lang.Object
     {
         public View(Context context)
         {
@@ -13,7 +13,7 @@ namespace Android.Views
         public Context Context { get; }
     }
 
-    public abstract class ViewGroup : View
+    public abstract partial class ViewGroup : View
     {
         protected ViewGroup(Context context) : base(context)
         {
