@@ -80,5 +80,16 @@ namespace Xamarin.Forms.Platform.Android
         {
             Control = control;
         }
+
+        /// <summary>The native view for the element; a renderer for an element type gives its own.</summary>
+        protected virtual TNativeView CreateNativeControl() => default(TNativeView);
+
+        /// <summary>The first element set creates the native view.</summary>
+        protected override void OnElementChanged(ElementChangedEventArgs<TView> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement != null && Control == null)
+                SetNativeControl(CreateNativeControl());
+        }
     }
 }
