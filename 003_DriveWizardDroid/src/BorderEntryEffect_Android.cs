@@ -4,7 +4,6 @@ using Xamarin.Forms.Platform.Android;
 using Android.Graphics;
 using Android.Graphics.Drawables;
 
-[assembly: ResolutionGroupName("Sample")]
 namespace DriveWizard.Droid
 {
 

@@ -39,7 +39,7 @@ namespace DriveWizard.Droid
             // ready to be typed over.
             view.Focus();
             Control.SelectAll();
-            MessagingCenter.Subscribe<DwEditor>(this, nameof(DwEditor.RendererCloseKeyboard), (sender) => 
+            MessagingCenter.Subscribe<DwEditor>(this, "RendererCloseKeyboard", (sender) => 
                                                                                                { 
                                                                                                    CloseKeyboard(); 
                                                                                                });

@@ -42,7 +42,7 @@ namespace DriveWizard.Droid
             border.SetStroke(2, Color.LightGray.ToAndroid());
             Control.Background = border;
 
-            MessagingCenter.Subscribe<DwEntry>(this, nameof(DwEntry.RendererSelectAll), (sender) => 
+            MessagingCenter.Subscribe<DwEntry>(this, "RendererSelectAll", (sender) => 
                                                                                           { 
                                                                                               RendererSelectAll();
                                                                                           });

@@ -6,7 +6,6 @@ using Android.Content;
 using Android.Graphics;
 using Android.Net;
 using Android.OS;
-using Android.Support.V4.Widget;
 using Android.Views;
 using Android.Webkit;
 using Android.Widget;
@@ -72,12 +71,12 @@ namespace DriveWizard.Droid
             mContext = Context;
 
             // Both subscriptions are keyed by this renderer and removed again in Dispose.
-            MessagingCenter.Subscribe<UI.Control.DwLocalWkWebView, string>(this, nameof(DwLocalWkWebView.RendererResult), (sender, arg) =>
+            MessagingCenter.Subscribe<UI.Control.DwLocalWkWebView, string>(this, "RendererResult", (sender, arg) =>
             {
                 CallHtml(arg);
             });
 
-            MessagingCenter.Subscribe<UI.Control.DwLocalWkWebView, string>(this, nameof(DwLocalWkWebView.RendererLoadUrl), (sender, arg) =>
+            MessagingCenter.Subscribe<UI.Control.DwLocalWkWebView, string>(this, "RendererLoadUrl", (sender, arg) =>
             {
                 Control.LoadUrl(arg);
             });
@@ -158,8 +157,8 @@ namespace DriveWizard.Droid
         protected override void Dispose(bool disposing)
         {
             // This runs ahead of base.Dispose, while DwLocalWkWebView still resolves the element.
-            MessagingCenter.Unsubscribe<UI.Control.DwLocalWkWebView, string>(this, nameof(DwLocalWkWebView.RendererResult));
-            MessagingCenter.Unsubscribe<UI.Control.DwLocalWkWebView, string>(this, nameof(DwLocalWkWebView.RendererLoadUrl));
+            MessagingCenter.Unsubscribe<UI.Control.DwLocalWkWebView, string>(this, "RendererResult");
+            MessagingCenter.Unsubscribe<UI.Control.DwLocalWkWebView, string>(this, "RendererLoadUrl");
 
             DwLocalWkWebView.IsDisposed = true;
             base.Dispose(disposing);

@@ -4,7 +4,7 @@ using Android.Text;
 using Android.Widget;
 
 using DriveWizard.Droid.OrgRenderer;
-using DriveWizard.Xaml.Control;
+using DriveWizard.UI.Control;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
