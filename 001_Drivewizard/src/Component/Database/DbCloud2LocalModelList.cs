@@ -78,7 +78,7 @@ namespace DriveWizard.Component.Database
                     {
                         model = summary.pType;
                         // マスタロケールマネージャーテーブルのソースキーを取得
-                        int mstLocaleMngSrgKey = DbUtil.SelectMasterLocaleManagerInfo(summary.lang);
+                        int mstLocaleMngSrgKey = SelectMasterLocaleManagerInfo(summary.lang);
                         // 空の場合インサートを行う
                         if (mstLocaleMngSrgKey == 0)
                         {
@@ -92,7 +92,7 @@ namespace DriveWizard.Component.Database
 					// The lookup returns 0 when no row has this inverter_id, because
 					// ExecuteScalar<int> of an empty result gives the default value. Zero is read
 					// as "new model", so a model row with _id 0 would be taken for a missing one.
-					var mstInverterMngSrgKey = DbUtil.GetInverterSrgKey(model);
+					var mstInverterMngSrgKey = SelectMasterInverterManagerSrgKeyAndVersion(model);
 					if (mstInverterMngSrgKey == 0)
 					{
                         // 特機名
@@ -154,7 +154,7 @@ namespace DriveWizard.Component.Database
                                 mstInverterMngSrgKey = SelectMasterInverterManagerSrgKeyAndVersion(summary);
 
                                 // 機種名保管管理データ取得
-                                int mstLocaleMngSrgKey = DbUtil.SelectMasterLocaleManagerInfo(summary.lang);
+                                int mstLocaleMngSrgKey = SelectMasterLocaleManagerInfo(summary.lang);
 
                                 // マスタ言語テーブルにデータ挿入
                                 InsertMasterLanguageInfo(descId, mstLocaleMngSrgKey, mstInverterMngSrgKey, summary.desc);
@@ -202,7 +202,7 @@ namespace DriveWizard.Component.Database
                         // マスタ言語テーブルのデータを更新
                         foreach (ModelListXmlData.Item.Summary summary in item.summaries)
                         {
-                            UpdateMasterLanguageInfo(masterLanguageManagerSrgKey, DbUtil.SelectMasterLocaleManagerInfo(summary.lang), summary.desc);
+                            UpdateMasterLanguageInfo(masterLanguageManagerSrgKey, SelectMasterLocaleManagerInfo(summary.lang), summary.desc);
                         }
 
                         // マスタモデルマネージャー
@@ -332,6 +332,28 @@ namespace DriveWizard.Component.Database
 		}
 
 
+        /// <summary>
+        /// マスタロケールマネージャー取得
+        /// </summary>
+        /// <param name="edition">LanguageSetting 端末で使用しての言語.</param>
+        /// <returns>返却値</returns>
+        private int SelectMasterLocaleManagerInfo(string edition)
+		{
+			int rt = 0;
+			try
+			{
+				//クエリ作成
+                rt = mDb.ExecuteScalar<int>("select _id from master_locale_manager where locale_name = ?", new object[] { edition });
+			}
+			catch (Exception e)
+			{
+                LogUtil.e(ToString(), "SelectMasterLocaleManagerInfo");
+				throw e;
+			}
+			return rt;
+		}
+
+
         /**
          * <pre>
          * マスタ特機情報テーブルよりデータを取得する.
@@ -354,9 +376,42 @@ namespace DriveWizard.Component.Database
                 sbSQL.Append("     master_inverter_manager");
                 sbSQL.Append(" where");
                 sbSQL.Append(" inverter_id = ?");
-                // This overload matches on the summary's pType. It runs the same query as
-                // DbUtil.GetInverterSrgKey and gives 0 when there is no row.
+                // This overload matches on the summary's pType. It runs the same query as the
+                // string overload and gives 0 when there is no row.
                 rt = mDb.ExecuteScalar<int>(sbSQL.ToString(), new object[] { data.pType });
+            }
+            catch (Exception e)
+            {
+                LogUtil.e(ToString(), "SelectMasterInverterManagerSrgKeyAndVersion");
+                throw e;
+            }
+            return rt;
+        }
+
+        /**
+         * <pre>
+         * マスタ特機情報テーブルよりデータを取得する.
+         * </pre>
+         * 
+         * @param data
+         *            機種Id取得
+         * @return 返却値
+         */
+        private int SelectMasterInverterManagerSrgKeyAndVersion(string inverterid)
+        {
+            int rt = 0;
+            try
+            {
+                //クエリ作成
+                StringBuilder sbSQL = new StringBuilder();
+                sbSQL.Append(" select");
+                sbSQL.Append("     _id");
+                sbSQL.Append(" from");
+                sbSQL.Append("     master_inverter_manager");
+                sbSQL.Append(" where");
+                sbSQL.Append(" inverter_id = ?");
+
+                rt = mDb.ExecuteScalar<int>(sbSQL.ToString(), new object[] { inverterid });
             }
             catch (Exception e)
             {
@@ -460,7 +515,7 @@ namespace DriveWizard.Component.Database
             try
             {
                 // ロケールのキーを取得する
-                int mstLocaleMngSrgKey = DbUtil.SelectMasterLocaleManagerInfo(contents.edition);
+                int mstLocaleMngSrgKey = SelectMasterLocaleManagerInfo(contents.edition);
 
                 // SelectMasterLocaleManagerInfo returns 0 for an unknown edition, not -1, so this
                 // check never fires for an unregistered locale. Such a row is stored with
@@ -531,7 +586,7 @@ namespace DriveWizard.Component.Database
                 select.Append("   reference_document_version_manager");
                 select.Append(" WHERE");
                 select.Append("   master_inverter_manager_id = ").Append(masterInverterManagerSrgKey);
-                select.Append("   and master_locale_manager_id = ").Append(DbUtil.SelectMasterLocaleManagerInfo(contents.edition));
+                select.Append("   and master_locale_manager_id = ").Append(SelectMasterLocaleManagerInfo(contents.edition));
                 select.Append("   and document_type = ").Append(document_type);
                 // Only one existing row is examined per model, locale and type. If there are
                 // several, the choice of row is left to SQLite.
@@ -587,7 +642,7 @@ namespace DriveWizard.Component.Database
 
                 builder.Append(" where");
                 builder.Append("   master_inverter_manager_id = ").Append(masterInverterManagerSrgKey);
-                builder.Append("   and master_locale_manager_id = ").Append(DbUtil.SelectMasterLocaleManagerInfo(contents.edition));
+                builder.Append("   and master_locale_manager_id = ").Append(SelectMasterLocaleManagerInfo(contents.edition));
                 builder.Append("   and document_type = ").Append(document_type);
                 // Zero affected rows is treated the same as an error. This is the signal Flush
                 // uses to fall back to an insert.
@@ -801,6 +856,42 @@ namespace DriveWizard.Component.Database
 			return true;
 		}
 
+        /**
+         * <pre>
+         * マスタ言語情報テーブルよりデータを取得する.
+         * </pre>
+         * 
+         * @param inverterManagerSrgKey
+         *            保管管理データ.
+         *            マスタ言語管理データ.
+         * @return 返却値
+         */
+        private int GetMasterLanguageManagerInfoSrgKey(int srgKey)
+        {
+            int rt = 0;
+            try
+            {
+                //クエリ作成
+                StringBuilder builder = new StringBuilder();
+                builder.Append(" select");
+                builder.Append("     mstInverterMng.inverter_supplementary_id");
+                builder.Append(" from");
+                builder.Append("     master_inverter_manager mstInverterMng");
+                builder.Append(" where");
+                builder.Append("     mstInverterMng._id =").Append(srgKey);
+
+                //選択
+                rt = mDb.ExecuteScalar<int>(builder.ToString());
+            }
+            catch (Exception e)
+            {
+                LogUtil.e(ToString(), "GetMasterLanguageManagerInfoSrgKey");
+                throw e;
+            }
+            return rt;
+        }
+
+
         /// <summary>
         /// 機器文字エリアが異なる場合にDB内を削除する
         /// </summary>
@@ -958,7 +1049,7 @@ namespace DriveWizard.Component.Database
             foreach (String str in deleteList)
             {
                 // マスタ特機マスタキー取得
-                int mstInverterMngSrgKey = DbUtil.GetInverterSrgKey(str);
+                int mstInverterMngSrgKey = SelectMasterInverterManagerSrgKeyAndVersion(str);
 
                 // マスタモデルマネージャーテーブル削除
                 if (!DeleteMasterInverterManager(mstInverterMngSrgKey))
@@ -976,7 +1067,7 @@ namespace DriveWizard.Component.Database
             for (int i = 0; i < inverteridList.Count; i++)
             {
                 // 特機IDからマスター特機マスキーを検索
-                int mstInverterMngSrgKey = DbUtil.GetInverterSrgKey(inverteridList[i]);
+                int mstInverterMngSrgKey = SelectMasterInverterManagerSrgKeyAndVersion(inverteridList[i]);
 
                 // ロケールを指定して参照文書バージョン管理テーブルを抽出
                 int[] localeIdAry = SelectAllReferenceDocumentVersionManagerLocale(mstInverterMngSrgKey);
@@ -1021,7 +1112,7 @@ namespace DriveWizard.Component.Database
                         int languageManagerSrgKey = DbUtil.GetSupplementaryId(mstInverterMngSrgKey);
 
                         // ローカライズID確認
-                        int localeID = DbUtil.SelectMasterLocaleManagerInfo(alreadyLocaleNameList[dbIdx]);
+                        int localeID = SelectMasterLocaleManagerInfo(alreadyLocaleNameList[dbIdx]);
 
                         // マスター言語マネージャーテーブルからロケールIDを取得
                         int languageLocalID = GetMasterLanguageManagerLocaleId(languageManagerSrgKey);
@@ -1030,7 +1121,7 @@ namespace DriveWizard.Component.Database
                         if (localeID == languageLocalID)
                         {
                             // XMLファイルのローカライズが存在する場合は、更新する
-                            int mstLocaledMngSrgKey = DbUtil.SelectMasterLocaleManagerInfo(defLocale[i]);
+                            int mstLocaledMngSrgKey = SelectMasterLocaleManagerInfo(defLocale[i]);
 
                             // マスター言語管理テーブルのローカライズ置き換え
                             UpdateMasterLanguageInfoInverter(languageManagerSrgKey, mstLocaledMngSrgKey);
