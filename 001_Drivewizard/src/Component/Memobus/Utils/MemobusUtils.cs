@@ -413,15 +413,16 @@ namespace DriveWizard.Component.Memobus.Utils
             }
 
             System.Globalization.CultureInfo culture;
-            double d;
+            decimal d;
 
             culture = new System.Globalization.CultureInfo("en-us");
 
-            d = double.Parse(value, culture);
+            d = decimal.Parse(value, culture);
             d = d * System.Convert.ToInt32(divStr);
 
-            // ToString uses the current culture, and a fractional result keeps its decimals.
-            return d.ToString();
+            // decimal multiplies exactly, and "G29" drops the zeros it keeps: "2.20" with pos 2
+            // gives 220. A value with more decimals than pos keeps the rest, e.g. "2.205" gives 220.5.
+            return d.ToString("G29");
         }
 
         /// <summary>ビット(チェック)が指定したビットを調査</summary>
