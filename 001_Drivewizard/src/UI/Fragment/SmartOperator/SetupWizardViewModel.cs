@@ -693,15 +693,16 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                             }
                             int ret = await this.InverterModel.WriteParameterValueAsync(paramNo, writeValue);
                             this.CloseDialog();
-                            // SUCCESS is set whatever the write returned; strValue and dispValue
-                            // are only filled on a normal result, so a failed write shows as
-                            // SUCCESS with empty values.
                             result = DictJavaScriptResult[Component.Memobus.Constants.Result.Success];
 
                             if (ret == Component.Memobus.Constants.Result.Success)
                             {
                                 strValue = writeValue.ToString();
                                 dispValue = MemobusUtils.ConvertDisplayValueByAttributeValueOnly(attributeData, paramNo, strValue, lineData.IsTenHour());
+                            }
+                            else
+                            {
+                                throw new Exception("Value Write Error");
                             }
                         }
                     }
