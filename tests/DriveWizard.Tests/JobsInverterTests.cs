@@ -309,7 +309,9 @@ namespace DriveWizard.Tests
                 ((ActionBarStyle)favourites.HeaderStyle).Function2Action();
                 app.WaitUntil(() => app.Main.Header.GetViewModel() is FavoriteFilterBarViewModel, "favourite filter bar");
                 ((FavoriteFilterBarViewModel)app.Main.Header.GetViewModel()).FilterCommand.Execute("Deceleration");
-                app.WaitUntil(() => !favourites.ParameterDatas1.Any(x => x.ParameterNo == "C1-01"), "C1-01 filtered out");
+                // The filter empties the list before it refills it: wait for the filtered list ("none"), then check it.
+                app.WaitUntil(() => favourites.ParameterDatas1.Any(x => x.DataType == ParameterMonitorData.MonitorDataType.Empty), "filtered list");
+                Assert.DoesNotContain(favourites.ParameterDatas1, x => x.ParameterNo == "C1-01");
 
                 // Verify G4301: the parameters that differ from their defaults.
                 TapMenu(app, "FM004");

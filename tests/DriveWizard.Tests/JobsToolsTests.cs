@@ -112,7 +112,7 @@ namespace DriveWizard.Tests
             FormsPlatform.OpenDialogs.First(d => d.Message == message).Answer(button);
         }
 
-        /// <summary>G450101 mode 0 (motor parameter tuning) -> G450102 mode 1 (stationary 1) -> D0149 confirmed -> G4502: taps "auto-tuning" and agrees.</summary>
+        /// <summary>G450101 mode 0 (motor parameter tuning) -> G450102 mode 1 (stationary 1) -> D0149 confirmed -> G4502: enters T1-02, taps "auto-tuning" and agrees.</summary>
         private static void StartTuning(AppHarness app)
         {
             OpenFromMenu(app, "G450101");
@@ -128,6 +128,14 @@ namespace DriveWizard.Tests
             app.WaitFor("G4502");
             var footer = (OperationFooterViewModel)app.Main.Footer.GetViewModel();
             app.WaitUntil(() => footer.IsEnabledFunction1, "auto-tuning button enabled");
+            // The motor's rated power T1-02 entered as 2.20 kW (D01062): the drive gets 220.
+            var setting = app.Content<AutoTuningSettingViewModel>();
+            setting.ItemTappedCommand.Execute(setting.ParameterDatas.First(d => d.ParameterNo == "T1-02"));
+            app.WaitFor("D01062");
+            var editor = app.Dialog<ParameterDecimalEditorDialogViewModel>();
+            foreach (string key in new[] { "2", ".", "2", "0" }) editor.InputButtonCommand.Execute(key);
+            editor.PositiveCommand.Execute();
+            app.WaitUntil(() => InverterRegistry.Default.GetParameter("T1-02") == 220 && app.Main.ProgressDialog == null, "T1-02 written");
             FormsPlatform.PreparedAnswers.Enqueue("dialog_button_ok");    // dialog_confirm_auto_tuning
             footer.Function1Command.Execute();
             app.WaitFor("D0150");
@@ -299,15 +307,17 @@ namespace DriveWizard.Tests
             app.WaitFor("G4001");
         }
 
-        /// <summary>A page request that writes C1-01 beyond its maximum: the drive refuses it, keeps its value, and the page gets no value back.</summary>
+        /// <summary>A page request that writes E1-01 beyond its maximum (255): the drive refuses it and keeps its value, the app shows its write error and the page gets FAILURE.</summary>
         [Fact]
         public void SetupWizardWriteOutOfRangeLeavesTheDriveValue()
         {
             var app = Connect();
             var wizard = OpenSetupWizard(app);
-            Navigate(app, wizard, "new_set_value?paramno=C1-01&value=6001");
-            Assert.Equal("javascript:result_new_set_value(\"SUCCESS\",\"C1-01\",\"\",\"\",\"s\");", pageResults.Single());
-            Assert.Equal(20, InverterRegistry.Default.GetParameter("C1-01"));
+            Navigate(app, wizard, "new_set_value?paramno=E1-01&value=300", answered: false);
+            Answer(app, "dialog_error_parameter_write_inverter", "dialog_button_ok");
+            app.WaitUntil(() => pageResults.Count == 1, "E1-01 refused");
+            Assert.Equal("javascript:result_new_set_value(\"FAILURE\",\"E1-01\",\"\",\"\",\"V\");", pageResults.Single());
+            Assert.Equal(200, InverterRegistry.Default.GetParameter("E1-01"));
         }
     }
 }
