@@ -252,7 +252,11 @@ namespace Inverter
             }
         }
 
-        /// <summary>Tuning moves one step each half second; step 8 (after 4 s) completes it.</summary>
+        /// <summary>
+        /// Tuning moves one step each half second; step 8 (after 4 s) completes it: the measured
+        /// constants are set and stored (tuning mode + success), or motor data that no motor can
+        /// have end it with error 1 (tuning mode + error).
+        /// </summary>
         private int ReadTuningProgress()
         {
             if (tuning && tuningStatus == 0x03)
@@ -260,22 +264,50 @@ namespace Inverter
                 tuningProgress = Math.Min(8, (int)((DateTime.UtcNow - tuningStarted).TotalMilliseconds / 500));
                 if (tuningProgress == 8)
                 {
-                    // The measured motor: slip, no-load current and resistance are set and stored.
-                    int rated = ParamValue(IdRatedCurrent);
-                    SetTuned("E2-02", 275);
-                    SetTuned("E2-03", rated * 36 / 100);
-                    SetTuned("E2-05", 742);
-                    Enter();
-                    tuningStatus = 0x05;                           // tuning mode + success
+                    if (Measure()) Enter();
+                    else tuningError = 1;
+                    tuningStatus = tuningError == 0 ? 0x05 : 0x11;
                 }
             }
             return tuningProgress;
         }
 
-        private void SetTuned(string no, int value)
+        /// <summary>
+        /// The motor on the drive is the one the entered data describe: rated power P (T1-02) and
+        /// current I (T1-04) at the maximum voltage V (E1-05) and base frequency f (E1-06), with a
+        /// power factor of 0.85. It takes P·(1/η - 1) of losses, where η = P / (√3·V·I·0.85): 40% in
+        /// the stator copper, 30% in the rotor copper, the rest in iron and friction. Measured from
+        /// that: line-to-line resistance E2-05 = 2·0.4·losses / (3·I²), rated slip E2-02 =
+        /// f·rotor loss / (P + rotor loss), no-load current E2-03 = I·sin φ. Rotational tuning (T1-01
+        /// = 0) and stationary 1 (1) take the motor data into E2-01/E2-11 and measure all three;
+        /// stationary 2 (4) measures all but the no-load current; the line-to-line resistance
+        /// tuning (2) measures the resistance alone. False when the data ask for η of 100% or more.
+        /// </summary>
+        private bool Measure()
+        {
+            const double PowerFactor = 0.85;
+            int mode = ByParamNo("T1-01").Ram;
+            double power = ByParamNo("T1-02").Ram * 10.0;                 // W (0.01 kW)
+            double current = ByParamNo("T1-04").Ram / 100.0;              // A (0.01 A)
+            double voltage = (ByParamNo("E1-05")?.Ram ?? 2000) / 10.0;    // V (0.1 V)
+            double frequency = (ByParamNo("E1-06")?.Ram ?? 600) / 10.0;   // Hz (0.1 Hz)
+            double losses = Math.Sqrt(3) * voltage * current * PowerFactor - power;
+            if (losses <= 0) return false;
+            if (mode != 2)
+            {
+                SetTuned("E2-01", ByParamNo("T1-04").Ram);
+                SetTuned("E2-11", ByParamNo("T1-02").Ram);
+                SetTuned("E2-02", frequency * 0.3 * losses / (power + 0.3 * losses) * 100);
+            }
+            if (mode == 0 || mode == 1) SetTuned("E2-03", current * Math.Sqrt(1 - PowerFactor * PowerFactor) * 100);
+            SetTuned("E2-05", 2 * 0.4 * losses / (3 * current * current) * 1000);
+            return true;
+        }
+
+        private void SetTuned(string no, double value)
         {
             Param p = ByParamNo(no);
-            if (p != null) p.Ram = Math.Max(p.Min, Math.Min(p.Max, value));
+            if (p != null) p.Ram = Math.Max(p.Min, Math.Min(p.Max, (int)Math.Round(value)));
         }
 
         #endregion

@@ -112,8 +112,8 @@ namespace DriveWizard.Tests
             FormsPlatform.OpenDialogs.First(d => d.Message == message).Answer(button);
         }
 
-        /// <summary>G450101 mode 0 (motor parameter tuning) -> G450102 mode 1 (stationary 1) -> D0149 confirmed -> G4502: taps "auto-tuning" and agrees.</summary>
-        private static void StartTuning(AppHarness app)
+        /// <summary>G450101 mode 0 (motor parameter tuning) -> G450102 mode 1 (stationary 1) -> D0149 confirmed -> G4502.</summary>
+        private static void OpenTuning(AppHarness app)
         {
             OpenFromMenu(app, "G450101");
             var modes = app.Content<AutoTuningSelectTuningMode1ViewModel>();
@@ -126,6 +126,24 @@ namespace DriveWizard.Tests
             app.WaitFor("D0149");
             app.Dialog<WarningAutoTuningDialogViewModel>().PositiveCommand.Execute();
             app.WaitFor("G4502");
+        }
+
+        /// <summary>A motor datum typed into G4502: its row tapped once listed, D01062, the keys, written to the drive.</summary>
+        private static void EnterMotorData(AppHarness app, string parameterNo, string value)
+        {
+            var settings = app.Content<AutoTuningSettingViewModel>();
+            app.WaitUntil(() => settings.ParameterDatas.Any(d => d.ParameterNo == parameterNo && d.ParameterValue != null), parameterNo + " listed");
+            settings.ItemTappedCommand.Execute(settings.ParameterDatas.First(d => d.ParameterNo == parameterNo));
+            app.WaitFor("D01062");
+            var editor = app.Dialog<ParameterDecimalEditorDialogViewModel>();
+            foreach (char key in value) editor.InputButtonCommand.Execute(key.ToString());
+            editor.PositiveCommand.Execute();
+            app.WaitUntil(() => settings.ParameterDatas.Any(d => d.ParameterNo == parameterNo && d.ParameterValue?.StartsWith(value + " ") == true), parameterNo + " written");
+        }
+
+        /// <summary>G4502: taps "auto-tuning" and agrees; the step dialog D0150 shows while the drive tunes.</summary>
+        private static void StartTuning(AppHarness app)
+        {
             var footer = (OperationFooterViewModel)app.Main.Footer.GetViewModel();
             app.WaitUntil(() => footer.IsEnabledFunction1, "auto-tuning button enabled");
             FormsPlatform.PreparedAnswers.Enqueue("dialog_button_ok");    // dialog_confirm_auto_tuning
@@ -133,21 +151,38 @@ namespace DriveWizard.Tests
             app.WaitFor("D0150");
         }
 
-        /// <summary>Job 8: the drive tunes (1018 start, status and progress polled, 1018 end) and stores E2-02/03/05; G4503 lists their differences.</summary>
-        [Fact]
-        public void AutoTuningStoresTheMotorConstantsAndShowsTheirDifferences()
+        /// <summary>Tuning succeeded: G4503 lists what changed, "parameter before -> after".</summary>
+        private static string[] TunedDifferences(AppHarness app)
         {
-            var app = Connect();
-            StartTuning(app);
             Answer(app, "dialog_success_auto_tuning", "dialog_button_ok");
             app.WaitFor("G4503");
+            return app.Content<AutoTuningResultParamDiffrenceViewModel>().DifferenceDatas.Where(d => d.IsDifference)
+                .Select(d => d.ParameterNo + " " + d.SourceValue + " -> " + d.DestinationValue).ToArray();
+        }
 
+        /// <summary>
+        /// Job 8: the drive tunes (1018 start, status and progress polled, 1018 end) the motor its data describe and stores
+        /// E2-xx; G4503 lists the differences. At 200 V (E1-05), 60 Hz (E1-06) and a power factor of 0.85 the motor's losses
+        /// are √3·V·I·0.85 - P: 40% give the resistance, 30% the slip, I·sin φ is the no-load current. First the data as they
+        /// stand (3.70 kW, 15.20 A: 775 W of losses), then 2.25 kW and 9.50 A typed in G4502 (547 W).
+        /// </summary>
+        [Fact]
+        public void AutoTuningStoresTheConstantsOfTheEnteredMotorAndShowsTheirDifferences()
+        {
+            var app = Connect();
             var drive = InverterRegistry.Default;
-            Assert.Equal(1, drive.GetParameter("T1-01"));
-            Assert.Equal(new[] { "E2-02 2.90 Hz -> 2.75 Hz", "E2-03 6.00 A -> 5.47 A", "E2-05 0.771 Ohm -> 0.742 Ohm" },
-                app.Content<AutoTuningResultParamDiffrenceViewModel>().DifferenceDatas.Where(d => d.IsDifference)
-                    .Select(d => d.ParameterNo + " " + d.SourceValue + " -> " + d.DestinationValue));
-            Assert.Equal(new[] { 275, 547, 742 }, new[] { "E2-02", "E2-03", "E2-05" }.Select(drive.GetParameter));
+            OpenTuning(app);
+            StartTuning(app);
+            Assert.Equal(new[] { "E2-02 2.90 Hz -> 3.55 Hz", "E2-03 6.00 A -> 8.01 A", "E2-05 0.771 Ohm -> 0.895 Ohm" }, TunedDifferences(app));
+
+            ((ActionBarStyle)app.Main.Content.GetViewModel().HeaderStyle).NavigationAction();    // back to G4502
+            app.WaitFor("G4502");
+            EnterMotorData(app, "T1-02", "2.25");
+            EnterMotorData(app, "T1-04", "9.50");
+            StartTuning(app);
+            Assert.Equal(new[] { "E2-02 3.55 Hz -> 4.08 Hz", "E2-03 8.01 A -> 5.00 A", "E2-05 0.895 Ohm -> 1.617 Ohm", "E2-01 15.20 A -> 9.50 A", "E2-11 3.70 kW -> 2.25 kW" },
+                TunedDifferences(app));
+            Assert.Equal(new[] { 950, 408, 500, 1617, 225 }, new[] { "E2-01", "E2-02", "E2-03", "E2-05", "E2-11" }.Select(drive.GetStoredParameter));
         }
 
         /// <summary>Cancel in the step dialog D0150: 1018 = 2 is sent, the drive keeps its motor constants and no result shows.</summary>
@@ -155,6 +190,7 @@ namespace DriveWizard.Tests
         public void AutoTuningCancelledInTheStepDialogKeepsTheMotorConstants()
         {
             var app = Connect();
+            OpenTuning(app);
             StartTuning(app);
             var step = app.Dialog<AutoTuningStepDialogViewModel>();
             app.WaitUntil(() => step.ProgressValue > 0, "tuning in progress");
