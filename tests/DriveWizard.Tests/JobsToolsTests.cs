@@ -12,6 +12,7 @@ using DriveWizard.UI.Fragment.Basic;
 using DriveWizard.UI.Fragment.SmartOperator;
 using DriveWizard.UI.Fragment.Footer;
 using DriveWizard.UI.Fragment.Header;
+using DriveWizard.UI.Fragment.Panel;
 using Inverter;
 using OxyPlot.Series;
 using Xamarin.Forms;
@@ -202,8 +203,8 @@ namespace DriveWizard.Tests
             Assert.DoesNotContain("G4503", app.Shown);
         }
 
-        /// <summary>G4801 (from the flick menu) -> "add trace target" -> G4802 taps U1-03 -> back on G4801: the traceback screen with one target.</summary>
-        private static TracebackViewModel TraceOutputCurrent(AppHarness app)
+        /// <summary>G4801 (from the flick menu) -> "add trace target" -> G4802 taps the monitor -> back on G4801: the traceback screen with one target.</summary>
+        private static TracebackViewModel TraceMonitor(AppHarness app, string monitorNo)
         {
             OpenFromMenu(app, "G4801");
             var trace = app.Content<TracebackViewModel>();
@@ -212,32 +213,36 @@ namespace DriveWizard.Tests
             trace.TraceSettingCommand.Execute();
             app.WaitFor("G4802");
             var targets = app.Content<TracebackSelectTargetViewModel>();
-            app.WaitUntil(() => targets.SwipItemSource.Any(page => page.ParameterDatas.Any(d => d.ParameterNo == "U1-03")), "monitors");
-            targets.ItemTappedCommand.Execute(targets.SwipItemSource.SelectMany(page => page.ParameterDatas).First(d => d.ParameterNo == "U1-03"));
+            app.WaitUntil(() => targets.SwipItemSource.Any(page => page.ParameterDatas.Any(d => d.ParameterNo == monitorNo)), "monitors");
+            targets.ItemTappedCommand.Execute(targets.SwipItemSource.SelectMany(page => page.ParameterDatas).First(d => d.ParameterNo == monitorNo));
             app.WaitFor("G4801");
             return trace;
         }
 
-        /// <summary>Start (D0146 accepted) until the trace runs, then stop: the stop button's path.</summary>
-        private static void RunTrace(AppHarness app, TracebackViewModel trace, Func<bool> whileRunning, string what)
+        /// <summary>Start (D0146 accepted) until the trace runs.</summary>
+        private static void StartTrace(AppHarness app, TracebackViewModel trace, Func<bool> whileRunning, string what)
         {
             trace.TraceStartCommand.Execute();
             app.WaitFor("D0146");
             app.Dialog<TracebackSettingDialogViewModel>().PositiveCommand.Execute();
             app.WaitUntil(() => trace.TraceOperationStatus == TracebackEnum.TraceOperationStatus.Start && whileRunning(), what);
-            trace.TraceStopCommand.Execute();
-            app.WaitUntil(() => trace.ContextMenuStyle.First(m => m.Id == "M0044").IsEnabledMenu, "stopped, export offered");
         }
+
+        /// <summary>The trace has ended: the export is offered.</summary>
+        private static void WaitTraceEnded(AppHarness app, TracebackViewModel trace, string what) =>
+            app.WaitUntil(() => trace.ContextMenuStyle.First(m => m.Id == "M0044").IsEnabledMenu, what);
 
         /// <summary>Job 9: U1-03 is traced and plotted (the PlotView lays the model out), stopped, and exported as CSV to TraceExport.</summary>
         [Fact]
         public void TracebackPlotsTheOutputCurrentAndExportsItAsCsv()
         {
             var app = Connect();
-            var trace = TraceOutputCurrent(app);
+            var trace = TraceMonitor(app, "U1-03");
             var channel = trace.TraceCollection.First(t => t.IsTargetTrace());
             Func<int> points = () => ((LineSeries)channel.PlotModel.Series[0]).Points.Count;
-            RunTrace(app, trace, () => points() >= 50, "50 points plotted");
+            StartTrace(app, trace, () => points() >= 50, "50 points plotted");
+            trace.TraceStopCommand.Execute();
+            WaitTraceEnded(app, trace, "stopped, export offered");
             Assert.Equal(0, InverterRegistry.Default.GetRegister(InverterRegistry.Default.GetFixedIdRegister(573)));    // 502 = 1 sent: idle
             Assert.True(channel.PlotModel.PlotArea.Width > 0);
 
@@ -250,26 +255,58 @@ namespace DriveWizard.Tests
             Assert.Equal(points(), data.Count - 1);
         }
 
-        /// <summary>A rising edge of U1-03 at level 0 never comes while the motor stands: the trace waits for its trigger and plots nothing.</summary>
+        /// <summary>
+        /// A one-shot trace of U1-02 with a level-up trigger at 55.00 Hz (D0144, its level typed in D0147) and 3500 samples
+        /// before it (D0148): it waits, plotting nothing, while the motor stands; run to 60 Hz from the panel, the drive
+        /// passes 55 Hz, and once the ring is full after the trigger the trace ends by itself, 55 Hz reached right after
+        /// the samples before the trigger.
+        /// </summary>
         [Fact]
-        public void TracebackWaitsWhileItsTriggerIsNotMet()
+        public void TracebackLevelTriggerFiresWhenTheDrivePassesItAndTheOneShotEndsByItself()
         {
             var app = Connect();
-            var trace = TraceOutputCurrent(app);
+            var drive = InverterRegistry.Default;
+            var panel = (OperationPanelViewModel)app.Main.Panel.GetViewModel();
+            FormsPlatform.Answerer = dialog => dialog.Accept ?? dialog.Cancel;
+            panel.Function5Command.Execute();    // take the run and frequency sources, 60.00 Hz
+            app.WaitFor("D0130");
+            app.Dialog<WarningDriveDialogViewModel>().PositiveCommand.Execute();
+            app.WaitUntil(() => app.Content<OperationMonitorViewModel>().StatusMonitorRunOperation == InverterEnum.SelectOperation.MemobusComm, "sources taken");
+            panel.Function4Command.Execute();
+            app.WaitFor("D01062");
+            foreach (char key in "60.00") app.Dialog<ParameterDecimalEditorDialogViewModel>().InputButtonCommand.Execute(key.ToString());
+            app.Dialog<ParameterDecimalEditorDialogViewModel>().PositiveCommand.Execute();
+            app.WaitUntil(() => drive.GetRegister(drive.GetFixedIdRegister(1202)) == 6000, "reference written");
+
+            var trace = TraceMonitor(app, "U1-02");
             var channel = trace.TraceCollection.First(t => t.IsTargetTrace());
             FormsPlatform.PreparedAnswers.Enqueue("setting_trace_trigger");
             channel.TraceSettingCommand.Execute();
             app.WaitFor("D0144");
             var trigger = app.Dialog<TracebackTriggerSettingDialogViewModel>();
-            Assert.Equal("trace_trigger_type_starting_edge", trigger.TriggerType);
+            trigger.TriggerType = "trace_trigger_type_level_up";
+            trigger.TriggerLevelTappedCommand.Execute();
+            app.WaitFor("D0147");
+            foreach (char key in "55.00") ((TracebackTriggerLevelDialogViewModel)app.Main.SubDialog.GetViewModel()).InputButtonCommand.Execute(key.ToString());
+            app.Main.SubDialog.GetViewModel().PositiveCommand.Execute();
+            app.WaitUntil(() => trigger.DisplayTriggerLevel == "55.00", "level 55.00");
+            trigger.PreTriggerTappedCommand.Execute();
+            app.WaitFor("D0148");
+            foreach (char key in "3500") ((TracebackValueDialogViewModel)app.Main.SubDialog.GetViewModel()).InputButtonCommand.Execute(key.ToString());
+            app.Main.SubDialog.GetViewModel().PositiveCommand.Execute();
+            app.WaitUntil(() => trigger.DisplayPriTrigger == "3500", "3500 before the trigger");
             trigger.PositiveCommand.Execute();
             app.WaitUntil(() => channel.IsTrigger, "trigger set");
 
             var waited = DateTime.Now;
-            var drive = InverterRegistry.Default;
-            RunTrace(app, trace, () => trace.TraceStatus == TracebackEnum.TraceStatus.WaitTrigger && drive.GetRegister(drive.GetFixedIdRegister(573)) == 3
+            StartTrace(app, trace, () => trace.TraceStatus == TracebackEnum.TraceStatus.WaitTrigger && drive.GetRegister(drive.GetFixedIdRegister(573)) == 3
                 && DateTime.Now - waited > TimeSpan.FromSeconds(2), "waiting for the trigger");
-            Assert.Empty(((LineSeries)channel.PlotModel.Series[0]).Points);
+            Func<List<OxyPlot.DataPoint>> points = () => ((LineSeries)channel.PlotModel.Series[0]).Points;
+            Assert.Empty(points());
+            panel.Function2Command.Execute();    // forward
+            WaitTraceEnded(app, trace, "the trace ended by itself");
+            Assert.Equal(TracebackEnum.TraceStatus.Complete, trace.TraceStatus);
+            Assert.Equal(3500, points().FindIndex(p => p.Y >= 55));
         }
 
         /// <summary>G4001 (from the flick menu) lists the drive's built-in setup (003 Assets, setup.xml); a tap opens its page on G4000.</summary>
