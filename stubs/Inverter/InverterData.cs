@@ -48,6 +48,9 @@ namespace Inverter
         public int SoftwareVersion;
         public int EepromPairs, DwezStart, DwezSize, EepromSize;
         public int TraceAreaStart, TraceAreaSize, TraceSamplingTimeUs, TraceIntervalLower, TraceIntervalUpper;
+        public long FlashTop;
+        /// <summary>Flash blocks from the top downwards: (number of blocks, bytes each).</summary>
+        public List<KeyValuePair<int, int>> FlashBlocks = new List<KeyValuePair<int, int>>();
         public List<string> Units = new List<string>();
         public List<Param> Params = new List<Param>();
         public List<RegDef> Registers = new List<RegDef>();
@@ -77,6 +80,12 @@ namespace Inverter
             d.TraceSamplingTimeUs = Int(tr, "samplingTimeUs");
             d.TraceIntervalLower = Int(tr, "intervalLower");
             d.TraceIntervalUpper = Int(tr, "intervalUpper");
+            XElement fl = root.Element("flash");
+            d.FlashTop = Convert.ToInt64(Str(fl, "top"), 16);
+            foreach (XElement b in fl.Elements("blocks"))
+            {
+                d.FlashBlocks.Add(new KeyValuePair<int, int>(Int(b, "count"), Int(b, "size")));
+            }
             foreach (XElement u in root.Element("units").Elements("unit").OrderBy(x => Int(x, "id")))
             {
                 d.Units.Add(Str(u, "name"));

@@ -445,7 +445,7 @@ namespace Inverter
 
         /// <summary>
         /// 0x73 (slave 0xE0), one-byte sub-function: 0 mode change [E0,73,00,00FF], 1 clear block
-        /// [E0,73,01,block], 2 write [E0,73,02,addr32,n,bytes] -> [E0,73,02,addr32,n],
+        /// [E0,73,01,block] (its bytes erased), 2 write [E0,73,02,addr32,n,bytes] -> [E0,73,02,addr32,n],
         /// 3 soft reset, 4 read [E0,73,04,addr32,n] -> [E0,73,04,n,bytes].
         /// </summary>
         private byte[] FlashCommand(byte[] f)
@@ -460,8 +460,12 @@ namespace Inverter
                     traceActive = false;
                     return f.Take(5).ToArray();
                 case 1:
+                {
                     if (!flashMode) throw new MemobusError(ExWriteMode);
+                    if (!FlashBlock(Word(f, 3), out long start, out long size)) throw new MemobusError(ExIllegalValue);
+                    Erase(flash, start, size);
                     return f.Take(5).ToArray();
+                }
                 case 2:
                 {
                     if (!flashMode) throw new MemobusError(ExWriteMode);
@@ -510,9 +514,29 @@ namespace Inverter
         private byte[] KeypadClearSector(byte[] f)
         {
             Need(f, 4);
-            long start = Word(f, 2) * 4096L;
-            foreach (long a in keypadFlash.Keys.Where(a => a >= start && a < start + 4096).ToList()) keypadFlash.Remove(a);
+            Erase(keypadFlash, Word(f, 2) * 4096L, 4096);
             return f.Take(4).ToArray();
+        }
+
+        /// <summary>Start and size of a flash block; blocks are numbered from the top of the flash downwards.</summary>
+        private bool FlashBlock(int block, out long start, out long size)
+        {
+            start = data.FlashTop + 1;
+            size = 0;
+            foreach (KeyValuePair<int, int> group in data.FlashBlocks)
+            {
+                start -= (long)Math.Min(block + 1, group.Key) * group.Value;
+                size = group.Value;
+                block -= group.Key;
+                if (block < 0) return true;
+            }
+            return false;
+        }
+
+        /// <summary>Erases size bytes from start: they read 0xFF, the erased value, until written again.</summary>
+        private static void Erase(Dictionary<long, byte> memory, long start, long size)
+        {
+            foreach (long a in memory.Keys.Where(a => a >= start && a < start + size).ToList()) memory.Remove(a);
         }
 
         #endregion

@@ -141,11 +141,15 @@ namespace DriveWizard.Tests
 
         /// <summary>
         /// Job 14: the file's records land in the drive's flash (0x73/0 flash mode, 0x73/1 clear, 0x73/2 writes to slave
-        /// 0xE0); over Bluetooth LE the link stays up after the mode change, so the app goes on without reconnecting.
+        /// 0xE0), in place of an older image the block held; over Bluetooth LE the link stays up after the mode change, so
+        /// the app goes on without reconnecting.
         /// </summary>
         [Fact]
         public void FirmwareFileIsWrittenToTheDrivesFlash()
         {
+            var olderImage = new[] { MemobusCommandCreator.CreateWriteFlashModeCommandInfo(0xE0),
+                MemobusCommandCreator.CreateFlashWriteCommandInfo(0xE0, FlagAddress - 16, new int[64]), MemobusCommandCreator.CreateWriteFlashSoftResetCommandInfo(0xE0) };
+            foreach (var command in olderImage) Drive.Handle(command.GetCommand().Encode());
             var app = OpenFlashWrite("5S70", 1);    // the inverter, the file's areas
             try
             {
@@ -155,7 +159,8 @@ namespace DriveWizard.Tests
                 FormsPlatform.OpenDialogs.Last(x => x.Message == written).Answer(ResourceUtil.GetString(ResourceDefine.Strings.dialog_button_ok));
                 app.WaitFor("G0401");
 
-                Assert.Equal("5S70-firmware-image-0123456789ab", Encoding.ASCII.GetString(Drive.ReadFlash(false, FlagAddress, 32)));
+                var erased = Enumerable.Repeat((byte)0xFF, 16);
+                Assert.Equal(erased.Concat(Encoding.ASCII.GetBytes("5S70-firmware-image-0123456789ab")).Concat(erased), Drive.ReadFlash(false, FlagAddress - 16, 64));
                 Assert.True(Drive.FlashMode);    // until the drive restarts
             }
             finally
