@@ -403,7 +403,7 @@ namespace Cloud
                 }
                 else
                 {
-                    id = (++lastBackupId).ToString("D8");
+                    id = (++lastBackupId).ToString("D10");
                     backups.Add(new CloudBackup { CloudBackupId = id, Account = account, Data = body });
                 }
             }
