@@ -3,7 +3,8 @@
 // it makes the one Application (Application.Context) whose files, databases, shared preferences and cache
 // live under appDataFolder, and whose AssetManager reads assetsFolder (003_DriveWizardDroid/Assets, copied
 // beside the build output). Activities started with StartActivityForResult are answered by ActivityResponder;
-// those started without a result are kept in StartedActivities.
+// those started without a result are kept in StartedActivities. LocationEnabled and PermissionsGranted are the
+// device's location setting and the user's answer to the app's permissions.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -33,6 +34,12 @@ namespace Android.Host
 
         /// <summary>Activities started without a result (what another app would be handed), in order.</summary>
         public static List<Intent> StartedActivities { get; } = new List<Intent>();
+
+        /// <summary>The device's location setting (on by default); off, no location provider is enabled.</summary>
+        public static bool LocationEnabled { get; set; } = true;
+
+        /// <summary>The user's answer to the app's permissions (granted by default); off, every permission is denied.</summary>
+        public static bool PermissionsGranted { get; set; } = true;
 
         /// <summary>Sets up the app's process. assetsFolder defaults to "Assets" beside the running program.</summary>
         public static void Setup(string appDataFolder, string assetsFolder = null)

@@ -13,6 +13,7 @@ using DriveWizard.Utils;
 using DriveWizard.UI.Fragment.Header;
 using Prism.Commands;
 using Ixbeza.Xamarin.Framework.Base;
+using Android.Host;
 using Inverter;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Headless;
@@ -130,6 +131,39 @@ namespace DriveWizard.Tests
             app.Dialog<InverterInformationDialogViewModel>().PositiveCommand.Execute();
             app.WaitFor("G4101");
             GoHome(app);
+        }
+
+        /// <summary>
+        /// Bluetooth LE needs the device's location on and the location permission: off, D0101 asks to turn it on
+        /// (D0132); denied, it explains the permission (D0131). Declined, no scan starts.
+        /// </summary>
+        [Fact]
+        public void BluetoothLeNeedsLocationOnAndItsPermission()
+        {
+            var app = OpenConnectionDialog();
+            void Declined(string asked)
+            {
+                var connection = app.Dialog<InverterConnectionDialogViewModel>();
+                connection.RadioButtonGroup.ClickCommand.Execute(2);
+                connection.ConnectionCommand.Execute();
+                app.WaitFor(asked);
+                app.Main.Dialog.GetViewModel().NegativeCommand.Execute();
+                app.WaitUntil(() => !app.Main.IsShowDialog, asked + " declined");
+            }
+            try
+            {
+                AndroidHost.LocationEnabled = false;
+                Declined("D0132");
+                (AndroidHost.LocationEnabled, AndroidHost.PermissionsGranted) = (true, false);
+                TapSmartOperator(app);
+                app.WaitFor("D0101");
+                Declined("D0131");
+                Assert.DoesNotContain("G4701", app.Shown);
+            }
+            finally
+            {
+                (AndroidHost.LocationEnabled, AndroidHost.PermissionsGranted) = (true, true);
+            }
         }
 
         /// <summary>

@@ -1,7 +1,8 @@
 // Stands for android.app (Mono.Android): Application (the app's one Context, set up by AndroidHost.Setup),
 // Activity (starting other activities, results, permissions) and Result. Other apps and system screens do not
 // exist here: StartActivity prints what would open, StartActivityForResult is answered by
-// AndroidHost.ActivityResponder (else cancelled), and this process holds every permission it asks for.
+// AndroidHost.ActivityResponder (else cancelled), and this process holds every permission it asks for while
+// AndroidHost.PermissionsGranted is on (the default); off, every check and request is denied.
 using System;
 using System.Threading.Tasks;
 using Android.Content;
@@ -57,7 +58,7 @@ namespace Android.App
 
         public bool IsFinishing { get; private set; }
 
-        public Permission CheckSelfPermission(string permission) => Permission.Granted;
+        public Permission CheckSelfPermission(string permission) => AndroidHost.PermissionsGranted ? Permission.Granted : Permission.Denied;
 
         public bool ShouldShowRequestPermissionRationale(string permission) => CheckSelfPermission(permission) != Permission.Granted;
 

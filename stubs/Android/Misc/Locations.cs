@@ -1,5 +1,7 @@
 // Stands for android.location.LocationManager (Mono.Android): this machine gives its location through the
-// network provider; there is no GPS.
+// network provider while the device's location setting (AndroidHost.LocationEnabled) is on; there is no GPS.
+using Android.Host;
+
 namespace Android.Locations
 {
     public class LocationManager : Java.Lang.Object
@@ -7,6 +9,6 @@ namespace Android.Locations
         public const string GpsProvider = "gps";
         public const string NetworkProvider = "network";
 
-        public bool IsProviderEnabled(string provider) => provider == NetworkProvider;
+        public bool IsProviderEnabled(string provider) => AndroidHost.LocationEnabled && provider == NetworkProvider;
     }
 }
