@@ -12,6 +12,7 @@ using DriveWizard.UI.Fragment.Basic;
 using DriveWizard.UI.Fragment.SmartOperator;
 using DriveWizard.UI.Fragment.Footer;
 using DriveWizard.UI.Fragment.Header;
+using DriveWizard.UI.Fragment.Panel;
 using Inverter;
 using OxyPlot.Series;
 using Xamarin.Forms;
@@ -112,8 +113,8 @@ namespace DriveWizard.Tests
             FormsPlatform.OpenDialogs.First(d => d.Message == message).Answer(button);
         }
 
-        /// <summary>G450101 mode 0 (motor parameter tuning) -> G450102 mode 1 (stationary 1) -> D0149 confirmed -> G4502: enters T1-02, taps "auto-tuning" and agrees.</summary>
-        private static void StartTuning(AppHarness app)
+        /// <summary>G450101 mode 0 (motor parameter tuning) -> G450102 mode 1 (stationary 1) -> D0149 confirmed -> G4502.</summary>
+        private static void OpenTuning(AppHarness app)
         {
             OpenFromMenu(app, "G450101");
             var modes = app.Content<AutoTuningSelectTuningMode1ViewModel>();
@@ -126,36 +127,63 @@ namespace DriveWizard.Tests
             app.WaitFor("D0149");
             app.Dialog<WarningAutoTuningDialogViewModel>().PositiveCommand.Execute();
             app.WaitFor("G4502");
-            var footer = (OperationFooterViewModel)app.Main.Footer.GetViewModel();
-            app.WaitUntil(() => footer.IsEnabledFunction1, "auto-tuning button enabled");
-            // The motor's rated power T1-02 entered as 2.20 kW (D01062): the drive gets 220.
-            var setting = app.Content<AutoTuningSettingViewModel>();
-            setting.ItemTappedCommand.Execute(setting.ParameterDatas.First(d => d.ParameterNo == "T1-02"));
+        }
+
+        /// <summary>A motor datum typed into G4502: its row tapped once listed, D01062, the keys, written to the drive.</summary>
+        private static void EnterMotorData(AppHarness app, string parameterNo, string value)
+        {
+            var settings = app.Content<AutoTuningSettingViewModel>();
+            app.WaitUntil(() => settings.ParameterDatas.Any(d => d.ParameterNo == parameterNo && d.ParameterValue != null), parameterNo + " listed");
+            settings.ItemTappedCommand.Execute(settings.ParameterDatas.First(d => d.ParameterNo == parameterNo));
             app.WaitFor("D01062");
             var editor = app.Dialog<ParameterDecimalEditorDialogViewModel>();
-            foreach (string key in new[] { "2", ".", "2", "0" }) editor.InputButtonCommand.Execute(key);
+            foreach (char key in value) editor.InputButtonCommand.Execute(key.ToString());
             editor.PositiveCommand.Execute();
-            app.WaitUntil(() => InverterRegistry.Default.GetParameter("T1-02") == 220 && app.Main.ProgressDialog == null, "T1-02 written");
+            app.WaitUntil(() => settings.ParameterDatas.Any(d => d.ParameterNo == parameterNo && d.ParameterValue?.StartsWith(value + " ") == true) && app.Main.ProgressDialog == null, parameterNo + " written");
+        }
+
+        /// <summary>G4502: taps "auto-tuning" and agrees; the step dialog D0150 shows while the drive tunes.</summary>
+        private static void StartTuning(AppHarness app)
+        {
+            var footer = (OperationFooterViewModel)app.Main.Footer.GetViewModel();
+            app.WaitUntil(() => footer.IsEnabledFunction1, "auto-tuning button enabled");
             FormsPlatform.PreparedAnswers.Enqueue("OK");    // "Start auto-tuning?"
             footer.Function1Command.Execute();
             app.WaitFor("D0150");
         }
 
-        /// <summary>Job 8: the drive tunes (1018 start, status and progress polled, 1018 end) and stores E2-02/03/05; G4503 lists their differences.</summary>
-        [Fact]
-        public void AutoTuningStoresTheMotorConstantsAndShowsTheirDifferences()
+        /// <summary>Tuning succeeded: G4503 lists what changed, "parameter before -> after".</summary>
+        private static string[] TunedDifferences(AppHarness app)
         {
-            var app = Connect();
-            StartTuning(app);
             Answer(app, "Auto-tuning is complete.", "OK");
             app.WaitFor("G4503");
+            return app.Content<AutoTuningResultParamDiffrenceViewModel>().DifferenceDatas.Where(d => d.IsDifference)
+                .Select(d => d.ParameterNo + " " + d.SourceValue + " -> " + d.DestinationValue).ToArray();
+        }
 
+        /// <summary>
+        /// Job 8: the drive tunes (1018 start, status and progress polled, 1018 end) the motor its data describe and stores
+        /// E2-xx; G4503 lists the differences. At 200 V (E1-05), 60 Hz (E1-06) and a power factor of 0.85 the motor's losses
+        /// are √3·V·I·0.85 - P: 40% give the resistance, 30% the slip, I·sin φ is the no-load current. First the data as they
+        /// stand (3.70 kW, 15.20 A: 775 W of losses), then 2.20 kW and 9.50 A typed in G4502 (597 W).
+        /// </summary>
+        [Fact]
+        public void AutoTuningStoresTheConstantsOfTheEnteredMotorAndShowsTheirDifferences()
+        {
+            var app = Connect();
             var drive = InverterRegistry.Default;
-            Assert.Equal(1, drive.GetParameter("T1-01"));
-            Assert.Equal(new[] { "E2-02 2.90 Hz -> 2.75 Hz", "E2-03 6.00 A -> 5.47 A", "E2-05 0.771 Ohm -> 0.742 Ohm" },
-                app.Content<AutoTuningResultParamDiffrenceViewModel>().DifferenceDatas.Where(d => d.IsDifference)
-                    .Select(d => d.ParameterNo + " " + d.SourceValue + " -> " + d.DestinationValue));
-            Assert.Equal(new[] { 275, 547, 742 }, new[] { "E2-02", "E2-03", "E2-05" }.Select(drive.GetParameter));
+            OpenTuning(app);
+            StartTuning(app);
+            Assert.Equal(new[] { "E2-02 2.90 Hz -> 3.55 Hz", "E2-03 6.00 A -> 8.01 A", "E2-05 0.771 Ohm -> 0.895 Ohm" }, TunedDifferences(app));
+
+            ((ActionBarStyle)app.Main.Content.GetViewModel().HeaderStyle).NavigationAction();    // back to G4502
+            app.WaitFor("G4502");
+            EnterMotorData(app, "T1-02", "2.20");
+            EnterMotorData(app, "T1-04", "9.50");
+            StartTuning(app);
+            Assert.Equal(new[] { "E2-02 3.55 Hz -> 4.52 Hz", "E2-03 8.01 A -> 5.00 A", "E2-05 0.895 Ohm -> 1.765 Ohm", "E2-01 15.20 A -> 9.50 A", "E2-11 3.70 kW -> 2.20 kW" },
+                TunedDifferences(app));
+            Assert.Equal(new[] { 950, 452, 500, 1765, 220 }, new[] { "E2-01", "E2-02", "E2-03", "E2-05", "E2-11" }.Select(drive.GetStoredParameter));
         }
 
         /// <summary>Cancel in the step dialog D0150: 1018 = 2 is sent, the drive keeps its motor constants and no result shows.</summary>
@@ -163,6 +191,7 @@ namespace DriveWizard.Tests
         public void AutoTuningCancelledInTheStepDialogKeepsTheMotorConstants()
         {
             var app = Connect();
+            OpenTuning(app);
             StartTuning(app);
             var step = app.Dialog<AutoTuningStepDialogViewModel>();
             app.WaitUntil(() => step.ProgressValue > 0, "tuning in progress");
@@ -174,8 +203,8 @@ namespace DriveWizard.Tests
             Assert.DoesNotContain("G4503", app.Shown);
         }
 
-        /// <summary>G4801 (from the flick menu) -> "add trace target" -> G4802 taps U1-03 -> back on G4801: the traceback screen with one target.</summary>
-        private static TracebackViewModel TraceOutputCurrent(AppHarness app)
+        /// <summary>G4801 (from the flick menu) -> "add trace target" -> G4802 taps the monitor -> back on G4801: the traceback screen with one target.</summary>
+        private static TracebackViewModel TraceMonitor(AppHarness app, string monitorNo)
         {
             OpenFromMenu(app, "G4801");
             var trace = app.Content<TracebackViewModel>();
@@ -184,32 +213,36 @@ namespace DriveWizard.Tests
             trace.TraceSettingCommand.Execute();
             app.WaitFor("G4802");
             var targets = app.Content<TracebackSelectTargetViewModel>();
-            app.WaitUntil(() => targets.SwipItemSource.Any(page => page.ParameterDatas.Any(d => d.ParameterNo == "U1-03")), "monitors");
-            targets.ItemTappedCommand.Execute(targets.SwipItemSource.SelectMany(page => page.ParameterDatas).First(d => d.ParameterNo == "U1-03"));
+            app.WaitUntil(() => targets.SwipItemSource.Any(page => page.ParameterDatas.Any(d => d.ParameterNo == monitorNo)), "monitors");
+            targets.ItemTappedCommand.Execute(targets.SwipItemSource.SelectMany(page => page.ParameterDatas).First(d => d.ParameterNo == monitorNo));
             app.WaitFor("G4801");
             return trace;
         }
 
-        /// <summary>Start (D0146 accepted) until the trace runs, then stop: the stop button's path.</summary>
-        private static void RunTrace(AppHarness app, TracebackViewModel trace, Func<bool> whileRunning, string what)
+        /// <summary>Start (D0146 accepted) until the trace runs.</summary>
+        private static void StartTrace(AppHarness app, TracebackViewModel trace, Func<bool> whileRunning, string what)
         {
             trace.TraceStartCommand.Execute();
             app.WaitFor("D0146");
             app.Dialog<TracebackSettingDialogViewModel>().PositiveCommand.Execute();
             app.WaitUntil(() => trace.TraceOperationStatus == TracebackEnum.TraceOperationStatus.Start && whileRunning(), what);
-            trace.TraceStopCommand.Execute();
-            app.WaitUntil(() => trace.ContextMenuStyle.First(m => m.Id == "M0044").IsEnabledMenu, "stopped, export offered");
         }
+
+        /// <summary>The trace has ended: the export is offered.</summary>
+        private static void WaitTraceEnded(AppHarness app, TracebackViewModel trace, string what) =>
+            app.WaitUntil(() => trace.ContextMenuStyle.First(m => m.Id == "M0044").IsEnabledMenu, what);
 
         /// <summary>Job 9: U1-03 is traced and plotted (the PlotView lays the model out), stopped, and exported as CSV to TraceExport.</summary>
         [Fact]
         public void TracebackPlotsTheOutputCurrentAndExportsItAsCsv()
         {
             var app = Connect();
-            var trace = TraceOutputCurrent(app);
+            var trace = TraceMonitor(app, "U1-03");
             var channel = trace.TraceCollection.First(t => t.IsTargetTrace());
             Func<int> points = () => ((LineSeries)channel.PlotModel.Series[0]).Points.Count;
-            RunTrace(app, trace, () => points() >= 50, "50 points plotted");
+            StartTrace(app, trace, () => points() >= 50, "50 points plotted");
+            trace.TraceStopCommand.Execute();
+            WaitTraceEnded(app, trace, "stopped, export offered");
             Assert.Equal(0, InverterRegistry.Default.GetRegister(InverterRegistry.Default.GetFixedIdRegister(573)));    // 502 = 1 sent: idle
             Assert.True(channel.PlotModel.PlotArea.Width > 0);
 
@@ -222,26 +255,58 @@ namespace DriveWizard.Tests
             Assert.Equal(points(), data.Count - 1);
         }
 
-        /// <summary>A rising edge of U1-03 at level 0 never comes while the motor stands: the trace waits for its trigger and plots nothing.</summary>
+        /// <summary>
+        /// A one-shot trace of U1-02 with a level-up trigger at 55.00 Hz (D0144, its level typed in D0147) and 3500 samples
+        /// before it (D0148): it waits, plotting nothing, while the motor stands; run to 60 Hz from the panel, the drive
+        /// passes 55 Hz, and once the ring is full after the trigger the trace ends by itself, 55 Hz reached right after
+        /// the samples before the trigger.
+        /// </summary>
         [Fact]
-        public void TracebackWaitsWhileItsTriggerIsNotMet()
+        public void TracebackLevelTriggerFiresWhenTheDrivePassesItAndTheOneShotEndsByItself()
         {
             var app = Connect();
-            var trace = TraceOutputCurrent(app);
+            var drive = InverterRegistry.Default;
+            var panel = (OperationPanelViewModel)app.Main.Panel.GetViewModel();
+            FormsPlatform.Answerer = dialog => dialog.Accept ?? dialog.Cancel;
+            panel.Function5Command.Execute();    // take the run and frequency sources, 60.00 Hz
+            app.WaitFor("D0130");
+            app.Dialog<WarningDriveDialogViewModel>().PositiveCommand.Execute();
+            app.WaitUntil(() => app.Content<OperationMonitorViewModel>().StatusMonitorRunOperation == InverterEnum.SelectOperation.MemobusComm, "sources taken");
+            panel.Function4Command.Execute();
+            app.WaitFor("D01062");
+            foreach (char key in "60.00") app.Dialog<ParameterDecimalEditorDialogViewModel>().InputButtonCommand.Execute(key.ToString());
+            app.Dialog<ParameterDecimalEditorDialogViewModel>().PositiveCommand.Execute();
+            app.WaitUntil(() => drive.GetRegister(drive.GetFixedIdRegister(1202)) == 6000, "reference written");
+
+            var trace = TraceMonitor(app, "U1-02");
             var channel = trace.TraceCollection.First(t => t.IsTargetTrace());
             FormsPlatform.PreparedAnswers.Enqueue("Set a trigger");
             channel.TraceSettingCommand.Execute();
             app.WaitFor("D0144");
             var trigger = app.Dialog<TracebackTriggerSettingDialogViewModel>();
-            Assert.Equal("Rising edge", trigger.TriggerType);
+            trigger.TriggerType = "Above level";
+            trigger.TriggerLevelTappedCommand.Execute();
+            app.WaitFor("D0147");
+            foreach (char key in "55.00") ((TracebackTriggerLevelDialogViewModel)app.Main.SubDialog.GetViewModel()).InputButtonCommand.Execute(key.ToString());
+            app.Main.SubDialog.GetViewModel().PositiveCommand.Execute();
+            app.WaitUntil(() => trigger.DisplayTriggerLevel == "55.00", "level 55.00");
+            trigger.PreTriggerTappedCommand.Execute();
+            app.WaitFor("D0148");
+            foreach (char key in "3500") ((TracebackValueDialogViewModel)app.Main.SubDialog.GetViewModel()).InputButtonCommand.Execute(key.ToString());
+            app.Main.SubDialog.GetViewModel().PositiveCommand.Execute();
+            app.WaitUntil(() => trigger.DisplayPriTrigger == "3500", "3500 before the trigger");
             trigger.PositiveCommand.Execute();
             app.WaitUntil(() => channel.IsTrigger, "trigger set");
 
             var waited = DateTime.Now;
-            var drive = InverterRegistry.Default;
-            RunTrace(app, trace, () => trace.TraceStatus == TracebackEnum.TraceStatus.WaitTrigger && drive.GetRegister(drive.GetFixedIdRegister(573)) == 3
+            StartTrace(app, trace, () => trace.TraceStatus == TracebackEnum.TraceStatus.WaitTrigger && drive.GetRegister(drive.GetFixedIdRegister(573)) == 3
                 && DateTime.Now - waited > TimeSpan.FromSeconds(2), "waiting for the trigger");
-            Assert.Empty(((LineSeries)channel.PlotModel.Series[0]).Points);
+            Func<List<OxyPlot.DataPoint>> points = () => ((LineSeries)channel.PlotModel.Series[0]).Points;
+            Assert.Empty(points());
+            panel.Function2Command.Execute();    // forward
+            WaitTraceEnded(app, trace, "the trace ended by itself");
+            Assert.Equal(TracebackEnum.TraceStatus.Complete, trace.TraceStatus);
+            Assert.Equal(3500, points().FindIndex(p => p.Y >= 55));
         }
 
         /// <summary>G4001 (from the flick menu) lists the drive's built-in setup (003 Assets, setup.xml); a tap opens its page on G4000.</summary>
