@@ -14,6 +14,9 @@ namespace OxyPlot.Xamarin.Forms
         private readonly LayoutRenderContext mRenderContext = new LayoutRenderContext();
         private IController mDefaultController;
 
+        /// <summary>Set by the platform's PlotViewRenderer.Init.</summary>
+        public static bool IsRendererInitialized { get; set; }
+
         /// <summary>The plot shown.</summary>
         public PlotModel Model
         {

@@ -31,13 +31,15 @@ namespace Xamarin.Forms.Platform.Android
         public TElement NewElement { get; }
     }
 
-    public abstract class VisualElementRenderer<TElement> : global::Android.Views.ViewGroup where TElement : VisualElement
+    public abstract class VisualElementRenderer<TElement> : global::Android.Views.ViewGroup, IVisualElementRenderer where TElement : VisualElement
     {
         protected VisualElementRenderer(Context context) : base(context)
         {
         }
 
         public TElement Element { get; private set; }
+
+        VisualElement IVisualElementRenderer.Element => Element;
 
         /// <summary>Sets the element this renderer stands for and tells the renderer (OnElementChanged).</summary>
         public void SetElement(VisualElement element)
@@ -64,6 +66,12 @@ namespace Xamarin.Forms.Platform.Android
     {
         public PageRenderer(Context context) : base(context)
         {
+        }
+
+        /// <summary>As on Android, the page appears when its renderer is attached to the window.</summary>
+        internal void OnAttachedToWindow()
+        {
+            Element?.SendAppearing();
         }
     }
 

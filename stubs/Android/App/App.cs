@@ -1,12 +1,16 @@
-// Stands for android.app (Mono.Android): Application (the app's one Context, set up by AndroidHost.Setup),
-// Activity (starting other activities, results, permissions) and Result. Other apps and system screens do not
-// exist here: StartActivity prints what would open, StartActivityForResult is answered by
-// AndroidHost.ActivityResponder (else cancelled), and this process holds every permission it asks for.
+// Stands for android.app (Mono.Android): Application (the app's one Context, set up by AndroidHost.Setup, or the
+// app's own Application class made as Android makes it), Activity (its launch Intent, window and theme, the
+// lifecycle calls of Instrumentation, keys, starting other activities, results, permissions) and Result. Other
+// apps and system screens do not exist here: StartActivity prints what would open, StartActivityForResult is
+// answered by AndroidHost.ActivityResponder (else cancelled), and this process holds every permission it asks for.
 using System;
 using System.Threading.Tasks;
 using Android.Content;
 using Android.Content.PM;
 using Android.Host;
+using Android.OS;
+using Android.Runtime;
+using Android.Views;
 
 namespace Android.App
 {
@@ -21,6 +25,20 @@ namespace Android.App
     {
         /// <summary>The app's context, set by AndroidHost.Setup.</summary>
         public static Context Context { get; internal set; }
+
+        public Application()
+        {
+        }
+
+        /// <summary>How Android makes the app's own Application class: it becomes the app's context.</summary>
+        protected Application(IntPtr javaReference, JniHandleOwnership transfer)
+        {
+            Context = this;
+        }
+
+        public virtual void OnCreate()
+        {
+        }
     }
 
     public class Activity : Context
@@ -30,6 +48,42 @@ namespace Android.App
         public override Java.IO.File FilesDir => Application.Context.FilesDir;
 
         public override Java.IO.File GetDatabasePath(string name) => Application.Context.GetDatabasePath(name);
+
+        /// <summary>The intent the activity was started with (set by whoever starts it).</summary>
+        public Intent Intent { get; set; }
+
+        public Window Window { get; } = new Window();
+
+        public int ThemeResId { get; private set; }
+
+        public void SetTheme(int resid)
+        {
+            ThemeResId = resid;
+        }
+
+        protected internal virtual void OnCreate(Bundle savedInstanceState)
+        {
+        }
+
+        protected internal virtual void OnStart()
+        {
+        }
+
+        protected internal virtual void OnResume()
+        {
+        }
+
+        protected internal virtual void OnPause()
+        {
+        }
+
+        /// <summary>An intent for the running activity (single instance); Intent keeps the one it was started with.</summary>
+        protected internal virtual void OnNewIntent(Intent intent)
+        {
+        }
+
+        /// <summary>A key the activity does not handle itself: not handled.</summary>
+        public virtual bool OnKeyDown([GeneratedEnum] Keycode keyCode, KeyEvent e) => false;
 
         public Content.PM.ScreenOrientation RequestedOrientation { get; set; } = Content.PM.ScreenOrientation.Unspecified;
 

@@ -14,10 +14,13 @@ namespace Android.Content
 
     public class Intent : Java.Lang.Object
     {
+        public const string ActionMain = "android.intent.action.MAIN";
         public const string ActionSend = "android.intent.action.SEND";
         public const string ActionView = "android.intent.action.VIEW";
         public const string ActionGetContent = "android.intent.action.GET_CONTENT";
         public const string ActionChooser = "android.intent.action.CHOOSER";
+        public const string CategoryDefault = "android.intent.category.DEFAULT";
+        public const string CategoryLauncher = "android.intent.category.LAUNCHER";
         public const string CategoryOpenable = "android.intent.category.OPENABLE";
         public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraStream = "android.intent.extra.STREAM";

@@ -1,6 +1,12 @@
-// Stands for android.provider (Mono.Android): OpenableColumns and the Settings action 003 opens.
+// Stands for android.provider (Mono.Android): OpenableColumns (bound both as a class and as the interface
+// IOpenableColumns, which holds the same constants; a class here) and the Settings action 003 opens.
 namespace Android.Provider
 {
+    public static class IOpenableColumns
+    {
+        public const string DisplayName = OpenableColumns.DisplayName;
+    }
+
     public static class OpenableColumns
     {
         public const string DisplayName = "_display_name";
