@@ -1,51 +1,69 @@
-// The app's start on this machine: what Android does in 003's MyApplication.OnCreate
-// (src/ApplicationClassSample/MyApplication.cs) and MainActivity.OnCreate/OnStart (src/MainActivity.cs),
-// on the stand-ins, and no more. The example program and the tests start the app through this class.
+// The app's start on this machine: Android's part in starting it, on the stand-ins, and no more. Android makes
+// the app's Application (003's src/ApplicationClassSample/MyApplication.cs) and calls its OnCreate, then makes
+// the launcher activity (src/MainActivity.cs) with the intent it is started with and calls its OnCreate and
+// OnStart; MainActivity does the rest (Forms.Init, LoadApplication, temp folders, the file handed over).
+// The example program and the tests start the app through this class.
 using System;
+using System.IO;
 using System.Linq;
 using System.Reflection;
+using Android.App;
+using Android.Content;
 using Android.Host;
+using Android.Runtime;
+using ApplicationClassSample;
 using DriveWizard.Droid;
-using DriveWizard.Utils;
 using Ixbeza.Xamarin.Framework.Base;
 using Ixbeza.Xamarin.Framework.Di;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Headless;
 
 namespace DriveWizard.Example
 {
     public static class Start
     {
+        private static readonly Instrumentation sInstrumentation = new Instrumentation();
+
+        /// <summary>The activity of the app started last.</summary>
+        public static MainActivity Activity { get; private set; }
+
         /// <summary>
         /// Starts the app with its data under <paramref name="appDataFolder"/> (the phone's app storage: kept
         /// between starts). Each screen the app shows is then passed to <paramref name="screenShown"/>: the
         /// fragment id of the content (e.g. "G0201") or the id of a dialog (e.g. "D0501").
         /// The caller pumps the main loop afterwards (FormsPlatform.Run / RunUntil).
-        /// <paramref name="newIntent"/> does what MainActivity.NewIntentProcess does for a file opened with the app
-        /// (copies it into the app's temp folders); without it the app is started from its launcher icon.
+        /// Without <paramref name="file"/> the app is started from its launcher icon; with it, the file is opened
+        /// with the app, as a file manager opens it (an ACTION_VIEW intent with its file:// uri).
         /// </summary>
-        public static App Run(string appDataFolder, Action<string> screenShown, Action newIntent = null)
+        public static App Run(string appDataFolder, Action<string> screenShown, string file = null)
         {
-            // MyApplication.OnCreate (OxyPlot's Android renderer has no part here)
+            // The app's process and its Application
             AndroidHost.Setup(appDataFolder);
-            DriveWizard.Droid.Utils.PreferenceUtil.setContext(Android.App.Application.Context);
+            sInstrumentation.CallApplicationOnCreate(new MyApplication(IntPtr.Zero, JniHandleOwnership.DoNotTransfer));
 
-            // MainActivity.OnCreate (the launcher activity Android creates: 003/Host/MainActivity.cs)
-            new MainActivity();
-            FormsPlatform.Init(typeof(App).Assembly, typeof(XamarinApplication).Assembly, typeof(MainActivity).Assembly);
-            var app = new App(null);    // AndroidInitializer.RegisterTypes registers nothing
-            FormsPlatform.LoadApplication(app);
-            FileControlUtil.DeleteTmpDwbkp();
-            FileControlUtil.DeleteCommonTmp();
-            new DriveWizard.Droid.Utils.FileUtil().DeleteFilePickTempDir();
-            newIntent?.Invoke();
+            // The activity, with the intent it is started with
+            var launch = new Intent(Intent.ActionMain).AddCategory(Intent.CategoryLauncher);
+            Activity = new MainActivity { Intent = file == null ? launch : ViewIntent(file) };
+            sInstrumentation.CallActivityOnCreate(Activity, null);
+            sInstrumentation.CallActivityOnStart(Activity);
 
-            // MainActivity.OnStart
-            app.SendStart();
-
+            var app = (App)Xamarin.Forms.Application.Current;
             WatchScreens(app, screenShown);
             return app;
         }
+
+        /// <summary>
+        /// Opens <paramref name="file"/> with the running app, as a file manager does: the app is paused, its
+        /// (single instance) activity gets the intent through OnNewIntent, and it resumes.
+        /// </summary>
+        public static void Open(string file)
+        {
+            sInstrumentation.CallActivityOnPause(Activity);
+            sInstrumentation.CallActivityOnNewIntent(Activity, ViewIntent(file));
+            sInstrumentation.CallActivityOnResume(Activity);
+        }
+
+        private static Intent ViewIntent(string file) =>
+            new Intent(Intent.ActionView).SetDataAndType(Android.Net.Uri.FromFile(new Java.IO.File(Path.GetFullPath(file))), "application/octet-stream");
 
         /// <summary>The main page's view model: the Detail of the master-detail page under the NavigationPage.</summary>
         public static MainPageViewModelBase MainPageViewModel(Xamarin.Forms.Application app)

@@ -8,6 +8,7 @@ using Android.Content.PM;
 using Android.Database;
 using Android.OS;
 using Android.Preferences;
+using Android.Provider;
 using Android.Runtime;
 using Android.Views;
 using Android.Widget;
@@ -440,7 +441,7 @@ namespace DriveWizard.Droid
         /// </summary>
         public class AndroidInitializer : IPlatformInitializer
         {
-            public void RegisterTypes(Microsoft.Practices.Unity.IUnityContainer container)
+            public void RegisterTypes(Unity.IUnityContainer container)
             {
 
             }

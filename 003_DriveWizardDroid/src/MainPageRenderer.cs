@@ -1,4 +1,5 @@
 using DriveWizard.Droid;
+using DriveWizard.UI;
 using System;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;

@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
+using Android.Views;
 using Cloud;
 using DriveWizard.Application;
 using DriveWizard.DependencyServices;
@@ -49,9 +50,9 @@ namespace DriveWizard.Tests
 
         /// <summary>
         /// A first start: the terms dialog D0501 is showing (or a later start on the data folder given;
-        /// newIntent: see Start.Run).
+        /// file: opened with the app, see Start.Run).
         /// </summary>
-        public static AppHarness Start(bool useCloud = false, string dataFolder = null, Action newIntent = null)
+        public static AppHarness Start(bool useCloud = false, string dataFolder = null, string file = null)
         {
             // A new start is a new process: nothing left by a test before.
             while (FormsPlatform.PreparedAnswers.TryDequeue(out _)) { }
@@ -62,7 +63,7 @@ namespace DriveWizard.Tests
             {
                 _ = Cloud;
             }
-            harness.App = DriveWizard.Example.Start.Run(harness.DataFolder, harness.Shown.Add, newIntent);
+            harness.App = DriveWizard.Example.Start.Run(harness.DataFolder, harness.Shown.Add, file);
             harness.Main = DriveWizard.Example.Start.MainPageViewModel(harness.App);
             if (useCloud)
             {
@@ -76,11 +77,11 @@ namespace DriveWizard.Tests
 
         /// <summary>
         /// Terms agreed, tutorial paged through, going on without signing in: the home hub G0401 (or the screen
-        /// <paramref name="endsAt"/> it moves on to, e.g. for a file handed to the app: newIntent, see Start.Run).
+        /// <paramref name="endsAt"/> it moves on to, e.g. for a file opened with the app: see Start.Run).
         /// </summary>
-        public static AppHarness StartAtHome(bool useCloud = false, Action newIntent = null, string endsAt = "G0401")
+        public static AppHarness StartAtHome(bool useCloud = false, string file = null, string endsAt = "G0401")
         {
-            var harness = Start(useCloud, newIntent: newIntent);
+            var harness = Start(useCloud, file: file);
             harness.WaitFor("D0501");
             harness.Main.Dialog.GetViewModel().PositiveCommand.Execute();    // closes with "1": agreed
             harness.WaitFor("G0201");
@@ -91,6 +92,21 @@ namespace DriveWizard.Tests
             harness.WaitFor(endsAt);
             return harness;
         }
+
+        /// <summary>
+        /// A file another app left outside the app's folder (a download, a mail attachment), for opening with the
+        /// app: its path.
+        /// </summary>
+        public static string Download(string fileName, byte[] content)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "dw-download-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            File.WriteAllBytes(Path.Combine(folder, fileName), content);
+            return Path.Combine(folder, fileName);
+        }
+
+        /// <summary>The phone's Back key, as Android hands it to the activity.</summary>
+        public void Back() => DriveWizard.Example.Start.Activity.OnKeyDown(Keycode.Back, new KeyEvent(KeyEventActions.Down, Keycode.Back));
 
         /// <summary>Pumps the main loop until the screen (fragment or dialog id) is the last one shown.</summary>
         public void WaitFor(string id) =>

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
@@ -187,7 +188,7 @@ namespace DriveWizard.Tests
             Assert.Equal("5S70", Assert.Single(DbInverterList.GetProductList().InverterList).InverterId);
 
             // The tutorial again, from the settings screen: it returns there.
-            app.Main.OnBackKey();
+            app.Back();
             app.WaitFor("G0501");
             TapSetting(app, 4);
             app.WaitFor("G0201");
@@ -227,7 +228,7 @@ namespace DriveWizard.Tests
             app.Dialog<LoginDialogViewModel>().TappedRegistration();
             app.WaitFor("G0601");
             Assert.Equal("http://" + Cloud.CloudService.SignInHost + "/common/newRegister/", app.Content<WebAccessViewModel>().Url);
-            app.Main.OnBackKey();
+            app.Back();
             app.WaitFor("G0401");
         }
 
@@ -241,16 +242,15 @@ namespace DriveWizard.Tests
         }
 
         /// <summary>
-        /// Job 15's imports: a .dwdoc and then a .dwsw handed to the app (copied into its common temp
-        /// folder, as MainActivity.NewIntentProcess copies a file opened from another app) are taken
-        /// up when the home hub shows: the settings screen imports the model list and the documents,
-        /// then the setup wizard files.
+        /// Job 15's imports: a .dwdoc opened with the running app (on the sign-in screen), then a .dwsw
+        /// opened with it at the next start, are taken up on the home hub: the settings screen imports
+        /// the model list and the documents, then the setup wizard files.
         /// </summary>
         [Fact]
         public void DocumentAndSetupArchivesHandedToTheAppAreImported()
         {
             var app = StartAtLogin(useCloud: false);
-            HandOver("SIMDRV.dwdoc", Dwdoc());
+            DriveWizard.Example.Start.Open(AppHarness.Download("SIMDRV.dwdoc", Dwdoc()));
             app.Content<LoginViewModel>().NonLoginCommand.Execute();
             app.WaitFor("G0501");
             Answer(app, Strings.dialog_import_troubleshoot_message, Strings.dialog_button_ok);
@@ -261,7 +261,7 @@ namespace DriveWizard.Tests
             Assert.True(File.Exists(Path.Combine(FileControlUtil.GetTroubleshootImgPath(), "5S70", "fault_reset.png")));
 
             // The next start, with a .dwsw opened with the app: a returning user goes to the home hub.
-            app = AppHarness.Start(dataFolder: app.DataFolder, newIntent: () => HandOver("SIMDRV.dwsw", Dwsw()));
+            app = AppHarness.Start(dataFolder: app.DataFolder, file: AppHarness.Download("SIMDRV.dwsw", Dwsw()));
             app.WaitFor("G0501");
             Answer(app, Strings.dialog_import_setupfile_message, Strings.dialog_button_ok);
             string setup = Path.Combine(FileControlUtil.GetSetupFilePath(), "5S70", "0000");
@@ -269,9 +269,32 @@ namespace DriveWizard.Tests
             Assert.Equal(new[] { setup }, FileControlUtil.GetTargetInverterSetupDirPathList("5S70"));
         }
 
-        /// <summary>What MainActivity.NewIntentProcess does with a .dwdoc/.dwsw opened with the app.</summary>
-        private static void HandOver(string fileName, byte[] content) =>
-            File.WriteAllBytes(Path.Combine(FileControlUtil.GetCommonTmpDir(), fileName), content);
+        /// <summary>
+        /// Files opened with the app that MainActivity.NewIntentProcess refuses: another format gets the
+        /// "format not supported" toast, a firmware .dwfw outside admin mode the "please execute admin
+        /// mode" error; neither is kept for an import.
+        /// </summary>
+        [Fact]
+        public void FilesOfAnotherFormatAndFirmwareWithoutAdminModeAreRefused()
+        {
+            var app = AppHarness.StartAtHome();
+            var console = Console.Out;
+            var printed = new StringWriter();
+            Console.SetOut(TextWriter.Synchronized(printed));
+            try
+            {
+                DriveWizard.Example.Start.Open(AppHarness.Download("notes.txt", new byte[] { 0x41 }));
+                app.WaitUntil(() => printed.ToString().Contains("Toast: " + ResourceUtil.GetString(Strings.dialog_message_data_format_not_support)), "the format toast");
+            }
+            finally
+            {
+                Console.SetOut(console);
+            }
+            DriveWizard.Example.Start.Open(AppHarness.Download("firmware.dwfw", new byte[] { 0x50, 0x4B }));
+            Answer(app, Strings.dialog_please_execute_admin_mode, Strings.dialog_button_ok);
+            Assert.Equal("", DependencyService.Get<IFileControl>().IsWatingIntent());
+            Assert.False(FileControlUtil.IsDwfwTmpFile());
+        }
 
         /// <summary>
         /// A .dwsw as the settings screen and the setup wizard read it: setup.xml (model, setup id,

@@ -95,7 +95,7 @@ namespace DriveWizard.Tests
             Assert.StartsWith("548,2,640,3000,0,", Base64Util.Decode(backup.backUpData));
             Assert.Equal(new[] { "C6-02", "d1-01" }, DbBackupParameterInfo.GetBackupParameterInfo(backup.backUpKey, false).backupParameterList.Select(x => x.parameterNo));
             Accept(app, "upload it? not now", ResourceUtil.GetString(Strings.dialog_button_cancel));
-            app.Main.OnBackKey();
+            app.Back();
             app.WaitFor("G5101");
 
             // Verify: the drive still matches the backup.
@@ -107,7 +107,7 @@ namespace DriveWizard.Tests
             Choose(app, ystick.VerifyCommand);
             app.WaitFor("G5204");
             Assert.Equal(new[] { "d1-01" }, app.Content<BackupParameterDifferenceViewModel>().BackupDifferenceDatas.Where(x => x.IsDifference).Select(x => x.ParameterNo));
-            app.Main.OnBackKey();
+            app.Back();
             app.WaitFor("G5101");
 
             // Restore (without a backup first): written through the E2PROM area, verified, and the drive holds 30.00 Hz again.
@@ -127,7 +127,7 @@ namespace DriveWizard.Tests
         public void YstickRefusesAChangingBackupAndARestoreOfAnotherModel()
         {
             InverterRegistry.Reset();
-            var app = AppHarness.StartAtHome(useCloud: true, newIntent: () => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "other.dwbkp"), Dwbkp("other model", "10.0", null, "OTHDRV-4A0002")), endsAt: "G5201");
+            var app = AppHarness.StartAtHome(useCloud: true, file: AppHarness.Download("other.dwbkp", Dwbkp("other model", "10.0", null, "OTHDRV-4A0002")), endsAt: "G5201");
             Accept(app, "import confirmation");
             app.WaitUntil(() => DbBackupParameterInfo.GetBackupParameterListInfo().Count == 1, "imported");
             GoHome(app);
@@ -226,7 +226,7 @@ namespace DriveWizard.Tests
         [Fact]
         public void LocalBackupsAreImportedExportedComparedAttachedAndDeleted()
         {
-            var app = AppHarness.StartAtHome(newIntent: () => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "site-a.dwbkp"), Dwbkp("before retrofit", "10.0", "panel.png")), endsAt: "G5201");
+            var app = AppHarness.StartAtHome(file: AppHarness.Download("site-a.dwbkp", Dwbkp("before retrofit", "10.0", "panel.png")), endsAt: "G5201");
             Accept(app, "import confirmation");
             var local = app.Content<LocalBackupParameterViewModel>();
             app.WaitUntil(() => local.BackupParameters.Any(x => x.BackupComment == "before retrofit"), "imported backup listed");
@@ -260,8 +260,8 @@ namespace DriveWizard.Tests
             Assert.Equal(new[] { "C1-01" }, difference);
 
             // The detail of the first: its imported attachment, a photo taken on the empty page, then the export.
-            app.Main.OnBackKey();
-            app.Main.OnBackKey();
+            app.Back();
+            app.Back();
             app.WaitFor("G5201");
             local.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, local.BackupParameters.Single(x => x.BackupComment == "before retrofit")));
             app.WaitFor("G540101");
@@ -270,7 +270,7 @@ namespace DriveWizard.Tests
             detail.AttachedDocuments[0].ItemTappedCommand.Execute(detail.AttachedDocuments[0].SavePath);
             app.WaitFor("D0141");    // its preview
             Assert.True(File.Exists(app.Dialog<PreviewImageDialogViewModel>().ImagePath));
-            app.Main.OnBackKey();
+            app.Back();
             detail.NextButtonCommand.Execute();
             detail.AttachedDocumentOperationComamnd.Execute();
             DialogRequest sheet = null;
@@ -292,7 +292,7 @@ namespace DriveWizard.Tests
             }
 
             // Delete the second: G5102, check it, execute, confirm.
-            app.Main.OnBackKey();
+            app.Back();
             app.WaitFor("G5201");
             Menu(local, "M0022");
             app.WaitFor("G5102");
@@ -309,7 +309,7 @@ namespace DriveWizard.Tests
         [Fact]
         public void CloudBackupsAreUploadedListedEditedDownloadedAndDeleted()
         {
-            var app = AppHarness.StartAtHome(useCloud: true, newIntent: () => File.WriteAllBytes(Path.Combine(FileControlUtil.GetBackupTmpDir(), "site-a.dwbkp"), Dwbkp("cloud copy", "10.0", null)), endsAt: "G5201");
+            var app = AppHarness.StartAtHome(useCloud: true, file: AppHarness.Download("site-a.dwbkp", Dwbkp("cloud copy", "10.0", null)), endsAt: "G5201");
             Accept(app, "import confirmation");
             var local = app.Content<LocalBackupParameterViewModel>();
             app.WaitUntil(() => local.BackupParameters.Any(x => x.BackupComment == "cloud copy"), "imported backup listed");

@@ -63,9 +63,8 @@ namespace DriveWizard.Tests
         }
 
         /// <summary>
-        /// Signed in, admin mode on (settings, the admin password), the .dwfw dropped into the temp folder as
-        /// MainActivity.NewIntentProcess copies it before the app resumes; the home hub hands it to settings, which
-        /// unzips it (D0161) and opens G0701.
+        /// Signed in, admin mode on (settings, the admin password), the .dwfw opened with the running app; the home
+        /// hub hands it to settings, which unzips it (D0161) and opens G0701.
         /// </summary>
         private static AppHarness OpenFlashWrite(string productId, int target)
         {
@@ -85,9 +84,7 @@ namespace DriveWizard.Tests
             app.Dialog<PasswordInputDialogViewModel>().PositiveCommand.Execute();
             app.WaitUntil(() => DependencyService.Get<DriveWizard.DependencyServices.IPreference>().GetAdminMode(), "admin mode");
 
-            File.WriteAllBytes(Path.Combine(FileControlUtil.GetCommonTmpDir(), "firmware.dwfw"), Dwfw(productId, "fw-pass"));
-            app.App.SendSleep();    // the file manager hands the file over, the app comes back
-            app.App.SendResume();
+            DriveWizard.Example.Start.Open(AppHarness.Download("firmware.dwfw", Dwfw(productId, "fw-pass")));
             var password = Dialog<PasswordInputDialogViewModel>(app);    // G0401 -> G0501 (import) -> the file's password D0161
             password.Password = "fw-pass";
             password.PositiveCommand.Execute();

@@ -458,7 +458,7 @@ namespace DriveWizard.UI.Fragment.Settings
 
             // Storage permission is only needed to read a file that is still waiting in an intent;
             // temp copies are already inside the app's own storage.
-            if (FileControlUtil.IsWatingDwdocIntent() || FileControlUtil.IsWatingDwswIntent())
+            if (FileControlUtil.IsWatingDwdocIntent() || FileControlUtil.IsWatingDwswIntent() || FileControlUtil.IsWatingDwfwIntent())
             {
                 var permissionResult = await DependencyService.Get<IPermission>().AcquireReadExternalStoragePermission();
                 // Any permission result other than 3 aborts the import; a result of 2 aborts
@@ -477,7 +477,7 @@ namespace DriveWizard.UI.Fragment.Settings
                     return;
                 }
                 // The waiting intent is turned into a temp file here, after permission is granted,
-                // so the checks already stored in isDwdoc and isDwsw still apply.
+                // so the checks already stored in isDwdoc, isDwsw and isDwfw still apply.
                 FileControlUtil.WatingIntentProcess();
             }
 
