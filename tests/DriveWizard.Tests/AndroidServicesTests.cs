@@ -3,10 +3,7 @@ using System.Globalization;
 using System.IO;
 using Android.Host;
 using DriveWizard.DependencyServices;
-using DriveWizard.Droid;
-using DriveWizard.Droid.Utils;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Headless;
 using Xunit;
 
 namespace DriveWizard.Tests
@@ -17,23 +14,9 @@ namespace DriveWizard.Tests
     [Collection(AndroidHostCollection.Name)]
     public class AndroidServicesTests
     {
-        private static readonly object StartLock = new object();
-        private static bool started;
-
         public AndroidServicesTests()
         {
-            lock (StartLock)
-            {
-                if (!started)
-                {
-                    // What the start does before it creates the App (the Android side of example/).
-                    AndroidHost.Setup(Path.Combine(Path.GetTempPath(), "dw-android-" + Guid.NewGuid().ToString("N")));
-                    new MainActivity();
-                    PreferenceUtil.setContext(Android.App.Application.Context);
-                    FormsPlatform.Init(typeof(MainActivity).Assembly);
-                    started = true;
-                }
-            }
+            AndroidHostCollection.Start();
         }
 
         [Fact]

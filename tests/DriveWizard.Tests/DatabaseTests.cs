@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using Android.Host;
 using DriveWizard.Component.Database;
 using DriveWizard.DependencyServices;
-using DriveWizard.Droid;
-using DriveWizard.Droid.Utils;
 using DriveWizard.Utils;
 using Xamarin.Forms;
-using Xamarin.Forms.Platform.Headless;
 using Xunit;
 
 namespace DriveWizard.Tests
@@ -119,17 +115,14 @@ namespace DriveWizard.Tests
 
         private static readonly object StartLock = new object();
 
-        /// <summary>What the start does before it creates the App, once per test run.</summary>
+        /// <summary>The app's process as the start makes it (MyApplication, MainActivity), once per test run.</summary>
         public static void Start()
         {
             lock (StartLock)
             {
                 if (Android.App.Application.Context == null)
                 {
-                    AndroidHost.Setup(Path.Combine(Path.GetTempPath(), "dw-data-" + Guid.NewGuid().ToString("N")));
-                    new MainActivity();
-                    PreferenceUtil.setContext(Android.App.Application.Context);
-                    FormsPlatform.Init(typeof(MainActivity).Assembly);
+                    DriveWizard.Example.Start.Run(Path.Combine(Path.GetTempPath(), "dw-data-" + Guid.NewGuid().ToString("N")), _ => { });
                 }
             }
         }

@@ -291,7 +291,17 @@ namespace DriveWizard.Tests
                 Console.SetOut(console);
             }
             DriveWizard.Example.Start.Open(AppHarness.Download("firmware.dwfw", new byte[] { 0x50, 0x4B }));
-            Answer(app, Strings.dialog_please_execute_admin_mode, Strings.dialog_button_ok);
+            int answered = 0;
+            app.WaitUntil(() =>
+            {
+                // The message is shown by each screen resuming; every one is answered.
+                foreach (var alert in FormsPlatform.OpenDialogs.Where(d => d.Message == ResourceUtil.GetString(Strings.dialog_please_execute_admin_mode)))
+                {
+                    alert.Answer(ResourceUtil.GetString(Strings.dialog_button_ok));
+                    answered++;
+                }
+                return answered > 0 && ApplicationInformation.GetInstance().GetNativeErrorMsgId() == "";
+            }, "the admin mode error");
             Assert.Equal("", DependencyService.Get<IFileControl>().IsWatingIntent());
             Assert.False(FileControlUtil.IsDwfwTmpFile());
         }

@@ -12,7 +12,8 @@ using Xunit;
 namespace DriveWizard.Tests
 {
     /// <summary>
-    /// The app started as example/ starts it (Start.Run), from a fresh app data folder: a first start.
+    /// The app started as example/ starts it (Start.Run: MyApplication, then MainActivity from the launcher,
+    /// as Android starts them), from a fresh app data folder: a first start.
     /// </summary>
     [Collection(AppStartCollection.Name)]
     public class StartTests
