@@ -156,17 +156,14 @@ namespace DriveWizard.Droid.Utils
         private async Task<bool> RequestPermissionAsync(UsbManager manager, UsbDevice device)
         {
             Context context = GetContext();
-            bool waitingPermission = true;
+            var answered = new TaskCompletionSource<bool>();
             var receiver = new UsbBroadcastReceiver((intent) =>
             {
-                waitingPermission = false;
+                answered.TrySetResult(true);
             });
             context.RegisterReceiver(receiver, new IntentFilter(ActionUsbPermission));
             manager.RequestPermission(device, PendingIntent.GetBroadcast(context, 0, new Intent(ActionUsbPermission), 0));
-            while (waitingPermission)
-            {
-                await Task.Delay(10);
-            }
+            await answered.Task;
             context.UnregisterReceiver(receiver);
             return manager.HasPermission(device);
         }
