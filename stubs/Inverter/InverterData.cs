@@ -28,6 +28,9 @@ namespace Inverter
 
         public bool IsSelect => Options.Length > 0;
 
+        /// <summary>A tuning parameter (T): stored outside the E2PROM areas, which the app's backups and tuning snapshots read.</summary>
+        public bool IsTuning => No.StartsWith("T", StringComparison.Ordinal);
+
         public bool InRange(int value) => IsSelect ? Options.Contains(value) : value >= Min && value <= Max;
 
         /// <summary>Turns a 16-bit word from a frame into this parameter's value.</summary>

@@ -559,12 +559,11 @@ namespace Inverter
         /// <summary>
         /// Changed-parameter area: (old register, value) pairs of every stored value that differs
         /// from its default, then zeros; DriveWorksEZ parameters go to the DWEZ area the same way.
-        /// Tuning parameters (T) are stored outside both areas: the app's backups and tuning
-        /// snapshots leave them out.
+        /// Tuning parameters are stored outside both areas (Param.IsTuning).
         /// </summary>
         private void RebuildE2prom()
         {
-            FillPairs(0, data.EepromPairs * 2, parameters.Where(p => !p.Ez && !p.No.StartsWith("T", StringComparison.Ordinal)));
+            FillPairs(0, data.EepromPairs * 2, parameters.Where(p => !p.Ez && !p.IsTuning));
             FillPairs(data.DwezStart, data.DwezSize, parameters.Where(p => p.Ez));
         }
 
@@ -588,7 +587,7 @@ namespace Inverter
             {
                 if (e2prom[i] != 0 && !pairs.ContainsKey(e2prom[i])) pairs[e2prom[i]] = e2prom[i + 1];
             }
-            foreach (Param p in parameters.Where(p => p.Ez == ez && !p.No.StartsWith("T", StringComparison.Ordinal)))
+            foreach (Param p in parameters.Where(p => p.Ez == ez && !p.IsTuning))
             {
                 p.Ram = p.Stored = pairs.TryGetValue(p.Reg, out int word) ? p.FromWord(word) : p.Def;
             }
