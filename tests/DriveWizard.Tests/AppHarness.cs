@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -9,7 +10,11 @@ using Cloud;
 using DriveWizard.Application;
 using DriveWizard.DependencyServices;
 using DriveWizard.Example;
+using DriveWizard.UI.Dialog;
 using DriveWizard.UI.Fragment.Basic;
+using DriveWizard.UI.Fragment.Panel;
+using DriveWizard.UI.Fragment.SmartOperator;
+using Inverter;
 using Ixbeza.Xamarin.Framework.Base;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Headless;
@@ -107,6 +112,27 @@ namespace DriveWizard.Tests
 
         /// <summary>The phone's Back key, as Android hands it to the activity.</summary>
         public void Back() => DriveWizard.Example.Start.Activity.OnKeyDown(Keycode.Back, new KeyEvent(KeyEventActions.Down, Keycode.Back));
+
+        /// <summary>
+        /// The drive panel P0001 on the monitor G4101 takes the run and frequency sources (D0130 agreed: b1-01/b1-02 =
+        /// MEMOBUS) and sets the frequency reference typed in D01062, e.g. "40.00" (the drive holds hundredths of a hertz).
+        /// </summary>
+        public void TakeSourcesAndSetReference(string reference)
+        {
+            var drive = InverterRegistry.Default;
+            var panel = (OperationPanelViewModel)Main.Panel.GetViewModel();
+            panel.Function5Command.Execute();
+            WaitFor("D0130");
+            Dialog<WarningDriveDialogViewModel>().PositiveCommand.Execute();
+            WaitUntil(() => Content<OperationMonitorViewModel>().StatusMonitorRunOperation == InverterEnum.SelectOperation.MemobusComm, "sources taken");
+            panel.Function4Command.Execute();
+            WaitFor("D01062");
+            var editor = Dialog<ParameterDecimalEditorDialogViewModel>();
+            foreach (char key in reference) editor.InputButtonCommand.Execute(key.ToString());
+            editor.PositiveCommand.Execute();
+            int hundredths = (int)(decimal.Parse(reference, CultureInfo.InvariantCulture) * 100);
+            WaitUntil(() => drive.GetRegister(drive.GetFixedIdRegister(1202)) == hundredths, "reference written");
+        }
 
         /// <summary>Pumps the main loop until the screen (fragment or dialog id) is the last one shown.</summary>
         public void WaitFor(string id) =>

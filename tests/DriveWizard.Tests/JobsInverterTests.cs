@@ -270,17 +270,8 @@ namespace DriveWizard.Tests
             FormsPlatform.Answerer = dialog => dialog.Accept ?? dialog.Cancel;
             try
             {
-                panel.Function5Command.Execute();    // take the run and frequency sources (b1-01/b1-02 = MEMOBUS)
-                app.WaitFor("D0130");
-                app.Dialog<WarningDriveDialogViewModel>().PositiveCommand.Execute();
-                app.WaitUntil(() => monitor.StatusMonitorRunOperation == InverterEnum.SelectOperation.MemobusComm, "sources taken");
+                app.TakeSourcesAndSetReference("40.00");
                 Assert.Equal(2, drive.GetParameter("b1-01"));
-                panel.Function4Command.Execute();    // frequency reference 40.00 Hz
-                app.WaitFor("D01062");
-                var editor = app.Dialog<ParameterDecimalEditorDialogViewModel>();
-                foreach (string key in new[] { "4", "0", ".", "0", "0" }) editor.InputButtonCommand.Execute(key);
-                editor.PositiveCommand.Execute();
-                app.WaitUntil(() => drive.GetRegister(drive.GetFixedIdRegister(1202)) == 4000, "reference written");
                 panel.Function2Command.Execute();    // forward
                 app.WaitUntil(() => drive.Running && Value("U1-02") == "40.00 Hz", "running at 40 Hz, shown");
                 // The monitor detail D0126 of U1-02, and the filter (G4601 bar, G4602 results) for "Output Frequency".
