@@ -142,11 +142,12 @@ namespace DriveWizard.Tests
             app.WaitUntil(() => settings.ParameterDatas.Any(d => d.ParameterNo == parameterNo && d.ParameterValue?.StartsWith(value + " ") == true) && app.Main.ProgressDialog == null, parameterNo + " written");
         }
 
-        /// <summary>G4502: taps "auto-tuning" and agrees; the step dialog D0150 shows while the drive tunes.</summary>
+        /// <summary>G4502, the drive shown stopped: taps "auto-tuning" and agrees; the step dialog D0150 shows while the drive tunes.</summary>
         private static void StartTuning(AppHarness app)
         {
             var footer = (OperationFooterViewModel)app.Main.Footer.GetViewModel();
-            app.WaitUntil(() => footer.IsEnabledFunction1, "auto-tuning button enabled");
+            var settings = app.Content<AutoTuningSettingViewModel>();
+            app.WaitUntil(() => footer.IsEnabledFunction1 && settings.StatusMonitorRunStatus == InverterEnum.RunState.Stop, "auto-tuning button enabled, the drive stopped");
             FormsPlatform.PreparedAnswers.Enqueue("OK");    // "Start auto-tuning?"
             footer.Function1Command.Execute();
             app.WaitFor("D0150");
@@ -268,15 +269,7 @@ namespace DriveWizard.Tests
             var drive = InverterRegistry.Default;
             var panel = (OperationPanelViewModel)app.Main.Panel.GetViewModel();
             FormsPlatform.Answerer = dialog => dialog.Accept ?? dialog.Cancel;
-            panel.Function5Command.Execute();    // take the run and frequency sources, 60.00 Hz
-            app.WaitFor("D0130");
-            app.Dialog<WarningDriveDialogViewModel>().PositiveCommand.Execute();
-            app.WaitUntil(() => app.Content<OperationMonitorViewModel>().StatusMonitorRunOperation == InverterEnum.SelectOperation.MemobusComm, "sources taken");
-            panel.Function4Command.Execute();
-            app.WaitFor("D01062");
-            foreach (char key in "60.00") app.Dialog<ParameterDecimalEditorDialogViewModel>().InputButtonCommand.Execute(key.ToString());
-            app.Dialog<ParameterDecimalEditorDialogViewModel>().PositiveCommand.Execute();
-            app.WaitUntil(() => drive.GetRegister(drive.GetFixedIdRegister(1202)) == 6000, "reference written");
+            app.TakeSourcesAndSetReference("60.00");
 
             var trace = TraceMonitor(app, "U1-02");
             var channel = trace.TraceCollection.First(t => t.IsTargetTrace());
