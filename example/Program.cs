@@ -1,8 +1,10 @@
 // Starts the app on this machine's stand-ins, prints each screen it shows, and runs its main loop until
 // stopped (Ctrl+C). The app's data (preferences, database, files) lives in the folder given as the first
 // argument, else in appdata/ beside the program: a fresh build or a new folder is a first start. A file given
-// as the second argument is opened with the app. While it runs, a line typed is a button pressed on the dialog
-// printed last ([Alert] ... [button]), or else the path of a file opened with the app.
+// as the second argument is opened with the app. While it runs, a typed line answers the alert printed last
+// ([Alert] ... [button]) by its button's text, or else opens the file at that path with the app. The app's own
+// screens and dialogs (D0501, the tutorial, the hub, ...) are not pressed by typing: they are pressed through their
+// bound commands, as tests/DriveWizard.Tests/AppHarness.cs does.
 using System;
 using System.IO;
 using System.Linq;
