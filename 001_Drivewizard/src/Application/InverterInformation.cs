@@ -594,18 +594,17 @@ namespace Drivewizard.Application
             try
             {
                 // The priority is fault, then alarm, then operation error, so only the highest
-                // active one is reported. A flag that has never been set is missing from the map.
-                // The indexer then throws, the exception is logged, and "none" is returned unless
-                // an earlier check already chose a status.
-                if (mAlarmStatusMap[AlarmType.TypeFault])
+                // active one is reported. A flag that has never been set is missing from the map
+                // and counts as not active.
+                if (IsAlarmFlagSet(AlarmType.TypeFault))
                 {
                     currentStatus = AlarmType.Abnormality;
                 }
-                else if (mAlarmStatusMap[AlarmType.TypeAlarm])
+                else if (IsAlarmFlagSet(AlarmType.TypeAlarm))
                 {
                     currentStatus = AlarmType.MinorFailure;
                 }
-                else if (mAlarmStatusMap[AlarmType.OperationError])
+                else if (IsAlarmFlagSet(AlarmType.OperationError))
                 {
                     currentStatus = AlarmType.OperationError;
                 }
@@ -616,6 +615,15 @@ namespace Drivewizard.Application
             }
 
             return currentStatus;
+        }
+
+        /// <summary>
+        /// Returns whether the flag of the alarm type is present and set.
+        /// </summary>
+        private bool IsAlarmFlagSet(string alarmType)
+        {
+            bool flag;
+            return mAlarmStatusMap.TryGetValue(alarmType, out flag) && flag;
         }
 
 
