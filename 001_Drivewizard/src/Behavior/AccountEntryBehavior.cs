@@ -30,8 +30,9 @@ namespace DriveWizard.Behavior
 		{
 			try
 			{
-				// Deletions and the first change from null text are let through unchecked.
-				if(( e.OldTextValue == null ) || ( e.NewTextValue.Length < e.OldTextValue.Length ))
+				// Deletions are let through unchecked; null old text counts as empty.
+				string oldText = e.OldTextValue ?? string.Empty;
+				if(( e.NewTextValue == null ) || ( e.NewTextValue.Length < oldText.Length ))
 				{
 					return;
 				}
@@ -46,16 +47,16 @@ namespace DriveWizard.Behavior
 					return;
 				}
 
-				// Takes the first character of the new text not found anywhere in the old text; a
-				// typed character already present yields 0 and is not checked.
-				char newText = e.NewTextValue.ToCharArray()
-					.Where( ( x ) => !e.OldTextValue.Contains( x.ToString() ) ).FirstOrDefault();
-				if( newText != 0 )
+				// Takes every character of the new text not found anywhere in the old text; a
+				// typed character already present is not checked.
+				string newText = new string( e.NewTextValue.ToCharArray()
+					.Where( ( x ) => !oldText.Contains( x.ToString() ) ).ToArray() );
+				if( newText.Length != 0 )
 				{
-					string value = newText.ToString();
+					string value = newText;
 					// A space passes the regex but is rejected here as whitespace, so spaces are
 					// never accepted.
-					if( string.IsNullOrWhiteSpace( value ) || !CheckNewTextValue( value ) )
+					if( value.Any( char.IsWhiteSpace ) || !CheckNewTextValue( value ) )
 					{
 						// Setting Text raises TextChanged again; the reverted text is shorter or
 						// equal, so it returns early.
