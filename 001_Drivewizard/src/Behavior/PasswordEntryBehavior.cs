@@ -53,9 +53,9 @@ namespace DriveWizard.Behavior
                 if (newText != default(char))
                 {
 					var value = newText.ToString();
-					// Whitespace is refused before the allow-list test. Each value here is a
-					// single character, so the regex and list match one character.
-					if(string.IsNullOrWhiteSpace(value) || !this.CheckNewTextValue(value)) 
+					// Whitespace is refused before the allow-list test. Every new character is
+					// tested on its own, so the regex and list match one character.
+					if(string.IsNullOrWhiteSpace(value) || e.NewTextValue.ToCharArray().Where(x => !oldText.Contains(x.ToString())).Select(x => x.ToString()).Any(v => string.IsNullOrWhiteSpace(v) || !this.CheckNewTextValue(v))) 
 					{
 						// Falls back to empty rather than null when there was no previous text.
 						ctrl.Text = e.OldTextValue == null ? string.Empty : e.OldTextValue;
