@@ -907,8 +907,8 @@ namespace DriveWizard.Component.Database
             {
                 StringBuilder sb = new StringBuilder();
                 sb.Append(" select");
-                sb.Append("     confirmation_id,");
-                sb.Append("     deal_id");
+                sb.Append("     confirmation_id refDocListMng_id,");
+                sb.Append("     deal_id refDocListMng_list_name_id");
                 sb.Append(" from");
                 sb.Append("     reference_document_detail_manager");
                 sb.Append(" where");
@@ -1160,7 +1160,7 @@ namespace DriveWizard.Component.Database
 
             if (0L < count)
             {
-                mDb.ExecSQL("insert into master_division_const_manager(_id,master_inverter_manager_id) select max(_id) + 1,master_inverter_manager_id from master_division_const_manager");
+                mDb.ExecSQL("insert into master_division_const_manager(_id,master_inverter_manager_id) select max(_id) + 1,? from master_division_const_manager", masterInverterManagerSrgKey);
             }
             else
             {
