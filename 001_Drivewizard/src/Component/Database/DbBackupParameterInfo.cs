@@ -365,6 +365,7 @@ namespace DriveWizard.Component.Database
                     pramInfo.parameterDisplayValue = row.display_value;
                     pramInfo.unitsName = row.units_name;
                     pramInfo.selectSetting = row.select_setting;
+                    pramInfo.parameterType = System.Convert.ToInt32(row.parameter_type);
                     //ユニットがない場合、パラメータ選択時の単位の選択設定値は実行表示値とする。
                     if (pramInfo.selectSetting == 1 &&
                         "".Equals(pramInfo.unitsName))
