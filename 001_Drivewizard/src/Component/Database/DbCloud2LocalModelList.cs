@@ -69,6 +69,7 @@ namespace DriveWizard.Component.Database
 
 				// upadte
 				string model = string.Empty;
+				bool versionUpdated = false;
 				for (int i = 0; i < data.items.Count; i++)
 				{
                     ModelListXmlData.Item item = data.items[i];
@@ -191,7 +192,11 @@ namespace DriveWizard.Component.Database
 					else if ((mstInverterMngSrgKey != 0) && (System.Convert.ToInt32(data.version) != dbvers))
 					{
                         // バージョンを更新する
-                        SetVersion(data.version);
+                        if (!versionUpdated)
+                        {
+                            SetVersion(data.version);
+                            versionUpdated = true;
+                        }
 
                         // 新アイコンの状態を切り替えるためにtrueを格納する
                         PreferenceUtil.PutDisplayNewIconFlag(true);
@@ -213,7 +218,7 @@ namespace DriveWizard.Component.Database
 						{
                             // レコードの存在を確認して、無ければインサートする
 							if (!UpdateReferenceDocumentVersionManager(mstInverterMngSrgKey, 4, base_url,
-                                item.contents.monitor.list[idx], item.summaries[idx].lang))
+                                item.contents.monitor.list[idx], item.contents.monitor.list[idx].edition))
                             {
 							    // The update returns false when no row matched, and also when any
 							    // exception was swallowed inside it. Both cases fall through to an
@@ -225,7 +230,7 @@ namespace DriveWizard.Component.Database
 						{
                             // レコードの存在を確認して、無ければインサートする
                             if (!UpdateReferenceDocumentVersionManager(mstInverterMngSrgKey, 2, base_url,
-                                item.contents.param.list[idx], item.summaries[idx].lang))
+                                item.contents.param.list[idx], item.contents.param.list[idx].edition))
                             {
                                 InsertReferenceDocumentVersionManager(mstInverterMngSrgKey, 2, base_url, item.contents.param.list[idx]);
                             }
@@ -234,7 +239,7 @@ namespace DriveWizard.Component.Database
 						{
                             // レコードの存在を確認して、無ければインサートする
                             if (!UpdateReferenceDocumentVersionManager(mstInverterMngSrgKey, 1, base_url,
-                                item.contents.alarm.list[idx], item.summaries[idx].lang))
+                                item.contents.alarm.list[idx], item.contents.alarm.list[idx].edition))
                             {
                                 InsertReferenceDocumentVersionManager(mstInverterMngSrgKey, 1, base_url, item.contents.alarm.list[idx]);
                             }
@@ -243,7 +248,7 @@ namespace DriveWizard.Component.Database
 						{
                             // レコードの存在を確認して、無ければインサートする
                             if (!UpdateReferenceDocumentVersionManager(mstInverterMngSrgKey, 3, base_url,
-                                item.contents.state.list[idx], item.summaries[idx].lang))
+                                item.contents.state.list[idx], item.contents.state.list[idx].edition))
                             {
                                 InsertReferenceDocumentVersionManager(mstInverterMngSrgKey, 3, base_url, item.contents.state.list[idx]);
                             }
@@ -252,7 +257,7 @@ namespace DriveWizard.Component.Database
 						{
                             // レコードの存在を確認して、無ければインサートする
                             if (!UpdateReferenceDocumentVersionManager(mstInverterMngSrgKey, 5, base_url,
-                                item.contents.html5Help.list[idx], item.summaries[idx].lang))
+                                item.contents.html5Help.list[idx], item.contents.html5Help.list[idx].edition))
                             {
                                 InsertReferenceDocumentVersionManager(mstInverterMngSrgKey, 5, base_url, item.contents.html5Help.list[idx]);
                             }
