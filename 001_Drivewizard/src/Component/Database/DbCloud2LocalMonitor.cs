@@ -152,12 +152,6 @@ namespace DriveWizard.Component.Database
             {
                 return false;
             }
-            // From here on, nothing left in this sequence looks up monitor_info_manager, so its
-            // rows for this inverter can be removed.
-            if (!DeleteParameterInfoManager())
-            {
-                return false;
-            }
             // Sub categories and categories are located through monitor_info_manager rows; if the
             // monitor rows were already gone these queries would match nothing.
             if (!DeleteMasterSubCategoryManager())
@@ -165,6 +159,12 @@ namespace DriveWizard.Component.Database
                 return false;
             }
             if (!DeleteMasterCategoryManager())
+            {
+                return false;
+            }
+            // From here on, nothing left in this sequence looks up monitor_info_manager, so its
+            // rows for this inverter can be removed.
+            if (!DeleteParameterInfoManager())
             {
                 return false;
             }
@@ -584,13 +584,13 @@ namespace DriveWizard.Component.Database
                 // Categories are matched by the first character of parameter_no, so a parameter
                 // "U1-01" selects category_id "U"; this relies on monitor rows still being
                 // present.
-                strSqlDelete.Append("             substr(parameter_no, 0, 1)");
+                strSqlDelete.Append("             substr(parameter_no, 1, 1)");
                 strSqlDelete.Append("         from");
                 strSqlDelete.Append("             monitor_info_manager");
                 strSqlDelete.Append("         where");
                 strSqlDelete.Append("             monitor_info_manager.master_inverter_manager_id = ?");
                 strSqlDelete.Append("         group by");
-                strSqlDelete.Append("             substr(parameter_no, 0, 1)");
+                strSqlDelete.Append("             substr(parameter_no, 1, 1)");
                 strSqlDelete.Append("     )");
                 strSqlDelete.Append(" and master_category_manager.master_inverter_manager_id = ?");
                 // Both placeholders take the same inverter key: one filters the monitor rows in
