@@ -516,6 +516,10 @@ namespace DriveWizard.Component.Database
                     parameterModel.address = 0;
                 }
             }
+            else
+            {
+                parameterModel.address = 0;
+            }
 
             // パラメータ：初期値
             int default_value = db.GetMasterLanguageManagerSrgKey();
