@@ -49,7 +49,7 @@ namespace DriveWizard.Component.Database
 
                 // A count of -1 means the lookup itself failed. Stop before touching any table, so
                 // existing state rows are never deleted on an unknown status.
-                if (count == -1 || count_old == -1)
+                if (count == -1 || count_old == -1 || count_version == -1)
                 {
                     return false;
                 }
@@ -247,9 +247,8 @@ namespace DriveWizard.Component.Database
         /// <param name="list_name_id">List management SRG of registration target cause</param>
         private void InsertReferenceDocumentListManagerState(int list_name_id)
         {
-            // If the insert fails or throws, the exception is swallowed.
-            // mReferenceDocumentListManagerSrgKey then keeps its previous value, and later
-            // sub-list rows attach to the previous list.
+            // If the insert fails or throws, the exception is passed on to the caller, so no
+            // later sub-list rows attach to the previous list.
             var value = new Dictionary<string, string>();
 
             // Reference version management SRG
@@ -276,7 +275,8 @@ namespace DriveWizard.Component.Database
             }
             catch (Exception)
             {
-                // Do nothing
+                // Pass the error on to the caller
+                throw;
             }
         }
 
