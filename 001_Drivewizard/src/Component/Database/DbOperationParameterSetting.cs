@@ -118,6 +118,7 @@ namespace DriveWizard.Component.Database
                 selectSql.Append("                 when parameterMngHistory.dialog_type = 3 then parameterMngHistory.new_value");
                 selectSql.Append("             end");
                 selectSql.Append("         )");
+                selectSql.Append("     and ParameterInfoMngFavorite.master_inverter_manager_id = parameterInfoMng.master_inverter_manager_id");
                 selectSql.Append("     left outer join");
                 selectSql.Append("         master_language mstLangParameterFavorite");
                 selectSql.Append("     on  ParameterInfoMngFavorite.parameter_name_id = mstLangParameterFavorite._id");
@@ -146,6 +147,7 @@ namespace DriveWizard.Component.Database
                 selectSql.Append("                 when parameterMngHistory.dialog_type = 3 then parameterMngHistory.old_value");
                 selectSql.Append("             end");
                 selectSql.Append("         )");
+                selectSql.Append("     and parameterInfoMngFavoriteHistory.master_inverter_manager_id = parameterInfoMng.master_inverter_manager_id");
                 selectSql.Append("     left outer join");
                 selectSql.Append("         master_language mstLangParameterFavoriteHistory");
                 selectSql.Append("     on  parameterInfoMngFavoriteHistory.parameter_name_id = mstLangParameterFavoriteHistory._id");
