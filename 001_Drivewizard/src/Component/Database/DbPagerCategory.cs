@@ -409,9 +409,10 @@ namespace DriveWizard.Component.Database
 
                     // The key is always lower case and the value records whether the stored id had
                     // any upper-case letter. For example "A" gives ("a", true) and "a" gives ("a",
-                    // false). If both "A" and "a" exist for one drive, Add throws on the second.
-                    // The catch then logs it and returns the map built so far.
-                    categoryIdCollectMap.Add(categoryIdName.ToLower(), useIsLowerToFavorite);
+                    // false). If both "A" and "a" exist for one drive, they share one entry whose
+                    // value is true.
+                    string lowerKey = categoryIdName.ToLower();
+                    categoryIdCollectMap[lowerKey] = useIsLowerToFavorite || (categoryIdCollectMap.ContainsKey(lowerKey) && categoryIdCollectMap[lowerKey]);
                 }
             }
             catch (Exception e)
