@@ -67,6 +67,7 @@ namespace DriveWizard.Component.Database
             sb.Append ("     LEFT OUTER JOIN");
             sb.Append ("         favorite_parameter_info_manager favoriteMonInfoMng");
             sb.Append ("     ON  monInfoMng.parameter_no = favoriteMonInfoMng.parameter_no");
+            sb.Append ("     AND favoriteMonInfoMng.master_inverter_manager_id = mstInvMng._id");
             // The parameter-type filter sits in the ON clause, not in WHERE, so parameters that
             // are not favourites keep their row with a null favourite number.
             sb.Append ("     AND favoriteMonInfoMng.parameter_type = " + ParameterType.MonitorParameter);
@@ -80,7 +81,7 @@ namespace DriveWizard.Component.Database
             //*****Check if the star parameter is present
             if (isStarParameter) {
                 // The favourites branch is appended after the GROUP BY, so it is not grouped. It
-                // yields one row per favourite monitor parameter of every inverter row, all under
+                // yields one row per favourite monitor parameter of the current inverter, all under
                 // category U and sub-category U0. Both branches must return the same eight columns
                 // in the same order, because UNION ALL matches columns by position.
                 sb.Append (" UNION ALL");
@@ -110,9 +111,12 @@ namespace DriveWizard.Component.Database
                 sb.Append ("     LEFT OUTER JOIN");
                 sb.Append ("         monitor_info_manager monInfoMng");
                 sb.Append ("     ON  favoriteMonInfoMng.parameter_no = monInfoMng.parameter_no");
+                sb.Append ("     AND monInfoMng.master_inverter_manager_id = mstInvMng._id");
                 sb.Append ("     LEFT OUTER JOIN");
                 sb.Append ("         master_language mstLangMonitor");
                 sb.Append ("     ON  monInfoMng.parameter_name_id = mstLangMonitor._id");
+                sb.Append (" WHERE");
+                sb.Append ("     mstInvMng._id = ?1");
             }
 
             // The ORDER BY applies to the whole union. Rows come out sorted by sub-category and
@@ -612,6 +616,9 @@ namespace DriveWizard.Component.Database
                     // Only the description is kept. The bit position serves for ordering, so a
                     // list index equals a position only when positions start at 0 with no gaps.
                     tmp?.Add (item.language);
+                }
+                if (!string.IsNullOrWhiteSpace (ParameterNoTmp) && tmp != null) {
+                    data.Add (ParameterNoTmp, tmp);
                 }
             } catch (Exception e) {
                 LogUtil.e (LogTag, "GetMonitorParameterBitInfoAll() Exception" + e);
