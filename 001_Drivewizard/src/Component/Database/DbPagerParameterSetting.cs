@@ -65,6 +65,7 @@ namespace DriveWizard.Component.Database
                    .Append("     left outer join")
                    .Append("         favorite_parameter_info_manager favoriteParameterInfoMng")
                    .Append("     on  parameterInfoMng.parameter_no = favoriteParameterInfoMng.parameter_no")
+                   .Append("     and favoriteParameterInfoMng.master_inverter_manager_id = mstInvMng._id")
                    .Append("     and favoriteParameterInfoMng.parameter_type = " + DbConstantInfo.ParameterType.Parameter)
                    .Append(" where")
                    .Append("     mstInvMng.inverter_id = ?")
