@@ -229,9 +229,6 @@ namespace DriveWizard.Component.Database
                 sb.Append("             inner join");
                 sb.Append("                 master_sub_category_manager mstSubCategoryMng");
                 sb.Append("             on  mstSubCategoryMng.master_inverter_manager_id = mstInvMng._id ");
-                // This condition references refDocListMng before that table is joined; the same
-                // condition is repeated on the list join below.
-                sb.Append("             and mstSubCategoryMng._id = refDocListMng.master_sub_category_manager_id ");
                 sb.Append("             inner join");
                 sb.Append("                 reference_document_version_manager refDocVerMng");
                 sb.Append("             on  mstInvMng._id = refDocVerMng.master_inverter_manager_id ");
@@ -284,9 +281,12 @@ namespace DriveWizard.Component.Database
                     data.ReferenceDocumentListSrgKey = int.Parse(vo.refDocListMng_id);
                     data.ReferenceDocumentVersionSrgKey = int.Parse(vo.refDocVerMng_id);
 
-                    // The sub-list id comes from a left outer join and can be null; int.Parse then
-                    // throws, the loop stops, and only the rows before it are returned.
-                    data.ReferenceDocumentListSubSrgKey = int.Parse(vo.refDocSubListMng_id);
+                    // The sub-list id comes from a left outer join and can be null; the key then
+                    // keeps its default value.
+                    if (vo.refDocSubListMng_id != null)
+                    {
+                        data.ReferenceDocumentListSubSrgKey = int.Parse(vo.refDocSubListMng_id);
+                    }
                     datas.Add(data);
                 }
             }
