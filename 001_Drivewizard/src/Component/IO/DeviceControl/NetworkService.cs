@@ -30,6 +30,7 @@ namespace DriveWizard.Component.IO.DeviceControl
         private int mSubFunctionCode;
         private bool mIsSend = false;
         private int mRcvSize = 0;
+        private int mReceiveGeneration = 0;
         private static readonly string logTag = typeof(NetworkService).Name;
 
         public NetworkService()
@@ -116,15 +117,16 @@ namespace DriveWizard.Component.IO.DeviceControl
         }
 
         /// <summary>
-        /// Starts a background loop with no exit condition: it reads a response after each send and
-        /// otherwise polls every 10 ms. Each call starts another loop.
+        /// Starts a background loop: it reads a response after each send and otherwise polls every
+        /// 10 ms. The loop ends when StopAsync runs or a later call starts the next loop.
         /// </summary>
         public void Received()
         {
             // Ethernet iコネクトでドライブからのレスポンスを受信する
+            int generation = Interlocked.Increment(ref mReceiveGeneration);
             Task.Run(() =>
             {
-                while (true)
+                while (generation == Volatile.Read(ref mReceiveGeneration))
                 {
                     bool isWait = false;
                     if (this.mIsSend == true)
@@ -148,6 +150,7 @@ namespace DriveWizard.Component.IO.DeviceControl
         public async override Task StopAsync()
         {
             await Task.Delay(1);
+            Interlocked.Increment(ref mReceiveGeneration);
             DependencyService.Get<IStream>(DependencyFetchTarget.GlobalInstance).CloseSocket();
             this.SetStatus((int)ConnectService.STATUS_NONE);
             // mIsSend is cleared after the socket is closed. A read in progress sees false after
