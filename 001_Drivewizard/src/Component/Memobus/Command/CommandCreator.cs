@@ -176,9 +176,8 @@ namespace DriveWizard.Component.Memobus.Command
             NewMemobusCommand command = new OldContiguousRegisterReader(registerNo, readDataCount);
             try
             {
-                // readDataCount is passed where the other factories pass the slave address 1, so
-                // the frame's first byte becomes readDataCount.
-                command.Encode(InverterEnum.InverterConnectType.Default, readDataCount);
+                // The slave address is fixed at 1, as in the other factories.
+                command.Encode(InverterEnum.InverterConnectType.Default, 1);
             }
             catch (System.Exception e)
             {
