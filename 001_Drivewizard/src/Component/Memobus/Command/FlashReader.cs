@@ -82,7 +82,8 @@ namespace DriveWizard.Component.Memobus.Command
                 sRawData[i] = rawByteData[i] & 0xFF;
             }
             // The echoed count is read big-endian from bytes 3-4 and must equal the requested
-            // count. On a match, mReadData is only allocated and left zero-filled here.
+            // count. On a match, the payload bytes that follow are copied into mReadData, one per
+            // entry, as FlashWriter sends one byte per entry.
             int numOfData = (sRawData[3] << 8) + sRawData[4];
             if (numOfData != this.mNumberOfData)
             {
@@ -91,6 +92,10 @@ namespace DriveWizard.Component.Memobus.Command
             else
             {
                 this.mReadData = new int[this.mNumberOfData];
+                for (int i = 0; i < this.mNumberOfData; i++)
+                {
+                    this.mReadData[i] = sRawData[5 + i];
+                }
             }
             return ret;
         }
