@@ -87,7 +87,7 @@ namespace DriveWizard.Component.Memobus.Command
 				pureData[i] = rawByteData[i] & 0xFF;
 			}
 
-			// A response with fewer bytes than requested skips parsing but still returns true,
+			// A response with fewer bytes than requested skips parsing and returns false,
 			// leaving mReadData unchanged, or null if nothing was parsed yet.
 			if (pureData[2] >= mNumberOfRegister*2)
 			{
@@ -97,6 +97,10 @@ namespace DriveWizard.Component.Memobus.Command
 				{
 					mReadData[count] = GetOldTargetData(pureData, count);
 				}
+			}
+			else
+			{
+				return false;
 			}
 
 			return true;
