@@ -18,6 +18,9 @@ namespace DriveWizard.Component.Memobus
         /// <summary>信号材料</summary>
         private CountdownEvent mCdE;
 
+        /// <summary>Guards the queue and the signal state</summary>
+        private readonly object mSync = new object();
+
         /// <summary>コンストラクタ</summary>
         public ResponseQueue()
         {
@@ -45,10 +48,8 @@ namespace DriveWizard.Component.Memobus
             // 通信Queueが空かチェック
             lock (this)
             {
-                // Reset before waiting, so a signal from an earlier Put does not release this
-                // wait. If a frame is already queued, Poll still waits for the next signal or the
-                // full timeout.
-                mCdE.Reset();
+                // The signal stays set while frames are queued or a Cancel is pending, so an
+                // earlier Put or Cancel releases this wait at once.
                 // 通信Queueが空の場合 DATA_EXISTはOFFなのでWAITする
                 mCdE.Wait(ReceiveTimeoutMs);
             }
@@ -57,9 +58,16 @@ namespace DriveWizard.Component.Memobus
             {
                 // Returns null both on timeout and when a Cancel woke the wait with nothing
                 // queued.
-                if (Count > 0)
+                lock (mSync)
                 {
-                    data = Dequeue();
+                    if (Count > 0)
+                    {
+                        data = Dequeue();
+                    }
+                    if (Count == 0)
+                    {
+                        mCdE.Reset();
+                    }
                 }
             }
             catch (InvalidOperationException e)
@@ -76,16 +84,32 @@ namespace DriveWizard.Component.Memobus
 
         internal void Put(byte[] receiveData)
         {
-            if (receiveData != null)
+            lock (mSync)
             {
-                Enqueue(receiveData);
-            }
+                if (receiveData != null)
+                {
+                    Enqueue(receiveData);
+                }
 
-            // Signal only while the count is above zero, because signalling a CountdownEvent
-            // already at zero throws.
-            if (0 < mCdE.CurrentCount)
+                // Signal only while the count is above zero, because signalling a CountdownEvent
+                // already at zero throws.
+                if (0 < mCdE.CurrentCount)
+                {
+                    mCdE.Signal();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Drops queued frames and a pending signal, so a new session starts without a stale reply
+        /// or Cancel.
+        /// </summary>
+        internal void Reset()
+        {
+            lock (mSync)
             {
-                mCdE.Signal();
+                Clear();
+                mCdE.Reset();
             }
         }
 
@@ -95,9 +119,12 @@ namespace DriveWizard.Component.Memobus
         internal void Cancel()
         {
             // Wakes a waiting Poll without adding data, so it returns null at once.
-            if (0 < mCdE.CurrentCount)
+            lock (mSync)
             {
-                mCdE.Signal();
+                if (0 < mCdE.CurrentCount)
+                {
+                    mCdE.Signal();
+                }
             }
         }
     }

@@ -414,7 +414,7 @@ namespace DriveWizard.Component.IO.InverterControl
 
             // Drops replies left over from an earlier session so they are not matched to new
             // commands.
-            mResponseQueue.Clear();
+            mResponseQueue.Reset();
 
             // A fresh token is needed because DisconnectAsync or StopQueueObserver cancels the
             // previous one for good.
