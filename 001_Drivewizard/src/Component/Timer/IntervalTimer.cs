@@ -26,6 +26,11 @@ namespace DriveWizard.Component.Timer
         private bool _timerRunning;
 
         /// <summary>
+        /// 予約済みのタイマーが未発火かどうか
+        /// </summary>
+        private bool _tickPending;
+
+        /// <summary>
         /// コンストラクタ
         /// </summary>
         /// <param name="interval"> 実行間隔 </param>
@@ -48,6 +53,11 @@ namespace DriveWizard.Component.Timer
             // A second Start while running is ignored, so only one timer chain exists.
             if (_timerRunning)
             {
+                return;
+            }
+            if (_tickPending)
+            {
+                _timerRunning = true;
                 return;
             }
             RegistTimer(HandleFunc);
@@ -73,6 +83,7 @@ namespace DriveWizard.Component.Timer
         private bool HandleFunc()
         {
             LogUtil.d(logTag, "HandleFunc() Start");
+            _tickPending = false;
             if(_timerRunning)
             {
                 if (Action != null)
@@ -99,6 +110,7 @@ namespace DriveWizard.Component.Timer
             _timerRunning = true;
 
             // Device.StartTimer calls the callback on the UI thread after the interval.
+            _tickPending = true;
             Xamarin.Forms.Device.StartTimer(TimeSpan.FromMilliseconds(Interval), callback);
             LogUtil.d(logTag, "RegistTimer() End");
         }
