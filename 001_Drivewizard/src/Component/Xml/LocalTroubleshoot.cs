@@ -285,6 +285,7 @@ namespace DriveWizard.Component.Xml
                     catch (Exception e)
                     {
                         LogUtil.e(logTag, "GetModelListCommon() Exception:" + e.ToString());
+                        db.Cancel();
                         modellistdata.result = (int)ModelListData.ResponseCode.RESREGT921;
                         return modellistdata;
                     }
