@@ -65,7 +65,11 @@ namespace DriveWizard.Model.Basic
                     LogUtil.d(logTag, "WriteRegAddress SendCommand");
 
                     //メモバス通信送信処理(エンタ指令の結果取得)
-                    result = (int)commandInfoEnter.GetReceiveResult();
+                    int resultEnter = (int)commandInfoEnter.GetReceiveResult();
+                    if ((int)Component.Memobus.Constants.Result.Success == result)
+                    {
+                        result = resultEnter;
+                    }
                     LogUtil.d(logTag, "WriteRegAddress GetReceiveResult");
                 }
                 // This check comes after the Enter command, so a cancel raised while Enter was
