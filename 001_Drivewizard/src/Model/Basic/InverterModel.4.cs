@@ -418,7 +418,7 @@ namespace DriveWizard.Model.Basic
 
                         // データの参照中に禁止領域アクセスをするとエラーが発生する為
                         // エラーの場合はその時点まで取得された情報を使い続行する
-                        changeList = readLine.GetCommand().GetReadData();
+                        changeList = readLine.GetCommand().GetReadData() ?? new int[0];
                         string[] changeParams = null;
                         if (changeList != null && changeList.Length > 0)
                         {
@@ -584,15 +584,20 @@ namespace DriveWizard.Model.Basic
                                 paramList.Add(addData);
                             }
                         }
+                        int received = changeList != null ? changeList.Length : 0;
+                        for (int k = received; k < param.Length; k++)
+                        {
+                            changeBetaList.RemoveAt(paramList.Count);
+                        }
                     }
 
                     IsTaskCancel();
                     // パラメータ属性（att）の取得
 
                     IList<string[]> paramattAddressList = GetParamArrayAttribute(changeBetaList);
-                    // index2 runs across all chunks, so attribute i belongs to paramList[i]. If an
-                    // earlier value chunk came back empty, paramList is shorter than
-                    // changeBetaList and this index can run past its end.
+                    // index2 runs across all chunks, so attribute i belongs to paramList[i].
+                    // Parameters without a current value were removed from changeBetaList, so
+                    // both lists have the same length.
                     int index2 = 0;
                     foreach (string[] paramAtt in paramattAddressList)
                     {
