@@ -367,14 +367,13 @@ namespace DriveWizard.Model.Basic
             Dictionary<string, DbPagerParameterModel.Category.SubCategory.Item> parameterMap = DbPagerParameterSetting.GetParameterMap(false, false);
 
             int i = 0;
-            // The register numbers line up with the attribute list, but i advances only when a
-            // parameter number is produced. This keeps the two in step only while every conversion
-            // succeeds.
+            // The register numbers line up with the attribute list, and i advances once for every
+            // attribute so the two stay in step.
             int[] registersNo = info.GetCommand().GetRegistersNo();
 
             foreach (AttributeData attribute in noncontiguousattribute.GetAttributeDataList())
             {
-                string paramNo = MemobusUtils.ConvertNewRegisterNo2ParamNo(registersNo[i]);
+                string paramNo = MemobusUtils.ConvertNewRegisterNo2ParamNo(registersNo[i++]);
                 try
                 {
                     if (!"".Equals(paramNo))
@@ -446,7 +445,6 @@ namespace DriveWizard.Model.Basic
                         temporaryItem.attributeData = attribute;
                         temporaryItem.parameterType = DbConstantInfo.ParameterType.Parameter;
                         data.GetBackupModel().backupParameterList.Add(temporaryItem);
-                        i++;
                     }
                 }
                 catch (Exception e)
@@ -831,11 +829,12 @@ namespace DriveWizard.Model.Basic
             {
                 string paramNo = MemobusUtils.ConvertNewRegisterNo2ParamNo(registersNo[i]);
                 int value = readData[i];
-                // The reply index is used directly as the backup list index. This assumes the list
-                // order matches the send order, and any mismatched entry is left unchanged.
-                if (!"".Equals(paramNo) && paramNo.EqualsIgnoreCase(data.GetBackupModel().backupParameterList[i].parameterNo.ToLower()))
+                // Each reply is matched to the first backup item with the same parameter number,
+                // and a reply with no match is ignored.
+                int index = data.GetBackupModel().backupParameterList.FindIndex(item => paramNo.EqualsIgnoreCase(item.parameterNo.ToLower()));
+                if (!"".Equals(paramNo) && index >= 0)
                 {
-                    DbBackupParameterInfoModel.Item temporaryItem = data.GetBackupModel().backupParameterList[i];
+                    DbBackupParameterInfoModel.Item temporaryItem = data.GetBackupModel().backupParameterList[index];
                     // The unit and display text are recomputed from the attribute stored earlier.
                     string units = Drivewizard.Application.InverterInformation.GetInstance().GetInverterDbData().GetUnitsMap()[temporaryItem.attributeData.GetUnitId()];
                     temporaryItem.unitsName = string.IsNullOrWhiteSpace(units) ? "" : units;
