@@ -99,9 +99,10 @@ namespace DriveWizard.Model.Basic
                     }
                     catch (Exception e)
                     {
-                        // If the read throws, regAddress stays -1 and the EZ writes below still go
-                        // out with that address.
+                        // If the read throws, the restore is aborted the same way as a failed read.
                         LogUtil.e(logTag, "WriteBackUpData", e);
+                        data.SetResult(Event.RECEIVED_RESTORE_FAILED);
+                        return;
                     }
                 }
 
