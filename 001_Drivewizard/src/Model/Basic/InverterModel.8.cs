@@ -38,13 +38,16 @@ namespace DriveWizard.Model.Basic
             }
             var targetParameterDataOnlyStar = InverterInformation.GetInstance().GetInverterDbData().GetParameterParameterMapStarOnly();
             DbPagerParameterModel.Category.SubCategory.Item targetParameterOnlyStar = targetParameterDataOnlyStar.ContainsKey(parameterNo.ToLower()) ? targetParameterDataOnlyStar[parameterNo.ToLower()] : null;
-            if(targetParameterOnlyStar == null)
+            if(targetParameterOnlyStar == null && targetParameter != null)
             {
                 /// お気に入り設定一覧パラメータ名が存在しない場合は作成する
                 InverterInformation.GetInstance().GetInverterDbData().GetParameterParameterMapStarOnly()[parameterNo.ToLower()] = targetParameter;
+                targetParameterOnlyStar = targetParameter;
             }
-            targetParameterOnlyStar = InverterInformation.GetInstance().GetInverterDbData().GetParameterParameterMapStarOnly()[parameterNo.ToLower()];
-            targetParameterOnlyStar.isFavoriteParameter = isSettingFavoriteParameter;
+            if (targetParameterOnlyStar != null)
+            {
+                targetParameterOnlyStar.isFavoriteParameter = isSettingFavoriteParameter;
+            }
             /// お気に入り一覧の処理
             bool isExit = false;
             int targetIndex = 0;
@@ -72,7 +75,7 @@ namespace DriveWizard.Model.Basic
             if (isSettingFavoriteParameter)
             {
                 /// お気に入り設定一覧にパラメータ名が存在しない場合、追加する。または、一度も設定していない
-                if ((isExit == false))
+                if ((isExit == false) && targetParameter != null)
                 {
                     // When favourites already exist this adds to the live list held by the
                     // star-only model, so no write back is needed.
@@ -527,8 +530,8 @@ namespace DriveWizard.Model.Basic
         public async Task CreateAutoTuningCancelToken()
         {
             await WaitAutoTuningToken();
-            autoTuningDataRepeatCancelToken = null;
-            autoTuningDataRepeatCancelToken = new CancellationTokenSource();
+            autoTuningCancelToken = null;
+            autoTuningCancelToken = new CancellationTokenSource();
         }
         /// <summary>
         /// オートチューニンググ補助画面処理タスクキャンセルトークンを終了する
@@ -898,11 +901,15 @@ namespace DriveWizard.Model.Basic
                 {
                     LogUtil.e(logTag, "ReadTuningModeShowHide() Error:" + resultCode);
                     resultCode = 36865;
+                    result.SetResult(resultCode);
+                    return result;
                 }
                 else if (resultCode == 0 || receiveResult == 36866)
                 {
                     LogUtil.e(logTag, "ReadTuningModeShowHide() Cancel");
                     resultCode = 36866;
+                    result.SetResult(resultCode);
+                    return result;
                 }
                 // The read data is indexed by the same position as the register numbers, so it
                 // must hold at least as many entries as there are registers.
