@@ -666,6 +666,10 @@ namespace DriveWizard.Model.Basic
                     paramNo = fixedIdInfoData.GetFixedIdNewRegNoStr(15);
                     attribute = await GetParameterAttributeAsync(paramNo);
                     ret = attribute.Result;
+                    if (ret != Component.Memobus.Constants.Result.Success)
+                    {
+                        return ret;
+                    }
                     attributeData = attribute.GetAttributeDataList()[0];
                     lineData = new ParameterLineData();
                     lineData.SetParameterNo(paramNo);
@@ -756,7 +760,7 @@ namespace DriveWizard.Model.Basic
                 {
                     LogUtil.e(logTag, "WriteRegAddressAsync() Error:" + result);
                 }
-                if (isEnter)
+                if (isEnter && (result == Component.Memobus.Constants.Result.Success))
                 {
                     LogUtil.d(logTag, "WriteRegAddress エンタ指令 start");
                     MemobusCommandInfo enterCommandInfo = MemobusCommandCreator.CreateEnterCommandInfo();
