@@ -49,7 +49,22 @@ namespace DriveWizard.UI.Control
                                      typeof(int),
                                      typeof(DwSwipePageView),
                                      default(int),
-                                     BindingMode.TwoWay);
+                                     BindingMode.TwoWay,
+                                     null,
+                                     OnPositionPropertyChanged);
+
+        static void OnPositionPropertyChanged(BindableObject bindable, object oldValue, object newValue)
+        {
+            DwSwipePageView swipeCardView = (DwSwipePageView)bindable;
+            int position = (int)newValue;
+
+            if (swipeCardView.ItemsSource != null && position >= 0 && position < swipeCardView.ItemsSource.Count
+                && swipeCardView.Content is RelativeLayout layout && layout.Children.Count > 0)
+            {
+                swipeCardView.mItemIndex = position;
+                layout.Children[0].BindingContext = swipeCardView.ItemsSource[position];
+            }
+        }
 
         public int Position
         {
@@ -158,9 +173,8 @@ namespace DriveWizard.UI.Control
 
             INotifyCollectionChanged newValueChanged = newValue as INotifyCollectionChanged;
             
-            // Reads ItemsSource through the property, so a null new source throws here before the
-            // handler is attached.
-            if (swipeCardView.ItemsSource.Count > 0)
+            // A null new source leaves the pages as they are and attaches no handler.
+            if (swipeCardView.ItemsSource != null && swipeCardView.ItemsSource.Count > 0)
             {
                 swipeCardView.Initialize();
             }
@@ -173,9 +187,14 @@ namespace DriveWizard.UI.Control
 
         void OnItemSourceCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
-            // Initializes only while both pages are hidden, so a collection that starts empty and
+            // Initializes while both pages are hidden, so a collection that starts empty and
             // then gains items gets its first page shown.
-            if (!(mPages[0].IsVisible || mPages[1].IsVisible) && ItemsSource.Count > 0)
+            if (ItemsSource.Count == 0)
+            {
+                mPages[0].IsVisible = false;
+                mPages[1].IsVisible = false;
+            }
+            else if (!(mPages[0].IsVisible || mPages[1].IsVisible) || mItemIndex >= ItemsSource.Count)
             {
                 Initialize();
             }
@@ -183,9 +202,9 @@ namespace DriveWizard.UI.Control
 
         void Initialize()
         {
-            // Clamps Position to the last item when it is not below the smaller of the page count
-            // and the item count; with 1 item and Position 1 it becomes 0.
-            if (Math.Min(NumPages, ItemsSource.Count) <= Position)
+            // Clamps Position to the last item when it is not below the item count; with 1 item
+            // and Position 1 it becomes 0.
+            if (ItemsSource.Count <= Position)
             {
                 Position = ItemsSource.Count - 1;
             }
