@@ -17,13 +17,20 @@ namespace DriveWizard.UI.Control
         private CancellationTokenSource mAnimationCancelToken;
 
         /// <summary>
-        /// Two-way bound; the changed callback routes every new value through the AnimationRun
-        /// setter, so a binding change starts or stops the loops just as a direct assignment does.
+        /// Two-way bound; the changed callback starts or stops the loops for every new value, so a
+        /// binding change acts just as a direct assignment does.
         /// </summary>
         public static readonly BindableProperty AnimationRunProperty = BindableProperty.Create("AnimationRun", typeof(bool), typeof(InverterAnimation), default(bool), BindingMode.TwoWay, null, (bindable, oldValue, newValue) =>
         {
             var animationDisplay = bindable as InverterAnimation;
-            animationDisplay.AnimationRun = (bool)newValue;
+            if ((bool)newValue)
+            {
+                animationDisplay.StartAnimation();
+            }
+            else
+            {
+                animationDisplay.StopAnimation();
+            }
         });
         public bool AnimationRun
         {
@@ -33,14 +40,6 @@ namespace DriveWizard.UI.Control
                 // Store before acting so the bound source sees the new value even when start or
                 // stop throws.
                 SetValue(AnimationRunProperty, value);
-                if(value)
-                {
-                    StartAnimation();
-                }
-                else
-                {
-                    StopAnimation();
-                }
             }
         }
 
@@ -76,8 +75,8 @@ namespace DriveWizard.UI.Control
             RestoreBackupAnimationImage.CancelAnimations();
             VerifyAnimationImage.CancelAnimations();
 
-            // Assumes a start came first; stopping before any start leaves the token source null.
-            mAnimationCancelToken.Cancel();
+            // Stopping before any start finds no token source, so there is nothing to cancel.
+            mAnimationCancelToken?.Cancel();
             mInverterAnimationTask = null;
             mRestoreBackupAnimationTask = null;
             mVerifyAnimationTask = null;
