@@ -23,11 +23,11 @@ namespace DriveWizard.UI.Control
             typeof(bool), typeof(QRReadView_Droid), false, BindingMode.TwoWay);
 
         /// <summary>
-        /// Setting this forwards the value straight to the scanner. It assumes the scanner already
-        /// exists, so setting it before the first binding context change dereferences a null field.
+        /// Setting this forwards the value straight to the scanner. Before the first binding context
+        /// change builds the scanner, the value is not forwarded.
         /// </summary>
         public static readonly BindableProperty IsQRScanningProperty = BindableProperty.Create(nameof(IsQRScanning),
-            typeof(bool), typeof(QRReadView_Droid), false, BindingMode.TwoWay, propertyChanged: (bindable, oldValue, newValue) => { ((QRReadView_Droid)bindable).mZxing.IsScanning = (bool)newValue; });
+            typeof(bool), typeof(QRReadView_Droid), false, BindingMode.TwoWay, propertyChanged: (bindable, oldValue, newValue) => { var scanner = ((QRReadView_Droid)bindable).mZxing; if (scanner != null) scanner.IsScanning = (bool)newValue; });
 
         /// <summary>
         /// Any change toggles the torch, whichever way the value moves. The torch state therefore
