@@ -215,9 +215,9 @@ namespace DriveWizard.UI.Control
             {
                 mRotationCancelToken = null;
                 mRotationCancelToken = new CancellationTokenSource();
-                // The token only stops Task.Run from starting if it is already cancelled; the
-                // running loop ends only through its own IsCancellationRequested check.
-                mRotationTask = Task.Run(RotationTask, mRotationCancelToken.Token);
+                // The loop runs on the calling UI thread and ends only through its own
+                // IsCancellationRequested check.
+                mRotationTask = RotationTask();
             }
         }
 
@@ -226,10 +226,10 @@ namespace DriveWizard.UI.Control
             try
             {
                 uint time = 800;
-                // The loop re-reads the field each pass, so if StopRotation cancels and
-                // StartRotation replaces the source before this task sees it, the old loop keeps
-                // running on the new token alongside the new task.
-                while (!mRotationCancelToken.IsCancellationRequested)
+                // The loop keeps the source it started with, so a later StartRotation that
+                // replaces the field does not keep this loop running.
+                CancellationTokenSource token = mRotationCancelToken;
+                while (!token.IsCancellationRequested)
                 {
                     // RotateTo turns from the current angle to mRotation over 800 ms with linear
                     // easing; -360 gives one full counter-clockwise turn per pass for forward and
