@@ -35,7 +35,7 @@ namespace DriveWizard.UI.Dialog
             Title = ResourceUtil.GetString(Application.ResourceDefine.Strings.dialog_title_edit_inverter_name);
             // Missing or null parameters leave an empty name, so the field never starts as null;
             // any non-string value is shown through ToString.
-            InverterName = param != null && param.ContainsKey("InverterName") ? param["InverterName"].ToString() : string.Empty;
+            InverterName = param != null && param.ContainsKey("InverterName") ? param["InverterName"]?.ToString() ?? string.Empty : string.Empty;
             NegativeButtonText = ResourceUtil.GetString(Application.ResourceDefine.Strings.dialog_button_cancel);
             PositiveButtonText = ResourceUtil.GetString(Application.ResourceDefine.Strings.dialog_button_ok);
         }
