@@ -43,6 +43,8 @@ namespace DriveWizard.UI.Dialog
 
         private int mSamplingTime;
 
+        private int mMinValue;
+
         /// <summary>
         /// デフォルト値設定コマンド
         /// </summary>
@@ -72,6 +74,7 @@ namespace DriveWizard.UI.Dialog
             int minvalue = (int)param["MinValue"];
             int maxvalue = (int)param["MaxValue"];
             int setvalue = (int)param["Value"];
+            mMinValue = minvalue;
             // Optional keys default to 0. A sampling time of 0 turns off the interval rounding,
             // and a missing default makes the default command enter 0.
             mSamplingTime = param.ContainsKey("SamplingTime") ? (int)param["SamplingTime"] : 0;
@@ -132,6 +135,10 @@ namespace DriveWizard.UI.Dialog
             if(mSamplingTime > 0 && !CalcSettingInterval(ref value))
             {
                 ToastUtil.ShowToast(ResourceDefine.Strings.toast_warn_changed_trace_interval);
+                if(value < mMinValue)
+                {
+                    return;
+                }
             }
 
             System.Collections.Generic.Dictionary<string, object> retdata = new System.Collections.Generic.Dictionary<string, object>();
