@@ -568,10 +568,14 @@ namespace DriveWizard.UI.Fragment.Basic
         /// </summary>
         private void UpdateDocumentMenu()
         {
-            // FirstOrDefault returns null when the saved order leaves the document item out. The
-            // assignments below then throw a NullReferenceException.
+            // FirstOrDefault returns null when the saved order leaves the document item out. In
+            // that case nothing changes.
             MenuItem item = Menus.Where(x => x.Id == "G3101"
                              ).FirstOrDefault();
+            if (item == null)
+            {
+                return;
+            }
 
             // Both branches reset the same Id and texts. Only the icon differs, showing the "new"
             // badge while the flag is set.
