@@ -1042,20 +1042,25 @@ namespace DriveWizard.UI.Fragment.Basic
                 else if (reConnectAddress.Equals(device.Id))
                 {
                     // Reconnect
+                    // The reconnect destination is handled only once per scan.
+                    if (Devices.Any(x => x.MacAddress == device.Id))
+                    {
+                        return;
+                    }
                     // Found the reconnect destination.
                     BluetoothItem findDevice = new BluetoothItem(device);
                     Devices.Add(findDevice);
-#pragma warning disable CS4014 // Since Task.Run ignores the returned result, the execution flow does not wait.
-                    // The connect runs off the scan callback thread and is not awaited, so the
+#pragma warning disable CS4014 // The posted action is not awaited, so the execution flow does not wait.
+                    // The connect is posted to the main thread and is not awaited, so the
                     // lock on the scan list is released before the connection starts; the progress
                     // dialog shown by StartScanDevice for the reconnect is closed first so
                     // ConnectInverterAsync can open its own.
-                    Task.Run(async () =>
+                    Device.BeginInvokeOnMainThread(async () =>
                     {
                         CloseDialog();
                         await ConnectInverterAsync(findDevice);
                     });
-#pragma warning restore CS4014 // Since Task.Run ignores the returned result, the execution flow does not wait.
+#pragma warning restore CS4014 // The posted action is not awaited, so the execution flow does not wait.
                 }
             }
         }
