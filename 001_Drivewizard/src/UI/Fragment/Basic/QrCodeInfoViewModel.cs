@@ -121,9 +121,9 @@ namespace DriveWizard.UI.Fragment.Basic
                     isHistory = true;
                 }
                 qrInfoData = value as QrInfoData;
-                // Reset here because UpdateQrCodeInfo calls Initialize again without a QR code. In
-                // that case qrCode becomes null.
-                qrCode = null;
+                // A call without a QR code, from the history or from UpdateQrCodeInfo, takes the
+                // one the data carries.
+                qrCode = qrInfoData?.QrCode;
                 if (param.ContainsKey(ParamKey_QrCode))
                 {
                     param.TryGetValue(ParamKey_QrCode, out value);
