@@ -212,8 +212,8 @@ namespace DriveWizard.UI.Fragment.Basic
             // DB検索を非同期実行するためちょっと待つ
             await Task.Delay(ApplicationDefine.DialgDelay);
 
-            // The database query and the list rebuild run off the calling thread. The progress
-            // dialog stays up until this task finishes.
+            // The database query runs off the calling thread; the visible list is rebuilt on the
+            // UI thread. The progress dialog stays up until this task finishes.
             await Task.Run(() =>
             {
                 using (DocumentModel docModel = new DocumentModel())
@@ -316,12 +316,16 @@ namespace DriveWizard.UI.Fragment.Basic
 
                     // Only the headers are shown at first. Hits appear when their header is
                     // tapped.
-                    this.SearchResults.Clear();
-
-                    foreach (var data in this.originalSearchResults.Where(x => x.IsCategory))
+                    var categories = this.originalSearchResults.Where(x => x.IsCategory).ToList();
+                    Device.BeginInvokeOnMainThread(() =>
                     {
-                        this.SearchResults.Add(data);
-                    }
+                        this.SearchResults.Clear();
+
+                        foreach (var data in categories)
+                        {
+                            this.SearchResults.Add(data);
+                        }
+                    });
 
                     var title = this.inverterItem != null ? string.Format($"{this.inverterItem.Title}({this.inverterItem.Performance})") : string.Empty;
                     var resultMessage = ResourceUtil.GetString(Strings.search_result);
@@ -332,7 +336,7 @@ namespace DriveWizard.UI.Fragment.Basic
                     var resultTotal = ResourceUtil.GetString(Strings.search_result_total);
                     resultTotal = resultTotal.Replace("%1$d", result.TotalHitCount.ToString());
                     var space = ResourceUtil.GetString(Strings.space);
-                    this.SearchResultMessage = string.Format($"{title}\n{resultMessage}{space}{space}{resultTotal}");
+                    this.SearchResultMessage = $"{title}\n{resultMessage}{space}{space}{resultTotal}";
                 }
             });
 
