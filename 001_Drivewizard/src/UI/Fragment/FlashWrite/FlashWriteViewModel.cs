@@ -646,12 +646,14 @@ namespace DriveWizard.UI.Fragment.FlashWrite
                 if (!result)
                 {
                     CloseDialog(null);
+                    disconnectInverterAction = null;
                     await ShowErrorDialogAsync(Strings.dialog_message_firmware_write_failed);
+                    return false;
                 }
             }
 
-            // This returns true even when the mode change fails. In that case the caller skips
-            // step 2 for target 3, because step 2 is reached only through the reconnect.
+            // For target 3 the caller skips step 2, because step 2 is reached only through the
+            // reconnect.
             return true;
         }
 
