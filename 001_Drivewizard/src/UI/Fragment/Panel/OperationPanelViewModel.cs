@@ -311,9 +311,9 @@ namespace DriveWizard.UI.Fragment.Panel
     }
 
     /// <summary>
-    /// Replaces the held style and copies every field into the view model. Only the enabled flags
-    /// raise change notifications; the names and icons, and the IsVisible and ButtonCount values
-    /// built from them, do not. A view bound before this runs keeps showing the old values.
+    /// Replaces the held style and copies every field into the view model. The enabled flags raise
+    /// their own change notifications; a final notification with an empty name then tells the view
+    /// to reread every property, including the names, icons, IsVisible and ButtonCount values.
     /// </summary>
     public override void RefreshPanelStyle(PanelStyleBase style)
     {
@@ -348,6 +348,8 @@ namespace DriveWizard.UI.Fragment.Panel
       Function5HighlightIcon = mPanelStyle.Function5HighlightIcon;
       Function5DisableIcon = mPanelStyle.Function5DisabledIcon;
       IsEnabledFunction5 = mPanelStyle.IsEnabledFunction5;
+
+      OnPropertyChanged(string.Empty);
     }
 
     /// <summary>
