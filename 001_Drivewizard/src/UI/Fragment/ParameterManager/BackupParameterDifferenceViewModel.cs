@@ -269,7 +269,9 @@ namespace DriveWizard.UI.Fragment.ParameterManager
             ChangeBackupFilterBar();
             // Set after the bar is shown, so from now on OnCheck uses
             // mFilterBackupDifferenceDatas. Until a BackupFilter notification arrives, that list
-            // holds the previous filter result, which is empty at first.
+            // holds every original item.
+            mFilterBackupDifferenceDatas.Clear();
+            mFilterBackupDifferenceDatas.AddRange(mOrgBackupDifferenceDatas);
             mIsFilter = true;
         }
 
