@@ -524,13 +524,17 @@ namespace DriveWizard.UI.Fragment.ParameterManager
                 }
                 if (passwordInputResult == BackupEzPasswordInputDialogViewModel.EnumEzPasswordInputResult.Close)
                 {
-                    // Close and Error return without re-enabling the flick menu or the animation,
-                    // unlike the other exits.
+                    // Close and Error re-enable the flick menu and the animation before returning,
+                    // like the other exits.
+                    EnableFlickMenu();
+                    IsRunAnimation = true;
                     return;
                 }
                 if (passwordInputResult == BackupEzPasswordInputDialogViewModel.EnumEzPasswordInputResult.Error)
                 {
                     ToastUtil.ShowToast(DriveWizard.Application.ResourceDefine.Strings.dialog_mistake_ez_password);
+                    EnableFlickMenu();
+                    IsRunAnimation = true;
                     return;
                 }
             }
@@ -720,11 +724,15 @@ namespace DriveWizard.UI.Fragment.ParameterManager
                             }
                             if (passwordInputResult == BackupEzPasswordInputDialogViewModel.EnumEzPasswordInputResult.Close)
                             {
+                                EnableFlickMenu();
+                                IsRunAnimation = true;
                                 return;
                             }
                             if (passwordInputResult == BackupEzPasswordInputDialogViewModel.EnumEzPasswordInputResult.Error)
                             {
                                 ToastUtil.ShowToast(DriveWizard.Application.ResourceDefine.Strings.dialog_mistake_ez_password);
+                                EnableFlickMenu();
+                                IsRunAnimation = true;
                                 return;
                             }
                             isEzBackup = true;
