@@ -33,8 +33,8 @@ namespace DriveWizard.UI.Fragment.SmartOperator
         private static readonly string logTag = typeof(AutoTuningSelectTuningMode2ViewModel).Name;
 
         /// <summary>
-        /// Set when the list loads and again when the motor dialog opens; the confirmation dialog,
-        /// the write and the next screen all use it as the parameter number.
+        /// Set when the list loads; the confirmation dialog, the write and the next screen all use
+        /// it as the parameter number.
         /// </summary>
         private string mTargetParameterNo;
 
@@ -264,7 +264,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
             ParameterDetailData dbData = DbPagerParameterSetting.GetParameterSettingDetailList(Drivewizard.Application.InverterInformation.GetInstance().GetInverterInfo().GetSrgKey(), Drivewizard.Application.InverterInformation.GetInstance().GetFixedId().GetSelectTuningMotor());
 
             // ダイアログで利用するため、更新処理でも設定しておく
-            mTargetParameterNo = readData.GetTargetParameterNo();
+            string motorParameterNo = readData.GetTargetParameterNo();
 
             List<ParameterDetailDivisionItem> parameterDetailInfoList = GetDisplayParameter(readData.GetDisplayParameterInfoList(), 0, readData.GetTargetParameterNo());
             // Only the first word of the read data is taken as the current motor value.
@@ -304,7 +304,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
             if (resultData != null)
             {
                 // Unlike the mode write, this one runs without a progress dialog.
-                var writeData = await InverterModel.WriteInverterParameterAsync( mTargetParameterNo, resultData.ParameterData.GetValue());
+                var writeData = await InverterModel.WriteInverterParameterAsync( motorParameterNo, resultData.ParameterData.GetValue());
 
                 if (writeData.GetResult() == Component.Memobus.Constants.Result.Failure)
                 {
@@ -350,8 +350,8 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 var list = FilterAutoTuningParameter(string.Empty);
 
                 UpdateTuningParameterData(OrgAutoTuningParameterList);
-                // This throws if no load has ever succeeded, because OrgAutoTuningModeData would
-                // then be null.
+                // Before any load has succeeded, OrgAutoTuningModeData is the empty instance set
+                // in the base constructor.
                 CategoryName = string.Format(OrgAutoTuningModeData.ParameterNo + ":" + OrgAutoTuningModeData.ParameterName);
             }
         }
