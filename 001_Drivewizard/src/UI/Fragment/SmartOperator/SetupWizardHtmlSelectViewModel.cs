@@ -124,8 +124,8 @@ namespace DriveWizard.UI.Fragment.SmartOperator
         {
             RedisplayOperationPanel();
             
-           // Everything from here to CloseDialog runs on every call; HtmlDataList is never cleared
-           // here, so a second call appends duplicate rows.
+           // Everything from here to CloseDialog runs on every call; HtmlDataList is cleared before
+           // it is refilled, so a second call replaces the rows.
            ShowProgressDialogNoneCancel(ResourceUtil.GetString(Strings.dialog_progress_acquisition_of_data));
             List<SetupWizrdHtmlData> htmlList = new List<SetupWizrdHtmlData>();
             // The XML parsing and file access run off the UI thread; htmlList is only read after
@@ -272,6 +272,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
 
             // Items are added one by one to the bound ObservableCollection, raising one change
             // notification each.
+            HtmlDataList.Clear();
             foreach (SetupWizrdHtmlData data in htmlList)
             {
                 HtmlDataList.Add(data);
