@@ -720,7 +720,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 this.TraceSettingCommand = null;
                 this.TraceStartCommand = null;
                 this.TraceStopCommand = null;
-                (base.FlickMenuStyle as SmartOperetorMenuStyle).TracebackViewModel = null;
+                this.flickMenu.TracebackViewModel = null;
             }
 
             base.Dispose(disposing);
@@ -1867,7 +1867,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                             //フォーマット切り替え
                             if (trace.IsYAxisPercentFormat())
                             {
-                                result = (Convert.ToDouble(result) / 100).ToString();
+                                result = (Convert.ToDouble(result, CultureInfo.InvariantCulture) / 100).ToString(CultureInfo.InvariantCulture);
                             }
 
                             // The value is parsed with an invariant-style culture, so the '.'
@@ -2699,11 +2699,11 @@ namespace DriveWizard.UI.Fragment.SmartOperator
 
                 if (isFlaotMode)
                 {
-                    timeValue = string.Format("{0:0.0000}", 0);
+                    timeValue = string.Format(CultureInfo.InvariantCulture, "{0:0.0000}", 0);
                 }
                 else
                 {
-                    timeValue = string.Format("{0:0.000}", 0);
+                    timeValue = string.Format(CultureInfo.InvariantCulture, "{0:0.000}", 0);
                 }
 
                 for (int j = 0; j < loopCount; j++)
@@ -2725,7 +2725,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     // The time string is cut or padded to a fixed number of decimals. Example:
                     // 0.0025 s with 3 decimals becomes 0.002, and 1 s becomes 1.000.
                     double tempOut = (((double)time) / 1000000);
-                    timeValue = tempOut.ToString();
+                    timeValue = tempOut.ToString(CultureInfo.InvariantCulture);
 
 
                     // A whole number has no decimal point, so one is added before padding.
