@@ -522,11 +522,10 @@ namespace DriveWizard.UI
                         if (inverter.UserRegion == item)
                         {
                             isExceptionArea = true;
-                            // Assigns the backing field, not the property, so no change notice is
-                            // raised here and the view keeps the true value set just above.
-                            // ExceptionAreaList only decides this flag; the panel is shown or
-                            // hidden through later notifications.
-                            this.isVisiblePanel = false;
+                            // Assigns the property, so a change notice is raised here and the
+                            // view hides the panel that was set visible just above.
+                            // Later notifications may show or hide the panel again.
+                            IsVisiblePanel = false;
                         }
                     }
                 }
