@@ -82,7 +82,7 @@ namespace Ixbeza.Xamarin.Framework.Base
         /// </summary>
         public void Dispose()
         {
-            GetViewModel().Dispose();
+            GetViewModel()?.Dispose();
         }
     }
 }
