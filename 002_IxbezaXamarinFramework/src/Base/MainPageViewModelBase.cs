@@ -163,7 +163,7 @@ namespace Ixbeza.Xamarin.Framework.Base
             set
             {
                 SetProperty(ref isShowSubDialog, value);
-                IsShowSubDialogCaver = value && SubDialog != null && !Dialog.FullSize;
+                IsShowSubDialogCaver = value && SubDialog != null && !SubDialog.FullSize;
             }
         }
 
@@ -299,9 +299,9 @@ namespace Ixbeza.Xamarin.Framework.Base
                 var flickMenuStyle = Content.GetViewModel().FlickMenuStyle;
                 BindingFlickMenu(flickMenuStyle);
             }
-            catch (Exception ex)
+            catch (Exception)
             {
-                ex.Message.ToString();
+                throw;
             }
         }
 
