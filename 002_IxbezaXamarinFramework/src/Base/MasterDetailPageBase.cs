@@ -13,7 +13,10 @@ namespace Ixbeza.Xamarin.Framework.Base
         /// </summary>
         protected override void OnParentSet()
         {
-            (Detail.BindingContext as MainPageViewModelBase).FlickMenuPageViewModel = Master.BindingContext as FlickMenuPageViewModelBase;
+            base.OnParentSet();
+            var mainPageViewModel = Detail.BindingContext as MainPageViewModelBase;
+            if (mainPageViewModel != null)
+                mainPageViewModel.FlickMenuPageViewModel = Master.BindingContext as FlickMenuPageViewModelBase;
         }
     }
 }
