@@ -239,8 +239,12 @@ namespace Ixbeza.Xamarin.Framework.Manager
             var topPage = naviList.FirstOrDefault(x => { return string.IsNullOrWhiteSpace(x.ParentId); });
             // The category top is the first child of the top page. Example: A (top), B (parent A),
             // C (parent B) leaves A,B and returns B. Throws NullReferenceException when there is
-            // no top or no child of it.
+            // no top, and returns null without changes when the top has no child.
             var categoryTopPage = naviList.FirstOrDefault(x => { return x.ParentId == topPage.Id; });
+            if (categoryTopPage == null)
+            {
+                return null;
+            }
 
             var pages = naviList.Where(x => { return x.Id != topPage.Id && x.Id != categoryTopPage.Id; })
                 .Select(x => { return x.Id; });
@@ -399,11 +403,11 @@ namespace Ixbeza.Xamarin.Framework.Manager
         /// </summary>
         private void RemoveNavigationItem(params string[] pageIds)
         {
-            // Only the first entry matching each id is removed, so an id stacked twice must be
+            // Only the newest entry matching each id is removed, so an id stacked twice must be
             // listed twice.
             foreach (string pageId in pageIds)
             {
-                var item = naviList.FirstOrDefault(x => { return x.Id == pageId; });
+                var item = naviList.LastOrDefault(x => { return x.Id == pageId; });
                 if (item != null)
                 {
                     int index = naviList.IndexOf(item);
