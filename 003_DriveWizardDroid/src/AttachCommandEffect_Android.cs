@@ -150,16 +150,19 @@ namespace DriveWizard.Droid
 				}
 			}
 
-			// The handler is only hooked when SyncCanExecute is true; with it false, taps never
-			// reach the command.
+			// The click handler is always hooked; SyncCanExecute only decides whether IsEnabled
+			// follows the command.
 			this.mTapCommand = DwEffect.AttachCommand.GetTapCommand(this.Element);
-			if (this.mTapCommand != null && this.mSyncCanExecute)
+			if (this.mTapCommand != null)
 			{
 				this.mView.Click += this.OnClick;
-				this.mTapCommand.CanExecuteChanged += this.OnCommandCanExecuteChanged;
-				// Runs once at once so IsEnabled matches the new command without waiting for its
-				// first change event.
-				this.OnCommandCanExecuteChanged(this.mTapCommand, EventArgs.Empty);
+				if (this.mSyncCanExecute)
+				{
+					this.mTapCommand.CanExecuteChanged += this.OnCommandCanExecuteChanged;
+					// Runs once at once so IsEnabled matches the new command without waiting for its
+					// first change event.
+					this.OnCommandCanExecuteChanged(this.mTapCommand, EventArgs.Empty);
+				}
 			}
 		}
 
@@ -212,11 +215,14 @@ namespace DriveWizard.Droid
 			}
 
 			this.mLongTapCommand = DwEffect.AttachCommand.GetLongTapCommand(this.Element);
-			if (this.mLongTapCommand != null && this.mSyncCanExecute)
+			if (this.mLongTapCommand != null)
 			{
 				this.mView.LongClick += this.OnLongClick;
-				this.mLongTapCommand.CanExecuteChanged += this.OnCommandCanExecuteChanged;
-				this.OnCommandCanExecuteChanged(this.mLongTapCommand, EventArgs.Empty);
+				if (this.mSyncCanExecute)
+				{
+					this.mLongTapCommand.CanExecuteChanged += this.OnCommandCanExecuteChanged;
+					this.OnCommandCanExecuteChanged(this.mLongTapCommand, EventArgs.Empty);
+				}
 			}
 		}
 
@@ -260,8 +266,8 @@ namespace DriveWizard.Droid
 		private void UpdateSyncCanExecute()
 		{
 			this.mSyncCanExecute = DwEffect.AttachCommand.GetSyncCanExecute(this.Element);
-			// Both commands are rebound, because the flag decides whether their handlers are
-			// hooked at all.
+			// Both commands are rebound, because the flag decides whether their CanExecuteChanged
+			// handlers are hooked.
 			this.UpdateTapCommand();
 			this.UpdateLongTapCommand();
 		}
