@@ -64,6 +64,7 @@ namespace DriveWizard.Droid
 			}
 
 			// The touch handler owns highlight and click, so Dispose must remove it.
+			this.Control.Touch -= this.OnTouchControl;
 			this.Control.Touch += this.OnTouchControl;
 
 			// Text-only buttons drop the Android minimum width and padding so they can be as
@@ -198,9 +199,9 @@ namespace DriveWizard.Droid
 		/// <param name="disposing">呼び元フラグ</param>
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing)
+			if (disposing && (this.Control != null))
 			{
-				// Control may already be null at dispose time, which would throw here.
+				// Control may already be null at dispose time, so it is checked first.
 				this.Control.Touch -= this.OnTouchControl;
 			}
 			base.Dispose(disposing);
