@@ -133,9 +133,8 @@ namespace DriveWizard.Droid
 				}
 			}
 
-			// The command runs on every Up outside the HasTouch check, so it runs even without
-			// HasTouch and with no inside test. A null flashButton would throw here.
-			if (e.Event.Action == MotionEventActions.Up)
+			// The command runs on Up only with HasTouch, with no inside test.
+			if ((flashButton != null) && flashButton.HasTouch && (e.Event.Action == MotionEventActions.Up))
 			{
 				// The command does not check CanExecute.
 				flashButton.Command?.Execute(flashButton.CommandParameter);
