@@ -58,8 +58,8 @@ namespace DriveWizard.Droid
 				return;
 			}
 
-			// The HTML is only parsed when the Renderer property changes, not when Text changes.
-			if (e.PropertyName == "Renderer")
+			// The HTML is parsed when the Renderer or Text property changes.
+			if ((e.PropertyName == "Renderer") || (e.PropertyName == "Text"))
 			{
 				try
 				{
