@@ -32,9 +32,9 @@ namespace DriveWizard.Droid
             if (Control == null || view == null)
                 return;
 
-            // Assigning InputType outright drops any flags the base renderer set. Without a
-            // multi-line flag the field behaves as single-line.
-            Control.InputType = Android.Text.InputTypes.ClassText;
+            // Assigning InputType outright drops any flags the base renderer set, so the
+            // multi-line flag is given with it.
+            Control.InputType = Android.Text.InputTypes.ClassText | Android.Text.InputTypes.TextFlagMultiLine;
             // Focusing before SelectAll means editing starts with the existing text selected,
             // ready to be typed over.
             view.Focus();

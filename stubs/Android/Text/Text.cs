@@ -29,6 +29,7 @@ namespace Android.Text
     public enum InputTypes
     {
         ClassText = 1,
+        TextFlagMultiLine = 0x20000,
     }
 
     public enum FromHtmlOptions
