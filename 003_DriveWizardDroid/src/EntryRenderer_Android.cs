@@ -44,7 +44,8 @@ namespace DriveWizard.Droid
 
             MessagingCenter.Subscribe<DwEntry>(this, "RendererSelectAll", (sender) => 
                                                                                           { 
-                                                                                              RendererSelectAll();
+                                                                                              if (ReferenceEquals(sender, Element))
+                                                                                                  RendererSelectAll();
                                                                                           });
         }
 
