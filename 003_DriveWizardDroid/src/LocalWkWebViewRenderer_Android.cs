@@ -160,6 +160,12 @@ namespace DriveWizard.Droid
             MessagingCenter.Unsubscribe<UI.Control.DwLocalWkWebView, string>(this, "RendererResult");
             MessagingCenter.Unsubscribe<UI.Control.DwLocalWkWebView, string>(this, "RendererLoadUrl");
 
+            lock (clrDisposeLockObj)
+            {
+                clrDisposeTimer?.Dispose();
+                clrDisposeTimer = null;
+            }
+
             DwLocalWkWebView.IsDisposed = true;
             base.Dispose(disposing);
         }
@@ -253,6 +259,8 @@ namespace DriveWizard.Droid
                 {
                     lock(clrDisposeLockObj)
                     {
+                        if (clrDisposeTimer == null)
+                            return;
                         clrDisposeTimer.Change(Timeout.Infinite, Timeout.Infinite);
                         DwLocalWkWebView.IsDisposed = false;
                         // 後始末です、一旦timerを止めて
