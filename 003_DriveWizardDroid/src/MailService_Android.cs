@@ -30,11 +30,26 @@ namespace DriveWizard.Droid
             // ActivityFlags.NewTask is needed because the activity is started from the application
             // context, not an Activity.
             intent.SetType("plain/text");
+            intent.PutExtra(Intent.ExtraSubject, title);
             intent.PutExtra(Intent.ExtraText, body);
+            intent.PutExtra(Intent.ExtraEmail, to);
+            intent.PutExtra(Intent.ExtraCc, cc);
+            intent.PutExtra(Intent.ExtraBcc, bcc);
+            if (!string.IsNullOrEmpty(filePath))
+            {
+                intent.PutExtra(Intent.ExtraStream, Android.Net.Uri.FromFile(new Java.IO.File(filePath)));
+            }
             intent.SetFlags(ActivityFlags.NewTask);
-            // If no app accepts the intent, StartActivity throws out of this method instead of
-            // returning false.
-            MainActivity.Instance.ApplicationContext.StartActivity(intent);
+            // If no app accepts the intent, the error is returned through err.
+            try
+            {
+                MainActivity.Instance.ApplicationContext.StartActivity(intent);
+            }
+            catch (ActivityNotFoundException ex)
+            {
+                err = ex.Message;
+                return false;
+            }
             return true;
         }
     }

@@ -24,6 +24,10 @@ namespace Android.Content
         public const string CategoryOpenable = "android.intent.category.OPENABLE";
         public const string ExtraText = "android.intent.extra.TEXT";
         public const string ExtraStream = "android.intent.extra.STREAM";
+        public const string ExtraSubject = "android.intent.extra.SUBJECT";
+        public const string ExtraEmail = "android.intent.extra.EMAIL";
+        public const string ExtraCc = "android.intent.extra.CC";
+        public const string ExtraBcc = "android.intent.extra.BCC";
 
         private readonly Dictionary<string, object> extras = new Dictionary<string, object>();
         private readonly List<string> categories = new List<string>();
@@ -79,6 +83,12 @@ namespace Android.Content
             return this;
         }
 
+        public Intent PutExtra(string name, string[] value)
+        {
+            extras[name] = value;
+            return this;
+        }
+
         public Intent PutExtra(string name, Net.Uri value)
         {
             extras[name] = value;
@@ -107,5 +117,12 @@ namespace Android.Content
 
         public override string ToString() => "Intent { act=" + Action + (Type == null ? "" : " typ=" + Type)
             + (Data == null ? "" : " dat=" + Data) + (extras.Count == 0 ? "" : " extras=" + string.Join(",", extras.Keys)) + " }";
+    }
+
+    public class ActivityNotFoundException : Exception
+    {
+        public ActivityNotFoundException(string message) : base(message)
+        {
+        }
     }
 }
