@@ -260,11 +260,10 @@ namespace DriveWizard.Droid
                     ICursor cursor = ContentResolver.Query(uri, null, null, null, null);
                     if (cursor != null)
                     {
-                        // The first row is read without checking MoveToFirst; if the cursor is
-                        // null the name stays empty and the file is refused as unsupported.
-                        cursor.MoveToFirst();
-                        int indexDisplayName = cursor.GetColumnIndex(IOpenableColumns.DisplayName);
-                        fileName = cursor.GetString(indexDisplayName);
+                        // The first row is read only when present; if the cursor, row, column or
+                        // name is missing the name stays empty and the file is refused as unsupported.
+                        int indexDisplayName = cursor.MoveToFirst() ? cursor.GetColumnIndex(IOpenableColumns.DisplayName) : -1;
+                        fileName = indexDisplayName >= 0 ? (cursor.GetString(indexDisplayName) ?? string.Empty) : string.Empty;
                         cursor.Close();
                     }
                 }
