@@ -18,6 +18,8 @@ namespace DriveWizard.Droid
 		protected override void OnElementChanged(ElementChangedEventArgs<Page> e)
 		{
 			base.OnElementChanged(e);
+			if (e.NewElement == null)
+				return;
 			var activity = this.Context as MainActivity;
 			// A weak reference keeps the page's Appearing handler from holding the activity alive.
 			// If Context is not a MainActivity, TryGetTarget simply fails.
