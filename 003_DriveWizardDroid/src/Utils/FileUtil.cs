@@ -454,7 +454,7 @@ namespace DriveWizard.Droid.Utils
 			int index = items.Length;
 			string fileName = items[index - 1];
 
-			fileControl.CopyFile(inboxPath, copyPath, fileName);
+			ret = !string.IsNullOrEmpty(fileControl.CopyFile(inboxPath, copyPath, fileName));
 
 			return ret;
 		}
@@ -838,7 +838,7 @@ namespace DriveWizard.Droid.Utils
 				{
 					string path = uri.Path;
 					fileName = new Java.IO.File(path).Name;
-					CopyFile(path, dstPath, fileName);
+					ret = !string.IsNullOrEmpty(CopyFile(path, dstPath, fileName));
 				}
 				else if ("content".Equals(scheme))
 				{
@@ -879,6 +879,7 @@ namespace DriveWizard.Droid.Utils
 					}
 					src?.Close();
 					dst?.Close();
+					ret = true;
 				}
 
 				parcelFileDescriptor?.Close();
