@@ -518,7 +518,7 @@ namespace DriveWizard.Droid.Utils
         {
             bool onoff = GetSharedPreferences().GetBoolean(KeyUpdateNotifyHome, false);
             //表示を終わらせる場合は、falseを入れる。
-            SetUpdateNotifyHome(true);
+            SetUpdateNotifyHome(false);
             return onoff;
         }
 
