@@ -295,7 +295,7 @@ namespace DriveWizard.Droid
                 {
                     if(!mUrlLoadingAction(uriString))
                     {
-                        return false;
+                        return true;
                     }
                 }
 
