@@ -50,7 +50,7 @@ namespace DriveWizard.Component.Database
                 int refDocState2 = db.GetDocumentReferenceState(data.header, 1, true);
 
                 // リファレンスドキュメント管理テーブルビジーエラー
-                if (refDocState1 == -1 || refDocState2 == -1)
+                if (refDocState1 == -1 || refDocState2 == -1 || refDocVerState1 == -1)
                 {
                     // A state of -1 means the reference document table was busy; nothing has been
                     // written yet, so returning false leaves the database untouched.

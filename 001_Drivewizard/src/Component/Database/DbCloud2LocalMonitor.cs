@@ -46,7 +46,7 @@ namespace DriveWizard.Component.Database
                 // Acquired state of relational cloud document of registered language
                 int stateLanDb = db.GetDocumentReferenceState(data.header, 4, true);
                 // Value of necessary reference document key
-                if ((stateDb == -1) || (stateLanDb == -1))
+                if ((stateDb == -1) || (stateLanDb == -1) || (stateVersion == -1))
                 {
                     return false;
                 }

@@ -32,9 +32,9 @@ namespace DriveWizard.Component.Database
 
                 int transfer_document_state = db.GetDocumentReferenceState(data.header, (int)DbConstantInfo.DocumentType.DocumentTypeParameter, true);
 
-                // -1 from either state lookup means the lookup itself failed, so nothing is
+                // -1 from any state lookup means the lookup itself failed, so nothing is
                 // written and the stored edition is left as it was.
-                if (master_document_state == (-1) || transfer_document_state == (-1))
+                if (master_document_state == (-1) || transfer_document_state == (-1) || master_document_ver_state == (-1))
                 {
                     return false;
                 }
