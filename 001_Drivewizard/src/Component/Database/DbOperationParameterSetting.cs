@@ -284,6 +284,7 @@ namespace DriveWizard.Component.Database
                 selectSql.Append("     left outer join");
                 selectSql.Append("         favorite_parameter_info_manager favoriteMonInfoMng");
                 selectSql.Append("     on  paramInfoMng.parameter_no = favoriteMonInfoMng.parameter_no");
+                selectSql.Append("     and favoriteMonInfoMng.master_inverter_manager_id = paramInfoMng.master_inverter_manager_id");
                 // Only favorite rows of the Parameter type count, so entries of other types do not
                 // mark a parameter as favorite.
                 selectSql.Append("     and favoriteMonInfoMng.parameter_type = " + DbConstantInfo.ParameterType.Parameter);
@@ -477,10 +478,11 @@ namespace DriveWizard.Component.Database
             // which ties each parameter row to its own category.
             selectSql.Append("     and mstSubCategory._id = parameterInfoMng.master_sub_category_manager_id");
             selectSql.Append("     left outer join");
-            // This favorite join adds no selected column, but it can repeat rows when a number has
-            // several favorite entries.
+            // This favorite join adds no selected column. It is limited to this inverter's
+            // favorites, which hold each number once, so it repeats no row.
             selectSql.Append("         favorite_parameter_info_manager favoriteParameterInfoMng");
             selectSql.Append("     on  parameterInfoMng.parameter_no = favoriteParameterInfoMng.parameter_no");
+            selectSql.Append("     and favoriteParameterInfoMng.master_inverter_manager_id = mstInvMng._id");
             selectSql.Append("     and favoriteParameterInfoMng.parameter_type = " + DbConstantInfo.ParameterType.Parameter);
             selectSql.Append(" where");
             selectSql.Append("     mstInvMng._id = ?");
