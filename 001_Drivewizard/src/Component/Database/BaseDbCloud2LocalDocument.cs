@@ -1438,6 +1438,7 @@ namespace DriveWizard.Component.Database
             catch (Exception e)
             {
                 LogUtil.e("DEBUG", e.ToString());                
+                throw;
             }
         }
 
