@@ -221,6 +221,68 @@ namespace DriveWizard.Tests
             Assert.Equal(new[] { "oC Overcurrent (output)" }, Faults(1, Alarm("oC", "Overcurrent (output)")));
         }
 
+        /// <summary>
+        /// A newer model list that holds two stored models keeps the list's previous version (the version is moved once,
+        /// not once per model).
+        /// </summary>
+        [Fact]
+        public void NewerModelListKeepsThePreviousVersion()
+        {
+            var app = AppHarness.Start();
+            app.WaitFor("D0501");    // the database is set up
+            foreach (int version in new[] { 5, 6 })
+            {
+                var modelList = new DbCloud2LocalModelList();
+                modelList.Start();
+                Assert.True(XmlParser.ModelListRegister(ref modelList, XmlParser.ModelListParse(string.Format(TwoModelListXml, version))));
+                modelList.Finish();
+            }
+            Assert.Equal((6L, 5L), (DbCloud2LocalModelList.GetVersion(), DbCloud2LocalModelList.GetPreVersion()));
+        }
+
+        /// <summary>A newer monitor document replaces the categories of the old one: the drive lists its monitor category once.</summary>
+        [Fact]
+        public void NewerMonitorDocumentReplacesItsCategories()
+        {
+            var app = AppHarness.Start();
+            app.WaitFor("D0501");    // the database is set up
+            InverterItem drive = null;
+            foreach (int version in new[] { 0, 1 })
+            {
+                var modelList = new DbCloud2LocalModelList();
+                modelList.Start();
+                Assert.True(XmlParser.ModelListRegister(ref modelList, XmlParser.ModelListParse(string.Format(MonitorModelListXml, version))));
+                modelList.Finish();
+                drive = DbInverterList.GetProductList().InverterList.Single(x => x.Title == "TSTDRV");
+                var documents = new BaseDbCloud2LocalDocument();
+                documents.SetMasterInverterManagerSrgKey(drive.SrgKey);
+                documents.Start();
+                Assert.True(XmlParser.MonitorRegister(ref documents, XmlParser.MonitorParse(string.Format(MonitorXml, version), "")));
+                documents.Finish(drive.InverterId);
+            }
+            Assert.Equal(new[] { "U" }, new DocumentModel().GetDocumentParameterMonitorCategoryList(drive).categoryList.Select(x => x.categoryId));
+        }
+
+        private const string TwoModelListXml =
+            "<?xml version=\"1.0\" encoding=\"utf-8\"?><modelList><version>{0}</version><userregion></userregion>" +
+            "<item model=\"TSTDRV-1A0001\"><summary lang=\"eng\"><series>TSTDRV</series><name>TSTDRV</name><ptype>5T01</ptype>" +
+            "<desc>Test drive</desc></summary><contents base=\"contents/TSTDRV-1A0001/\"></contents></item>" +
+            "<item model=\"TSTDRW-1A0001\"><summary lang=\"eng\"><series>TSTDRW</series><name>TSTDRW</name><ptype>5T02</ptype>" +
+            "<desc>Second test drive</desc></summary><contents base=\"contents/TSTDRW-1A0001/\"></contents></item></modelList>";
+
+        private const string MonitorModelListXml =
+            "<?xml version=\"1.0\" encoding=\"utf-8\"?><modelList><version>{0}</version><userregion></userregion>" +
+            "<item model=\"TSTDRV-1A0001\"><summary lang=\"eng\"><series>TSTDRV</series><name>TSTDRV</name><ptype>5T01</ptype>" +
+            "<desc>Test drive</desc></summary><contents base=\"contents/TSTDRV-1A0001/\">" +
+            "<monitor><list edition=\"eng\" major=\"1\" minor=\"{0}\">monitor.xml</list></monitor></contents></item></modelList>";
+
+        private const string MonitorXml =
+            "<?xml version=\"1.0\" encoding=\"utf-8\"?><monitorlist><header><ptype>5T01</ptype><model>TSTDRV-1A0001</model>" +
+            "<docno>TST-MON-1</docno><docregion>common</docregion><edition>eng</edition><version><major>1</major><minor>{0}</minor></version></header>" +
+            "<category><number>U</number><name>Monitors</name><subcategory><number>U1</number><name>Status</name><monitor><monitor_info>" +
+            "<number>U1-01</number><name>Freq</name><desc>Shows</desc><control_mode><vf value=\"1\"/></control_mode><aol>10 V</aol>" +
+            "<unit>Hz</unit><addr>0840</addr><expert value=\"0\"/></monitor_info></monitor></subcategory></category></monitorlist>";
+
         private static string Alarm(string code, string name) =>
             $"<alarm><msgph>{code}</msgph><code>07</code><name>{name}</name><note>-</note></alarm>";
 
