@@ -468,9 +468,9 @@ namespace DriveWizard.Model.Basic
             int[] registersNo = info.GetCommand().GetRegistersNo();
             foreach (AttributeData attribute in noncontiguousattribute.GetAttributeDataList())
             {
-                string paramNo = MemobusUtils.ConvertNewRegisterNo2ParamNo(registersNo[i]);
-                // Only monitors already present in the edit list get attributes. i advances only
-                // when a match is found.
+                string paramNo = MemobusUtils.ConvertNewRegisterNo2ParamNo(registersNo[i++]);
+                // Only monitors already present in the edit list get attributes. i advances once
+                // for every attribute, so the register numbers stay in step.
                 foreach (DbBackupParameterInfoModel.Item item in model.GetBackupModelEditList().backupParameterList)
                 {
                     if (!"".Equals(paramNo) && item.parameterNo.ToLower().Equals(paramNo.ToLower()))
@@ -481,7 +481,6 @@ namespace DriveWizard.Model.Basic
                         item.selectSetting = 4;
                         item.attributeData = attribute;
                         item.parameterType = DbConstantInfo.ParameterType.MonitorParameter;
-                        i++;
                         break;
                     }
                 }
