@@ -118,8 +118,8 @@ namespace DriveWizard.Model.Basic
         #region 新レジスタI/F指令（書込み単一) 
         /// <summary>
         /// Writes writeValue starting at one register address. Its behaviour matches the int[]
-        /// overload: the Enter result overrides the write result, and all exceptions are mapped to
-        /// result codes.
+        /// overload: the Enter result counts only when the write succeeded, and all exceptions are
+        /// mapped to result codes.
         /// </summary>
         private async Task<int> WriteRegAddress(int address, int[] writeValue, bool isEnter)
         {
@@ -155,7 +155,11 @@ namespace DriveWizard.Model.Basic
                     LogUtil.d(logTag, "WriteRegAddress SendCommand");
 
                     //メモバス通信送信処理(エンタ指令の結果取得)
-                    result = (int)commandInfoEnter.GetReceiveResult();
+                    int resultEnter = (int)commandInfoEnter.GetReceiveResult();
+                    if ((int)Component.Memobus.Constants.Result.Success == result)
+                    {
+                        result = resultEnter;
+                    }
                     LogUtil.d(logTag, "WriteRegAddress GetReceiveResult");
                 }
                 // Checked after the optional Enter, so a cancel at any point before this line

@@ -262,7 +262,7 @@ namespace DriveWizard.Model.Basic
                 IsTaskCancel();
 
                 LogUtil.d(logTag, "WriteInverterParameter() Write:" + status);
-                // A failed parameter write is only logged. The Enter command below is still sent.
+                // A failed parameter write is logged and kept. The Enter command below is still sent.
                 if (status != Component.Memobus.Constants.Result.Success)
                 {
                     LogUtil.d(logTag, "WriteInverterParameter() write parameter error.");
@@ -271,8 +271,12 @@ namespace DriveWizard.Model.Basic
                 //リセットインバータメモバスコマンド作成
                 MemobusCommandInfo commandResetInfo = MemobusCommandCreator.CreateEnterCommandInfo();
                 //インバータへ書き込み
-                status = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandResetInfo, 1).GetReceiveResult();
+                int statusEnter = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandResetInfo, 1).GetReceiveResult();
                 IsTaskCancel();
+                if (status == Component.Memobus.Constants.Result.Success)
+                {
+                    status = statusEnter;
+                }
 
                 LogUtil.d(logTag, "WriteInverterParameter() Write Enter:" + status);
                 //操作が成功したら結果を返る
