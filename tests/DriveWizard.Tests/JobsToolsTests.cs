@@ -377,5 +377,21 @@ namespace DriveWizard.Tests
             Assert.Equal("javascript:result_new_set_value(\"FAILURE\",\"E1-01\",\"\",\"\",\"V\");", pageResults.Single());
             Assert.Equal(200, InverterRegistry.Default.GetParameter("E1-01"));
         }
+
+        /// <summary>
+        /// A page request that writes the old register of b1-02 (0x0181) beyond its maximum (3): the drive refuses the write, the
+        /// Enter after it succeeds, and the page still gets FAILURE, the app its write error.
+        /// </summary>
+        [Fact]
+        public void SetupWizardOldRegisterWriteOutOfRangeFailsThoughTheEnterSucceeds()
+        {
+            var app = Connect();
+            var wizard = OpenSetupWizard(app);
+            Navigate(app, wizard, "old_set_value?regno=0x0181&value=9", answered: false);
+            Answer(app, "Could not write the parameter to the drive.", "OK");
+            app.WaitUntil(() => pageResults.Count == 1, "0x0181 refused");
+            Assert.Equal("javascript:result_old_set_value(\"FAILURE\",\"0x0181\",\"9\");", pageResults.Single());
+            Assert.Equal(1, InverterRegistry.Default.GetParameter("b1-02"));
+        }
     }
 }
