@@ -121,6 +121,32 @@ namespace DriveWizard.Tests
             Assert.Equal("S70000000000044", Get<string>(app.Main.Content.GetViewModel(), "SerialNo"));
         }
 
+        /// <summary>Job 3: the product info opened from the history and updated from the cloud keeps the read QR code in the history.</summary>
+        [Fact]
+        public void ProductInfoUpdatedFromTheHistoryKeepsTheQrCode()
+        {
+            const string code = "5S70,SIMDRV-2A0015,S70000000000044";
+            var app = AppHarness.StartAtHome(useCloud: true);
+            ReadQrCode(app, code, () => app.Shown.Last() == "G2104", "G2104");
+            FormsPlatform.RunUntil(() => false, TimeSpan.FromMilliseconds(300));    // G2104 sets its footer 200 ms after it shows
+            string read = DbApi.OpenDatabase().ExecuteScalar<string>("SELECT read_time_stamp FROM qr_history_manager");
+            Back(app, "G0401");
+            TapRow<MenuItem>(app, "Menus", x => x.Id == "G2101", "G2101");
+            TapRow<BasicIndexMenuItem>(app, "Documents", x => x.StringOption == "G2103", "G2103");
+            TapRow<BasicIndexMenuItem>(app, "Documents", x => true, "G2104");
+            app.WaitUntil(() => DateTimeOffset.UtcNow.ToUnixTimeSeconds() > long.Parse(read), "a later read time");    // kept in seconds
+            app.Main.Content.GetViewModel().ContextMenuStyle.Single(x => x.Id == "M0005").Action();    // update
+            app.WaitFor("D0112");
+            var login = app.Dialog<LoginDialogViewModel>();
+            login.Account = "tester@example.com";
+            login.Password = "drive-test-1";
+            login.PositiveCommand.Execute();
+            app.WaitUntil(() => DbApi.OpenDatabase().ExecuteScalar<string>("SELECT read_time_stamp FROM qr_history_manager") != read, "the updated entry");
+            foreach (var alert in FormsPlatform.OpenDialogs.Where(x => x.Page == app.App.MainPage && x.Message == ResourceUtil.GetString(ResourceDefine.Strings.notification_item_update)).ToList())
+                alert.Answer(alert.Cancel);    // a first sign-in asks to open the updated products' documents: not now
+            Assert.Equal(code, DbApi.OpenDatabase().ExecuteScalar<string>("SELECT qr_code FROM qr_history_manager"));
+        }
+
         /// <summary>A QR code without a 15-character serial in its third field is shown as read, not looked up or kept.</summary>
         [Fact]
         public void QrCodeNotInTheProductFormatIsShownNotLookedUp()
