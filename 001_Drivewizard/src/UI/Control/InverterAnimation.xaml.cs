@@ -58,9 +58,9 @@ namespace DriveWizard.UI.Control
             // token and only stop when that one is cancelled.
             mAnimationCancelToken = null;
             mAnimationCancelToken = new CancellationTokenSource();
-            mInverterAnimationTask = Task.Run(InverterAnimationTask, mAnimationCancelToken.Token);
-            mRestoreBackupAnimationTask = Task.Run(RestoreBackupAnimationTask, mAnimationCancelToken.Token);
-            mVerifyAnimationTask = Task.Run(VerifyAnimationTask, mAnimationCancelToken.Token);
+            mInverterAnimationTask = InverterAnimationTask();
+            mRestoreBackupAnimationTask = RestoreBackupAnimationTask();
+            mVerifyAnimationTask = VerifyAnimationTask();
         }
 
         /// <summary>
