@@ -204,6 +204,30 @@ namespace DriveWizard.Tests
             Assert.DoesNotContain("G4503", app.Shown);
         }
 
+        /// <summary>G450102: the motor selection (M0008, D0107 for T1-00) opened and cancelled; the mode tapped next goes to T1-01, T1-00 keeps motor 1.</summary>
+        [Fact]
+        public void TuningModeTappedAfterACancelledMotorSelectionIsWrittenToTheModeParameter()
+        {
+            var app = Connect();
+            var drive = InverterRegistry.Default;
+            OpenFromMenu(app, "G450101");
+            var modes = app.Content<AutoTuningSelectTuningMode1ViewModel>();
+            app.WaitUntil(() => modes.ParameterDatas.Any(d => d.ParameterNo == "0"), "tuning modes of T0-00");
+            modes.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, modes.ParameterDatas.First(d => d.ParameterNo == "0")));
+            app.WaitFor("G450102");
+            var motorModes = app.Content<AutoTuningSelectTuningMode2ViewModel>();
+            app.WaitUntil(() => motorModes.ParameterDatas.Any(d => d.ParameterNo == "2"), "tuning modes of T1-01");
+            motorModes.ContextMenuStyle.First(m => m.Id == "M0008").Action();
+            app.WaitFor("D0107");
+            app.Dialog<ParameterSelectEditorDialogViewModel>().NegativeCommand.Execute();
+            app.WaitUntil(() => app.Main.Dialog == null, "motor selection closed");
+            motorModes.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, motorModes.ParameterDatas.First(d => d.ParameterNo == "2")));
+            app.WaitFor("D0149");
+            app.Dialog<WarningAutoTuningDialogViewModel>().PositiveCommand.Execute();
+            app.WaitFor("G4502");
+            Assert.Equal(new[] { 1, 2 }, new[] { "T1-00", "T1-01" }.Select(drive.GetParameter));
+        }
+
         /// <summary>G4801 (from the flick menu) -> "add trace target" -> G4802 taps the monitor -> back on G4801: the traceback screen with one target.</summary>
         private static TracebackViewModel TraceMonitor(AppHarness app, string monitorNo)
         {
