@@ -2712,7 +2712,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     strDatasBuf = new List<string> { timeValue };
                     foreach (TracebackExportGraphData graphData in graphDataList)
                     {
-                        strDatasBuf.Add(graphData.PlotDataList[j].ToString());
+                        strDatasBuf.Add(graphData.PlotDataList[j].ToString(CultureInfo.InvariantCulture));
                         if (this.isExportCancel == true)
                         {
                             return null;
