@@ -280,6 +280,33 @@ namespace DriveWizard.Tests
             Assert.Equal(points(), data.Count - 1);
         }
 
+        /// <summary>The CSV export on a phone set to German (decimal comma): every trace row is "time,value" with dot decimals, times 3 places.</summary>
+        [Fact]
+        public void TracebackCsvOnACommaDecimalPhoneKeepsOneColumnPerValue()
+        {
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                var app = Connect();
+                var trace = TraceMonitor(app, "U1-03");
+                var channel = trace.TraceCollection.First(t => t.IsTargetTrace());
+                StartTrace(app, trace, () => ((LineSeries)channel.PlotModel.Series[0]).Points.Count >= 20, "20 points plotted");
+                trace.TraceStopCommand.Execute();
+                WaitTraceEnded(app, trace, "stopped, export offered");
+                trace.ContextMenuStyle.First(m => m.Id == "M0044").Action();
+                var folder = Path.Combine(app.DataFolder, "files", "TraceExport");
+                app.WaitUntil(() => Directory.Exists(folder) && Directory.GetFiles(folder, "*.csv").Length == 1, "CSV in TraceExport");
+                var rows = File.ReadAllLines(Directory.GetFiles(folder, "*.csv")[0]).SkipWhile(line => !line.StartsWith("Time,")).Skip(1).ToList();
+                Assert.NotEmpty(rows);
+                Assert.All(rows, row => Assert.Matches(@"^\d+\.\d{3},-?\d+(\.\d+)?$", row));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+        }
+
         /// <summary>
         /// A one-shot trace of U1-02 with a level-up trigger at 55.00 Hz (D0144, its level typed in D0147) and 3500 samples
         /// before it (D0148): it waits, plotting nothing, while the motor stands; run to 60 Hz from the panel, the drive
