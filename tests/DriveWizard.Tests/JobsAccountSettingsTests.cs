@@ -193,7 +193,8 @@ namespace DriveWizard.Tests
             TapSetting(app, 4);
             app.WaitFor("G0201");
             var tutorial = app.Content<TutorialViewModel>();
-            for (int page = 0; page < tutorial.ItemsSource.Count; page++) tutorial.NextPageCommand.Execute();
+            int pages = tutorial.ItemsSource.Count;    // the last tap closes the tutorial and disposes it
+            for (int page = 0; page < pages; page++) tutorial.NextPageCommand.Execute();
             app.WaitFor("G0501");
 
             // Debug mode's "InitAppData": database, preferences and files are wiped, the home hub shows.
