@@ -58,6 +58,7 @@ namespace DriveWizard.Droid
 				return;
 			}
 
+			this.Control.Touch -= this.OnTouchControl;
 			this.Control.Touch += this.OnTouchControl;
 
 			// Every flash button gets a white rounded frame, 6 px stroke and 6 px corners,
@@ -102,7 +103,7 @@ namespace DriveWizard.Droid
 		/// <param name="disposing">呼び元フラグ</param>
 		protected override void Dispose(bool disposing)
 		{
-			if (disposing)
+			if (disposing && (this.Control != null))
 			{
 				this.Control.Touch -= this.OnTouchControl;
 			}
