@@ -208,6 +208,25 @@ namespace DriveWizard.Tests
         }
 
         /// <summary>
+        /// The tutorial opened from the settings, whose id G0201 is stacked a second time (the start's tutorial is still
+        /// there), returns to G0501 and releases the tutorial it showed, not the start's one.
+        /// </summary>
+        [Fact]
+        public void TutorialOpenedFromTheSettingsIsReleasedWhenItReturns()
+        {
+            var app = AppHarness.StartAtHome();
+            TapHome(app, "G0501");
+            app.WaitFor("G0501");
+            TapSetting(app, 4);
+            app.WaitFor("G0201");
+            var tutorial = app.Content<TutorialViewModel>();
+            int pages = tutorial.ItemsSource.Count;
+            for (int page = 0; page < pages; page++) tutorial.NextPageCommand.Execute();
+            app.WaitFor("G0501");
+            Assert.Null(tutorial.ItemsSource);
+        }
+
+        /// <summary>
         /// Job 16: the home hub's help (D0142, a local page of the app's assets) and the web access page
         /// G0601 that the login dialog's member registration link opens on the sign-in service's page.
         /// </summary>
