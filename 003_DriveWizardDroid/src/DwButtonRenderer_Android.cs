@@ -10,8 +10,7 @@ using Android.Views;
 using DriveWizard.UI.Control;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
-using AColor = System.Drawing.Color;
-using AResource = Android.Graphics.Color;
+using AColor = Android.Graphics.Color;
 using DwOrgAndroid = DriveWizard.Droid.OrgRenderer;
 
 #endregion
@@ -84,7 +83,7 @@ namespace DriveWizard.Droid
 			if (!button.Triggers.Any())
 			{
 				// ボタン背景に標準ボタンスタイルを適用しません。
-				this.Control.SetBackgroundColor(AResource.Transparent);
+				this.Control.SetBackgroundColor(AColor.Transparent);
 			}
 		}
 

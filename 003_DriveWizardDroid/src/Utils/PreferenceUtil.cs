@@ -363,8 +363,8 @@ namespace DriveWizard.Droid.Utils
 
         public bool GetDebugDisableCheckBluetoothId()
         {
-            bool isDebugDummyWebKey = GetSharedPreferences().GetBoolean(DebugDisableCheckBluetoothId, true);
-            return isDebugDummyWebKey;
+            bool isDisableCheckBluetoothId = GetSharedPreferences().GetBoolean(DebugDisableCheckBluetoothId, true);
+            return isDisableCheckBluetoothId;
         }
 
         public bool GetDebugDummyWebKey()
@@ -484,7 +484,7 @@ namespace DriveWizard.Droid.Utils
         /// <returns></returns>
         public bool GetTutorialViewAlready()
         {
-            bool needStartup = false;
+            bool isViewed = false;
 
             int versionCode = GetVersionCode();
             int viewVersion = GetSharedPreferences().GetInt(KeyTutorialViewVersion, -1);
@@ -494,14 +494,14 @@ namespace DriveWizard.Droid.Utils
             if (versionCode == viewVersion)
             {
                 //現バージョンと同じなら起動しない
-                needStartup = true;
+                isViewed = true;
             }
             else
             {
-                needStartup = false;
+                isViewed = false;
             }
 
-            return needStartup;
+            return isViewed;
         }
 
         public bool GetUpdateNotify()
@@ -544,10 +544,10 @@ namespace DriveWizard.Droid.Utils
         /// <returns></returns>
         public bool GetDebugCheckInverterId()
         {
-            bool isDebugDummyWebKey = GetSharedPreferences().GetBoolean(DebugCheckInverterId, true);
+            bool isCheckInverterId = GetSharedPreferences().GetBoolean(DebugCheckInverterId, true);
             //表示を終わらせる場合は、falseを入れる。
             SetUpdateNotifyHome(true);
-            return isDebugDummyWebKey;
+            return isCheckInverterId;
         }
 
 
