@@ -52,8 +52,8 @@ namespace DriveWizard.Component.Memobus.Command
 
 			// The CRC covers every byte written so far and must be appended last, or the drive's
 			// checksum check fails.
-			var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-			dos.Write(rawData);
+			var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+			dos.Write(crc16);
 
 			var renewalByteData = byteStream.ToByteArray();
 
@@ -88,8 +88,8 @@ namespace DriveWizard.Component.Memobus.Command
 				dos.WriteShort(mRegisterNumbers[i]);
 			}
 
-			var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-			dos.Write(rawData);
+			var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+			dos.Write(crc16);
 
 			var renewalByteData = byteStream.ToByteArray();
 

@@ -53,8 +53,8 @@ namespace DriveWizard.Component.Memobus.Command
             // Request data Max
             dos.WriteShort(120);
 
-			var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-			dos.Write(rawData);
+			var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+			dos.Write(crc16);
 
 			var renewalByteData = byteStream.ToByteArray();
 
@@ -89,8 +89,8 @@ namespace DriveWizard.Component.Memobus.Command
             // Request data Max
             dos.WriteShort(120);
 
-			var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-			dos.Write(rawData);
+			var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+			dos.Write(crc16);
 
 			var renewalByteData = byteStream.ToByteArray();
 

@@ -96,8 +96,8 @@ namespace DriveWizard.Component.Memobus.Command
 			}
 
 			// The CRC covers every byte written so far and must be appended last.
-			var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-			dos.Write(rawData);
+			var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+			dos.Write(crc16);
 
 			var renewalByteData = byteStream.ToByteArray();
 
@@ -136,8 +136,8 @@ namespace DriveWizard.Component.Memobus.Command
 				dos.WriteShort(mWriteData[i]);
 			}
 
-			var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-			dos.Write(rawData);
+			var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+			dos.Write(crc16);
 
 			var renewalByteData = byteStream.ToByteArray();
 

@@ -42,8 +42,8 @@ namespace DriveWizard.Component.Memobus.Command
             // Number of Register
             dos.WriteShort(mNumberOfRegister);
 
-			var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-			dos.Write(rawData);
+			var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+			dos.Write(crc16);
             
             var renewalByteData = byteStream.ToByteArray();
 
@@ -69,8 +69,8 @@ namespace DriveWizard.Component.Memobus.Command
             // Number of Register
             dos.WriteShort(mNumberOfRegister);
 
-            var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-			dos.Write(rawData);
+            var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+			dos.Write(crc16);
 
             var renewalByteData = byteStream.ToByteArray();
 

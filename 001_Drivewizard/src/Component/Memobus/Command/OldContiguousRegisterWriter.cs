@@ -61,8 +61,8 @@ namespace DriveWizard.Component.Memobus.Command
 				dos.WriteShort(mWriteData[i]);
 			}
 
-			var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-			dos.Write(rawData);
+			var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+			dos.Write(crc16);
 
 			var renewalByteData = byteStream.ToByteArray();
 
@@ -99,8 +99,8 @@ namespace DriveWizard.Component.Memobus.Command
 				dos.WriteShort(mWriteData[i]);
 			}
 
-			var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-			dos.Write(rawData);
+			var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+			dos.Write(crc16);
 
             var renewalByteData = byteStream.ToByteArray();
 

@@ -43,8 +43,8 @@ namespace DriveWizard.Component.Memobus.Command
 				dos.WriteShort(mRegisterNumbers[i]);
 			}
 
-			var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-			dos.Write(rawData);
+			var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+			dos.Write(crc16);
 
 		    var renewalByteData = byteStream.ToByteArray();
 
@@ -75,8 +75,8 @@ namespace DriveWizard.Component.Memobus.Command
 				dos.WriteShort(mRegisterNumbers[i]);
 			}
 
-			var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-			dos.Write(rawData);
+			var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+			dos.Write(crc16);
 
             var renewalByteData = byteStream.ToByteArray();
 

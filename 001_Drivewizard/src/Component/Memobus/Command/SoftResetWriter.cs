@@ -43,8 +43,8 @@ namespace DriveWizard.Component.Memobus.Command
             // Data
             dos.WriteShort(mWriteData[0]);
 
-            var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-            dos.Write(rawData);
+            var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+            dos.Write(crc16);
 
             var renewalByteData = byteStream.ToByteArray();
 
@@ -70,8 +70,8 @@ namespace DriveWizard.Component.Memobus.Command
             // Data
             dos.WriteShort(mWriteData[0]);
 
-            var rawData = CRC16Calculator.Calculate(byteStream.ToByteArray());
-            dos.Write(rawData);
+            var crc16 = CRC16Calculator.Calculate(byteStream.ToByteArray());
+            dos.Write(crc16);
 
             var renewalByteData = byteStream.ToByteArray();
 
