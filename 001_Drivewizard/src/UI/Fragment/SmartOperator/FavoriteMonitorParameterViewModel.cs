@@ -419,10 +419,10 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 // The stored old value is written back to the drive. 0x9000 counts as success, and
                 // 0x9001 gives the write error dialog. Any other result leaves the undo data and
                 // the menu item as they were, so the user can try again.
-                int readResult = await this.WriteParameter(this.UndoLineData.GetParameterNo(), this.UndoLineData.GetParameterOldValue());
+                int writeResult = await this.WriteParameter(this.UndoLineData.GetParameterNo(), this.UndoLineData.GetParameterOldValue());
                 this.CloseDialog();
 
-                if (readResult == 0x9000)
+                if (writeResult == 0x9000)
                 {
                     // On success the undo is itself recorded in history, with the old and new
                     // values swapped compared to the original write.
@@ -444,7 +444,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     // that item is removed, this line throws.
                     m.IsEnabledMenu = false;
                 }
-                else if (readResult == 0x9001)
+                else if (writeResult == 0x9001)
                 {
                     await this.ShowErrorDialogAsync(ResourceDefine.Strings.dialog_error_parameter_write_inverter);
 
