@@ -644,12 +644,12 @@ namespace DriveWizard.Model.Basic
                 returningValue.SetResult(Component.Memobus.Constants.Result.Success);
                 var valueCurrentData = commandCurrentInfo.GetCommand().GetReadData();
                 //アンペア計算
-                int nV = (Convert.ToInt32(outCurrentValue) * Convert.ToInt32(ratedCurrentValue)) / 8192;
+                int outputCurrent = (Convert.ToInt32(outCurrentValue) * Convert.ToInt32(ratedCurrentValue)) / 8192;
                 // The computed value is formatted using the attribute from the monitor read
                 // together with the active parameter ID.
                 string currentValueAfter = MemobusUtils.ConvertDisplayValueByAttribute(new AttributeData(AttributeData.ParameterType.Parameter, valueCurrentData)
                                                                                         , InverterInformation.GetInstance().GetFixedId().GetActiveParameter()
-                                                                                        , nV.ToString()
+                                                                                        , outputCurrent.ToString()
                                                                                        //ISSUE-515 파라메터 읽는 방식 변경으로 인한 modbus address 문제 - Option Card Monitor No.
                                                                                         , false);
                 IsTaskCancel();
