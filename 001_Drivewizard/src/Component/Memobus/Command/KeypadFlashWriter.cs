@@ -18,10 +18,10 @@ namespace DriveWizard.Component.Memobus.Command
             this.mRegisterNumbers = new int[2];
 
             string tmpAddress = String.Format("{0:X8}", address);
-            string tmp1 = tmpAddress.Substring(0, 4);
-            string tmp2 = tmpAddress.Substring(4, 4);
-            int upper = Convert.ToInt32("0x" + tmp1, 16);
-            int lower = Convert.ToInt32("0x" + tmp2, 16);
+            string upperHex = tmpAddress.Substring(0, 4);
+            string lowerHex = tmpAddress.Substring(4, 4);
+            int upper = Convert.ToInt32("0x" + upperHex, 16);
+            int lower = Convert.ToInt32("0x" + lowerHex, 16);
             this.mRegisterNumbers[0] = upper;
             this.mRegisterNumbers[1] = lower;
             this.mWriteData = new int[writeData.Length];

@@ -55,12 +55,12 @@ namespace DriveWizard.Component.Memobus.Command
 			}
 
 			// ブロック計算実行
-			var cki = CRC16Calculator.Calculate(rawData);
+			var crc16 = CRC16Calculator.Calculate(rawData);
 
 			// コピーデータ作成して返す
 			Array.Copy(rawData, 0, sendData, 0, rawData.Length);
 			// The two CRC bytes go right after the payload, at offset rawData.Length.
-			Array.Copy(cki, 0, sendData, rawData.Length, 2);
+			Array.Copy(crc16, 0, sendData, rawData.Length, 2);
 
 			return sendData;
 		}
@@ -98,11 +98,11 @@ namespace DriveWizard.Component.Memobus.Command
 			}
 
 			// ブロック計算実行
-			var cki = CRC16Calculator.Calculate(rawData);
+			var crc16 = CRC16Calculator.Calculate(rawData);
 
 			// コピーデータ作成して返す
 			Array.Copy(rawData, 0, sendData, 0, rawData.Length);
-			Array.Copy(cki, 0, sendData, rawData.Length, 2);
+			Array.Copy(crc16, 0, sendData, rawData.Length, 2);
 
 			return sendData;
 		}
