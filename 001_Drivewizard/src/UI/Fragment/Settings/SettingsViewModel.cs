@@ -26,7 +26,7 @@ namespace DriveWizard.UI.Fragment.Settings
     {
         private static readonly string logTag = typeof(SettingsViewModel).Name;
 
-        private IPreference ds;
+        private IPreference preference;
 
         private bool isImportOtherAppExec;
 
@@ -36,7 +36,7 @@ namespace DriveWizard.UI.Fragment.Settings
 
         public SettingsViewModel()
         {
-            this.ds = DependencyService.Get<IPreference>();
+            this.preference = DependencyService.Get<IPreference>();
 
             // Each row is identified by SettingId, which ShowSettingDialog switches on; the
             // display order does not follow the id order.
@@ -137,13 +137,13 @@ namespace DriveWizard.UI.Fragment.Settings
             }
 
             // Debug rows are appended after the fixed rows each time Initialize runs.
-            if (this.ds.GetDebugModeKey())
+            if (this.preference.GetDebugModeKey())
             {
                 SettingsList.Add(new SettingLineData
                 {
                     Text = ResourceUtil.GetString(Strings.settings_communication_enter_function),
                     IsVisibleSwitch = true,
-                    IsSelectedSwitch = this.ds.GetCommunityEnterFunctionState(),
+                    IsSelectedSwitch = this.preference.GetCommunityEnterFunctionState(),
                     SettingId = 5
                 });
 
@@ -297,11 +297,11 @@ namespace DriveWizard.UI.Fragment.Settings
                         return;
                     case 5:
                         item.IsSelectedSwitch = !item.IsSelectedSwitch;
-                        ds.SetCommunityEnterFunctionState(item.IsSelectedSwitch);
+                        preference.SetCommunityEnterFunctionState(item.IsSelectedSwitch);
                         return;
                     case 6:
                         item.IsSelectedSwitch = !item.IsSelectedSwitch;
-                        ds.SetParameterSettingEnterFunctionState(item.IsSelectedSwitch);
+                        preference.SetParameterSettingEnterFunctionState(item.IsSelectedSwitch);
                         return;
                     case 7:
                         item.IsSelectedSwitch = !item.IsSelectedSwitch;

@@ -23,8 +23,8 @@ namespace DriveWizard.UI.Fragment.SmartOperator {
 		public void SetParameterLineData(ParameterLineData data)
 		{
 			// A bit position that does not parse falls back to 0.
-			int.TryParse(data.GetBitPosition(), out var intph);
-			SetParameterLineData(data, intph);
+			int.TryParse(data.GetBitPosition(), out var bitPosition);
+			SetParameterLineData(data, bitPosition);
 		}
 
 		public void SetParameterLineData(ParameterLineData data, int bitPosition)

@@ -23,7 +23,7 @@ using DriveWizard.Utils;
 using DriveWizard.Utils.DataItem;
 using static DriveWizard.Application.TracebackEnum;
 using DriveWizard.Component.Memobus.Data;
-using mbe = DriveWizard.Component.Memobus.Utils;
+using DriveWizard.Component.Memobus.Utils;
 using DriveWizard.Component.IO.InverterControl.Data;
 using Xamarin.Forms;
 using System;
@@ -1862,7 +1862,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                         if (isBitTrace == false)
                         {
                             //レジスタに対する、小数点の表現
-                            string result = mbe.MemobusUtils.CorrectDigitValue(info.ConvertData((int)point[j]).ToString(), decimalPoint);
+                            string result = MemobusUtils.CorrectDigitValue(info.ConvertData((int)point[j]).ToString(), decimalPoint);
 
                             //フォーマット切り替え
                             if (trace.IsYAxisPercentFormat())

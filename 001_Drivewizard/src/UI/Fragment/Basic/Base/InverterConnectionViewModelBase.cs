@@ -1549,13 +1549,13 @@ namespace DriveWizard.UI.Fragment.Basic.Base
             Dictionary<string, DbPagerParameterModel.Category.SubCategory.Item> monitorParameterMap = InverterInformation.GetInstance().GetInverterDbData().GetMonitorParameterMap();
             // Monitor parameters ("u…") and other parameters are stored under different favourite
             // types and different maps, so the two branches must not be merged.
-            bool isU = false;
+            bool isMonitorParameter = false;
             if (paramNoLower.StartsWith("u"))
             {
-                isU = true;
+                isMonitorParameter = true;
             }
 
-            if (isU)
+            if (isMonitorParameter)
             {
                 Dictionary<string, DbPagerParameterModel.Category.SubCategory.Item> paramMap = monitorParameterMap;
                 // A number missing from the map is added as an eight-asterisk placeholder.
