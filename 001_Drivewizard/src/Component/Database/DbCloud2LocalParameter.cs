@@ -438,7 +438,7 @@ namespace DriveWizard.Component.Database
             if (subItem.settingInfo != null && 0 < subItem.settingInfo.Count)
             {
                 // マスタデバイス定数情報（親情報） 定数一覧管理情報
-                bool fFlg = false;
+                bool isDivisionConstManagerIdSet = false;
                 foreach (var settingItem in subItem.settingInfo)
                 {
                     // 設定詳細：設定内容
@@ -456,10 +456,10 @@ namespace DriveWizard.Component.Database
                     }
 
                     // マスタデバイス定数情報（親情報） 定数一覧管理情報
-                    if (!fFlg)
+                    if (!isDivisionConstManagerIdSet)
                     {
                         parameterModel.master_division_const_manager_id = db.SelectMasterDivisionConstManager(mMasterInverterManagerSrgKey);
-                        fFlg = true;
+                        isDivisionConstManagerIdSet = true;
                     }
 
                     // マスタ定数サブ詳細情報

@@ -16,7 +16,7 @@ namespace DriveWizard.Component.Memobus
         public Int32 ReceiveTimeoutMs = 7000;
 
         /// <summary>信号材料</summary>
-        private CountdownEvent mCdE;
+        private CountdownEvent mCountdownEvent;
 
         /// <summary>Guards the queue and the signal state</summary>
         private readonly object mSync = new object();
@@ -24,7 +24,7 @@ namespace DriveWizard.Component.Memobus
         /// <summary>コンストラクタ</summary>
         public ResponseQueue()
         {
-            mCdE = new CountdownEvent(1);
+            mCountdownEvent = new CountdownEvent(1);
             
         }
 
@@ -51,7 +51,7 @@ namespace DriveWizard.Component.Memobus
                 // The signal stays set while frames are queued or a Cancel is pending, so an
                 // earlier Put or Cancel releases this wait at once.
                 // 通信Queueが空の場合 DATA_EXISTはOFFなのでWAITする
-                mCdE.Wait(ReceiveTimeoutMs);
+                mCountdownEvent.Wait(ReceiveTimeoutMs);
             }
 
             try
@@ -66,7 +66,7 @@ namespace DriveWizard.Component.Memobus
                     }
                     if (Count == 0)
                     {
-                        mCdE.Reset();
+                        mCountdownEvent.Reset();
                     }
                 }
             }
@@ -93,9 +93,9 @@ namespace DriveWizard.Component.Memobus
 
                 // Signal only while the count is above zero, because signalling a CountdownEvent
                 // already at zero throws.
-                if (0 < mCdE.CurrentCount)
+                if (0 < mCountdownEvent.CurrentCount)
                 {
-                    mCdE.Signal();
+                    mCountdownEvent.Signal();
                 }
             }
         }
@@ -109,7 +109,7 @@ namespace DriveWizard.Component.Memobus
             lock (mSync)
             {
                 Clear();
-                mCdE.Reset();
+                mCountdownEvent.Reset();
             }
         }
 
@@ -121,9 +121,9 @@ namespace DriveWizard.Component.Memobus
             // Wakes a waiting Poll without adding data, so it returns null at once.
             lock (mSync)
             {
-                if (0 < mCdE.CurrentCount)
+                if (0 < mCountdownEvent.CurrentCount)
                 {
-                    mCdE.Signal();
+                    mCountdownEvent.Signal();
                 }
             }
         }
