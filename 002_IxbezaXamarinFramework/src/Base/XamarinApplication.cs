@@ -142,21 +142,21 @@ namespace Ixbeza.Xamarin.Framework.Base
         /// <returns>MainPageViewModelBase</returns>
         protected MainPageViewModelBase GetMainPageViewModel()
         {
-            var navap = (this.MainPage as NavigationPage);
-            var page = navap?.CurrentPage;
-            var mainp = page as MainPageBase;
-            var morep = page as MasterDetailPageBase;
+            var navigationPage = (this.MainPage as NavigationPage);
+            var page = navigationPage?.CurrentPage;
+            var mainPageBase = page as MainPageBase;
+            var masterDetailPage = page as MasterDetailPageBase;
 
             MainPageViewModelBase viewmodel = null;
-            if (mainp != null)
+            if (mainPageBase != null)
             {
-                viewmodel = mainp.BindingContext as MainPageViewModelBase;
+                viewmodel = mainPageBase.BindingContext as MainPageViewModelBase;
             }
-            else if (morep != null)
+            else if (masterDetailPage != null)
             {
                 // With a side menu the screen lives in Detail, so its binding context is used
                 // rather than the menu page's.
-                viewmodel = morep.Detail.BindingContext as MainPageViewModelBase;
+                viewmodel = masterDetailPage.Detail.BindingContext as MainPageViewModelBase;
             }
 
             // Null when the main page is not a NavigationPage or its current page is neither base
