@@ -49,11 +49,11 @@ namespace DriveWizard.Droid
 
         public string GetCreateScript()
         {
-            AssetManager ass = Android.App.Application.Context.Assets;
+            AssetManager assets = Android.App.Application.Context.Assets;
             // The empty first segment leaves the path relative to the assets root.
             var filePath = Path.Combine("", "database", "create", "createTable.sql");
             string create;
-            using (var sr = new StreamReader(ass.Open(filePath)))
+            using (var sr = new StreamReader(assets.Open(filePath)))
             {
                 create = sr.ReadToEnd();
             }
@@ -63,10 +63,10 @@ namespace DriveWizard.Droid
 
         public string GetInsertScript()
         {
-            AssetManager ass = Android.App.Application.Context.Assets;
+            AssetManager assets = Android.App.Application.Context.Assets;
             var filePath = Path.Combine("", "database", "insert", "insertData.sql");
             string insert;
-            using (var sr = new StreamReader(ass.Open(filePath)))
+            using (var sr = new StreamReader(assets.Open(filePath)))
             {
                 insert = sr.ReadToEnd();
             }
