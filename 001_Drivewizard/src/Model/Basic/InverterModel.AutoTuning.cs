@@ -650,7 +650,7 @@ namespace DriveWizard.Model.Basic
                 string currentValueAfter = MemobusUtils.ConvertDisplayValueByAttribute(new AttributeData(AttributeData.ParameterType.Parameter, valueCurrentData)
                                                                                         , InverterInformation.GetInstance().GetFixedId().GetActiveParameter()
                                                                                         , outputCurrent.ToString()
-                                                                                       //ISSUE-515 파라메터 읽는 방식 변경으로 인한 modbus address 문제 - Option Card Monitor No.
+                                                                                       //파라메터 읽는 방식 변경으로 인한 modbus address 문제 - Option Card Monitor No.
                                                                                         , false);
                 IsTaskCancel();
 
@@ -676,7 +676,7 @@ namespace DriveWizard.Model.Basic
                 string freqValueAfter = MemobusUtils.ConvertDisplayValueByAttributeMonitor(new AttributeData(AttributeData.ParameterType.Monitor, freqValueData)
                                                                                             , InverterInformation.GetInstance().GetFixedId().GetOutputFrequency()
                                                                                             , freqValue
-                                                                                            //ISSUE-515 파라메터 읽는 방식 변경으로 인한 modbus address 문제 - Option Card Monitor No.
+                                                                                            //파라메터 읽는 방식 변경으로 인한 modbus address 문제 - Option Card Monitor No.
                                                                                             , false);
                 IsTaskCancel();
                 // Both display values are stored only after the last cancel check passes.

@@ -682,7 +682,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                 {
                     subCategoryId = parameterSubCategoryMap[abnormalNo.ToLower()];
                 }
-                //[DW-454] ツリーデータを作り直しているため画面遷移処理はオーバーライド     
+                //ツリーデータを作り直しているため画面遷移処理はオーバーライド     
                 if (this.GetType() != typeof(OperationMonitorViewModel))
                 {
                     Dictionary<string, Object> param = new Dictionary<string, object>();
@@ -755,7 +755,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
                     subCategoryId = parameterSubCategoryMap[opeErrorNo.ToLower()];
                 }
 
-                //[DW-454] ツリーデータを作り直しているため画面遷移処理はオーバーライド               
+                //ツリーデータを作り直しているため画面遷移処理はオーバーライド               
                 if (this.GetType() != typeof(OperationMonitorViewModel))
                 {
                     Dictionary<string, Object> param = new Dictionary<string, object>();
