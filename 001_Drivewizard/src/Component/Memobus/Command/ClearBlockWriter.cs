@@ -6,7 +6,8 @@ using DriveWizard.Utils;
 namespace DriveWizard.Component.Memobus.Command
 {
     /// <summary>
-    /// Command 0b1110011 (115) with a sub-function code and one 16-bit data word.
+    /// Flash command 0x73 (FunctionCode.FlashCommand) with a sub-function code and one 16-bit data
+    /// word.
     /// </summary>
     public class ClearBlockWriter : NewMemobusCommand
     {
@@ -19,7 +20,7 @@ namespace DriveWizard.Component.Memobus.Command
         public ClearBlockWriter(int slaveAddress, int subFunctionCode, int writeData)
         {
             slaveAddrss = slaveAddress;
-            mFuncCode = 0b1110011;
+            mFuncCode = Constants.FunctionCode.FlashCommand;
             mSubFuncCode = subFunctionCode;
             mNumberOfRegister = 1;
             mNumberOfData = 2 * mNumberOfRegister;

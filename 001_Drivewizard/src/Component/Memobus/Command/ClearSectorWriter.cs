@@ -6,13 +6,14 @@ using DriveWizard.Utils;
 namespace DriveWizard.Component.Memobus.Command
 {
 	/// <summary>
-	/// Command 0b1111010 (122) with a 16-bit sector number and no sub-function byte.
+	/// Keypad flash clear-sector command 0x7A (FunctionCode.KeypadFlashClearSectorCommand) with a
+	/// 16-bit sector number and no sub-function byte.
 	/// </summary>
 	public class ClearSectorWriter : NewMemobusCommand
 	{
 	    public ClearSectorWriter(int sectorNo)
 		{
-            mFuncCode = 0b1111010;
+            mFuncCode = Constants.FunctionCode.KeypadFlashClearSectorCommand;
             mNumberOfRegister = 1;
             mNumberOfData = 2 * mNumberOfRegister;
             mRegisterNumbers = new int[1];

@@ -19,7 +19,7 @@ namespace DriveWizard.Component.Memobus.Command
         public FlashReader(int slaveAddress, int subFunctionCode, long address, int numOfData)
         {
             this.slaveAddrss = slaveAddress;
-            this.mFuncCode = 0x73;
+            this.mFuncCode = Constants.FunctionCode.FlashCommand;
             this.mSubFuncCode = subFunctionCode;
             this.mNumberOfData = numOfData;
             this.mRegisterNumbers = new int[2];

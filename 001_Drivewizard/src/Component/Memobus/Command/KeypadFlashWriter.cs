@@ -13,7 +13,7 @@ namespace DriveWizard.Component.Memobus.Command
 	{
         public KeypadFlashWriter(long address, int[] writeData, int numOfData)
         {
-            this.mFuncCode = 0x79;
+            this.mFuncCode = Constants.FunctionCode.KeypadFlashWriteCommand;
             this.mNumberOfData = numOfData;
             this.mRegisterNumbers = new int[2];
 

@@ -12,7 +12,7 @@ namespace DriveWizard.Component.Memobus.Command
     {
         public NewAttributeRegisterReader(int registerNo)
         {
-            this.mSubFuncCode = 0x67;
+            this.mSubFuncCode = Constants.SubFunctionCode.ContiguousReadNewAttribute;
             this.mRegisterNumbers = new int[] { registerNo };
         }
 

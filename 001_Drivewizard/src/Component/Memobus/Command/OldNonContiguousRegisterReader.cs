@@ -15,7 +15,7 @@ namespace DriveWizard.Component.Memobus.Command
 		{
 			// ファンクション・コード (T800's=103 ,E5=3 J7's=53)
 			mFuncCode = Constants.FunctionCode.NewMemobusCommand;
-            mSubFuncCode = 0x010D;
+            mSubFuncCode = Constants.SubFunctionCode.OldNonContiguousReadRegister;
             mNumberOfRegister = registerNo.Length;
 			mRegisterNumbers = new int[registerNo.Length];
 			Array.Copy(registerNo, 0, mRegisterNumbers, 0, registerNo.Length);
