@@ -692,7 +692,7 @@ namespace DriveWizard.Component.IO.InverterControl
         }
         public MemobusCommandInfo SendFlashCommand(MemobusCommandInfo info)
         {
-            return SendCommand(info, 0xE0);
+            return SendCommand(info, Component.Memobus.Constants.FlashSlaveAddress);
         }
 
         /// <summary>
