@@ -366,7 +366,7 @@ namespace DriveWizard.Model.Basic
 			if (isStub)
 			{
 				receiveData = new MemobusCommandInfo();
-				receiveData.SetReceiveResult(0x9000);
+				receiveData.SetReceiveResult(Component.Memobus.Constants.Result.Success);
 			}
 			else
 			{
@@ -382,7 +382,7 @@ namespace DriveWizard.Model.Basic
 			if (isStub)
 			{
 				receiveData = new MemobusCommandInfo();
-				receiveData.SetReceiveResult(0x9000);
+				receiveData.SetReceiveResult(Component.Memobus.Constants.Result.Success);
 			}
 			else
 			{
@@ -398,7 +398,7 @@ namespace DriveWizard.Model.Basic
 			if (isStub)
 			{
 				receiveData = new MemobusCommandInfo();
-				receiveData.SetReceiveResult(0x9000);
+				receiveData.SetReceiveResult(Component.Memobus.Constants.Result.Success);
 			}
 			else
 			{
@@ -694,7 +694,7 @@ namespace DriveWizard.Model.Basic
 			if (isStub)
 			{
 				receiveData = new MemobusCommandInfo();
-				receiveData.SetReceiveResult(0x9000);
+				receiveData.SetReceiveResult(Component.Memobus.Constants.Result.Success);
 			}
 			else
 			{
@@ -712,7 +712,7 @@ namespace DriveWizard.Model.Basic
 			if (isStub)
 			{
 				receiveData = new MemobusCommandInfo();
-				receiveData.SetReceiveResult(0x9000);
+				receiveData.SetReceiveResult(Component.Memobus.Constants.Result.Success);
 			}
 			else
 			{

@@ -79,7 +79,7 @@ namespace DriveWizard.Model.Basic
 						MemobusCommandInfo receiveInfo = appInfo.GetInverterConnectionManager().SendCommand(sendInfo, Constants.GeneralConst.RETRY_NUM);
 						int ret = receiveInfo.GetReceiveResult();
 						LogUtil.d(logTag, "ReadE2PromTuningData() ReadE2PROM SIZE:" + ret);
-						if (ret == 0x9000)
+						if (ret == Component.Memobus.Constants.Result.Success)
 						{
 							eepRomSize = receiveInfo.GetCommand().GetReadData()[0];
 						}
@@ -133,7 +133,7 @@ namespace DriveWizard.Model.Basic
 					MemobusCommandInfo receiveInfo = appInfo.GetInverterConnectionManager().SendCommand(sendInfo, Constants.GeneralConst.RETRY_NUM);
 					int ret = receiveInfo.GetReceiveResult();
 					LogUtil.d(logTag, "ReadE2PromTuningData() ReadE2PROM:" + ret);
-					if (ret == 0x9000)
+					if (ret == Component.Memobus.Constants.Result.Success)
 					{
 						SetReadEePromData2ParameterInfo(receiveInfo, parameterManagerData);
 					}
@@ -146,7 +146,7 @@ namespace DriveWizard.Model.Basic
 				// The attributes of the collected parameters must also be read before the snapshot
 				// counts as valid.
 				int readTargetParamRet = ReadTargetParameterAttribute(parameterManagerData);
-				if (readTargetParamRet != 0x9000)
+				if (readTargetParamRet != Component.Memobus.Constants.Result.Success)
 				{
 					LogUtil.d(logTag, "ReadE2PromTuningData() Read Attribute Failed");
 					return false;
