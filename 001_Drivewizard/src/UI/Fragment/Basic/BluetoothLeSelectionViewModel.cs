@@ -1219,7 +1219,7 @@ namespace DriveWizard.UI.Fragment.Basic
                         break;
                     // These results fall back to the default unit names; any other result leaves
                     // the current units map unchanged.
-                    case 0x9001: // 0x9000 / 0x9001
+                    case Component.Memobus.Constants.Result.Failure: // 0x9000 / 0x9001
                     case InverterModbusReadResultCode.RESULT_MEMOBUS_ERROR: // 0x9000 / 0x9003
                         dbData.SetUnitsMap(DbUtil.GetDefaultUnitsName());
                         break;

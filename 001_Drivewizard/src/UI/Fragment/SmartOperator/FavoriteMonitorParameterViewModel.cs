@@ -422,7 +422,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 int writeResult = await this.WriteParameter(this.UndoLineData.GetParameterNo(), this.UndoLineData.GetParameterOldValue());
                 this.CloseDialog();
 
-                if (writeResult == 0x9000)
+                if (writeResult == Component.Memobus.Constants.Result.Success)
                 {
                     // On success the undo is itself recorded in history, with the old and new
                     // values swapped compared to the original write.
@@ -444,7 +444,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                     // that item is removed, this line throws.
                     m.IsEnabledMenu = false;
                 }
-                else if (writeResult == 0x9001)
+                else if (writeResult == Component.Memobus.Constants.Result.Failure)
                 {
                     await this.ShowErrorDialogAsync(ResourceDefine.Strings.dialog_error_parameter_write_inverter);
 

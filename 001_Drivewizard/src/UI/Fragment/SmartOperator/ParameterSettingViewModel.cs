@@ -532,7 +532,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 {
                     // 0x9000 is the only result that records history and disables undo; 0x9001
                     // shows a write error, and any other result leaves the undo entry untouched.
-                    case 0x9000:
+                    case Component.Memobus.Constants.Result.Success:
                         RegistWriteParamHistory(UndoLineData.GetParameterSrgKey(), UndoLineData.GetParameterValue().ToString(), UndoLineData.GetParameterOldValue().ToString(), pdDialogType,
                             UndoLineData.GetUnitId(), UndoLineData.GetDecimalPoint(), pdNumberDisplayFormat, UndoLineData.IsZeroPadding(), UndoLineData.GetNumberOfDigits());
                         UndoLineData = null;
@@ -542,7 +542,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                             return x.Id == "M0007";
                         }).IsEnabledMenu = false;
                         break;
-                    case 0x9001:
+                    case Component.Memobus.Constants.Result.Failure:
                         await ShowErrorDialogAsync(ResourceDefine.Strings.dialog_error_parameter_write_inverter);
                         break;
                 }
