@@ -76,8 +76,7 @@ namespace DriveWizard.Behavior
         private bool CheckNewTextValue(string value)
         {
             var extendText = new List<string> { "_", "$", "#", "-", ".", "~", ":", "/", "?", "[", "]", "@", "!", "&", "'" };
-            var retVal = Regex.IsMatch(value, @"^[0-9a-zA-Z]+$") || extendText.Contains(value);
-            return retVal;
+            return Regex.IsMatch(value, @"^[0-9a-zA-Z]+$") || extendText.Contains(value);
         }
     }
 }

@@ -68,8 +68,7 @@ namespace DriveWizard.Component.Xml
             // every inverter.
             return await Task.Run(() =>
             {
-                var result = this.RegistTroubleshoot();
-                return result;
+                return this.RegistTroubleshoot();
             });
         }
 

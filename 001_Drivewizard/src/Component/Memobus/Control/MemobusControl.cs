@@ -74,8 +74,7 @@ namespace DriveWizard.Component.Memobus.Control
         {
             try
             {
-                var recvData = mResponseQueue.Poll();
-                return recvData;
+                return mResponseQueue.Poll();
             }
             catch (Exception)
             {

@@ -930,8 +930,7 @@ namespace DriveWizard.UI.Fragment.ParameterManager
             var backupData = new ParameterManagerData();
             using (var model = new ParameterModel(InverterModel))
             {
-                var result = await model.DoRestoreAsync(backupKey);
-                return result;
+                return await model.DoRestoreAsync(backupKey);
             }
         }
 

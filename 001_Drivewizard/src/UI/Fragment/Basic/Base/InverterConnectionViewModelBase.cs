@@ -3997,14 +3997,12 @@ namespace DriveWizard.UI.Fragment.Basic.Base
 
         public async Task<TargetParameterSettingValueData> ReadSettingValueDetail(string parameterNo)
         {
-            TargetParameterSettingValueData getData = await InverterModel.ReadTargetParameterSettingValueDetailAsync(parameterNo);
-            return getData;
+            return await InverterModel.ReadTargetParameterSettingValueDetailAsync(parameterNo);
         }
 
         public async Task<TargetParameterSettingValueData> ReadParameterSelectableValue(string parameterNo)
         {
-            TargetParameterSettingValueData getData = await InverterModel.ReadTargetParameterListSelectableValueAsync(parameterNo);
-            return getData;
+            return await InverterModel.ReadTargetParameterListSelectableValueAsync(parameterNo);
         }
 
         public List<EditParameterData> GetSelectableValueName(ParameterLineData lineData, List<int> valueList)
@@ -4064,8 +4062,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
 
         public async Task<int> WriteParameter(string parameterNo, int value)
         {
-            int result = await InverterModel.WriteParameterValueAsync(parameterNo, value);
-            return result;
+            return await InverterModel.WriteParameterValueAsync(parameterNo, value);
         }
 
         public async void RegistWriteParamHistory(int paramSrgKey, string oldValue, string newValue, int dialogType, int unitId, int decPoint, int numberFormat, bool isZeroPadding, int numberOfDigits)
