@@ -242,7 +242,7 @@ namespace DriveWizard.Base
         {
             using (AuthenticationModel model = new AuthenticationModel())
             {
-                IPreference preference = (IPreference)DependencyService.Get<IPreference>();
+                IPreference preference = DependencyService.Get<IPreference>();
                 // isFirst is captured before logging in, so the inverter list update sees whether
                 // this is the first login before any state changes.
                 bool isFirst = !preference.GetFirstLogin();
