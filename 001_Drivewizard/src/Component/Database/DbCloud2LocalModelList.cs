@@ -612,7 +612,7 @@ namespace DriveWizard.Component.Database
                     var update_status_minor_version = refDocVer.minor_version;
 
                     // トラブル対応でDBに最新のファイルが含まれているか確認
-                    if (update_status != (int)DbConstantInfo.UpdateStatusInfo.DOWNLOADED)
+                    if (update_status != DbConstantInfo.UpdateStatusInfo.DOWNLOADED)
                         break;
                     // マイナーとメジャーが一致していたらbreak
                     else if (update_status_major_version.Equals(contents.major)
@@ -621,7 +621,7 @@ namespace DriveWizard.Component.Database
                     else
                     {
                         // 一致していなかったら更新ありにする
-                        update_status = (int)DbConstantInfo.UpdateStatusInfo.UPDATE;
+                        update_status = DbConstantInfo.UpdateStatusInfo.UPDATE;
                         break;
                     }
                 }

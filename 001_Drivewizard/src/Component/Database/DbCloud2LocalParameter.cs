@@ -25,12 +25,12 @@ namespace DriveWizard.Component.Database
                 // The locale key read here and the version-manager key set on the next line are
                 // used by every insert below, so both must be set before any row is written.
                 this.GetMasterLocaleManagerInfo(data.header);
-                SetReferenceVersionManagerSrgKey((int)DbConstantInfo.DocumentType.DocumentTypeParameter);
+                SetReferenceVersionManagerSrgKey(DbConstantInfo.DocumentType.DocumentTypeParameter);
 
-                int master_document_state = db.GetDocumentReferenceState(data.header, (int)DbConstantInfo.DocumentType.DocumentTypeParameter, false);
-                int master_document_ver_state = this.GetDocumentReferenceVersionState(data.header, ((int)DbConstantInfo.DocumentType.DocumentTypeParameter));
+                int master_document_state = db.GetDocumentReferenceState(data.header, DbConstantInfo.DocumentType.DocumentTypeParameter, false);
+                int master_document_ver_state = this.GetDocumentReferenceVersionState(data.header, (DbConstantInfo.DocumentType.DocumentTypeParameter));
 
-                int transfer_document_state = db.GetDocumentReferenceState(data.header, (int)DbConstantInfo.DocumentType.DocumentTypeParameter, true);
+                int transfer_document_state = db.GetDocumentReferenceState(data.header, DbConstantInfo.DocumentType.DocumentTypeParameter, true);
 
                 // -1 from any state lookup means the lookup itself failed, so nothing is
                 // written and the stored edition is left as it was.
@@ -110,7 +110,7 @@ namespace DriveWizard.Component.Database
 
                 // Runs for both the new and the update path, and also when neither matched. It is
                 // skipped only when an earlier step returned false or threw.
-                this.UpdateReferenceDocumentVersionManager(mMasterInverterManagerSrgKey, (int)DbConstantInfo.DocumentType.DocumentTypeParameter, data.header.edition);
+                this.UpdateReferenceDocumentVersionManager(mMasterInverterManagerSrgKey, DbConstantInfo.DocumentType.DocumentTypeParameter, data.header.edition);
             }
             catch (Exception e)
             {
@@ -155,17 +155,17 @@ namespace DriveWizard.Component.Database
                 return false;
             }
             // 参照文書詳細管理削除
-            if (!DeleteReferenceDocumentDetail((int)DbConstantInfo.DocumentType.DocumentTypeParameter))
+            if (!DeleteReferenceDocumentDetail(DbConstantInfo.DocumentType.DocumentTypeParameter))
             {
                 return false;
             }
             // 参照文書サブリスト管理削除
-            if (!DeleteReferenceDocumentSubList((int)DbConstantInfo.DocumentType.DocumentTypeParameter))
+            if (!DeleteReferenceDocumentSubList(DbConstantInfo.DocumentType.DocumentTypeParameter))
             {
                 return false;
             }
             // 参照文書リスト管理削除
-            if (!DeleteReferenceDocumentList((int)DbConstantInfo.DocumentType.DocumentTypeParameter))
+            if (!DeleteReferenceDocumentList(DbConstantInfo.DocumentType.DocumentTypeParameter))
             {
                 return false;
             }
@@ -188,7 +188,7 @@ namespace DriveWizard.Component.Database
             {
                 // マスター機種とドキュメント情報を組み合わせの参照文書管理テーブルへ登録
                 UpdateReferenceDocumentManager(mMasterInverterManagerSrgKey,
-                        ((int)DbConstantInfo.DocumentType.DocumentTypeParameter), mMasterLocaleManagerSrgKey,
+                        (DbConstantInfo.DocumentType.DocumentTypeParameter), mMasterLocaleManagerSrgKey,
                         data.header.docregion);
 
                 // パラメータ情報管理テーブル用モデル
@@ -211,7 +211,7 @@ namespace DriveWizard.Component.Database
                         mMasterSubCategoryManagerSrgKey = db.InsertSubCategoryInfo(mMasterCategoryManagerSrgKey, subCategory.number, mMasterInverterManagerSrgKey, sub_category_name_id);
 
                         // 参照文書リスト管理テーブル
-                        db.InsertReferenceDocumentListManager((int)DbConstantInfo.DocumentType.DocumentTypeParameter);
+                        db.InsertReferenceDocumentListManager(DbConstantInfo.DocumentType.DocumentTypeParameter);
 
                         foreach (var param in subCategory.param)
                         {
@@ -245,7 +245,7 @@ namespace DriveWizard.Component.Database
             {
                 // マスター機種とドキュメント情報を組み合わせの参照文書管理テーブルへ登録
                 UpdateReferenceDocumentManager(mMasterInverterManagerSrgKey,
-                        ((int)DbConstantInfo.DocumentType.DocumentTypeParameter), mMasterLocaleManagerSrgKey,
+                        (DbConstantInfo.DocumentType.DocumentTypeParameter), mMasterLocaleManagerSrgKey,
                         data.header.docregion);
 
                 // パラメータ情報管理テーブル用モデル
@@ -284,7 +284,7 @@ namespace DriveWizard.Component.Database
                             mMasterSubCategoryManagerSrgKey = db.InsertSubCategoryInfo(category_Srg_key, subCategory.number, mMasterInverterManagerSrgKey, new_sub_category_name_id);
 
                             // 参照文書リスト管理テーブル
-                            db.InsertReferenceDocumentListManager((int)DbConstantInfo.DocumentType.DocumentTypeParameter);
+                            db.InsertReferenceDocumentListManager(DbConstantInfo.DocumentType.DocumentTypeParameter);
                             fList = true;
                         }
                         else

@@ -34,18 +34,18 @@ namespace DriveWizard.Component.Database
                 GetMasterLocaleManagerInfo(data.header);
 
                 // Acquisition of reference document version management table SRG
-                SetReferenceVersionManagerSrgKey((int)DbConstantInfo.DocumentType.DocumentTypeState);
+                SetReferenceVersionManagerSrgKey(DbConstantInfo.DocumentType.DocumentTypeState);
 
                 // State XML Count extracted from data
-                int count = db.GetDocumentReferenceState(data.header, (int)DbConstantInfo.DocumentType.DocumentTypeState);
+                int count = db.GetDocumentReferenceState(data.header, DbConstantInfo.DocumentType.DocumentTypeState);
 
                 // State XML Count extracted from version-specific expression XML
-                int count_version = GetDocumentReferenceVersionState(data.header, (int)DbConstantInfo.DocumentType.DocumentTypeState);
+                int count_version = GetDocumentReferenceVersionState(data.header, DbConstantInfo.DocumentType.DocumentTypeState);
 
                 // The trailing true makes the same count query run in its alternate mode. Its
                 // result decides, together with count and count_version, whether this is a fresh
                 // insert or a replacement.
-                int count_old = db.GetDocumentReferenceState(data.header, (int)DbConstantInfo.DocumentType.DocumentTypeState, true);
+                int count_old = db.GetDocumentReferenceState(data.header, DbConstantInfo.DocumentType.DocumentTypeState, true);
 
                 // A count of -1 means the lookup itself failed. Stop before touching any table, so
                 // existing state rows are never deleted on an unknown status.
@@ -106,7 +106,7 @@ namespace DriveWizard.Component.Database
                 }
 
                 // If it is a new version, register a new one
-                UpdateReferenceDocumentVersionManager(BaseDbCloud2LocalDocument.mMasterInverterManagerSrgKey, (int)DbConstantInfo.DocumentType.DocumentTypeState, data.header.edition);
+                UpdateReferenceDocumentVersionManager(BaseDbCloud2LocalDocument.mMasterInverterManagerSrgKey, DbConstantInfo.DocumentType.DocumentTypeState, data.header.edition);
             }
             catch (Exception)
             {
@@ -122,17 +122,17 @@ namespace DriveWizard.Component.Database
         /// <returns>Processing result (True: Success, False: Failure)</returns>
         public bool DeleteTroubleshootingInfo()
         {
-            if (!this.DeleteReferenceDocumentDetail((int)DbConstantInfo.DocumentType.DocumentTypeState))
+            if (!this.DeleteReferenceDocumentDetail(DbConstantInfo.DocumentType.DocumentTypeState))
             {
                 return false;
             }
 
-            if (!this.DeleteReferenceDocumentSubList((int)DbConstantInfo.DocumentType.DocumentTypeState))
+            if (!this.DeleteReferenceDocumentSubList(DbConstantInfo.DocumentType.DocumentTypeState))
             {
                 return false;
             }
 
-            if (!this.DeleteReferenceDocumentList((int)DbConstantInfo.DocumentType.DocumentTypeState))
+            if (!this.DeleteReferenceDocumentList(DbConstantInfo.DocumentType.DocumentTypeState))
             {
                 return false;
             }
@@ -160,7 +160,7 @@ namespace DriveWizard.Component.Database
             try
             {
                 // Inserting into the reference document management table
-                UpdateReferenceDocumentManager(BaseDbCloud2LocalDocument.mMasterInverterManagerSrgKey, (int)DbConstantInfo.DocumentType.DocumentTypeState, BaseDbCloud2LocalDocument.mMasterLocaleManagerSrgKey, data.header.docregion);
+                UpdateReferenceDocumentManager(BaseDbCloud2LocalDocument.mMasterInverterManagerSrgKey, DbConstantInfo.DocumentType.DocumentTypeState, BaseDbCloud2LocalDocument.mMasterLocaleManagerSrgKey, data.header.docregion);
 
                 // Register all data
                 foreach (var model in data.states)
@@ -254,7 +254,7 @@ namespace DriveWizard.Component.Database
             // Reference version management SRG
             try
             {
-                value.Add("reference_document_version_manager_id", GetReferenceVersionManagerSrgKey((int)DbConstantInfo.DocumentType.DocumentTypeState).ToString());
+                value.Add("reference_document_version_manager_id", GetReferenceVersionManagerSrgKey(DbConstantInfo.DocumentType.DocumentTypeState).ToString());
 
                 // associated multilingual management SRG
                 value.Add("list_name_id", list_name_id.ToString());

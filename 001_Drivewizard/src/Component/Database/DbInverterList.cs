@@ -81,7 +81,7 @@ namespace DriveWizard.Component.Database
 
                 // DocType is fixed to Alarm even though the download status below is queried with
                 // DocumentTypeNone.
-                data.DocType = (int)DbConstantInfo.DocumentType.DocumentTypeAlarm;
+                data.DocType = DbConstantInfo.DocumentType.DocumentTypeAlarm;
 
                 foreach (var product in inverterList)
                 {
@@ -104,7 +104,7 @@ namespace DriveWizard.Component.Database
                 {
                     // This issues one status query per inverter. If one throws, the loop stops,
                     // and the remaining items keep their unset UpdateTroubleshoot and Image.
-                    var status = DbApi.GetTroubleshootDownloadStatus((int)DbConstantInfo.DocumentType.DocumentTypeNone, docItem.SrgKey);
+                    var status = DbApi.GetTroubleshootDownloadStatus(DbConstantInfo.DocumentType.DocumentTypeNone, docItem.SrgKey);
                     switch (status)
                     {
                         // Downloaded

@@ -61,7 +61,7 @@ namespace DriveWizard.Component.Database
                 // number.
                 sql.Append("   refDocVerMng.master_inverter_manager_id = " + srgKey);
                 sql.Append("   AND");
-                sql.Append("       refDocVerMng.document_type = " + (int)DbConstantInfo.DocumentType.DocumentTypeAlarm);
+                sql.Append("       refDocVerMng.document_type = " + DbConstantInfo.DocumentType.DocumentTypeAlarm);
                 sql.Append(" ORDER BY");
                 sql.Append("     refDocHisMng.operation_history_time desc");
                 var alarmHistory = db.Query<VDbHistoryAlarm>(sql.ToString());
@@ -69,7 +69,7 @@ namespace DriveWizard.Component.Database
                 {
                     var item = new ReferenceDocumentHistoryItem();
 
-                    item.DocumentType = (int)DbConstantInfo.DocumentType.DocumentTypeAlarm;
+                    item.DocumentType = DbConstantInfo.DocumentType.DocumentTypeAlarm;
                     item.MasterInverterManagerSrgKey = srgKey;
                     // The view classes hold the ids as strings, so each id is parsed here. A
                     // non-numeric value throws FormatException, which ends the whole method's
@@ -130,7 +130,7 @@ namespace DriveWizard.Component.Database
                 sql.Append(" WHERE");
                 sql.Append("   refDocVerMng.master_inverter_manager_id = " + srgKey);
                 sql.Append("   AND");
-                sql.Append("       refDocVerMng.document_type = " + (int)DbConstantInfo.DocumentType.DocumentTypeMonitor);
+                sql.Append("       refDocVerMng.document_type = " + DbConstantInfo.DocumentType.DocumentTypeMonitor);
                 sql.Append(" ORDER BY");
                 sql.Append("     refDocHisMng.operation_history_time desc");
                 var monitorHistory = db.Query<VDbHistoryParameterMonitor>(sql.ToString());
@@ -205,7 +205,7 @@ namespace DriveWizard.Component.Database
                 sql.Append(" WHERE");
                 sql.Append("   refDocVerMng.master_inverter_manager_id = " + srgKey);
                 sql.Append("   AND");
-                sql.Append("       refDocVerMng.document_type = " + (int)DbConstantInfo.DocumentType.DocumentTypeParameter);
+                sql.Append("       refDocVerMng.document_type = " + DbConstantInfo.DocumentType.DocumentTypeParameter);
                 sql.Append(" ORDER BY");
                 sql.Append("     refDocHisMng.operation_history_time desc");
                 // Parameter rows reuse the monitor view class. Both queries therefore have to
@@ -258,7 +258,7 @@ namespace DriveWizard.Component.Database
                 sql.Append(" WHERE");
                 sql.Append("   refDocVerMng.master_inverter_manager_id = " + srgKey);
                 sql.Append("   AND");
-                sql.Append("       refDocVerMng.document_type = " + (int)DbConstantInfo.DocumentType.DocumentTypeState);
+                sql.Append("       refDocVerMng.document_type = " + DbConstantInfo.DocumentType.DocumentTypeState);
                 sql.Append(" ORDER BY");
                 sql.Append("     refDocHisMng.operation_history_time desc");
                 var stateHistory = db.Query<VDbHistoryState>(sql.ToString());
@@ -266,7 +266,7 @@ namespace DriveWizard.Component.Database
                 {
                     var item = new ReferenceDocumentHistoryItem();
 
-                    item.DocumentType = (int)DbConstantInfo.DocumentType.DocumentTypeState;
+                    item.DocumentType = DbConstantInfo.DocumentType.DocumentTypeState;
                     item.MasterInverterManagerSrgKey = srgKey;
                     item.ReferenceDocumentVersionSrgKey = int.Parse(record.docVer_id);
                     item.ProductName = record.inverterName;
