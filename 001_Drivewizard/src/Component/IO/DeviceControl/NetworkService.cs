@@ -72,7 +72,7 @@ namespace DriveWizard.Component.IO.DeviceControl
 
         public override int Init()
         {
-            this.SetStatus((int)ConnectService.STATUS_INIT);
+            this.SetStatus(ConnectService.STATUS_INIT);
             return 0;
         }
 
@@ -91,13 +91,13 @@ namespace DriveWizard.Component.IO.DeviceControl
             // SetIpAddress is ignored.
             return await Task.Run(async () =>
             {
-                this.SetStatus((int)ConnectService.STATUS_CONNECTING);
+                this.SetStatus(ConnectService.STATUS_CONNECTING);
                 var iPreference = DependencyService.Get<IPreference>(DependencyFetchTarget.GlobalInstance);
                 string ipAddress = iPreference.GetInverterIPAddress();
                 bool ret = await DependencyService.Get<IStream>(DependencyFetchTarget.GlobalInstance).CreateNetworkServiceConnect(ipAddress);
                 if (ret == false)
                 {
-                    this.SetStatus((int)ConnectService.STATUS_CONNECT_FAIL);
+                    this.SetStatus(ConnectService.STATUS_CONNECT_FAIL);
                     return false;
                 }
 
@@ -152,7 +152,7 @@ namespace DriveWizard.Component.IO.DeviceControl
             await Task.Delay(1);
             Interlocked.Increment(ref mReceiveGeneration);
             DependencyService.Get<IStream>(DependencyFetchTarget.GlobalInstance).CloseSocket();
-            this.SetStatus((int)ConnectService.STATUS_NONE);
+            this.SetStatus(ConnectService.STATUS_NONE);
             // mIsSend is cleared after the socket is closed. A read in progress sees false after
             // Read returns and leaves without delivering data.
             this.mIsSend = false;
@@ -163,7 +163,7 @@ namespace DriveWizard.Component.IO.DeviceControl
             this.Received();
             this.ConnectionSuccess();
 
-            this.SetStatus((int)ConnectService.STATUS_CONNECTED);
+            this.SetStatus(ConnectService.STATUS_CONNECTED);
         }
 
         /// <summary>
@@ -483,7 +483,7 @@ namespace DriveWizard.Component.IO.DeviceControl
             if (this.GetStatus() != ConnectService.STATUS_STOP_DISCONNECT)
             {
                 this.mServiceListener.NotifyMsg("Device connection was lost");
-                this.SetStatus((int)ConnectService.STATUS_STOP_DISCONNECT);
+                this.SetStatus(ConnectService.STATUS_STOP_DISCONNECT);
             }
         }
 
