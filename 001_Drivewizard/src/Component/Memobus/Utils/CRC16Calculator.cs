@@ -6,8 +6,8 @@ namespace DriveWizard.Component.Memobus.Utils
     /// </summary>
     public class CRC16Calculator
     {
-        private const int InitialValueCrcCal = unchecked((int)0xFFFF);
-        private const int DivValueCrcCal = unchecked((int)0xA001);
+        private const int InitialValueCrcCal = unchecked(0xFFFF);
+        private const int DivValueCrcCal = unchecked(0xA001);
 
         public static byte[] Calculate(byte[] buff)
         {
