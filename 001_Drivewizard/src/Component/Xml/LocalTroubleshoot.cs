@@ -49,10 +49,10 @@ namespace DriveWizard.Component.Xml
         /// ドキュメント種別
         /// </summary>
         private List<int> DocTypeList = new List<int>() {
-            (int)DbConstantInfo.DocumentType.DocumentTypeAlarm,
-            (int)DbConstantInfo.DocumentType.DocumentTypeParameter,
-            (int)DbConstantInfo.DocumentType.DocumentTypeState,
-            (int)DbConstantInfo.DocumentType.DocumentTypeMonitor
+            DbConstantInfo.DocumentType.DocumentTypeAlarm,
+            DbConstantInfo.DocumentType.DocumentTypeParameter,
+            DbConstantInfo.DocumentType.DocumentTypeState,
+            DbConstantInfo.DocumentType.DocumentTypeMonitor
         };
 
         // TAG
@@ -375,7 +375,7 @@ namespace DriveWizard.Component.Xml
                     {
                         switch (doctype)
                         {
-                            case (int)DbConstantInfo.DocumentType.DocumentTypeAlarm:
+                            case DbConstantInfo.DocumentType.DocumentTypeAlarm:
                                 AlarmXmlData imd = XmlParser.AlarmParse(GetTroubleshoot(userRegion, model, DocTypeAlarm, lang)
                                                                     , string.Empty);
                                 XmlParser.AlarmRegister(ref dbDoc, imd);
@@ -386,7 +386,7 @@ namespace DriveWizard.Component.Xml
                                 }
                                 
                                 break;
-                            case (int)DbConstantInfo.DocumentType.DocumentTypeParameter:
+                            case DbConstantInfo.DocumentType.DocumentTypeParameter:
                                 ParamXmlData smd = XmlParser.ParamParse(GetTroubleshoot(userRegion, model, DocTypeParam, lang)
                                                                 , string.Empty);
                                 XmlParser.ParamRegister(ref dbDoc, smd);
@@ -396,7 +396,7 @@ namespace DriveWizard.Component.Xml
                                     throw new Exception(string.Format("Image Copy Error Model:{0} Type:{1}", model, DocTypeParam));
                                 }
                                 break;
-                            case (int)DbConstantInfo.DocumentType.DocumentTypeState:
+                            case DbConstantInfo.DocumentType.DocumentTypeState:
                                 StateXmlData wmd = XmlParser.StateParse(GetTroubleshoot(userRegion, model, DocTypeState, lang)
                                                                 , string.Empty);
                                 XmlParser.StateRegister(ref dbDoc, wmd);
@@ -406,7 +406,7 @@ namespace DriveWizard.Component.Xml
                                     throw new Exception(string.Format("Image Copy Error Model:{0} Type:{1}", model, DocTypeState));
                                 }
                                 break;
-                            case (int)DbConstantInfo.DocumentType.DocumentTypeMonitor:
+                            case DbConstantInfo.DocumentType.DocumentTypeMonitor:
                                 MonitorXmlData mmd = XmlParser.MonitorParse(GetTroubleshoot(userRegion, model, DocTypeMonitor, lang)
                                                                 , string.Empty);
                                 XmlParser.MonitorRegister(ref dbDoc, mmd);
