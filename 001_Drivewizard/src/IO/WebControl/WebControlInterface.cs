@@ -115,7 +115,7 @@ namespace DriveWizard.IO.WebControl
 		/// <returns>処理結果</returns>
 		public async Task<int> CheckLoginSessionAsync()
 		{
-			int ret = (int)GeneralConst.RET_ERROR_IO_USER;
+			int ret = GeneralConst.RET_ERROR_IO_USER;
 
 			if (StateManager(32))     //C言語ライブラリの実行制御を行う
 			{
@@ -139,7 +139,7 @@ namespace DriveWizard.IO.WebControl
 		/// <returns>処理結果</returns>
 		public async Task<int> GetSessionAsync(string account, string password)
 		{
-			int ret = (int)GeneralConst.RET_ERROR_LOGIN_FAILED;
+			int ret = GeneralConst.RET_ERROR_LOGIN_FAILED;
 
 			if (StateManager(GeneralConst.TARGET_C_APLI))     //C言語ライブラリの実行制御を行う
 			{
@@ -159,7 +159,7 @@ namespace DriveWizard.IO.WebControl
 		/// <returns>処理結果</returns>
 		public async Task<int> LoginAsync(string account, string password)
 		{
-			int ret = (int)GeneralConst.RET_ERROR_LOGIN_FAILED;
+			int ret = GeneralConst.RET_ERROR_LOGIN_FAILED;
 
 			if (StateManager(GeneralConst.TARGET_C_APLI))     //C言語ライブラリの実行制御を行う
 			{
@@ -169,10 +169,10 @@ namespace DriveWizard.IO.WebControl
 
 				// An "already logged in" reply is treated as success, so a second login does not
 				// fail.
-				if(ret == (int)GeneralConst.RET_ERROR_LOGIN_ALREADY)
+				if(ret == GeneralConst.RET_ERROR_LOGIN_ALREADY)
                 {
 					// ログイン済みステータス返却の場合は成功として返す
-					ret = (int)GeneralConst.RET_OK;
+					ret = GeneralConst.RET_OK;
 				}
 
 			}
@@ -186,7 +186,7 @@ namespace DriveWizard.IO.WebControl
 		/// <returns>処理結果</returns>
 		public async Task<int> GetModelListInfoLangChangeAsync()
 		{
-			int ret = (int)GeneralConst.RET_ERROR_LOGIN_FAILED;
+			int ret = GeneralConst.RET_ERROR_LOGIN_FAILED;
 
 			if (StateManager(GeneralConst.TARGET_UCBACKUP))     //ライブラリの実行制御を行う
 			{
@@ -217,7 +217,7 @@ namespace DriveWizard.IO.WebControl
 		public async Task<int> GetTroubleshootAsync(int inverterManagerSrgKey)
 		{
 			// Starts as a no-network result, so a missing ticket or URL is reported as no network.
-			int ret = (int)GeneralConst.RET_ERROR_NOT_NETWORK;
+			int ret = GeneralConst.RET_ERROR_NOT_NETWORK;
 
 			if (StateManager(GeneralConst.TARGET_SOFTINFO))     //ライブラリの実行制御を行う
 			{
@@ -276,7 +276,7 @@ namespace DriveWizard.IO.WebControl
 				// The blocked path is reported as no network, and the result code is set as a
 				// string.
 				ret = new ProductInfoResult();
-				ret.result = ((int)GeneralConst.RET_ERROR_NOT_NETWORK).ToString();  //テスト
+				ret.result = GeneralConst.RET_ERROR_NOT_NETWORK.ToString();  //テスト
 			}
 			InitCommIF();
 
@@ -301,7 +301,7 @@ namespace DriveWizard.IO.WebControl
 			else
 			{
 				ret = new BackupListRersult();
-				ret.result = ((int)GeneralConst.RET_ERROR_NOT_NETWORK).ToString();  //テスト
+				ret.result = GeneralConst.RET_ERROR_NOT_NETWORK.ToString();  //テスト
 			}
 			InitCommIF();
 
@@ -329,7 +329,7 @@ namespace DriveWizard.IO.WebControl
 			else
 			{
 				ret = new BackupDetailResult();
-				ret.result = ((int)GeneralConst.RET_ERROR_NOT_NETWORK).ToString();  //テスト
+				ret.result = GeneralConst.RET_ERROR_NOT_NETWORK.ToString();  //テスト
 			}
 			InitCommIF();
 
@@ -356,7 +356,7 @@ namespace DriveWizard.IO.WebControl
 			else
 			{
 				ret = new BackupResult();
-				ret.result = ((int)GeneralConst.RET_ERROR_NOT_NETWORK).ToString();  //テスト
+				ret.result = GeneralConst.RET_ERROR_NOT_NETWORK.ToString();  //テスト
 			}
 			InitCommIF();
 
@@ -383,7 +383,7 @@ namespace DriveWizard.IO.WebControl
 			else
 			{
 				ret = new BackupResult();
-				ret.result = ((int)GeneralConst.RET_ERROR_NOT_NETWORK).ToString();  //テスト
+				ret.result = GeneralConst.RET_ERROR_NOT_NETWORK.ToString();  //テスト
 			}
 			InitCommIF();
 
@@ -430,7 +430,7 @@ namespace DriveWizard.IO.WebControl
 			else
 			{
 				ret = new BackupResult();
-				ret.result = ((int)GeneralConst.RET_ERROR_NOT_NETWORK).ToString();  //テスト
+				ret.result = GeneralConst.RET_ERROR_NOT_NETWORK.ToString();  //テスト
 			}
 			InitCommIF();
 
@@ -454,7 +454,7 @@ namespace DriveWizard.IO.WebControl
 				// This result is built but never returned, so callers cannot see that the upload
 				// did not run.
 				BackupResult ret = new BackupResult();
-				ret.result = ((int)GeneralConst.RET_ERROR_NOT_NETWORK).ToString();  //テスト
+				ret.result = GeneralConst.RET_ERROR_NOT_NETWORK.ToString();  //テスト
 			}
 			InitCommIF();
 		}
