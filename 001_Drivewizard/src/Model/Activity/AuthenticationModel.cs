@@ -67,7 +67,7 @@ namespace DriveWizard.Model.Activity
 				WebControlInterface webControl = new WebControlInterface();
 				// Only RET_OK counts as a valid session. A missing ticket or a blocked state makes
 				// this false.
-				return await webControl.CheckLoginSessionAsync() == (int)GeneralConst.RET_OK;
+				return await webControl.CheckLoginSessionAsync() == GeneralConst.RET_OK;
 			});
 
 			return result;
@@ -127,18 +127,18 @@ namespace DriveWizard.Model.Activity
 					ApplicationEnum.LoginStatus loginResult;
 					switch (await webControl.LoginAsync(account, password))
 					{ // ログイン処理
-						case (int)GeneralConst.RET_OK:
+						case GeneralConst.RET_OK:
 							// ログイン成功
 							loginResult = ApplicationEnum.LoginStatus.LoginOK;
 							break;
-						case (int)GeneralConst.RET_ERROR_NOT_NETWORK:
+						case GeneralConst.RET_ERROR_NOT_NETWORK:
 							// ネットワーク未接続
 							loginResult = ApplicationEnum.LoginStatus.NoNetwork;
 							break;
-						case (int)GeneralConst.RET_ERROR_NOT_ID_IPASS_MISMATCH:
+						case GeneralConst.RET_ERROR_NOT_ID_IPASS_MISMATCH:
 							loginResult = ApplicationEnum.LoginStatus.WrongIdPass;
 							break;
-						case (int)GeneralConst.RET_ERROR_LOGIN_FAILED:
+						case GeneralConst.RET_ERROR_LOGIN_FAILED:
 						default:
 							loginResult = ApplicationEnum.LoginStatus.LoginFailed;
 							break;
