@@ -22,7 +22,7 @@ namespace DriveWizard.Model.Basic
 			ResultFlashWriteData resultData = new ResultFlashWriteData();
 			// The result starts as Failure and is set to Success only on full success.
 			// ErrorCode is never changed afterwards.
-			int result = (int)Component.Memobus.Constants.Result.Failure;
+			int result = Component.Memobus.Constants.Result.Failure;
 			resultData.Result = result;
 			resultData.ErrorCode = FlashWriteError.WRITE_ERROR;
 			bool continueKey = true;
@@ -35,13 +35,13 @@ namespace DriveWizard.Model.Basic
 			if (ConnectType == InverterEnum.InverterConnectType.Usb)
 			{
 				// フラッシュモード変更(0xC210を0x0001にチェンジ)
-				result = SendFlashModeChange((int)Component.Memobus.Constants.FlashSlaveAddress, isStub).GetReceiveResult();
+				result = SendFlashModeChange(Component.Memobus.Constants.FlashSlaveAddress, isStub).GetReceiveResult();
 				// If the flash mode change fails, a soft reset is sent and the method returns at
 				// once with the preset error result. No block has been cleared at this point.
-				if (result != (int)Component.Memobus.Constants.Result.Success)
+				if (result != Component.Memobus.Constants.Result.Success)
 				{
 					// ソフトリセットコマンド送信
-					SendSoftResetCommand((int)Component.Memobus.Constants.FlashSlaveAddress, isStub);
+					SendSoftResetCommand(Component.Memobus.Constants.FlashSlaveAddress, isStub);
 					LogUtil.e(logTag, string.Format("WriteAllFlashAsync() End:{0} ErrorCode:{1}  FlashModeChange Fail.", resultData.Result, Enum.GetName(typeof(FlashWriteError), resultData.ErrorCode)));
 					return resultData;
 				}
@@ -58,7 +58,7 @@ namespace DriveWizard.Model.Basic
 			int[] allData = new int[allSize];
 			for (int i = 0, loopEnd = allData.Length; i < loopEnd; i++)
 			{
-				allData[i] = (int)0xff;
+				allData[i] = 0xff;
 			}
 
 			// 対象ブロック内にあるFlashアドレスだけを検討する
@@ -132,8 +132,8 @@ namespace DriveWizard.Model.Basic
 					LogUtil.d(logTag, "WriteAllFlashAsync() Clear Block: " + maxBlockNo);
 				}
 				// クリアブロック
-				result = SendClearBlockCommand((int)Component.Memobus.Constants.FlashSlaveAddress, maxBlockNo, isStub).GetReceiveResult();
-				if (result != (int)Component.Memobus.Constants.Result.Success)
+				result = SendClearBlockCommand(Component.Memobus.Constants.FlashSlaveAddress, maxBlockNo, isStub).GetReceiveResult();
+				if (result != Component.Memobus.Constants.Result.Success)
 				{
 					LogUtil.e(logTag, "WriteAllFlashAsync() Error ClearBlock Fail.  BlockNo:" + maxBlockNo);
 					continueKey = false;
@@ -158,8 +158,8 @@ namespace DriveWizard.Model.Basic
 					}
 
 					// 書き込み
-					result = SendWriteCommand((int)Component.Memobus.Constants.FlashSlaveAddress, writeAddress, writeData, isStub).GetReceiveResult();
-					if (result != (int)Component.Memobus.Constants.Result.Success)
+					result = SendWriteCommand(Component.Memobus.Constants.FlashSlaveAddress, writeAddress, writeData, isStub).GetReceiveResult();
+					if (result != Component.Memobus.Constants.Result.Success)
 					{
 						LogUtil.e(logTag, string.Format("WriteAllFlashAsync() Error Write Fail.  Address:0x{0}  Data:{1}", writeAddress.ToString("x4").ToUpper(), ConvertFlashWriteData(writeData)));
 						continueKey = false;
@@ -188,7 +188,7 @@ namespace DriveWizard.Model.Basic
 			// leaves maxBlockNo at 0 or above, so the result stays Failure.
 			if (continueKey && maxBlockNo == -1)
 			{
-				resultData.Result = (int)Component.Memobus.Constants.Result.Success;
+				resultData.Result = Component.Memobus.Constants.Result.Success;
 				if (progressAction != null)
 				{
 					progressAction(100);
@@ -208,16 +208,16 @@ namespace DriveWizard.Model.Basic
 			await CreateTaskCancelToken();
 			bool isStub = DebugUtil.IsStubMode();
 			ResultFlashWriteData resultData = new ResultFlashWriteData();
-			int result = (int)Component.Memobus.Constants.Result.Failure;
+			int result = Component.Memobus.Constants.Result.Failure;
 			resultData.Result = result;
 			resultData.ErrorCode = FlashWriteError.WRITE_ERROR;
 
 			// フラッシュモード変更(0xC210を0x0001にチェンジ)
-			result = SendFlashModeChange((int)Component.Memobus.Constants.FlashSlaveAddress, isStub).GetReceiveResult();
-			if (result != (int)Component.Memobus.Constants.Result.Success)
+			result = SendFlashModeChange(Component.Memobus.Constants.FlashSlaveAddress, isStub).GetReceiveResult();
+			if (result != Component.Memobus.Constants.Result.Success)
 			{
 				// ソフトリセットコマンド送信
-				SendSoftResetCommand((int)Component.Memobus.Constants.FlashSlaveAddress, isStub);
+				SendSoftResetCommand(Component.Memobus.Constants.FlashSlaveAddress, isStub);
 				LogUtil.e(logTag, string.Format("WritePartialFlashAsync() End:{0} ErrorCode:{1}  FlashModeChange Fail.", resultData.Result, Enum.GetName(typeof(FlashWriteError), resultData.ErrorCode)));
 				return resultData;
 			}
@@ -247,7 +247,7 @@ namespace DriveWizard.Model.Basic
 						int[] space = new int[nextAddress - tmp];
 						for (int j = 0; j < space.Length; j++)
 						{
-							space[j] = (int)0xff;
+							space[j] = 0xff;
 						}
 						allDataList.AddRange(space);
 					}
@@ -293,8 +293,8 @@ namespace DriveWizard.Model.Basic
 					LogUtil.d(logTag, "WritePartialFlashAsync() Clear Block: " + blockNo);
 				}
 				// クリアブロック
-				result = SendClearBlockCommand((int)Component.Memobus.Constants.FlashSlaveAddress, blockNo, isStub).GetReceiveResult();
-				if (result != (int)Component.Memobus.Constants.Result.Success)
+				result = SendClearBlockCommand(Component.Memobus.Constants.FlashSlaveAddress, blockNo, isStub).GetReceiveResult();
+				if (result != Component.Memobus.Constants.Result.Success)
 				{
 					LogUtil.e(logTag, "WritePartialFlashAsync() Error ClearBlock Fail.  BlockNo:" + blockNo);
 					continueKey = false;
@@ -323,8 +323,8 @@ namespace DriveWizard.Model.Basic
 					}
 
 					// 書き込み
-					result = SendWriteCommand((int)Component.Memobus.Constants.FlashSlaveAddress, nowAddress, writeData, isStub).GetReceiveResult();
-					if (result != (int)Component.Memobus.Constants.Result.Success)
+					result = SendWriteCommand(Component.Memobus.Constants.FlashSlaveAddress, nowAddress, writeData, isStub).GetReceiveResult();
+					if (result != Component.Memobus.Constants.Result.Success)
 					{
 						LogUtil.e(logTag, string.Format("WritePartialFlashAsync() Error Write Fail.  Address:0x{0}  Data:{1}", nowAddress.ToString("x4").ToUpper(), ConvertFlashWriteData(writeData)));
 						continueKey = false;
@@ -345,7 +345,7 @@ namespace DriveWizard.Model.Basic
 
 			if (continueKey)
 			{
-				resultData.Result = (int)Component.Memobus.Constants.Result.Success;
+				resultData.Result = Component.Memobus.Constants.Result.Success;
 				if (progressAction != null)
 				{
 					progressAction(100);
@@ -433,7 +433,7 @@ namespace DriveWizard.Model.Basic
 			ResultFlashWriteData writeResult = await Task.Run(async () =>
 			{
 				ResultFlashWriteData resultData = new ResultFlashWriteData();
-				int result = (int)Component.Memobus.Constants.Result.Failure;
+				int result = Component.Memobus.Constants.Result.Failure;
 				resultData.Result = result;
 				resultData.ErrorCode = FlashWriteError.WRITE_ERROR;
 
@@ -463,7 +463,7 @@ namespace DriveWizard.Model.Basic
 								int[] space = new int[nextAddress - tmp];
 								for (int j = 0; j < space.Length; j++)
 								{
-									space[j] = (int)0xff;
+									space[j] = 0xff;
 								}
 								allDataList.AddRange(space);
 							}
@@ -521,7 +521,7 @@ namespace DriveWizard.Model.Basic
 
 						// 書き込み
 						result = SendKeypadWriteCommand(nowAddress, writeData, isStub).GetReceiveResult();
-						if (result != (int)Component.Memobus.Constants.Result.Success)
+						if (result != Component.Memobus.Constants.Result.Success)
 						{
 							LogUtil.e(logTag, string.Format("WriteKeypadFlashAsync() Error Write Fail.  Address:0x{0}  Data:{1}", nowAddress.ToString("x4").ToUpper(), ConvertFlashWriteData(writeData)));
 							continueKey = false;
@@ -536,7 +536,7 @@ namespace DriveWizard.Model.Basic
 
 					if (continueKey)
 					{
-						resultData.Result = (int)Component.Memobus.Constants.Result.Success;
+						resultData.Result = Component.Memobus.Constants.Result.Success;
 						if (progressAction != null)
 						{
 							progressAction(100);
@@ -565,18 +565,18 @@ namespace DriveWizard.Model.Basic
 				await CreateTaskCancelToken();
 				bool isStub = DebugUtil.IsStubMode();
 				ResultFlashWriteData resultData = new ResultFlashWriteData();
-				int result = (int)Component.Memobus.Constants.Result.Failure;
+				int result = Component.Memobus.Constants.Result.Failure;
 				resultData.Result = result;
 				resultData.ErrorCode = FlashWriteError.WRITE_ERROR;
 
 				try
 				{
 					// フラッシュモード変更(0xC210を0x0001にチェンジ)
-					result = SendFlashModeChange((int)Component.Memobus.Constants.DefaultSlaveAddress, isStub).GetReceiveResult();
-					if (result != (int)Component.Memobus.Constants.Result.Success)
+					result = SendFlashModeChange(Component.Memobus.Constants.DefaultSlaveAddress, isStub).GetReceiveResult();
+					if (result != Component.Memobus.Constants.Result.Success)
 					{
 						// ソフトリセットコマンド送信
-						SendSoftResetCommand((int)Component.Memobus.Constants.DefaultSlaveAddress, isStub);
+						SendSoftResetCommand(Component.Memobus.Constants.DefaultSlaveAddress, isStub);
 						LogUtil.e(logTag, string.Format("WriteKeypadRomAsync() End:{0} ErrorCode:{1}  FlashModeChange Fail.", resultData.Result, Enum.GetName(typeof(FlashWriteError), resultData.ErrorCode)));
 						return resultData;
 					}
@@ -602,7 +602,7 @@ namespace DriveWizard.Model.Basic
 								int[] space = new int[nextAddress - tmp];
 								for (int j = 0; j < space.Length; j++)
 								{
-									space[j] = (int)0xff;
+									space[j] = 0xff;
 								}
 								allDataList.AddRange(space);
 							}
@@ -636,7 +636,7 @@ namespace DriveWizard.Model.Basic
 							LogUtil.d(logTag, "WriteKeypadRomAsync() Clear Block: " + i);
 						}
 						// ブロック消去
-						SendClearBlockCommand((int)Component.Memobus.Constants.DefaultSlaveAddress, i, isStub);
+						SendClearBlockCommand(Component.Memobus.Constants.DefaultSlaveAddress, i, isStub);
 						progressValue++;
 						progressRate = (int)((progressValue / sum) * 100);
 						progressAction?.Invoke(progressRate);
@@ -653,8 +653,8 @@ namespace DriveWizard.Model.Basic
 						}
 
 						// 書き込み
-						result = SendWriteCommand((int)Component.Memobus.Constants.DefaultSlaveAddress, nowAddress, writeData, isStub).GetReceiveResult();
-						if (result != (int)Component.Memobus.Constants.Result.Success)
+						result = SendWriteCommand(Component.Memobus.Constants.DefaultSlaveAddress, nowAddress, writeData, isStub).GetReceiveResult();
+						if (result != Component.Memobus.Constants.Result.Success)
 						{
 							LogUtil.e(logTag, string.Format("WriteKeypadRomAsync() Error Write Fail.  Address:0x{0}  Data:{1}", nowAddress.ToString("x4").ToUpper(), ConvertFlashWriteData(writeData)));
 							continueKey = false;
@@ -669,7 +669,7 @@ namespace DriveWizard.Model.Basic
 
 					if (continueKey)
 					{
-						resultData.Result = (int)Component.Memobus.Constants.Result.Success;
+						resultData.Result = Component.Memobus.Constants.Result.Success;
 						if (progressAction != null)
 						{
 							progressAction(100);
@@ -701,7 +701,7 @@ namespace DriveWizard.Model.Basic
 				MemobusCommandInfo commandInfo = MemobusCommandCreator.CreateKeypadFlashWriteCommandInfo(starAddress, data);
 				// Keypad writes and sector clears are sent to the DEFAULT slave address, not to
 				// KEY_PAD.
-				receiveData = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandInfo, (int)Component.Memobus.Constants.DefaultSlaveAddress);
+				receiveData = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandInfo, Component.Memobus.Constants.DefaultSlaveAddress);
 			}
 			return receiveData;
 		}
@@ -717,7 +717,7 @@ namespace DriveWizard.Model.Basic
 			else
 			{
 				MemobusCommandInfo commandInfo = MemobusCommandCreator.CreateKeypadFlashClearSector(sectorNo);
-				receiveData = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandInfo, (int)Component.Memobus.Constants.DefaultSlaveAddress);
+				receiveData = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(commandInfo, Component.Memobus.Constants.DefaultSlaveAddress);
 			}
 			return receiveData;
 		}

@@ -33,7 +33,7 @@ namespace DriveWizard.Model.Basic
             // caught instead of rethrown.
             await CreateTaskCancelToken();
 
-            int result = (int)Component.Memobus.Constants.Result.Failure;
+            int result = Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "WriteRegAddress start");
@@ -43,14 +43,14 @@ namespace DriveWizard.Model.Basic
                 LogUtil.d(logTag, "WriteRegAddress SendCommand");
 
                 //メモバス通信送信処理(新レジスタI/F指令の結果取得)
-                result = (int)commandInfo.GetReceiveResult();
+                result = commandInfo.GetReceiveResult();
                 LogUtil.d(logTag, "WriteRegAddress GetReceiveResult");
 
                 IsTaskCancel();
 
                 // A failed register write is only logged here. The Enter command below is still
                 // sent when isEnter is set.
-                if ((int)Component.Memobus.Constants.Result.Success != result)
+                if (Component.Memobus.Constants.Result.Success != result)
                 {
                     LogUtil.e(logTag, "WriteRegAddressAsync() Error:" + result);
                 }
@@ -65,8 +65,8 @@ namespace DriveWizard.Model.Basic
                     LogUtil.d(logTag, "WriteRegAddress SendCommand");
 
                     //メモバス通信送信処理(エンタ指令の結果取得)
-                    int resultEnter = (int)commandInfoEnter.GetReceiveResult();
-                    if ((int)Component.Memobus.Constants.Result.Success == result)
+                    int resultEnter = commandInfoEnter.GetReceiveResult();
+                    if (Component.Memobus.Constants.Result.Success == result)
                     {
                         result = resultEnter;
                     }
@@ -79,12 +79,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)Component.Memobus.Constants.Result.Cancel;
+                result = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "WriteRegAddress TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)Component.Memobus.Constants.Result.Failure;
+                result = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "WriteRegAddress Exception" + e);
             }
 
@@ -125,7 +125,7 @@ namespace DriveWizard.Model.Basic
         {
             await CreateTaskCancelToken();
 
-            int result = (int)Component.Memobus.Constants.Result.Failure;
+            int result = Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "WriteRegAddress start");
@@ -135,12 +135,12 @@ namespace DriveWizard.Model.Basic
                 LogUtil.d(logTag, "WriteRegAddress SendCommand");
 
                 //メモバス通信送信処理(新レジスタI/F指令の結果取得)
-                result = (int)commandInfo.GetReceiveResult();
+                result = commandInfo.GetReceiveResult();
                 LogUtil.d(logTag, "WriteRegAddress GetReceiveResult");
 
                 IsTaskCancel();
 
-                if ((int)Component.Memobus.Constants.Result.Success != result)
+                if (Component.Memobus.Constants.Result.Success != result)
                 {
                     LogUtil.e(logTag, "WriteRegAddressAsync() Error:" + result);
                 }
@@ -155,8 +155,8 @@ namespace DriveWizard.Model.Basic
                     LogUtil.d(logTag, "WriteRegAddress SendCommand");
 
                     //メモバス通信送信処理(エンタ指令の結果取得)
-                    int resultEnter = (int)commandInfoEnter.GetReceiveResult();
-                    if ((int)Component.Memobus.Constants.Result.Success == result)
+                    int resultEnter = commandInfoEnter.GetReceiveResult();
+                    if (Component.Memobus.Constants.Result.Success == result)
                     {
                         result = resultEnter;
                     }
@@ -169,12 +169,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)Component.Memobus.Constants.Result.Cancel;
+                result = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "WriteRegAddress TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)Component.Memobus.Constants.Result.Failure;
+                result = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "WriteRegAddress Exception" + e);
             }
 
@@ -206,11 +206,11 @@ namespace DriveWizard.Model.Basic
             // sent, so callers see a success even though nothing was written.
             if (DebugUtil.IsStubMode())
             {
-                return (int)Component.Memobus.Constants.Result.Success;
+                return Component.Memobus.Constants.Result.Success;
             }
             await CreateTaskCancelToken();
 
-            int result = (int)Component.Memobus.Constants.Result.Failure;
+            int result = Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "SingleWriteRegAddress start");
@@ -220,10 +220,10 @@ namespace DriveWizard.Model.Basic
                 LogUtil.d(logTag, "SingleWriteRegAddress SendCommand");
 
                 //メモバス通信送信処理(新レジスタI/F指令の結果取得)
-                result = (int)commandInfo.GetReceiveResult();
+                result = commandInfo.GetReceiveResult();
                 LogUtil.d(logTag, "SingleWriteRegAddress GetReceiveResult");
 
-                if ((int)Component.Memobus.Constants.Result.Success != result)
+                if (Component.Memobus.Constants.Result.Success != result)
                 {
                     LogUtil.e(logTag, "SingleWriteRegAddress() Error:" + result);
                 }
@@ -234,12 +234,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)Component.Memobus.Constants.Result.Cancel;
+                result = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "SingleWriteRegAddress TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)Component.Memobus.Constants.Result.Failure;
+                result = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "SingleWriteRegAddress Exception" + e);
             }
 
@@ -300,7 +300,7 @@ namespace DriveWizard.Model.Basic
 
                 IsTaskCancel();
 
-                if ((int)Component.Memobus.Constants.Result.Success == result)
+                if (Component.Memobus.Constants.Result.Success == result)
                 {
                     // 取得した機種コードを、取得した値の論理値とする
                     int modelDataValue = commandInfo.GetCommand().GetReadData()[0];
@@ -325,7 +325,7 @@ namespace DriveWizard.Model.Basic
                 InverterInformation.GetInstance().GetInverterInfo().SetControlMode(modelNo);
 
 
-                if ((int)Component.Memobus.Constants.Result.Success == result)
+                if (Component.Memobus.Constants.Result.Success == result)
                 {
                     // ソフトウェアのバージョン番号を取得するコマンド情報を作成
                     var softVersion = InverterInformation.GetInstance().GetInverterInfo().GetSoftVersion();
@@ -336,7 +336,7 @@ namespace DriveWizard.Model.Basic
                     commandInfo = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(cmd, 1);
                     result = commandInfo.GetReceiveResult();
                     IsTaskCancel();
-                    if ((int)Component.Memobus.Constants.Result.Success == result)
+                    if (Component.Memobus.Constants.Result.Success == result)
                     {
                         int[] responseBufData = commandInfo.GetCommand().GetReadData();
                         // 非連続の属性情報リスト
@@ -384,12 +384,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)Component.Memobus.Constants.Result.Cancel;
+                result = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "ReadModelInfo TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)Component.Memobus.Constants.Result.Failure;
+                result = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "ReadModelInfo Exception" + e);
             }
 
@@ -409,7 +409,7 @@ namespace DriveWizard.Model.Basic
             ResultReadFreqRunOperationData resData = new ResultReadFreqRunOperationData();
             // The result starts as CANCEL. Only SUCCESS or ERROR from the read replaces it, so any
             // other result code is reported as a cancel and the data fields are left unset.
-            resData.result = (int)Component.Memobus.Constants.Result.Cancel;
+            resData.result = Component.Memobus.Constants.Result.Cancel;
 
             // The order of this array fixes the order of the reply: index 0 is the frequency
             // source and index 1 is the run source.
@@ -418,13 +418,13 @@ namespace DriveWizard.Model.Basic
 
             ReadNewRegAddressData readNewRegAddressData = await ReadNewRegAddressAsync(readItems);
             int result = readNewRegAddressData.GetResult();
-            if ((int)Component.Memobus.Constants.Result.Success == result)
+            if (Component.Memobus.Constants.Result.Success == result)
             {
                 resData.result = result;
                 resData.freqOperation = readNewRegAddressData.GetData()[0];
                 resData.runOperation = readNewRegAddressData.GetData()[1];
             }
-            else if ((int)Component.Memobus.Constants.Result.Failure == result)
+            else if (Component.Memobus.Constants.Result.Failure == result)
             {
                 resData.result = result;
             }
@@ -453,7 +453,7 @@ namespace DriveWizard.Model.Basic
 
             switch (readNewRegAddressData.GetResult())
             {
-                case (int)Component.Memobus.Constants.Result.Success:
+                case Component.Memobus.Constants.Result.Success:
                     if (readNewRegAddressData.GetData()[0] == 0)
                     {
                         retEvent = InverterEvent.Event.READ_COMMUNICATION_ENTER_FUNCTION_0;
@@ -464,7 +464,7 @@ namespace DriveWizard.Model.Basic
                     }
                     break;
 
-                case (int)Component.Memobus.Constants.Result.Failure:
+                case Component.Memobus.Constants.Result.Failure:
                     retEvent = InverterEvent.Event.READ_COMMUNICATION_ERROR;
                     break;
 
@@ -509,7 +509,7 @@ namespace DriveWizard.Model.Basic
         {
             ReadNewRegAddressData readData = new ReadNewRegAddressData();
 
-            int result = (int)Component.Memobus.Constants.Result.Failure;
+            int result = Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "ReadNewRegAddress start");
@@ -519,20 +519,20 @@ namespace DriveWizard.Model.Basic
                 LogUtil.d(logTag, "ReadNewRegAddress SendCommand");
 
                 //メモバス通信送信処理(結果取得)
-                int resultReceiveinverterInfo = (int)commandInfo.GetReceiveResult();
+                int resultReceiveinverterInfo = commandInfo.GetReceiveResult();
                 LogUtil.d(logTag, "ReadNewRegAddress GetReceiveResult");
-                if ((int)Component.Memobus.Constants.Result.Success != resultReceiveinverterInfo)
+                if (Component.Memobus.Constants.Result.Success != resultReceiveinverterInfo)
                 {
                     // The receive result is mapped to RESULT_ERROR rather than passed through, so
                     // callers see only SUCCESS, ERROR or CANCEL.
                     LogUtil.e(logTag, "ReadNewRegAddress() Error:" + result);
-                    result = (int)Component.Memobus.Constants.Result.Failure;
+                    result = Component.Memobus.Constants.Result.Failure;
                 }
                 else
                 {
                     //読込み値取得
                     readData.SetData(commandInfo.GetCommand().GetReadData());
-                    result = (int)Component.Memobus.Constants.Result.Success;
+                    result = Component.Memobus.Constants.Result.Success;
                 }
 
                 // Checked after the data has been stored. A cancel here reports CANCEL even though
@@ -542,12 +542,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)Component.Memobus.Constants.Result.Cancel;
+                result = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "ReadNewRegAddress() TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)Component.Memobus.Constants.Result.Failure;
+                result = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "ReadNewRegAddress() Exception" + e);
             }
 
@@ -587,7 +587,7 @@ namespace DriveWizard.Model.Basic
         {
             ReadOldRegAddressData readData = new ReadOldRegAddressData();
 
-            int result = (int)Component.Memobus.Constants.Result.Failure;
+            int result = Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "ReadOldRegAddress start");
@@ -597,18 +597,18 @@ namespace DriveWizard.Model.Basic
                 LogUtil.d(logTag, "ReadOldRegAddress SendCommand");
 
                 //メモバス通信送信処理(結果取得)
-                int resultReceiveinverterInfo = (int)commandInfo.GetReceiveResult();
+                int resultReceiveinverterInfo = commandInfo.GetReceiveResult();
                 LogUtil.d(logTag, "ReadOldRegAddress GetReceiveResult");
-                if ((int)Component.Memobus.Constants.Result.Success != resultReceiveinverterInfo)
+                if (Component.Memobus.Constants.Result.Success != resultReceiveinverterInfo)
                 {
                     LogUtil.e(logTag, "ReadOldRegAddress() Error:" + result);
-                    result = (int)Component.Memobus.Constants.Result.Failure;
+                    result = Component.Memobus.Constants.Result.Failure;
                 }
                 else
                 {
                     //読込み値取得
                     readData.SetData(commandInfo.GetCommand().GetReadData());
-                    result = (int)Component.Memobus.Constants.Result.Success;
+                    result = Component.Memobus.Constants.Result.Success;
                 }
 
                 IsTaskCancel();
@@ -616,12 +616,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)Component.Memobus.Constants.Result.Cancel;
+                result = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "ReadOldRegAddress() TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)Component.Memobus.Constants.Result.Failure;
+                result = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "ReadOldRegAddress() Exception" + e);
             }
 
@@ -661,7 +661,7 @@ namespace DriveWizard.Model.Basic
         {
             ReadOldRegAddressData readData = new ReadOldRegAddressData();
 
-            int result = (int)Component.Memobus.Constants.Result.Failure;
+            int result = Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "ReadOldRegAddress start");
@@ -671,18 +671,18 @@ namespace DriveWizard.Model.Basic
                 LogUtil.d(logTag, "ReadOldRegAddress SendCommand");
 
                 //メモバス通信送信処理(結果取得)
-                int resultReceiveinverterInfo = (int)commandInfo.GetReceiveResult();
+                int resultReceiveinverterInfo = commandInfo.GetReceiveResult();
                 LogUtil.d(logTag, "ReadOldRegAddress GetReceiveResult");
-                if ((int)Component.Memobus.Constants.Result.Success != resultReceiveinverterInfo)
+                if (Component.Memobus.Constants.Result.Success != resultReceiveinverterInfo)
                 {
                     LogUtil.e(logTag, "ReadOldRegAddress() Error:" + result);
-                    result = (int)Component.Memobus.Constants.Result.Failure;
+                    result = Component.Memobus.Constants.Result.Failure;
                 }
                 else
                 {
                     //読込み値取得
                     readData.SetData(commandInfo.GetCommand().GetReadData());
-                    result = (int)Component.Memobus.Constants.Result.Success;
+                    result = Component.Memobus.Constants.Result.Success;
                 }
 
                 IsTaskCancel();
@@ -690,12 +690,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                result = (int)Component.Memobus.Constants.Result.Cancel;
+                result = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "ReadOldRegAddress() TaskCancel");
             }
             catch (Exception e)
             {
-                result = (int)Component.Memobus.Constants.Result.Failure;
+                result = Component.Memobus.Constants.Result.Failure;
                 LogUtil.e(logTag, "ReadOldRegAddress() Exception" + e);
             }
 
@@ -725,11 +725,11 @@ namespace DriveWizard.Model.Basic
 
             switch (readData.GetResult())
             {
-                case (int)Component.Memobus.Constants.Result.Success:
+                case Component.Memobus.Constants.Result.Success:
                     retEvent = InverterEvent.Event.WROTE_PARAMETER;
                     break;
 
-                case (int)Component.Memobus.Constants.Result.Failure:
+                case Component.Memobus.Constants.Result.Failure:
                     retEvent = InverterEvent.Event.WROTE_PARAMETER_ERROR;
                     break;
 
@@ -756,13 +756,13 @@ namespace DriveWizard.Model.Basic
             EnterType enterType = EnterType.RomEnter;
 
             WriteNewRegAddressData taskData = new WriteNewRegAddressData();
-            taskData.SetResult((int)Component.Memobus.Constants.Result.Failure);
+            taskData.SetResult(Component.Memobus.Constants.Result.Failure);
 
             //エンタ操作有無確認用読み込みパラメータ取得
             bool isEnterFunction = IsEnterFunctionSetting(dict);
 
             //エンタ操作有無確認用読み込み
-            int resultRead = (int)Component.Memobus.Constants.Result.Success;
+            int resultRead = Component.Memobus.Constants.Result.Success;
             //非同期で実行
             ReadNewRegAddressData newRegAddressData = await Task.Run(async () =>
             {
@@ -781,7 +781,7 @@ namespace DriveWizard.Model.Basic
             // what the caller sees.
             taskData.SetResult(resultRead);
             string initializeParam = InverterInformation.GetInstance().GetFixedId().GetInitialization();
-            if ((int)Component.Memobus.Constants.Result.Success == resultRead)
+            if (Component.Memobus.Constants.Result.Success == resultRead)
             {
                 // A non-zero value means the setting is already on, so it is neither switched on
                 // nor restored. A write that includes the initialization parameter is sent without
@@ -807,9 +807,9 @@ namespace DriveWizard.Model.Basic
             }
 
             //エンタ操作有無確認用読み込みが成功した場合
-            if ((int)Component.Memobus.Constants.Result.Success == resultRead)
+            if (Component.Memobus.Constants.Result.Success == resultRead)
             {
-                int resultSetting = (int)Component.Memobus.Constants.Result.Success;
+                int resultSetting = Component.Memobus.Constants.Result.Success;
                 if (isEnterFunction)
                 {
                    LogUtil.d(logTag, "WriteNewRegAddressAsync PreSetting");
@@ -828,7 +828,7 @@ namespace DriveWizard.Model.Basic
                     taskData.SetResult(resultSetting);
                 }
 
-                if ((int)Component.Memobus.Constants.Result.Success == resultSetting)
+                if (Component.Memobus.Constants.Result.Success == resultSetting)
                 {
                     LogUtil.d(logTag, "WriteNewRegAddressAsync Setting value");
                     //書込み操作実行
@@ -861,8 +861,8 @@ namespace DriveWizard.Model.Basic
                     });
 
                     //他の処理でTaskResultに値が設定された場合は上書き禁止する
-                    if ((int)Component.Memobus.Constants.Result.Success != resultAfterSetting
-                        && taskData.GetResult() != (int)Component.Memobus.Constants.Result.Cancel)
+                    if (Component.Memobus.Constants.Result.Success != resultAfterSetting
+                        && taskData.GetResult() != Component.Memobus.Constants.Result.Cancel)
                     {
                         taskData.SetResult(resultAfterSetting);
                     }

@@ -61,7 +61,7 @@ namespace DriveWizard.Model.Basic
             int receiveResult = Component.Memobus.Constants.Result.Failure;
             int[] receiveData;
             int prevStatus = traceData.status;
-            int status = (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusIdle;
+            int status = Component.Memobus.Constants.TracebackInverterState.TraceStatusIdle;
             int prevIndex = traceData.prevIndex;
             int prevRingCount = traceData.prevRingCount;
             int newestIndex;
@@ -108,7 +108,7 @@ namespace DriveWizard.Model.Basic
             try
             {
                 // Set trace status
-                UpdateTraceStatus(traceData, (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusWaitTrigger, isTimeLag, isOverflow);
+                UpdateTraceStatus(traceData, Component.Memobus.Constants.TracebackInverterState.TraceStatusWaitTrigger, isTimeLag, isOverflow);
 
                 // Update graph
                 UpdateTraceGraph(traceData, plotAction);
@@ -243,7 +243,7 @@ namespace DriveWizard.Model.Basic
                         // polls again.
                         if (isWaitTrigger)
                         {
-                            if (status == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusSerial)
+                            if (status == Component.Memobus.Constants.TracebackInverterState.TraceStatusSerial)
                             {
                                 isWaitTrigger = false;
 
@@ -272,7 +272,7 @@ namespace DriveWizard.Model.Basic
                                 // start point before the trigger.
                                 continue;
                             }
-                            else if (status == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
+                            else if (status == Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
                             {
                                 int priTriggerNum = traceData.priTriggerDataNum;
                                 int newestIndexPre = triggerPosition - priTriggerNum;
@@ -309,7 +309,7 @@ namespace DriveWizard.Model.Basic
                                 if (!nextTrigger)
                                 {
                                     // Arrived Trigger
-                                    if (status != (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
+                                    if (status != Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
                                     {
                                         continue;
                                     }
@@ -333,7 +333,7 @@ namespace DriveWizard.Model.Basic
                         //----------------------------------
                         // Set parameter for oneshot
                         //----------------------------------
-                        if (!traceData.isSerialTrace && !traceData.isTrigger && status == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot && 0 < newestRingCount)
+                        if (!traceData.isSerialTrace && !traceData.isTrigger && status == Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot && 0 < newestRingCount)
                         {
                             newestIndex = prevIndex;
                             newestRingCount = prevRingCount;
@@ -353,7 +353,7 @@ namespace DriveWizard.Model.Basic
 
                         if (readDataNum < maxReadDataNum)
                         {
-                            if (status == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
+                            if (status == Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
                             {
                                 // When a one-shot ends on the last index, one more sample is
                                 // counted so the final buffer slot is included.
@@ -496,9 +496,9 @@ namespace DriveWizard.Model.Basic
                             // A one-shot in progress is shown as Measuring or WaitTrigger,
                             // depending on trigger mode. Complete is shown only once the outer
                             // status update runs.
-                            if (status == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
+                            if (status == Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
                             {
-                                loopStatus = traceData.isTrigger ? (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusSerial : (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusWaitTrigger;
+                                loopStatus = traceData.isTrigger ? Component.Memobus.Constants.TracebackInverterState.TraceStatusSerial : Component.Memobus.Constants.TracebackInverterState.TraceStatusWaitTrigger;
                             }
 
                             newestDataAtList.Clear();
@@ -734,7 +734,7 @@ namespace DriveWizard.Model.Basic
             double data = 0;
             double totalData = 0;
 
-            traceData.status = (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusSerial;
+            traceData.status = Component.Memobus.Constants.TracebackInverterState.TraceStatusSerial;
             traceData.result = Component.Memobus.Constants.Result.Success;
 
             bool direction = true;
@@ -770,7 +770,7 @@ namespace DriveWizard.Model.Basic
 
                     if (totalData > 15000)
                     {
-                        traceData.status = (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusComplete;
+                        traceData.status = Component.Memobus.Constants.TracebackInverterState.TraceStatusComplete;
                     }
 
                     IsTracebackCancel();
@@ -1081,7 +1081,7 @@ namespace DriveWizard.Model.Basic
                 uiStatus = DriveWizard.Application.TracebackEnum.TraceStatus.Error;
             }
             // Judge ui status
-            else if (inverterStatus == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
+            else if (inverterStatus == Component.Memobus.Constants.TracebackInverterState.TraceStatusOneShot)
             {
                 uiStatus = DriveWizard.Application.TracebackEnum.TraceStatus.Complete;
             }
@@ -1089,7 +1089,7 @@ namespace DriveWizard.Model.Basic
             {
                 uiStatus = DriveWizard.Application.TracebackEnum.TraceStatus.WarningLag;
             }
-            else if (trigger && inverterStatus == (int)Component.Memobus.Constants.TracebackInverterState.TraceStatusWaitTrigger)
+            else if (trigger && inverterStatus == Component.Memobus.Constants.TracebackInverterState.TraceStatusWaitTrigger)
             {
                 uiStatus = DriveWizard.Application.TracebackEnum.TraceStatus.WaitTrigger;
             }
