@@ -250,7 +250,7 @@ namespace DriveWizard.UI.Fragment.Basic
                 // now passes the first-login test.
                 await ShowLoginDialogAsync(async param =>
                 {
-                    if ((bool)param)
+                    if (param)
                     {
                         await SelectedManual(model);
                     }
@@ -272,7 +272,7 @@ namespace DriveWizard.UI.Fragment.Basic
                     case -2:
                         await ShowLoginDialogAsync(async param =>
                         {
-                            if ((bool)param)
+                            if (param)
                             {
                                 await SelectedDocument(model);
                             }
@@ -334,7 +334,7 @@ namespace DriveWizard.UI.Fragment.Basic
             {
                 await ShowLoginDialogAsync(async param =>
                 {
-                    if ((bool)param)
+                    if (param)
                     {
                         await SelectedDocument(model);
                     }

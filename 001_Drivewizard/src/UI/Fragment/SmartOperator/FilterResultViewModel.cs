@@ -498,7 +498,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
 
             string title = ResourceUtil.GetString(Strings.dialog_sort_select_title);
             string canacel = ResourceUtil.GetString(Strings.dialog_button_cancel);
-            string ret = await this.ShowSelectActionSheetAsync(title, canacel, sortKindList.ToArray()) as string;
+            string ret = await this.ShowSelectActionSheetAsync(title, canacel, sortKindList.ToArray());
 
             if (!string.IsNullOrWhiteSpace(ret) && ret != canacel)
             {

@@ -1002,7 +1002,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
             this.CloseDialog();
 
             // 編集ダイアログ表示
-            object editRet = await (Task<object>)this.ShowDialogAsync(dialogId, dialogParameter);
+            object editRet = await this.ShowDialogAsync(dialogId, dialogParameter);
 
             // A null return means the user closed the dialog, which is reported as CANCEL.
             if (editRet != null)

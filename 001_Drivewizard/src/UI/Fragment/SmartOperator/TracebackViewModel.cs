@@ -1804,7 +1804,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 {
                     Device.BeginInvokeOnMainThread(async () =>
                     {
-                        LogUtil.d(logTag, string.Format(string.Format("Plot() stop complete or error XNum:{0}", ((LineSeries)TraceCollection[0].GetLineSeries()).Points.Count)));
+                        LogUtil.d(logTag, string.Format(string.Format("Plot() stop complete or error XNum:{0}", TraceCollection[0].GetLineSeries().Points.Count)));
                         // クラッシュを防止するために一度だけ呼ばれるようにするには保護が必要
                         if (isEndFirst)
                         {

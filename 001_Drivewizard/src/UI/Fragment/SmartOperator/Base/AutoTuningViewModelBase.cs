@@ -1089,9 +1089,9 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                         }
                     }else if (data.DataType == ParameterMonitorData.MonitorDataType.MonitorData)
                     {
-                        string paramNo = ((ParameterMonitorData)data).ParameterNo.ToLower();
-                        string title = ((ParameterMonitorData)data).ParameterTitle.ToLower();
-                        string value = ((ParameterMonitorData)data).ParameterValue.ToLower();
+                        string paramNo = data.ParameterNo.ToLower();
+                        string title = data.ParameterTitle.ToLower();
+                        string value = data.ParameterValue.ToLower();
 
                         if (paramNo.Contains(filter)
                             || title.Contains(filter)
