@@ -28,7 +28,7 @@ namespace DriveWizard.Droid
         {
             base.OnElementChanged(e);
 
-            var listView = Element as Xamarin.Forms.ListView;
+            var listView = Element;
             // e.NewElement is null while the renderer is being detached from its list.
             if (listView == null || e.NewElement == null)
                 return;
