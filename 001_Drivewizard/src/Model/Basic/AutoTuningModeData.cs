@@ -29,7 +29,7 @@ namespace DriveWizard.Model.Basic
         /// <summary>画面で表示されたの対象値</summary>
         public int currentValue;
         /// <summary>初期値</summary>
-        public int Result = 36864;
+        public int Result = Component.Memobus.Constants.Result.Success;
 
         /// <summary>
         /// コンストラクター

@@ -158,7 +158,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                 LogUtil.d(logTag, "GetAutoTuningModeDataT0Async() GetFixedId:" + resultFixedId);
                 // Any result other than 36864 is returned to the caller in Result, with no mode
                 // list filled in.
-                if (resultFixedId != 36864)
+                if (resultFixedId != Component.Memobus.Constants.Result.Success)
                 {
                     autoTuningModeData.Result = resultFixedId;
                     LogUtil.d(logTag, "GetAutoTuningModeDataT0Async() end:" + resultFixedId);
@@ -169,7 +169,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
             }
             LogUtil.d(logTag, "GetAutoTuningModeDataT0Async() ReadSelectTuningMode:" + targetParameterInfo.GetResult());    
 
-            if (targetParameterInfo.GetResult() != 36864)
+            if (targetParameterInfo.GetResult() != Component.Memobus.Constants.Result.Success)
             {
                 autoTuningModeData.Result = targetParameterInfo.GetResult();
                 LogUtil.d(logTag, "GetAutoTuningModeDataT0Async() end:" + autoTuningModeData.Result);
@@ -243,7 +243,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
             ResultReadTargetParameterData targetParameterInfo = await ReadSelectTuningModeValueAsync(false);
             LogUtil.d(logTag, "GetAutoTuningModeDataNoneT0Async() Read SelectTuningMode:" + targetParameterInfo.GetResult());    
 
-            if (targetParameterInfo.GetResult() != 36864)
+            if (targetParameterInfo.GetResult() != Component.Memobus.Constants.Result.Success)
             {
 
                 autoTuningModeData.Result = targetParameterInfo.GetResult();
@@ -314,7 +314,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
             int result = readData.GetResult();
             switch (result)
             {
-                case 36864:
+                case Component.Memobus.Constants.Result.Success:
 
                     SetTuningSelectModelValue(readData.GetData());
 
@@ -351,7 +351,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                     int check_result = resCheckDsiplayShoHideData.GetResult();
                     switch (check_result)
                     {
-                        case 36864:
+                        case Component.Memobus.Constants.Result.Success:
                             int showHideCount = 0;
                             // Each visible entry reads the same target parameter again, and
                             // resData keeps the last read. When no entry is visible, the
@@ -361,7 +361,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                                 if (resCheckDsiplayShoHideData.IsShow()[i])
                                 {
                                     resData = await InverterModel.ReadTargetTuningParameterListSelectableValueAsync(resCheckDsiplayShoHideData.GetTargetParameterNo());
-                                    if (resCheckDsiplayShoHideData.GetResult() != 36864)
+                                    if (resCheckDsiplayShoHideData.GetResult() != Component.Memobus.Constants.Result.Success)
                                     {
                                         return resData;
                                     }
@@ -373,15 +373,15 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                                 resData.SetResult(resCheckDsiplayShoHideData.GetResult());
                             }
                             break;
-                        case 36865:
+                        case Component.Memobus.Constants.Result.Failure:
                             resData.SetResult(resCheckDsiplayShoHideData.GetResult());
                             break;
-                        case 36866:
+                        case Component.Memobus.Constants.Result.Cancel:
                             resData.SetResult(resCheckDsiplayShoHideData.GetResult());
                             break;
                     }
                     break;
-                case 36865:
+                case Component.Memobus.Constants.Result.Failure:
                 // Result 36865 and any unlisted code are both passed straight back as the result.
                 default:
                     resData.SetResult(result);
@@ -448,7 +448,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
             int result = readData.GetResult();
             switch (result)
             {
-                case 36864:
+                case Component.Memobus.Constants.Result.Success:
 
                     SetTuningSelectModelValue(readData.GetData());
 
@@ -456,7 +456,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                     // values are read.
                     resData = await InverterModel.ReadTargetTuningParameterListSelectableValueAsync(invInfo.GetFixedId().GetSelectTuningMotor());
                     break;
-                case 36865:
+                case Component.Memobus.Constants.Result.Failure:
                 default:
                     resData.SetResult(result);
                     break;
@@ -507,18 +507,18 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
 
                 switch (resData.GetResult())
                 {
-                    case 36864:
+                    case Component.Memobus.Constants.Result.Success:
                         // Polling is a chain of awaited calls rather than a loop. Status leads to
                         // progress rate, then to the tuning parameters, then back to status, until
                         // an exit branch or a non-36864 result ends it.
                         await AutoTuningStatusAsync();
                         break;
-                    case 36865:
+                    case Component.Memobus.Constants.Result.Failure:
                         // A failure result triggers the cancel write only when the user has not
                         // already cancelled. This keeps the cancel command from being sent twice.
                         if(!mIsAutoTuningCancel) await AutoTuningCancelAsync();
                         break;
-                    case 36866:
+                    case Component.Memobus.Constants.Result.Cancel:
                         LogUtil.d(logTag, "AutoTuningAsync() result cancel");
                         break;
                 }
@@ -560,10 +560,10 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
 
             switch (resData.GetResult())
             {
-                case 36864:
+                case Component.Memobus.Constants.Result.Success:
                     await AutoTuningStatusNotifyAsync();
                     break;
-                case 36865:
+                case Component.Memobus.Constants.Result.Failure:
                     if (!mIsAutoTuningCancel)
                     {
                         await AutoTuningCancelAsync();
@@ -573,7 +573,7 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                         await ShowErrorDialogAsync(Strings.dialog_error_auto_tuning_start);
                     }
                     break;
-                case 36866:
+                case Component.Memobus.Constants.Result.Cancel:
                     LogUtil.d(logTag, "AutoTuningStatusAsync() result cancel");
                     break;
             }
@@ -630,17 +630,17 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
 
             switch (resData.GetResult())
             {
-                case 36864:
+                case Component.Memobus.Constants.Result.Success:
                     await SetAutoTuningProgressAsync();
                     break;
-                case 36865:
+                case Component.Memobus.Constants.Result.Failure:
                     if (!mIsAutoTuningCancel)
                     {
                         await AutoTuningCancelAsync();
                         await ShowAutoTuningExecFailedAsync();
                     }
                     break;
-                case 36866:
+                case Component.Memobus.Constants.Result.Cancel:
                     LogUtil.d(logTag, "AutoTuningProgressRateAsync() result cancel");
                     break;
             }
@@ -690,21 +690,21 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
 
             switch (resData.GetResult())
             {
-                case 36864:
+                case Component.Memobus.Constants.Result.Success:
                     UpdateAutoTuningStepDialog();
                     // 自動チューニングステータス確認へ進む
                     // Proceed to autotuning status check
                     await AutoTuningStatusAsync();
 
                     break;
-                case 36865:
+                case Component.Memobus.Constants.Result.Failure:
                     if (!mIsAutoTuningCancel)
                     {
                         await AutoTuningCancelAsync();
                         await ShowAutoTuningExecFailedAsync();
                     }
                     break;
-                case 36866:
+                case Component.Memobus.Constants.Result.Cancel:
                     LogUtil.d(logTag, "AutoTuningParameterAsync() result cancel");
                     break;
             }
@@ -749,17 +749,17 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
             int result = resData.GetResult();
             switch (result)
             {
-                case 36864:
+                case Component.Memobus.Constants.Result.Success:
                     // 自動チューニングの中止を成功した
                     // Successful abort of autotuning
                     await ShowInformationDialogAsync(Strings.dialog_cancel_auto_tuning);
                     break;
-                case 36865:
+                case Component.Memobus.Constants.Result.Failure:
                     // 自動チューニングの中止を失敗した
                     // Failure to abort auto tuning
                     await ShowErrorDialogAsync(Strings.dialog_error_cancel_auto_tuning);
                     break;
-                case 36866:
+                case Component.Memobus.Constants.Result.Cancel:
                     await ShowInformationDialogAsync(Strings.dialog_cancel_auto_tuning);
                     break;
             }
@@ -790,16 +790,16 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
 
             switch (resultData.GetResult())
             {
-                case 36864:  // 変数初期化成功 - G4501へ戻る / Variable initialization success-Return to G4501
+                case Component.Memobus.Constants.Result.Success:  // 変数初期化成功 - G4501へ戻る / Variable initialization success-Return to G4501
                     await ShowAutoTuningEndDialog();
                     break;
-                case 36865:
+                case Component.Memobus.Constants.Result.Failure:
                     if (!mIsAutoTuningCancel)
                     {
                         await ShowAutoTuningExecFailedAsync();
                     }
                     break;
-                case 36866:
+                case Component.Memobus.Constants.Result.Cancel:
                     LogUtil.d(logTag, "AutoTuningExitAsync() result cancel");
                     break;
             }
@@ -813,14 +813,14 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
             int result = (await InverterModel.WriteAutoTuningOperationAsync(InverterModel.AUTO_TUNING_END)).GetResult();
             switch (result)
             {
-                case 36864: // 変数初期化成功 - G4501へ戻る / Variable initialization success-Return to G4501
-                case 36865: // インバーター状態エラー停止 - 通信タイムアウトエラー停止 / Inverter status error stop-communication timeout error stop
+                case Component.Memobus.Constants.Result.Success: // 変数初期化成功 - G4501へ戻る / Variable initialization success-Return to G4501
+                case Component.Memobus.Constants.Result.Failure: // インバーター状態エラー停止 - 通信タイムアウトエラー停止 / Inverter status error stop-communication timeout error stop
                     // チューニング状態エラー停止として進む
                     // Proceed as a tuning status error stop
                     if (!mIsAutoTuningCancel)
                         await ShowAutoTuningExecFailedAsync();
                     break;
-                case 36866: //モデルからインバーターのオペレーションのキャンセル / Cancel inverter operation from model
+                case Component.Memobus.Constants.Result.Cancel: //モデルからインバーターのオペレーションのキャンセル / Cancel inverter operation from model
                     LogUtil.d(logTag, "AutoTuningErrorExitAsync() result cancel");
                     break;
             }
