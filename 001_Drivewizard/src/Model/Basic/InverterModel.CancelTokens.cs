@@ -888,7 +888,7 @@ namespace DriveWizard.Model.Basic
         private ResultCheckDisplayShowHideData ReadTuningModeShowHide(string[] data)
         {
             ResultCheckDisplayShowHideData result = new ResultCheckDisplayShowHideData();
-            int resultCode = 36865;
+            int resultCode = Component.Memobus.Constants.Result.Failure;
             try
             {
                 LogUtil.d(logTag, "ReadTuningModeShowHide start");
@@ -897,17 +897,17 @@ namespace DriveWizard.Model.Basic
                 MemobusCommandInfo readCommandInfo = MemobusCommandCreator.CreateParameterShowHideAttributeCommandInfo(data, 129, 0, false);
                 MemobusCommandInfo readCommandInfoDone = ApplicationInformation.GetInstance().GetInverterConnectionManager().SendCommand(readCommandInfo, 1);
                 int receiveResult = readCommandInfoDone.GetReceiveResult();
-                if (receiveResult == 36865)
+                if (receiveResult == Component.Memobus.Constants.Result.Failure)
                 {
                     LogUtil.e(logTag, "ReadTuningModeShowHide() Error:" + resultCode);
-                    resultCode = 36865;
+                    resultCode = Component.Memobus.Constants.Result.Failure;
                     result.SetResult(resultCode);
                     return result;
                 }
-                else if (resultCode == 0 || receiveResult == 36866)
+                else if (resultCode == 0 || receiveResult == Component.Memobus.Constants.Result.Cancel)
                 {
                     LogUtil.e(logTag, "ReadTuningModeShowHide() Cancel");
-                    resultCode = 36866;
+                    resultCode = Component.Memobus.Constants.Result.Cancel;
                     result.SetResult(resultCode);
                     return result;
                 }
@@ -936,7 +936,7 @@ namespace DriveWizard.Model.Basic
                 }
                 // 36864 is the code set when decoding finishes; the catch blocks below set 36866
                 // for cancellation and 36865 for any other exception.
-                resultCode = 36864;
+                resultCode = Component.Memobus.Constants.Result.Success;
                 result.SetIsEdit(editList);
                 result.SetIsShow(dispHideList);
                 // Cancellation is checked only after the edit and show arrays are stored, so a
@@ -945,12 +945,12 @@ namespace DriveWizard.Model.Basic
             }
             catch (OperationCanceledException)
             {
-                resultCode = 36866;
+                resultCode = Component.Memobus.Constants.Result.Cancel;
                 LogUtil.e(logTag, "ReadTuningModeShowHide() TaskCancel");
             }
             catch (Exception e)
             {
-                resultCode = 36865;
+                resultCode = Component.Memobus.Constants.Result.Failure;
 				LogUtil.e(logTag, "ReadTuningModeShowHide() Exception" + e);
             }
             LogUtil.d(logTag, "ReadNewRegAddress end:" + resultCode);
