@@ -104,7 +104,7 @@ namespace DriveWizard.Model.Parameter
             {
                 // Any return value other than 36866 falls through and the backup proceeds.
                 var result1 = await inverterModel.GetFixedIdListAsync(FixedIdInfoData.EepromFixedIdList, 20);
-                if (result1 == 36866)
+                if (result1 == Component.Memobus.Constants.Result.Cancel)
                 {//監視モードではない(e2prom書込モードである）場合、処理中断
                     // The failure event depends on isRestore so the caller can tell a plain backup
                     // failure from one during a restore.
@@ -164,7 +164,7 @@ namespace DriveWizard.Model.Parameter
             if (!Drivewizard.Application.InverterInformation.GetInstance().GetFixedId().IsAlreadyReadFixedId(1431))
             {
                 var result1 = await inverterModel.GetFixedIdListAsync(FixedIdInfoData.EepromFixedIdList, 20);
-                if (result1 == 36866)
+                if (result1 == Component.Memobus.Constants.Result.Cancel)
                 {//監視モードではない(e2prom書込モードである）場合、処理中断
                     // Verification is stopped with a verify-specific failure event.
                     resData.SetResult(DriveWizard.Component.IO.InverterControl.InverterEvent.Event.RECEIVED_VERIFY_FAILED);
@@ -200,7 +200,7 @@ namespace DriveWizard.Model.Parameter
             if (!Drivewizard.Application.InverterInformation.GetInstance().GetFixedId().IsAlreadyReadFixedId(1431))
             {
                 var result1 = await inverterModel.GetFixedIdListAsync(FixedIdInfoData.EepromFixedIdList, 20);
-                if (result1 == 36866)
+                if (result1 == Component.Memobus.Constants.Result.Cancel)
                 {//監視モードではない(e2prom書込モードである）場合、処理中断
                     resData.SetResult(DriveWizard.Component.IO.InverterControl.InverterEvent.Event.RECEIVED_RESTORE_BACK_UP_FAILED);
                     return resData;

@@ -439,7 +439,7 @@ namespace DriveWizard.UI.Fragment.ParameterManager
 
             // Any result code other than 36864 is treated as a failed read of A1-07, and the
             // backup is aborted.
-            if (retData.GetResult() != 36864)
+            if (retData.GetResult() != Component.Memobus.Constants.Result.Success)
             {
                 await ShowErrorDialogAsync(Strings.dialog_error_backup_parameter_failed);
                 EnableFlickMenu();
@@ -677,7 +677,7 @@ namespace DriveWizard.UI.Fragment.ParameterManager
                         var retData = await InverterModel.ReadNewRegAddressAsync(new string[] { "A1-07" });
                         CloseDialog();
 
-                        if (retData.GetResult() != 36864)
+                        if (retData.GetResult() != Component.Memobus.Constants.Result.Success)
                         {
                             await ShowErrorDialogAsync(Strings.dialog_error_backup_parameter_failed);
                             EnableFlickMenu();
