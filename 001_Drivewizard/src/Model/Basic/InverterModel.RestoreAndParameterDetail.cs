@@ -123,10 +123,10 @@ namespace DriveWizard.Model.Basic
                         var command = MemobusCommandCreator.CreateBackUpEzDataWriteCommandInfo(regAddress, remainderE2pRomDwez, e2pRomDwezDatas, count_RW, e2pRomDwezDatas.Length);
                         var recvInfo = AppInfo.GetInstance().GetInverterConnectionManager().SendCommand(command, InverterConnectionManager.DEFAULT_DRIVER_ID);
                         result = recvInfo.GetReceiveResult();
-                        bool bol = SetRestoreReesult(recvInfo, result, data, isWriteType);
+                        bool succeeded = SetRestoreReesult(recvInfo, result, data, isWriteType);
                         // Any failed EZ chunk stops the restore before the main EEPROM block,
                         // leaving the failure result in data.
-                        if (!bol)
+                        if (!succeeded)
                         {
                             return;
                         }
@@ -140,8 +140,8 @@ namespace DriveWizard.Model.Basic
                         var command = MemobusCommandCreator.CreateBackUpEzDataWriteCommandInfo(regAddress, 120, e2pRomDwezDatas, count_RW, count);
                         var recvInfo = AppInfo.GetInstance().GetInverterConnectionManager().SendCommand(command, InverterConnectionManager.DEFAULT_DRIVER_ID);
                         result = recvInfo.GetReceiveResult();
-                        bool bol = SetRestoreReesult(recvInfo, result, data, isWriteType);
-                        if (!bol)
+                        bool succeeded = SetRestoreReesult(recvInfo, result, data, isWriteType);
+                        if (!succeeded)
                         {
                             return;
                         }
@@ -198,8 +198,8 @@ namespace DriveWizard.Model.Basic
                     var command = MemobusCommandCreator.CreateBackUpDataWriteCommandInfo(regStartNo, 120, e2pRomDatas, count);
                     var recvInfo = AppInfo.GetInstance().GetInverterConnectionManager().SendCommand(command, InverterConnectionManager.DEFAULT_DRIVER_ID);
                     result = recvInfo.GetReceiveResult();
-                    bool bol = SetRestoreReesult(recvInfo, result, data, isWriteType);
-                    if (!bol)
+                    bool succeeded = SetRestoreReesult(recvInfo, result, data, isWriteType);
+                    if (!succeeded)
                     {
                         // This uses break rather than return, but the effect is the same because
                         // the loop is the last step; data keeps the failure result.
@@ -219,7 +219,7 @@ namespace DriveWizard.Model.Basic
         {
             // Success needs both a transport result of Success and a zero in reply word 9. Any other
             // combination reports the restore or revert failure matching isWriteType.
-            bool bol = false;
+            bool succeeded = false;
             if (isWriteType)
             {
                 // A reply with fewer than 10 read words throws IndexOutOfRangeException here. The
@@ -227,12 +227,12 @@ namespace DriveWizard.Model.Basic
                 if (result == Component.Memobus.Constants.Result.Success && recvInfo.GetCommand().GetReadData()[9] == 0)
                 {
                     data.SetResult(Event.RECEIVED_RESTORE_SUCCESS);
-                    bol = true;
+                    succeeded = true;
                 }
                 else
                 {
                     data.SetResult(Event.RECEIVED_RESTORE_FAILED);
-                    bol = false;
+                    succeeded = false;
                 }
             }
             else
@@ -240,15 +240,15 @@ namespace DriveWizard.Model.Basic
                 if (result == Component.Memobus.Constants.Result.Success && recvInfo.GetCommand().GetReadData()[9] == 0)
                 {
                     data.SetResult(Event.RECEIVED_RESTORE_REVERT_SUCCESS);
-                    bol = true;
+                    succeeded = true;
                 }
                 else
                 {
                     data.SetResult(Event.RECEIVED_RESTORE_REVERT_FAILED);
-                    bol = false;
+                    succeeded = false;
                 }
             }
-            return bol;
+            return succeeded;
         }
 
         /// <summary>
