@@ -224,14 +224,14 @@ namespace DriveWizard.Component.Memobus.Utils
             System.Text.StringBuilder sb = new System.Text.StringBuilder();
             // Pads with zeros to length. A longer value is not truncated; for example, GetBits(5,
             // 2) returns "101".
-            string fc = System.Convert.ToString(value, 2);
-            int c = length - fc.Length;
-            for (int i = 0; i < c; i++)
+            string binary = System.Convert.ToString(value, 2);
+            int padCount = length - binary.Length;
+            for (int i = 0; i < padCount; i++)
             {
                 sb.Append("0");
             }
 
-            sb.Append(fc);
+            sb.Append(binary);
 
             return sb.ToString();
         }

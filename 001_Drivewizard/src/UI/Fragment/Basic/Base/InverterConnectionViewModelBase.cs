@@ -3194,10 +3194,10 @@ namespace DriveWizard.UI.Fragment.Basic.Base
             InverterInformation.GetInstance().GetInverterDbData();
 
             string category = "";
-            var cl = GetParameterAllListWithStar(IsStarParameter());
-            if (cl.categoryList.Count > 0)
+            var parameterAllListWithStar = GetParameterAllListWithStar(IsStarParameter());
+            if (parameterAllListWithStar.categoryList.Count > 0)
             {
-                category = cl.categoryList[pageNo].categoryId;
+                category = parameterAllListWithStar.categoryList[pageNo].categoryId;
             }
             string subCategory = mCategorytoSubCategoryLists[pageNo][group];
             mNowUpdatingParameterDataLists[pageNo].Clear();

@@ -564,8 +564,8 @@ namespace DriveWizard.UI.Fragment.ParameterManager.Base
                         separator[0] = '/';
                         foreach (string url in docuList)
                         {
-                            string[] docu = url.Split(separator);
-                            string fileName = docu[docu.Length - 1];
+                            string[] urlParts = url.Split(separator);
+                            string fileName = urlParts[urlParts.Length - 1];
                             FileControlUtil.DeleteAttachedDocument(backupAttachDirPath, fileName);
                         }
                     }
