@@ -376,42 +376,42 @@ namespace DriveWizard.Component.Xml
                         switch (doctype)
                         {
                             case DbConstantInfo.DocumentType.DocumentTypeAlarm:
-                                AlarmXmlData imd = XmlParser.AlarmParse(GetTroubleshoot(userRegion, model, DocTypeAlarm, lang)
+                                AlarmXmlData alarmXmlData = XmlParser.AlarmParse(GetTroubleshoot(userRegion, model, DocTypeAlarm, lang)
                                                                     , string.Empty);
-                                XmlParser.AlarmRegister(ref dbDoc, imd);
-                                if (imd.imageList != null && imd.imageList.fileList != null &&                   // List<string>型で文字列数が0でも判定OK⇒条件には含めなくてOK
-                                    !CopyTroubleshootImage(userRegion, model, inverterId, DocTypeAlarm, lang, imd.imageList.fileList))
+                                XmlParser.AlarmRegister(ref dbDoc, alarmXmlData);
+                                if (alarmXmlData.imageList != null && alarmXmlData.imageList.fileList != null &&                   // List<string>型で文字列数が0でも判定OK⇒条件には含めなくてOK
+                                    !CopyTroubleshootImage(userRegion, model, inverterId, DocTypeAlarm, lang, alarmXmlData.imageList.fileList))
                                 {
                                     throw new Exception(string.Format("Image Copy Error Model:{0} Type:{1}", model, DocTypeAlarm));
                                 }
                                 
                                 break;
                             case DbConstantInfo.DocumentType.DocumentTypeParameter:
-                                ParamXmlData smd = XmlParser.ParamParse(GetTroubleshoot(userRegion, model, DocTypeParam, lang)
+                                ParamXmlData paramXmlData = XmlParser.ParamParse(GetTroubleshoot(userRegion, model, DocTypeParam, lang)
                                                                 , string.Empty);
-                                XmlParser.ParamRegister(ref dbDoc, smd);
-                                if (smd.imageList != null && smd.imageList.fileList != null &&                   // List<string>型で文字列数が0でも判定OK⇒条件には含めなくてOK
-                                    !CopyTroubleshootImage(userRegion, model, inverterId, DocTypeParam, lang, smd.imageList.fileList))
+                                XmlParser.ParamRegister(ref dbDoc, paramXmlData);
+                                if (paramXmlData.imageList != null && paramXmlData.imageList.fileList != null &&                   // List<string>型で文字列数が0でも判定OK⇒条件には含めなくてOK
+                                    !CopyTroubleshootImage(userRegion, model, inverterId, DocTypeParam, lang, paramXmlData.imageList.fileList))
                                 {
                                     throw new Exception(string.Format("Image Copy Error Model:{0} Type:{1}", model, DocTypeParam));
                                 }
                                 break;
                             case DbConstantInfo.DocumentType.DocumentTypeState:
-                                StateXmlData wmd = XmlParser.StateParse(GetTroubleshoot(userRegion, model, DocTypeState, lang)
+                                StateXmlData stateXmlData = XmlParser.StateParse(GetTroubleshoot(userRegion, model, DocTypeState, lang)
                                                                 , string.Empty);
-                                XmlParser.StateRegister(ref dbDoc, wmd);
-                                if (wmd.imageList != null && wmd.imageList.fileList != null &&                   // List<string>型で文字列数が0でも判定OK⇒条件には含めなくてOK
-                                    !CopyTroubleshootImage(userRegion, model, inverterId, DocTypeState, lang, wmd.imageList.fileList))
+                                XmlParser.StateRegister(ref dbDoc, stateXmlData);
+                                if (stateXmlData.imageList != null && stateXmlData.imageList.fileList != null &&                   // List<string>型で文字列数が0でも判定OK⇒条件には含めなくてOK
+                                    !CopyTroubleshootImage(userRegion, model, inverterId, DocTypeState, lang, stateXmlData.imageList.fileList))
                                 {
                                     throw new Exception(string.Format("Image Copy Error Model:{0} Type:{1}", model, DocTypeState));
                                 }
                                 break;
                             case DbConstantInfo.DocumentType.DocumentTypeMonitor:
-                                MonitorXmlData mmd = XmlParser.MonitorParse(GetTroubleshoot(userRegion, model, DocTypeMonitor, lang)
+                                MonitorXmlData monitorXmlData = XmlParser.MonitorParse(GetTroubleshoot(userRegion, model, DocTypeMonitor, lang)
                                                                 , string.Empty);
-                                XmlParser.MonitorRegister(ref dbDoc, mmd);
-                                if (mmd.imageList != null && mmd.imageList.fileList != null &&                   // List<string>型で文字列数が0でも判定OK⇒条件には含めなくてOK
-                                !CopyTroubleshootImage(userRegion, model, inverterId, DocTypeMonitor, lang, mmd.imageList.fileList))
+                                XmlParser.MonitorRegister(ref dbDoc, monitorXmlData);
+                                if (monitorXmlData.imageList != null && monitorXmlData.imageList.fileList != null &&                   // List<string>型で文字列数が0でも判定OK⇒条件には含めなくてOK
+                                !CopyTroubleshootImage(userRegion, model, inverterId, DocTypeMonitor, lang, monitorXmlData.imageList.fileList))
                                 {
                                     throw new Exception(string.Format("Image Copy Error Model:{0} Type:{1}", model, DocTypeMonitor));
                                 }
