@@ -416,7 +416,11 @@ namespace DriveWizard.Tests
             app.WaitFor("G4001");
         }
 
-        /// <summary>A page request that writes E1-01 beyond its maximum (255): the drive refuses it and keeps its value, the app shows its write error and the page gets FAILURE.</summary>
+        /// <summary>
+        /// Page requests that write beyond a parameter's maximum, through a new register (E1-01, max 255) and through the old
+        /// register of b1-02 (0x0181, max 3, whose Enter after the refused write succeeds): the drive refuses each and keeps its
+        /// value, the app shows its write error and the page gets FAILURE.
+        /// </summary>
         [Fact]
         public void SetupWizardWriteOutOfRangeLeavesTheDriveValue()
         {
@@ -425,23 +429,15 @@ namespace DriveWizard.Tests
             Navigate(app, wizard, "new_set_value?paramno=E1-01&value=300", answered: false);
             Answer(app, "Could not write the parameter to the drive.", "OK");
             app.WaitUntil(() => pageResults.Count == 1, "E1-01 refused");
-            Assert.Equal("javascript:result_new_set_value(\"FAILURE\",\"E1-01\",\"\",\"\",\"V\");", pageResults.Single());
-            Assert.Equal(200, InverterRegistry.Default.GetParameter("E1-01"));
-        }
-
-        /// <summary>
-        /// A page request that writes the old register of b1-02 (0x0181) beyond its maximum (3): the drive refuses the write, the
-        /// Enter after it succeeds, and the page still gets FAILURE, the app its write error.
-        /// </summary>
-        [Fact]
-        public void SetupWizardOldRegisterWriteOutOfRangeFailsThoughTheEnterSucceeds()
-        {
-            var app = Connect();
-            var wizard = OpenSetupWizard(app);
             Navigate(app, wizard, "old_set_value?regno=0x0181&value=9", answered: false);
             Answer(app, "Could not write the parameter to the drive.", "OK");
-            app.WaitUntil(() => pageResults.Count == 1, "0x0181 refused");
-            Assert.Equal("javascript:result_old_set_value(\"FAILURE\",\"0x0181\",\"9\");", pageResults.Single());
+            app.WaitUntil(() => pageResults.Count == 2, "0x0181 refused");
+            Assert.Equal(new[]
+            {
+                "javascript:result_new_set_value(\"FAILURE\",\"E1-01\",\"\",\"\",\"V\");",
+                "javascript:result_old_set_value(\"FAILURE\",\"0x0181\",\"9\");",
+            }, pageResults);
+            Assert.Equal(200, InverterRegistry.Default.GetParameter("E1-01"));
             Assert.Equal(1, InverterRegistry.Default.GetParameter("b1-02"));
         }
     }
