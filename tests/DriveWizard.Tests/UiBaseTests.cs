@@ -4,6 +4,8 @@ using System.Linq;
 using System.Text.RegularExpressions;
 using DriveWizard.Application;
 using DriveWizard.Utils;
+using Ixbeza.Xamarin.Framework.Base;
+using Ixbeza.Xamarin.Framework.Di;
 using Xamarin.Forms.Platform.Headless;
 using Xunit;
 
@@ -35,6 +37,14 @@ namespace DriveWizard.Tests
                 .Where(key => { try { ResourceUtil.GetString(key); return false; } catch (ArgumentException) { return true; } });
             Assert.Empty(missing);
             Assert.Equal("Show P1-01", ResourceUtil.GetString(ResourceDefine.Strings.dialog_show, "P1-01"));
+        }
+
+        [Fact]
+        public void DiContenerRegistersContentWithoutANoneDisposeList()
+        {
+            var container = new DiContener();
+            container.RegisterContent<ContentBase, ContentViewModelBase>("G0001");
+            Assert.False(container.FragmentList.Single().IsNoneDispose);
         }
     }
 

@@ -25,6 +25,7 @@ namespace Ixbeza.Xamarin.Framework.Di
         {
             this.FragmentList = new List<FragmentInfo>();
             this.DialogList = new List<DialogInfo>();
+            this.NoneDisposeFragmentIdList = new List<string>();
         }
 
         public void RegisterHeader<TView, TViewModel>(string id)
