@@ -22,7 +22,7 @@ namespace DriveWizard.Droid
             if (Control != null)
             {
                 int searchViewId = Control.Resources.GetIdentifier("android:id/search_mag_icon", null, null);
-                (Control.FindViewById(searchViewId) as ImageView).SetImageResource(2130837779);
+                (Control.FindViewById(searchViewId) as ImageView).SetImageResource(Resource.Drawable.ic_menu_search_mtrl_alpha);
             }
         }
     }
