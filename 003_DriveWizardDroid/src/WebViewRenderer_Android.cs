@@ -12,7 +12,7 @@ namespace DriveWizard.Droid
     /// </summary>
     class WebViewRenderer_Android : WebViewRenderer
     {
-        private static DwWebView mDwWebView;
+        private DwWebView mDwWebView;
 
         public WebViewRenderer_Android(Context context) : base(context)
         {
@@ -39,7 +39,7 @@ namespace DriveWizard.Droid
                     Control.Settings.SetLayoutAlgorithm(WebSettings.LayoutAlgorithm.SingleColumn);
                     Control.Touch += OnTouch;
                 }
-                Control.SetWebViewClient(new DwWebViewClient());
+                Control.SetWebViewClient(new DwWebViewClient(mDwWebView));
             }
         }
 
@@ -53,6 +53,13 @@ namespace DriveWizard.Droid
         /// </summary>
         private class DwWebViewClient : WebViewClient
         {
+            private readonly DwWebView mDwWebView;
+
+            public DwWebViewClient(DwWebView dwWebView)
+            {
+                mDwWebView = dwWebView;
+            }
+
             public async override void OnPageFinished(Android.Webkit.WebView view, string url)
             {
                 //WebView の描画が終わる前に、Height を取得し、 MainScriptPage の WebView の HeightRequest を設定し直す。
