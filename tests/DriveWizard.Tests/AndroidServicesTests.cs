@@ -1,8 +1,10 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Threading;
 using Android.Host;
 using DriveWizard.DependencyServices;
+using DriveWizard.DependencyServices.BluetoothLE;
 using Xamarin.Forms;
 using Xunit;
 
@@ -24,6 +26,25 @@ namespace DriveWizard.Tests
         {
             DependencyService.Get<IPreference>(DependencyFetchTarget.NewInstance).PutInverterIPAddress("127.0.0.1");
             Assert.Equal("127.0.0.1", DependencyService.Get<IPreference>(DependencyFetchTarget.NewInstance).GetInverterIPAddress());
+        }
+
+        [Fact]
+        public void BluetoothScanStoppedWhileItWaitsToRestartStaysStopped()
+        {
+            var adapter = DependencyService.Get<IAdapter>(DependencyFetchTarget.NewInstance);
+            int found = 0;
+            adapter.DeviceDiscovered += (s, e) => Interlocked.Increment(ref found);
+            adapter.StartScanningForDevices();
+            Assert.True(SpinWait.SpinUntil(() => found > 0, 5000));
+            adapter.StopScanningForDevices();
+            Assert.True(SpinWait.SpinUntil(() => !adapter.IsScanning, 1000));
+            adapter.StartScanningForDevices();    // within 1.5 s of the stop: the scan waits to start
+            adapter.StopScanningForDevices();
+            Assert.True(SpinWait.SpinUntil(() => !adapter.IsScanning, 1000));
+            found = 0;
+            Thread.Sleep(2000);
+            Assert.False(adapter.IsScanning);
+            Assert.Equal(0, found);
         }
 
         [Fact]

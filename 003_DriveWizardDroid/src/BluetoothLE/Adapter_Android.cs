@@ -387,7 +387,11 @@ namespace DriveWizard.Droid.BluetoothLE
                     var filters = new List<ScanFilter>();
                 var mScanSettings = new ScanSettings.Builder().SetScanMode(ScanMode.Balanced).Build();
 
-                    this.IsScanning = true;
+                    // A stop during the wait found no scanner to stop: the scan is not started.
+                    if (!this.IsScanning)
+                    {
+                        return;
+                    }
                     // Each scan starts a new list, so only devices seen in the current scan can be
                     // connected.
                     mDeviceList = new List<BluetoothDevice>();
