@@ -1,10 +1,12 @@
 using System;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Threading;
 using Android.Host;
 using DriveWizard.DependencyServices;
 using DriveWizard.DependencyServices.BluetoothLE;
+using Inverter;
 using Xamarin.Forms;
 using Xunit;
 
@@ -45,6 +47,27 @@ namespace DriveWizard.Tests
             Thread.Sleep(2000);
             Assert.False(adapter.IsScanning);
             Assert.Equal(0, found);
+        }
+
+        [Fact]
+        public void BluetoothWriteTheDeviceDoesNotConfirmThrows()
+        {
+            var adapter = DependencyService.Get<IAdapter>(DependencyFetchTarget.NewInstance);
+            string address = InverterRegistry.Devices[0].Address;
+            IDevice found = null, connected = null;
+            adapter.DeviceDiscovered += (s, e) => { if (e.Device.Id == address) found = e.Device; };
+            adapter.DeviceConnected += (s, e) => connected = e.Device;
+            adapter.StartScanningForDevices();
+            Assert.True(SpinWait.SpinUntil(() => found != null, 5000));
+            Thread.Sleep(500);    // listed for connecting a moment after it is reported
+            adapter.StopScanningForDevices();
+            adapter.ConnectToDevice(found);
+            Assert.True(SpinWait.SpinUntil(() => connected != null, 5000));
+            var write = connected.Services[0].Characteristics.Single(c => c.Uuid == BlePeripheral.WriteCharacteristicUuid);
+            write.Write(new byte[] { 0x01 });    // confirmed
+            adapter.DisconnectDevice(connected);
+            Thread.Sleep(500);    // the link is down: no write is confirmed any more
+            Assert.Throws<IOException>(() => write.Write(new byte[] { 0x01 }));
         }
 
         [Fact]

@@ -236,8 +236,12 @@ namespace DriveWizard.Droid.BluetoothLE
 
             public override void OnCharacteristicWrite(BluetoothGatt gatt, BluetoothGattCharacteristic characteristic, [GeneratedEnum] GattStatus status)
             {
-                // Any status releases the pending Write, so a failed write also ends the wait.
-                this.writeCharacteristic.OnWrited();
+                // Only a successful write releases the pending Write; a failed one is not confirmed
+                // and Write throws when its wait ends.
+                if (status == GattStatus.Success)
+                {
+                    this.writeCharacteristic.OnWrited();
+                }
             }
         }
         #endregion

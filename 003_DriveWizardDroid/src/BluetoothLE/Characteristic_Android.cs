@@ -11,7 +11,7 @@ namespace DriveWizard.Droid.BluetoothLE
 {
     /// <summary>
     /// Android wrapper for a GATT characteristic. Write blocks until the device confirms the write
-    /// or a timeout passes.
+    /// or a timeout passes; a write not confirmed throws.
     /// </summary>
     class Characteristic_Android : ICharacteristic
     {
@@ -83,11 +83,15 @@ namespace DriveWizard.Droid.BluetoothLE
             // the confirmation arrives.
             this.mCountDownLatch = new CountdownEvent(1);
             this.mCharacteristic.SetValue(data);
-            this.mBtGatt.WriteCharacteristic(this.mCharacteristic);
+            bool started = this.mBtGatt.WriteCharacteristic(this.mCharacteristic);
 
             // Blocks the calling thread until OnWrited signals or 500 ms pass, whichever comes
-            // first. A call from the UI thread stalls it for up to that long.
-            this.mCountDownLatch.Wait(WriteTimeOutMs);
+            // first. A call from the UI thread stalls it for up to that long. A write the native
+            // call refuses, or one not confirmed in that time, throws: the data was not written.
+            if (!started || !this.mCountDownLatch.Wait(WriteTimeOutMs))
+            {
+                throw new System.IO.IOException("Characteristic write failed: " + this.Uuid);
+            }
         }
 
         /// <summary> 写入完成返回 </summary>
