@@ -94,7 +94,7 @@ namespace DriveWizard.Component.Memobus
         /// <summary>
         /// Caps how many register numbers go into a single non-contiguous read request.
         /// </summary>
-        public const int NonContiguousReadRegnoMax = 256;
+        public const int NonContiguousReadRegnoMax = 120;
         public const int EepromSizeDefault = 150;
 
         //Communication condition
