@@ -85,5 +85,12 @@ namespace DriveWizard.Tests
         {
             Assert.Equal(registerNo, MemobusUtils.ConvertParamNo2NewRegisterNo(parameterNo));
         }
+
+        [Fact]
+        public void RegisterWithoutOldFormFunctionGivesNoParameterNumber()
+        {
+            Assert.Equal("bc-05", MemobusUtils.ConvertNewRegisterNo2ParamNo(32205));
+            Assert.Equal(string.Empty, MemobusUtils.ConvertNewRegisterNo2ParamNo(0x9001));
+        }
     }
 }

@@ -161,6 +161,13 @@ namespace DriveWizard.Component.Memobus.Utils
                     string className = ParamHeadClass[numStr - 1];//アズ・パラメータのヘッダの文字列(a～z)
 
                     numStr = System.Convert.ToInt32(cparam[2].ToString());
+                    // Function digits 6-9 (e.g. 0x9001 = 36865) have no letter a-f and yield an
+                    // empty string.
+                    if (numStr >= ParamHeadFunc.Length)
+                    {
+                        LogUtil.d(Tag, "convertNewRegisterNo2ParamNo:ConvertError");
+                        return ret;
+                    }
                     string paramFunc = ParamHeadFunc[numStr];//アズ・パラメータのヘッダの文字列(a～f)
 
                     string paramReg = (cparam[3].ToString() + cparam[4].ToString());//アズ・パラメータのファンクションのパラメータ
