@@ -550,6 +550,15 @@ namespace DriveWizard.Component.IO.DeviceControl
                     writeDataList.Add(writeValueBuffer);
                     index += writeCount;
                 }
+                // Reception state is reset before the first chunk is written, so a reply that
+                // arrives before the last write call returns is received for this request.
+                lock (mConnectServiceLock)
+                {
+                    mReceiveOffset = 0;
+                    // The expected size from CalcRcvSize is provisional. The first response packet
+                    // replaces it with the length found in its header byte.
+                    mRcvSize = CalcRcvSize(buffer);
+                }
                 // Chunks are written in order. Once the status becomes STOP_DISCONNECT, the rest
                 // of the request is abandoned.
                 foreach (var writeData in writeDataList)
@@ -560,16 +569,6 @@ namespace DriveWizard.Component.IO.DeviceControl
                         break;
                     }
                     this.mBluetoothGattCharacteristicWrite.Write(writeData);
-                }
-
-                // Reception state is reset only after every chunk has been written. Notifications
-                // that arrive before this point still count against the previous request's state.
-                lock (mConnectServiceLock)
-                {
-                    mReceiveOffset = 0;
-                    // The expected size from CalcRcvSize is provisional. The first response packet
-                    // replaces it with the length found in its header byte.
-                    mRcvSize = CalcRcvSize(buffer);
                 }
             }
             catch (Exception e)
