@@ -9,7 +9,7 @@ namespace DriveWizard.Component.Database.Data
 	public class Tsqlite_sequence
 	{
 		[Column("name")]
-		public int name { get; set;}
+		public string name { get; set;}
 
 		[Column("seq")]
 		public int seq { get; set;}
