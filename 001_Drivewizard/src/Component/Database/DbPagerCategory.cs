@@ -433,13 +433,13 @@ namespace DriveWizard.Component.Database
         {
             DbPagerCategoryModel viewData = new DbPagerCategoryModel();
 
-            // The label is the starred-parameter text, but the id is the favourite monitor
-            // subcategory id. Callers that match on the id see the same id as in the monitor list.
+            // The label is the starred-parameter text and the id is the favourite parameter
+            // subcategory id.
             if (isStarParameter)
             {
                 viewData.inverterId = InverterInformation.GetInstance().GetInverterInfo().GetInverterId();
                 DbPagerCategoryModel.Item categoryData = new DbPagerCategoryModel.Item();
-                categoryData.categoryId = ResourceUtil.GetString(Strings.favorite_monitor_parameter_subcategory_id);
+                categoryData.categoryId = ResourceUtil.GetString(Strings.favorite_parameter_subcategory_id);
                 categoryData.categoryName = ResourceUtil.GetString(Strings.with_star_parameter);
                 viewData.categoryList.Add(categoryData);
                 return viewData;
