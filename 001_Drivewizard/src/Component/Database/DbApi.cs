@@ -647,9 +647,9 @@ namespace DriveWizard.Component.Database
                     ret = UpgradeDatabaseAndroid(db);
                 }
 
-                // On any failed step the method returns before PutDatabaseVersion. The stored
-                // version stays old, so the steps run again on the next Setup. The failed step has
-                // already rebuilt the database through InitDb.
+                // On any failed step the method returns before PutDatabaseVersion. The failed
+                // step has already rebuilt the database through InitDb, which stores the current
+                // version, so the steps do not run again on the next Setup.
                 if (!ret)
                 {
                     return;
@@ -2243,6 +2243,7 @@ namespace DriveWizard.Component.Database
                 var preference = DependencyService.Get<IPreference>();
                 preference.PutTicket(null);
                 preference.PutFirstLogin(false);
+                preference.PutDatabaseVersion(NOW_DB_VERSION);
                 FileControlUtil.DeleteAppDir();
 
                 // モデルアプデ通知機能（言語切替）対応
