@@ -205,6 +205,7 @@ namespace DriveWizard.Tests
             Assert.Empty(DbInverterList.GetProductList().InverterList);
             Assert.Equal(1, DbApi.OpenDatabase().ExecuteScalar<int>("SELECT count(*) FROM etc_manager"));
             Assert.True(string.IsNullOrEmpty(Ticket));
+            Assert.Equal(DbApi.NOW_DB_VERSION, DependencyService.Get<IPreference>().GetDatabaseVersion());
         }
 
         /// <summary>

@@ -326,9 +326,11 @@ namespace DriveWizard.UI.Fragment.Settings
                             return;
                         }
                         // The order runs database, preferences, in-memory inverter list, then
-                        // files, and the app then goes back to its home screen.
+                        // files, and the app then goes back to its home screen. The cleared
+                        // preferences get the rebuilt database's version back.
                         DbApi.InitDb();
                         PreferenceUtil.InitPreference();
+                        preference.PutDatabaseVersion(DbApi.NOW_DB_VERSION);
                         ApplicationInformation.GetInstance().UpdateInverterList(false);
                         FileControlUtil.DeleteAppDir();
                         await ShowInformationDialogAsync(Strings.dialog_information_init_app_data);
