@@ -2650,7 +2650,7 @@ namespace DriveWizard.UI.Fragment.Basic.Base
             {
                 pagerCategoryList.inverterId = InverterInformation.GetInstance().GetInverterInfo().GetInverterId();
                 DbPagerCategoryModel.Item item = new DbPagerCategoryModel.Item();
-                item.categoryId = ResourceUtil.GetString(Strings.favorite_monitor_parameter_subcategory_id);
+                item.categoryId = ResourceUtil.GetString(Strings.favorite_parameter_subcategory_id);
                 item.categoryName = ResourceUtil.GetString(Strings.with_star_parameter);
                 pagerCategoryList.categoryList.Add(item);
                 CategoryParameterList = pagerCategoryList.categoryList;
