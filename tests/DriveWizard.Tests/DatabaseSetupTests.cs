@@ -8,8 +8,6 @@ namespace DriveWizard.Tests
 {
     /// <summary>
     /// The start's database set-up (DbApi.Setup) on the Android head.
-    /// Kept out of the build (DriveWizard.Tests.csproj) until DbApi compiles in 001; once it runs,
-    /// DatabaseTests.InitDatabaseOnANewFileCreatesEveryTableAndTheSeedRows is the same path and goes.
     /// </summary>
     [Collection(AndroidHostCollection.Name)]
     public class DatabaseSetupTests
