@@ -271,6 +271,17 @@ namespace DriveWizard.Tests
             Assert.Equal(0, InverterRegistry.Default.GetRegister(InverterRegistry.Default.GetFixedIdRegister(573)));    // 502 = 1 sent: idle
             Assert.True(channel.PlotModel.PlotArea.Width > 0);
 
+            // Zoomed into the time axis, the scale reset (M0043) draws the whole trace across the plot again.
+            var time = channel.GetXAxis();
+            double start = time.ActualMinimum, end = time.ActualMaximum;
+            Func<double[]> drawnAt = () => new[] { time.Transform(start), time.Transform(end) };
+            double[] whole = drawnAt();
+            time.Zoom(start, (start + end) / 2);
+            channel.PlotModel.InvalidatePlot(false);
+            Assert.NotEqual(whole, drawnAt());
+            trace.ContextMenuStyle.First(m => m.Id == "M0043").Action();
+            Assert.Equal(whole, drawnAt());
+
             trace.ContextMenuStyle.First(m => m.Id == "M0044").Action();
             var folder = Path.Combine(app.DataFolder, "files", "TraceExport");
             app.WaitUntil(() => Directory.Exists(folder) && Directory.GetFiles(folder, "*.csv").Length == 1, "CSV in TraceExport");

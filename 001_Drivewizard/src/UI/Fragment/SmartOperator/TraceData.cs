@@ -587,10 +587,10 @@ namespace DriveWizard.UI.Fragment.SmartOperator
 
 		public void ResetScale()
 		{
-			// InvalidatePlot(false) redraws without rereading the data, and then all axes return
-			// to their automatic ranges.
-			PlotModel?.InvalidatePlot(false);
+			// All axes return to their automatic ranges, and then InvalidatePlot(false) redraws
+			// without rereading the data.
 			PlotModel?.ResetAllAxes();
+			PlotModel?.InvalidatePlot(false);
 		}
 
 		public LinearAxis GetYAxis()
