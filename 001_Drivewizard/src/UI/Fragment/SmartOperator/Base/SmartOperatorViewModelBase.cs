@@ -403,13 +403,11 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
             // The drive is asked directly whether the parameter may be edited and shown. The
             // cached IsEdit and IsEnabled flags on the line data are not used in this method.
             ShowHideData showHideData = await InverterModel.GetParameterShowHideAsync(lineData.GetParameterNo());
-            // This cancel check comes before CloseDialog, so on cancel the method returns without
-            // closing the progress dialog itself.
+            CloseDialog(null);
             if (showHideData.GetResult() == InverterEvent.Event.READ_CANCEL_SHOW_HIDE)
             {
                 return;
             }
-            CloseDialog(null);
             if (showHideData.GetResult() == InverterEvent.Event.READ_ERROR_SHOW_HIDE)
             {
                 await ShowErrorDialogAsync(Strings.dialog_error_show_setting_dialog);
@@ -452,13 +450,12 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                             // check before the dialog may be stale by the time the user confirms a
                             // value.
                             showHideData = await InverterModel.GetParameterShowHideAsync(lineData.GetParameterNo());
-                            // A cancelled read returns with nothing written and no message. This
-                            // path leaves the progress dialog to whatever handles the cancel.
+                            CloseDialog(null);
+                            // A cancelled read returns with nothing written and no message.
                             if (showHideData.GetResult() == InverterEvent.Event.READ_CANCEL_SHOW_HIDE)
                             {
                                 return;
                             }
-                            CloseDialog(null);
                             if (showHideData.GetResult() == InverterEvent.Event.READ_ERROR_SHOW_HIDE)
                             {
                                 await ShowErrorDialogAsync(Strings.dialog_error_parameter_write_inverter);
