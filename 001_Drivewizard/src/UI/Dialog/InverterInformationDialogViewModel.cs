@@ -438,9 +438,15 @@ namespace DriveWizard.UI.Dialog
             {
                 this.ShowProgressDialog(ResourceUtil.GetString(Strings.dialog_progress_title_inverter_name_edit), string.Empty);
                 // The drive write is awaited before the displayed name is updated. If the write
-                // throws, the exception escapes this async void handler and the progress dialog
-                // stays open.
-                await InverterModel.WriteInverterName(newInverterName);
+                // throws, the exception is logged and the progress dialog is closed all the same.
+                try
+                {
+                    await InverterModel.WriteInverterName(newInverterName);
+                }
+                catch (Exception ex)
+                {
+                    LogUtil.e(nameof(InverterInformationDialogViewModel), "PositiveInverterNameEdit() Exception:", ex);
+                }
                 this.CloseProgressDialog();
 
                 // A blank name is shown as NullStrFilter so the row still displays something.
@@ -578,7 +584,14 @@ namespace DriveWizard.UI.Dialog
             if (CheckSerialNo(newSerialNo) == true)
             {
                 this.ShowProgressDialog(ResourceUtil.GetString(Strings.dialog_progress_title_serial_no_edit), string.Empty);
-                await InverterModel.WriteSerialNoAsync(newSerialNo);
+                try
+                {
+                    await InverterModel.WriteSerialNoAsync(newSerialNo);
+                }
+                catch (Exception ex)
+                {
+                    LogUtil.e(nameof(InverterInformationDialogViewModel), "PositiveSerialNoEdit() Exception:", ex);
+                }
                 this.CloseProgressDialog();
 
                 if (string.IsNullOrWhiteSpace(newSerialNo) == true)
