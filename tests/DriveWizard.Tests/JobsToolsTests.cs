@@ -57,16 +57,20 @@ namespace DriveWizard.Tests
             app.WaitUntil(() => !ApplicationInformation.GetInstance().IsInverterConnected(), "disconnected");
         }
 
-        private AppHarness Connect() => app = ConnectAtHome();
+        private AppHarness Connect(BlePeripheral device = null) => app = ConnectAtHome(device);
 
-        /// <summary>As a user connects: home hub -> D0101 (sign in first) -> Bluetooth LE -> G4701 tap SIMDRV_0042 -> G4101.</summary>
-        private static AppHarness ConnectAtHome()
+        /// <summary>
+        /// As a user connects: home hub -> D0101 (sign in first) -> Bluetooth LE -> G4701 tap SIMDRV_0042 (or the device
+        /// given, put in reach) -> G4101.
+        /// </summary>
+        private static AppHarness ConnectAtHome(BlePeripheral device = null)
         {
             // The model list update offer is declined (it would open the documents); the drive's documents are downloaded when asked.
             FormsPlatform.Answerer = request =>
                 request.Message == "The product information was updated. Open the documents?" ? "Cancel"
                 : request.Title == "Download documents" ? "Download" : null;
             InverterRegistry.Reset();    // a drive fresh from its data file
+            if (device != null) InverterRegistry.Add(device);
             var app = AppHarness.StartAtHome(useCloud: true);
             var home = app.Content<AppHomeViewModel>();
             home.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, home.Menus.First(m => m.Id == "D0101")));
@@ -85,7 +89,7 @@ namespace DriveWizard.Tests
             for (int tap = 0; tap < 2 && app.Shown.Last() != "G4101"; tap++)
             {
                 var select = app.Content<BluetoothLeSelectionViewModel>();
-                app.TapDevice(select, "SIMDRV_0042");
+                app.TapDevice(select, device?.Name ?? "SIMDRV_0042");
                 app.WaitUntil(() => app.Shown.Last() is "G4101" or "D0128" || select.IsScanning && !app.Main.IsShowProgressDialog, "connected or scanning again");
             }
             app.Dialog<InverterInformationDialogViewModel>().PositiveCommand.Execute();
@@ -204,12 +208,18 @@ namespace DriveWizard.Tests
             Assert.DoesNotContain("G4503", app.Shown);
         }
 
-        /// <summary>G450102: the motor selection (M0008, D0107 for T1-00) opened and cancelled; the mode tapped next goes to T1-01, T1-00 keeps motor 1.</summary>
+        /// <summary>
+        /// G450102: the motor selection (M0008, D0107 for T1-00) opened and cancelled; the mode tapped next goes to T1-01, T1-00
+        /// keeps motor 1. The drive offers a third motor that the documents do not name: it is listed unnamed.
+        /// </summary>
         [Fact]
         public void TuningModeTappedAfterACancelledMotorSelectionIsWrittenToTheModeParameter()
         {
-            var app = Connect();
-            var drive = InverterRegistry.Default;
+            string dataFile = Path.Combine(Path.GetTempPath(), "dw-sim-" + Guid.NewGuid().ToString("N") + ".xml");
+            File.WriteAllText(dataFile, File.ReadAllText(SimulatedInverter.DefaultDataFile)
+                .Replace("<opt v=\"2\" name=\"Motor 2\"/>", "<opt v=\"2\" name=\"Motor 2\"/><opt v=\"3\" name=\"Motor 3\"/>"));
+            var app = Connect(new BlePeripheral(SimulatedInverter.Load(dataFile), "SIMDRV_0043"));
+            var drive = InverterRegistry.Devices.Last().Inverter;
             OpenFromMenu(app, "G450101");
             var modes = app.Content<AutoTuningSelectTuningMode1ViewModel>();
             app.WaitUntil(() => modes.ParameterDatas.Any(d => d.ParameterNo == "0"), "tuning modes of T0-00");
@@ -219,6 +229,8 @@ namespace DriveWizard.Tests
             app.WaitUntil(() => motorModes.ParameterDatas.Any(d => d.ParameterNo == "2"), "tuning modes of T1-01");
             motorModes.ContextMenuStyle.First(m => m.Id == "M0008").Action();
             app.WaitFor("D0107");
+            Assert.Equal(new[] { "1: Motor 1", "2: Motor 2", "3: ********" },
+                app.Dialog<ParameterSelectEditorDialogViewModel>().ParameterSelectDatas.Select(d => d.ParameterData.GetDisplayValue()));
             app.Dialog<ParameterSelectEditorDialogViewModel>().NegativeCommand.Execute();
             app.WaitUntil(() => app.Main.Dialog == null, "motor selection closed");
             motorModes.ItemTappedCommand.Execute(new ItemTappedEventArgs(null, motorModes.ParameterDatas.First(d => d.ParameterNo == "2")));

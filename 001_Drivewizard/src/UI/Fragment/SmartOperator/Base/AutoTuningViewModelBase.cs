@@ -1017,12 +1017,13 @@ namespace DriveWizard.UI.Fragment.SmartOperator.Base
                         // 値の名称
                         // Name of the value
                         Dictionary<string, string> setValue = ApplicationInformation.GetInstance().GetParameterDivisionValueMap()[targetParameterNo.ToLower()];
-                        // This indexes the name map directly, so the formatted value must be a key
-                        // in the map.
-                        divisionItem.DivisionDetailInfo = divisionItem.Value + ResourceUtil.GetString(Strings.colon) + setValue[divisionItem.Value];
+                        // A value that is not a key in the name map has no name and is shown as
+                        // not selected, as a blank name is.
+                        setValue.TryGetValue(divisionItem.Value, out string valueName);
+                        divisionItem.DivisionDetailInfo = divisionItem.Value + ResourceUtil.GetString(Strings.colon) + valueName;
 
                         
-                        if (StringUtils.IsEmpty(setValue[divisionItem.Value]))
+                        if (StringUtils.IsEmpty(valueName))
                         {
                             // 未選択
                             // Not selected
