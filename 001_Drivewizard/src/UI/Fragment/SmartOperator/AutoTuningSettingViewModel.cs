@@ -543,7 +543,8 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 Drivewizard.Application.InverterInformation.GetInstance().GetInverterInfo().GetInverterId());
 
             // The tuning data is read from EEPROM before tuning starts. If the read fails, tuning
-            // is cancelled, an error is shown and monitoring restarts.
+            // is cancelled (CancelAutoTuning restarts monitoring or returns to the wizard) and an
+            // error is shown.
             bool result = await this.InverterModel.ReadE2PromTuningData(this.tuningDiffData, true);
 
             if (!result)
@@ -552,7 +553,6 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 await ShowErrorDialogAsync(Strings.dialog_error_auto_tuning_start);
                 LogUtil.d(logTag, "AutoTuningAsync()  Read EEPROM Failed");
 
-                this.RestartMonitor();
                 return;
             }
             await this.AutoTuningAsync(new Action<string, string, double>(this.RefreshAutoTuningStep));
