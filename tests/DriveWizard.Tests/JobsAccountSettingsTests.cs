@@ -105,6 +105,11 @@ namespace DriveWizard.Tests
             Assert.Equal("5S70", Assert.Single(ApplicationInformation.GetInstance().GetInverterList().InverterList).InverterId);
             // The first login offers to update the documents of the new model list: not now.
             Answer(app, Strings.notification_item_update, Strings.dialog_button_cancel);
+            // The operation history upload hands back the service's answer.
+            FileControlUtil.SaveOperationHistoryLog("OperationHistory.log", "time:2024-01-02 03:04:05\tdivision:test\tvalue:1\n");
+            var upload = new DriveWizard.Component.IO.WebControl.WebControl().UploadOperationHistory();
+            app.WaitUntil(() => upload.IsCompleted, "history uploaded");
+            Assert.Equal("000", upload.Result.result);
 
             TapHome(app, "D0113");
             Answer(app, Strings.dialog_logout_guidemessage, Strings.dialog_button_logout);

@@ -1187,6 +1187,7 @@ namespace DriveWizard.Component.IO.WebControl
                 }
 
                 var result = await restClient.RestUploadOperationHistory(ticket, cancelToken);
+                response.result = result.result;
                 // The server's result is compared as a three-digit string, for example success
                 // code 0 as "000".
                 if (result.result.Equals(ConstWeb.RESULT_CODE_SUCCEED.ToString("000")))
