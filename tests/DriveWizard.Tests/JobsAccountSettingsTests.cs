@@ -191,6 +191,18 @@ namespace DriveWizard.Tests
             Assert.DoesNotContain(FormsPlatform.DialogHistory.Skip(alerts), alert => alert.Title == ResourceUtil.GetString(Strings.dialog_error));
             Assert.Equal(ResourceUtil.GetString(Strings.prover_status_older), productInfo.Update.StatusText);
             Assert.Equal("5S70", Assert.Single(DbInverterList.GetProductList().InverterList).InverterId);
+            // A model list the service fails to give (an error code) is an error, not an update.
+            string modelList = Path.Combine(Cloud.CloudServer.DefaultDataFolder, "modelList.xml");
+            File.Move(modelList, modelList + ".away");
+            try
+            {
+                productInfo.CheckCommand.Execute();
+                Answer(app, Strings.dialog_error_updae_check, Strings.dialog_button_ok);
+            }
+            finally
+            {
+                File.Move(modelList + ".away", modelList);
+            }
 
             // The tutorial again, from the settings screen: it returns there.
             app.Back();

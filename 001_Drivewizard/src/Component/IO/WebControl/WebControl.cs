@@ -972,6 +972,8 @@ namespace DriveWizard.Component.IO.WebControl
                     // On these codes the local list is already up to date, so the staged db is
                     // cancelled and the server code is returned as is.
                     case ConstWeb.RESULT_CODE_NOT_UPDATE_FILE:  // 全モデルがアップデート済み
+                    // Any other code is an error: nothing is committed either.
+                    default:
                         db.Cancel();
                         return response; // 端末側のモデル一覧が最新 or DL済みで取得中止
                 }
