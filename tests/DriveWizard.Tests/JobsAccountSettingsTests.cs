@@ -198,6 +198,10 @@ namespace DriveWizard.Tests
             {
                 productInfo.CheckCommand.Execute();
                 Answer(app, Strings.dialog_error_updae_check, Strings.dialog_button_ok);
+                // So is the model list downloaded again for a new language (AppHomeViewModel.ReDownloadModelList).
+                var langChange = new DriveWizard.Component.IO.WebControl.WebControl().GetModelListInfoLangChange();
+                app.WaitUntil(() => langChange.IsCompleted, "the model list for the language");
+                Assert.NotEqual(0, langChange.Result);
             }
             finally
             {

@@ -391,6 +391,7 @@ namespace DriveWizard.Component.IO.WebControl
                     case ConstWeb.RESULT_CODE_SET_FILE_GET_STOP:  // 全データ取得済み校正チェック可能
                     case ConstWeb.RESULT_CODE_SET_ERROR_GET_STOP:  // 全データ取得済み校正チェック不可
                     case ConstWeb.RESULT_CODE_NOT_UPDATE_FILE:  // 全モデルがアップデート済み
+                    default:
                         // On these codes nothing is committed and the method returns the initial
                         // error default, not the server code.
                         db.Cancel(string.Empty, true);
