@@ -199,10 +199,10 @@ namespace DriveWizard.Component.IO.InverterControl
         public async Task<bool> ConnectAsync(ConnectionDeviceType connectionDeviceType = ConnectionDeviceType.Inverter)
         {
             LogUtil.d(logTag, "Connect start ConnectType:" + mInverterConnectionInfo.ConnectType.ToString());
-            bool result = true;
+            bool result = false;
 
-            // When Check fails no service is created and the method returns true, since result
-            // starts as true.
+            // When Check fails no service is created and the method returns false, since result
+            // starts as false.
             if (mInverterConnectionInfo.Check())
             {
                 lock (mConnectionManagerLock)
