@@ -510,6 +510,10 @@ namespace DriveWizard.Component.IO.InverterControl
                                 catch (Exception e)
                                 {
                                     LogUtil.e(logTag, "InverterConnectionManagerTask decode:" + e.ToString());
+                                    // A reply that cannot be handled fails the command, so its
+                                    // caller is released.
+                                    commandInfo.SetReceiveResult(Component.Memobus.Constants.Result.Failure);
+                                    SendMessage(commandInfo);
                                 }
 
                                 // Cleared so a later status change does not signal a latch that
