@@ -218,7 +218,9 @@ namespace DriveWizard.Tests
             string dataFile = Path.Combine(Path.GetTempPath(), "dw-sim-" + Guid.NewGuid().ToString("N") + ".xml");
             File.WriteAllText(dataFile, File.ReadAllText(SimulatedInverter.DefaultDataFile)
                 .Replace("<opt v=\"2\" name=\"Motor 2\"/>", "<opt v=\"2\" name=\"Motor 2\"/><opt v=\"3\" name=\"Motor 3\"/>"));
-            var app = Connect(new BlePeripheral(SimulatedInverter.Load(dataFile), "SIMDRV_0043"));
+            var device = new BlePeripheral(SimulatedInverter.Load(dataFile), "SIMDRV_0043");
+            File.Delete(dataFile);    // read once, at Load
+            var app = Connect(device);
             var drive = InverterRegistry.Devices.Last().Inverter;
             OpenFromMenu(app, "G450101");
             var modes = app.Content<AutoTuningSelectTuningMode1ViewModel>();
