@@ -552,7 +552,6 @@ namespace DriveWizard.UI.Fragment.SmartOperator
                 await CancelAutoTuning();
                 await ShowErrorDialogAsync(Strings.dialog_error_auto_tuning_start);
                 LogUtil.d(logTag, "AutoTuningAsync()  Read EEPROM Failed");
-
                 return;
             }
             await this.AutoTuningAsync(new Action<string, string, double>(this.RefreshAutoTuningStep));
