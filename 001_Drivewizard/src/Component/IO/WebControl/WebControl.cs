@@ -179,6 +179,7 @@ namespace DriveWizard.Component.IO.WebControl
         private async Task<ModelListData> GetModelListCommon(string ticket)
         {
             ModelListData response = new ModelListData();
+            DbCloud2LocalModelList db = null;
 
             try
             {
@@ -203,7 +204,6 @@ namespace DriveWizard.Component.IO.WebControl
                 long version = DbCloud2LocalModelList.GetVersion();
 
                 response = await restClient.RestModelList(ticket, lang, version, cancelToken);
-                DbCloud2LocalModelList db;
                 switch (response.result)
                 {
                     case ConstWeb.RESULT_CODE_SUCCEED:  // モデル一覧取得処理が成功
@@ -284,6 +284,8 @@ namespace DriveWizard.Component.IO.WebControl
             catch (OperationCanceledException)
             {
                 response.result = ConstWeb.RESULT_CODE_CANCELED;
+                // A cancel after the session was started ends it without committing.
+                db?.Cancel();
             }
             return response;
         }
