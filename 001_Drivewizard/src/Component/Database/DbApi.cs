@@ -1953,10 +1953,9 @@ namespace DriveWizard.Component.Database
                         if (String.IsNullOrWhiteSpace(localeId) || String.IsNullOrWhiteSpace(localeManagerId))
                         {
                             // 反映する言語のロケールIDがなければ、eng
-                            locale = "eng";
                             sql = new StringBuilder();
                             sql.Append(" SELECT _id FROM tmp_master_locale_manager WHERE locale_name = ?");
-                            id_locale = db.Query<VDbNativeVersionUp>(sql.ToString(), locale);
+                            id_locale = db.Query<VDbNativeVersionUp>(sql.ToString(), "eng");
 
                             foreach (var id in id_locale)
                             {
