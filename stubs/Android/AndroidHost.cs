@@ -3,8 +3,8 @@
 // it makes the one Application (Application.Context) whose files, databases, shared preferences and cache
 // live under appDataFolder, and whose AssetManager reads assetsFolder (003_DriveWizardDroid/Assets, copied
 // beside the build output). Activities started with StartActivityForResult are answered by ActivityResponder;
-// those started without a result are kept in StartedActivities. LocationEnabled and PermissionsGranted are the
-// device's location setting and the user's answer to the app's permissions.
+// those started without a result are kept in StartedActivities. LocationEnabled, BluetoothEnabled and
+// PermissionsGranted are the device's location and Bluetooth settings and the user's answer to the app's permissions.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,6 +40,9 @@ namespace Android.Host
 
         /// <summary>The user's answer to the app's permissions (granted by default); off, every permission is denied.</summary>
         public static bool PermissionsGranted { get; set; } = true;
+
+        /// <summary>The device's Bluetooth setting (on by default); off, the adapter has no LE scanner.</summary>
+        public static bool BluetoothEnabled { get; set; } = true;
 
         /// <summary>Sets up the app's process. assetsFolder defaults to "Assets" beside the running program.</summary>
         public static void Setup(string appDataFolder, string assetsFolder = null)

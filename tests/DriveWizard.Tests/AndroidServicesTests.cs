@@ -50,6 +50,26 @@ namespace DriveWizard.Tests
         }
 
         [Fact]
+        public void BluetoothScanWithBluetoothOffEndsAtOnce()
+        {
+            var adapter = DependencyService.Get<IAdapter>(DependencyFetchTarget.NewInstance);
+            int stopped = 0;
+            adapter.DeviceScanStop += (s, e) => Interlocked.Increment(ref stopped);
+            AndroidHost.BluetoothEnabled = false;
+            try
+            {
+                adapter.StartScanningForDevices();
+                Assert.True(SpinWait.SpinUntil(() => stopped == 1, 3000));
+                Assert.False(adapter.IsScanning);
+            }
+            finally
+            {
+                adapter.StopScanningForDevices();
+                AndroidHost.BluetoothEnabled = true;
+            }
+        }
+
+        [Fact]
         public void BluetoothWriteTheDeviceDoesNotConfirmThrows()
         {
             var adapter = DependencyService.Get<IAdapter>(DependencyFetchTarget.NewInstance);

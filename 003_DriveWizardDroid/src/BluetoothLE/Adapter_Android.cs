@@ -396,6 +396,13 @@ namespace DriveWizard.Droid.BluetoothLE
                     {
                         return;
                     }
+                    // With Bluetooth off there is no scanner: the scan ends at once and DeviceScanStop
+                    // tells the caller.
+                    if (mBleScanner == null)
+                    {
+                        StopScan();
+                        return;
+                    }
                     // Each scan starts a new list, so only devices seen in the current scan can be
                     // connected.
                     mDeviceList = new List<BluetoothDevice>();

@@ -38,10 +38,11 @@ namespace Android.Bluetooth
 
         private readonly BluetoothLeScanner scanner = new BluetoothLeScanner();
 
-        /// <summary>The stand-in's radio is on.</summary>
-        public bool IsEnabled => true;
+        /// <summary>The device's Bluetooth setting, AndroidHost.BluetoothEnabled.</summary>
+        public bool IsEnabled => Android.Host.AndroidHost.BluetoothEnabled;
 
-        public BluetoothLeScanner BluetoothLeScanner => scanner;
+        /// <summary>As on Android, null while Bluetooth is off.</summary>
+        public BluetoothLeScanner BluetoothLeScanner => IsEnabled ? scanner : null;
     }
 
     public class BluetoothDevice : Java.Lang.Object
