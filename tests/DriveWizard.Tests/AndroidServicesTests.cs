@@ -107,6 +107,14 @@ namespace DriveWizard.Tests
             Assert.True(files.WriteAllBytes(path, new byte[] { 1, 2, 3 }));
             Assert.StartsWith(AndroidHost.AppDataFolder, path);
             Assert.Equal(new byte[] { 1, 2, 3 }, files.ReadBinaryData(path));
+
+            // A tree copies with its subfolders: same-named files in two of them both arrive.
+            Assert.True(files.CreateDirectory(Path.Combine(dir, "sub")));
+            Assert.True(files.WriteAllBytes(Path.Combine(dir, "sub", "data.bin"), new byte[] { 4 }));
+            string copy = Path.Combine(files.GetAppFileDirPath(), "test-copy");
+            Assert.True(files.CopyDirectory(dir, copy));
+            Assert.Equal(new byte[] { 1, 2, 3 }, File.ReadAllBytes(Path.Combine(copy, "data.bin")));
+            Assert.Equal(new byte[] { 4 }, File.ReadAllBytes(Path.Combine(copy, "sub", "data.bin")));
         }
 
         [Fact]

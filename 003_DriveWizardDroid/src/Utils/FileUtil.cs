@@ -319,10 +319,12 @@ namespace DriveWizard.Droid.Utils
 				for(var i = 0; i < files.Length; i++)
 				{
 					string s = files[i];
-					int n = s.LastIndexOf("/");
+					// The path below src is kept, so files in subfolders land in the same subfolders of dst.
+					int n = src.TrimEnd('/').Length;
 					String fileName = s.Substring(n + 1, s.Length - (n + 1));
 
 					string copyPath = System.IO.Path.Combine(dst, fileName);
+					Directory.CreateDirectory(System.IO.Path.GetDirectoryName(copyPath));
 					File.Copy(s, copyPath);
 				}
 				ret = true;
